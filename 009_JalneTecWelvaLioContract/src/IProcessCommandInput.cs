@@ -1,0 +1,13 @@
+namespace JalneTec.WelvaLio.Contract
+{
+    public interface IProcessCommandInput : IProcessCommand
+    {
+        /// <summary>
+        /// Execute command
+        /// </summary>
+        /// <param name="context">Cue processor context</param>
+        /// <param name="inputReader">Input reader</param>
+        /// <returns>Task to await when command is completed</returns>
+        Task Execute(ProcessorContext context, IInputReader inputReader);
+    }
+}

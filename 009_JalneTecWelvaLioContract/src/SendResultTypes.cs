@@ -1,0 +1,15 @@
+namespace JalneTec.WelvaLio.Contract;
+
+/// <summary>
+/// Outcome of SendDmx.
+/// </summary>
+public enum SendResultTypes
+{
+    Unknown = 0,
+
+    Sent,
+
+    NotMapped,
+
+    NotSentOptimized
+}

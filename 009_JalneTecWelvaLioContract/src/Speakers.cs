@@ -1,0 +1,34 @@
+using System;
+
+namespace JalneTec.WelvaLio.Contract
+{
+    /// <summary>
+    /// Bit flags for channels; Center_Channel3 is RearLeft_Channel3 plus the Mono bit, so it
+    /// overlaps rather than standing alone.
+    /// </summary>
+    [Flags]
+    public enum Speakers
+    {
+        /// <summary>
+        /// Zero means the default layout; no speaker bit is set.
+        /// </summary>
+        Default = 0,
+        Mono_Channel1 = 0x0001,
+        FrontLeft_Channel1 = 0x0010,
+        FrontRight_Channel2 = 0x0020,
+        RearLeft_Channel3 = 0x0040,
+        Center_Channel3 = 0x0041,
+        RearRight_Channel4 = 0x0080,
+        Center_Channel5 = 0x0100,
+        LFE_Channel6 = 0x0200,
+        RearCenterLeft_Channel7 = 0x0400,
+        RearCenterRight_Channel8 = 0x0800,
+        /// <summary>
+        /// Combined pairs: Front is 0x0030, Rear 0x00C0, CenterLFE 0x0300 and RearCenter 0x0C00.
+        /// </summary>
+        Front_Channel1and2 = FrontLeft_Channel1 | FrontRight_Channel2, // 0x0030,
+        Rear_Channel3and4 = RearLeft_Channel3 | RearRight_Channel4, // 0x00c0,
+        CenterLFE_Channel5and6 = Center_Channel5 | LFE_Channel6, // 0x0300
+        RearCenter_Channel7and8 = RearCenterLeft_Channel7 | RearCenterRight_Channel8, // 0x0c00
+    }
+}

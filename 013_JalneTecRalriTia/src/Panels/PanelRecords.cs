@@ -1,0 +1,10 @@
+namespace JalneTec.RalriTia.Panels;
+
+using JalneTec.RalriTia.BusinessObject;
+
+public abstract record PanelCommand;
+
+/// <summary>
+/// Release marks the release half of a press, not a second trigger.
+/// </summary>
+public sealed record PanelTriggerCommand(TriggerActionBase Action, bool Release = false) : PanelCommand;

@@ -1,0 +1,11 @@
+namespace Haukcode.SigNet;
+
+/// <summary>The kind of data carried by a received packet.</summary>
+public enum ReceiveDataKind
+{
+    /// <summary>DMX level data.</summary>
+    Levels = 0,
+
+    /// <summary>Synchronisation data.</summary>
+    Sync,
+}
