@@ -1,4 +1,3 @@
-using JalneTec.Actions;
 
 namespace JalneTec.PluginSdk;
 

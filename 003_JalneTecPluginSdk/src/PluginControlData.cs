@@ -1,4 +1,3 @@
-using JalneTec.Actions;
 using Microsoft.Extensions.Logging;
 
 namespace JalneTec.PluginSdk;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using JalneTec.Actions;
 using Microsoft.Extensions.Logging;
 
 namespace JalneTec.PluginSdk;
