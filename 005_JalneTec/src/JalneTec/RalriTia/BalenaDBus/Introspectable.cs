@@ -12,7 +12,7 @@ internal sealed class Introspectable : DBusObject
     public const string DBusInterfaceName = "org.freedesktop.DBus.Introspectable";
     public Introspectable(DBusConnection connection, string destination, ObjectPath path) : base(connection, destination, path) {}
     public Task<string> IntrospectAsync()
-        => Connection.CallMethodAsync<string>(CreateIntrospectMessage(), static (Message m, object? s) => ReaderExtensions.Read_s(m), this);
+        => Connection.CallMethodAsync<string>(CreateIntrospectMessage(), static (Message m, object? s) => ReadHelpers.Read_s(m), this);
     /// <summary>
     /// No arguments, so no signature or body is written.
     /// </summary>

@@ -19,7 +19,7 @@ internal sealed class Peer : DBusObject
     /// The reply body is a single string read as the machine id.
     /// </summary>
     public Task<string> GetMachineIdAsync()
-        => Connection.CallMethodAsync<string>(CreateGetMachineIdMessage(), static (Message m, object? s) => ReaderExtensions.Read_s(m), this);
+        => Connection.CallMethodAsync<string>(CreateGetMachineIdMessage(), static (Message m, object? s) => ReadHelpers.Read_s(m), this);
     private MessageBuffer CreatePingMessage()
     {
         var writer = Connection.GetMessageWriter();

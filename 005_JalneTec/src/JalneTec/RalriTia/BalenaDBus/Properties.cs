@@ -14,9 +14,9 @@ internal sealed class Properties : DBusObject
     public const string DBusInterfaceName = "org.freedesktop.DBus.Properties";
     public Properties(DBusConnection connection, string destination, ObjectPath path) : base(connection, destination, path) {}
     public Task<VariantValue> GetAsync(string interfaceName, string propertyName)
-        => Connection.CallMethodAsync<VariantValue>(CreateGetMessage(interfaceName, propertyName), static (Message m, object? s) => ReaderExtensions.Read_v(m), this);
+        => Connection.CallMethodAsync<VariantValue>(CreateGetMessage(interfaceName, propertyName), static (Message m, object? s) => ReadHelpers.Read_v(m), this);
     public Task<Dictionary<string, VariantValue>> GetAllAsync(string interfaceName)
-        => Connection.CallMethodAsync<Dictionary<string, VariantValue>>(CreateGetAllMessage(interfaceName), static (Message m, object? s) => ReaderExtensions.Read_aesv(m), this);
+        => Connection.CallMethodAsync<Dictionary<string, VariantValue>>(CreateGetAllMessage(interfaceName), static (Message m, object? s) => ReadHelpers.Read_aesv(m), this);
     public Task SetAsync(string interfaceName, string propertyName, VariantValue value)
         => Connection.CallMethodAsync(CreateSetMessage(interfaceName, propertyName, value));
     /// <summary>
@@ -41,7 +41,7 @@ internal sealed class Properties : DBusObject
             Path,
             DBusInterfaceName,
             "PropertiesChanged",
-            static (Message m, object? _) => ReaderExtensions.Read_saesvas(m),
+            static (Message m, object? _) => ReadHelpers.Read_saesvas(m),
             handler, flags, emitOnCapturedContext, state);
     public ValueTask<IDisposable> WatchPropertiesChangedAsync(Func<Notification<(string Interface, Dictionary<string, VariantValue> ChangedProperties, string[] InvalidatedProperties)>, ValueTask> handler, ObserverFlags flags, bool emitOnCapturedContext = true, object? state = null)
         => Connection.WatchSignalAsync(
@@ -49,7 +49,7 @@ internal sealed class Properties : DBusObject
             Path,
             DBusInterfaceName,
             "PropertiesChanged",
-            static (Message m, object? _) => ReaderExtensions.Read_saesvas(m),
+            static (Message m, object? _) => ReadHelpers.Read_saesvas(m),
             handler, flags, emitOnCapturedContext, state);
     private MessageBuffer CreateGetMessage(string interfaceName, string propertyName)
     {

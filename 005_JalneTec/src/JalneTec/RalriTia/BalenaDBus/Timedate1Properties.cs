@@ -21,11 +21,11 @@ sealed class timedate1Properties : IChangedtimedate1Properties, INullabletimedat
     /// </summary>
     private const uint PropertiesAllSet = 0x7F;
     /// <summary>
-    /// Example: a property whose enum value is 5 maps to 1u &lt;&lt; 4 = 0x10; None maps to 0, so
+    /// Example: a property whose enum value is 5 maps to 1u &lt;&lt; 4 = 0x10; UnknownProperty maps to 0, so
     /// it never matches.
     /// </summary>
     private static uint Flag(timedate1Property property)
-        => property == timedate1Property.None ? 0 : 1u << ((int)property - 1);
+        => property == timedate1Property.UnknownProperty ? 0 : 1u << ((int)property - 1);
     #pragma warning disable IDE1006
     private string _Timezone;
     private bool _LocalRTC;
@@ -149,14 +149,14 @@ sealed class timedate1Properties : IChangedtimedate1Properties, INullabletimedat
     public static timedate1Properties CreateUninitialized()
         => new timedate1Properties(false);
     private bool HasFlag(uint flags, timedate1Property property)
-        => property != timedate1Property.None && (flags & Flag(property)) != 0;
+        => property != timedate1Property.UnknownProperty && (flags & Flag(property)) != 0;
     public bool IsSet(timedate1Property property)
         => HasFlag(__set, property);
     public bool IsInvalidated(timedate1Property property)
         => HasFlag(__invalidated, property);
     public void SetInvalidated(timedate1Property property)
     {
-        if (property != timedate1Property.None)
+        if (property != timedate1Property.UnknownProperty)
         {
             __invalidated |= Flag(property);
         }

@@ -219,8 +219,8 @@ namespace JalneTec.RalriTia.BalenaDBus
 			writer.WriteMethodCallHeader (
 				destination: Destination,
 				path: Path,
-				@interface: Tmds.DBus.Protocol.Properties.DBusInterfaceName,
-				signature: "ss"u8,
+				@interface: Properties.DBusInterfaceName,
+				signature: "ss",
 				member: "Get");
 			writer.WriteString (DBusInterfaceName);
 			writer.WriteString (property);
@@ -237,8 +237,8 @@ namespace JalneTec.RalriTia.BalenaDBus
 			writer.WriteMethodCallHeader (
 				destination: Destination,
 				path: Path,
-				@interface: Tmds.DBus.Protocol.Properties.DBusInterfaceName,
-				signature: "s"u8,
+				@interface: Properties.DBusInterfaceName,
+				signature: "s",
 				member: "GetAll");
 			writer.WriteString (DBusInterfaceName);
 			return writer.CreateMessage ();
@@ -259,7 +259,7 @@ namespace JalneTec.RalriTia.BalenaDBus
 				path: Path,
 				@interface: DBusInterfaceName,
 				member: "SetTime",
-				signature: "xbb"u8);
+				signature: "xbb");
 			writer.WriteInt64 (usecUtc);
 			writer.WriteBool (relative);
 			writer.WriteBool (interactive);
@@ -273,7 +273,7 @@ namespace JalneTec.RalriTia.BalenaDBus
 				path: Path,
 				@interface: DBusInterfaceName,
 				member: "SetTimezone",
-				signature: "sb"u8);
+				signature: "sb");
 			writer.WriteString (timezone);
 			writer.WriteBool (interactive);
 			return writer.CreateMessage ();
@@ -286,7 +286,7 @@ namespace JalneTec.RalriTia.BalenaDBus
 				path: Path,
 				@interface: DBusInterfaceName,
 				member: "SetLocalRTC",
-				signature: "bbb"u8);
+				signature: "bbb");
 			writer.WriteBool (localRtc);
 			writer.WriteBool (fixSystem);
 			writer.WriteBool (interactive);
@@ -300,7 +300,7 @@ namespace JalneTec.RalriTia.BalenaDBus
 				path: Path,
 				@interface: DBusInterfaceName,
 				member: "SetNTP",
-				signature: "bb"u8);
+				signature: "bb");
 			writer.WriteBool (useNtp);
 			writer.WriteBool (interactive);
 			return writer.CreateMessage ();
@@ -324,13 +324,13 @@ namespace JalneTec.RalriTia.BalenaDBus
 		static timedate1Properties ReadMessage_v_Pakv (Message message)
 		{
 			var reader = message.GetBodyReader ();
-			return timedate1Properties.ReadFrom (ref reader, signatureOnly: false);
+			return timedate1Properties.ReadFrom (ref reader, withInvalidated: false);
 		}
 
 		static INullabletimedate1Properties ReadMessage_v_PNakv (Message message)
 		{
 			var reader = message.GetBodyReader ();
-			return timedate1Properties.ReadFrom (ref reader, signatureOnly: false);
+			return timedate1Properties.ReadFrom (ref reader, withInvalidated: false);
 		}
 
 		/// <summary>
@@ -342,7 +342,7 @@ namespace JalneTec.RalriTia.BalenaDBus
 		{
 			var reader = message.GetBodyReader ();
 			reader.ReadString (); // interface_name
-			return timedate1Properties.ReadFrom (ref reader, signatureOnly: true);
+			return timedate1Properties.ReadFrom (ref reader, withInvalidated: true);
 		}
 	}
 }
