@@ -1,5 +1,4 @@
 using System.Net;
-using Arashi;
 
 namespace JalneTec.WelvaLio.Contract;
 

@@ -1,4 +1,3 @@
-using Arashi;
 
 namespace JalneTec.WelvaLio.Contract;
 
