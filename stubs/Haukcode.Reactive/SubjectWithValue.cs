@@ -14,35 +14,25 @@ public class SubjectWithValue<T> : ISubjectWithValue<T>
     private readonly BehaviorSubject<T> subject;
     private readonly IObservable<T> output;
     private readonly bool publishOnlyChanges;
-    private readonly object lockObject = new();
 
     public SubjectWithValue(T initialValue, bool publishOnlyChanges = false, bool deferredPublish = false)
     {
         this.subject = new BehaviorSubject<T>(initialValue);
         this.publishOnlyChanges = publishOnlyChanges;
-        this.output = deferredPublish ? System.Reactive.Linq.Observable.ObserveOn(this.subject, ThreadPoolScheduler.Instance) : this.subject;
+        this.output = deferredPublish ? this.subject.ObserveOn(ThreadPoolScheduler.Instance) : this.subject;
     }
 
     public T Value => this.subject.Value;
 
     public void OnNext(T value)
     {
-        lock (this.lockObject)
-        {
-            if (this.publishOnlyChanges && EqualityComparer<T>.Default.Equals(this.subject.Value, value))
-                return;
+        if (this.publishOnlyChanges && EqualityComparer<T>.Default.Equals(this.subject.Value, value))
+            return;
 
-            this.subject.OnNext(value);
-        }
+        this.subject.OnNext(value);
     }
 
-    public void OnNextCurrent()
-    {
-        lock (this.lockObject)
-        {
-            this.subject.OnNext(this.subject.Value);
-        }
-    }
+    public void OnNextCurrent() => this.subject.OnNext(this.subject.Value);
 
     public void OnError(Exception error) => this.subject.OnError(error);
 
