@@ -18,7 +18,7 @@ namespace JalneTec.RalriTia.Models
         
         public JobTypes Type { get; set; }
        
-        public JobStatuses Status { get; set; }
+        public BackgroundJobStatuses Status { get; set; }
 
         public Task Task { get; set; }
         

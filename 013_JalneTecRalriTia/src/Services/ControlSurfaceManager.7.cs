@@ -120,7 +120,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 oscHoldTracker.TryBeginHold(
                     assignment.ControlSurfaceAssignmentId,
                     onProgress: _ => { /* OSC has no motorized progress feedback to drive */ },
-                    commit: async () => await this.storageManager.ProcessTriggerAction(assignment.Action!, ControlValueOrigins.Surface(surface.ControlSurfaceId), surface.ControlSurfaceId));
+                    onConfirmed: async () => await this.storageManager.ProcessTriggerAction(assignment.Action!, ControlValueOrigins.Surface(surface.ControlSurfaceId), surface.ControlSurfaceId));
                 return;
             }
             else

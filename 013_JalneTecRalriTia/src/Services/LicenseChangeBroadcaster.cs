@@ -50,7 +50,7 @@ public class LicenseChangeBroadcaster : IHostedService
         {
             // Every connected browser receives the current basic-license flag, read at send time
             // rather than taken from the notification.
-            await hubContext.Clients.All.SendAsync(SignalRName, new DataView<bool>(configManager.IsBasicLicense));
+            await hubContext.Clients.All.SendAsync(SignalRName, new Models.SingleValue<bool>(configManager.IsBasicLicense));
         }
         catch (Exception ex)
         {

@@ -169,7 +169,7 @@ namespace JalneTec.RalriTia.Services
               }
                 // Tell the connected clients now
                 if (hubContext != null)
-                    await hubContext.Clients.All.SendAsync(SignalRName, new dx<bool>(Hidden));
+                    await hubContext.Clients.All.SendAsync(SignalRName, new Models.SingleValue<bool>(Hidden));
             }
             catch (Exception ex)
             {
