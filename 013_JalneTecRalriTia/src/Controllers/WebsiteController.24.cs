@@ -43,7 +43,7 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="user">User opening the page</param>
         /// <param name="isSave">That this method is called for a save and not for pageload</param>
         /// <returns>List of settings on the webpage</returns>
-        private async Task<(SettingsHandler handler, List<SettingHeaderModel> settingModels)> GetSettingsList(User user, bool isSave)
+        private async Task<(SettingsHandler handler, List<SettingHeaderModel> settingModels)> GetSettingsList(User user, bool isSave = false)
         {
             var mainList = new List<SettingHeaderModel>();
             NetworkInterfaceSettings netSettings = await ioManager.GetNetworkSettings().ConfigureAwait(false);
