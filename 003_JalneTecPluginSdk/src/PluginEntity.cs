@@ -23,6 +23,19 @@ public enum PluginEntityKind
 
     /// <summary>A number the host lets the operator enter within optional bounds.</summary>
     Number,
+
+    /// <summary>Something the host starts, such as a cue, sound or timeline; a scene.</summary>
+    Activation,
+
+    /// <summary>A one-shot action the host shows as a button.</summary>
+    Action,
+
+    /// <summary>The names the server's catalog uses for the kinds above.</summary>
+    Level = Slider,
+    Choice = Combo,
+    Enum = Combo,
+    Flag = Toggle,
+    Scene = Activation,
 }
 
 /// <summary>
@@ -121,6 +134,12 @@ public enum PluginEntityCommandType
 
     /// <summary>Set a number entry's value.</summary>
     SetNumber,
+
+    /// <summary>Fire a one-shot action once.</summary>
+    OneShot,
+
+    /// <summary>The server catalog's name for switching off.</summary>
+    Clear = TurnOff,
 }
 
 /// <summary>
