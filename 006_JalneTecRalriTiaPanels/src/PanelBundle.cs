@@ -16,8 +16,8 @@ public sealed record PanelBundleContent(PanelDocument Document, IReadOnlyList<Pa
 /// </summary>
 public static class PanelBundle
 {
-    public const string DocumentEntry = "panel.json";
-    public const string AssetFolder = "images/";
+    private const string DocumentEntry = "panel.json";
+    private const string AssetFolder = "images/";
 
     /// <summary>
     /// The name when it is a plain file name that stays inside the folder it is combined with,
