@@ -961,7 +961,7 @@ namespace JalneTec.RalriTia.Services
                 return "Sig-Net is an experimental feature: turn on Experimental Features in Settings > Advanced first.";
 
             var result = GetSigNetState().Onboard(passphrase ?? string.Empty);
-            if (result != PassphraseValidationResult.Ok)
+            if (result != PassphraseValidationResult.Valid)
                 return PassphraseValidator.GetMessage(result);
 
             InitializeOutputs();
