@@ -29,6 +29,24 @@ namespace JalneTec.RalriTia.Common
         WindowsGeneric,
 
         /// <summary>Running in a macOS .app bundle.</summary>
-        MacOS
+        MacOS,
+
+        /// <summary>Names the server uses for the dedicated device on balenaOS (the built-in hardware).</summary>
+        BalenaOS = LinuxBalena,
+        Balena = LinuxBalena,
+        IsBalena = LinuxBalena,
+        Device = LinuxBalena,
+        BuiltIn = LinuxBalena,
+        Property = LinuxBalena,
+        Host = LinuxBalena,
+        Collapsed = LinuxBalena,
+
+        /// <summary>Names the server uses for the other deployments.</summary>
+        Snap = LinuxSnap,
+        ClickOnce = WindowsClickOnce,
+        WindowsInstalled = WindowsVelopack,
+        WindowsNative = WindowsVelopack,
+        WindowsDocker = WindowsGeneric,
+        MacOSUnsigned = MacOS
     }
 }
