@@ -20,6 +20,8 @@ namespace JalneTec.RalriTia.Models
        
         public BackgroundJobStatuses Status { get; set; }
 
+        public int PercentComplete { get; set; }
+
         public Task Task { get; set; }
         
         /// <summary>

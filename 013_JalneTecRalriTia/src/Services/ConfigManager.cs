@@ -93,6 +93,42 @@ namespace JalneTec.RalriTia.Services
         private IDisposable? serialHotplugSubscription;
 
         /// <summary>
+        /// Loads the host and output configuration from the data folder. A unit whose host
+        /// configuration file does not exist yet is on its first start; one configured with a Main
+        /// Unit address starts as a satellite, and stays one until it restarts.
+        /// </summary>
+        public ConfigManager(ILoggerFactory loggerFactory, PortOperationManager portOperationManager, IOutputManager outputManager,
+            WebServiceClient webServiceClient, IServiceProvider services)
+        {
+            this.loggerFactory = loggerFactory;
+            log = loggerFactory.CreateLogger<ConfigManager>();
+            this.portOperationManager = portOperationManager;
+            this.outputManager = outputManager;
+            this.webServiceClient = webServiceClient;
+            this.services = services;
+            jsonSettings = JsonSettings.GetDatabaseSerializerSettings();
+            hostConfig = new HostConfig(DataFolder);
+            outputConfig = new OutputConfig();
+            configUpdatedSubject = new Subject<bool>();
+            licenseNagRequestedSubject = new Subject<bool>();
+            licenseActivatedSubject = new Subject<bool>();
+            outputPortConflicts = new OutputPortConflicts();
+            serialOutputsLock = new object();
+            serialDeviceListChanged = new Subject<Unit>();
+            // The program ships no licence signing key, so no token verifies.
+            LicensePublicKeys = [];
+            connectionTransport = new Lazy<ILinkedUnitClientTransport>(() => services.GetRequiredService<ILinkedUnitClientTransport>());
+            localOperations = new Lazy<ILocalOperations>(() => services.GetRequiredService<ILocalOperations>());
+            deviceMonitorService = new Lazy<IDeviceMonitorService?>(() => services.GetService<IDeviceMonitorService>());
+
+            firstStart = !File.Exists(HostConfigFilename);
+            LoadHostConfig(false);
+            LoadOutputConfig(false);
+            startedAsSatellite = hostConfig.IsSatellite;
+            Current = this;
+        }
+
+        /// <summary>
         /// Pushes the current white-label state when it changes (license token or host-config toggle).
         /// </summary>
         private void PublishWhiteLabelState()
@@ -1415,10 +1451,12 @@ namespace JalneTec.RalriTia.Services
         public static (string, Dictionary<int, LicenseDeviceId>, DeviceId.DeviceIdManager) GetHardwareId()
         {
             var result = new Dictionary<int, LicenseDeviceId>();
+            DeviceId.DeviceIdBuilder? version1 = null;
 
             var deviceIdManager = new DeviceId.DeviceIdManager()
                 .AddBuilder(1, builder =>
                 {
+                    version1 = builder;
                     builder.AddMachineName()
                            .OnWindows(windows => windows
                                .AddProcessorId()
@@ -1439,6 +1477,13 @@ namespace JalneTec.RalriTia.Services
                            })
                            .OnMac(mac => mac.AddPlatformSerialNumber());
                 });
+
+            // Each version's id, with the components it was made from as its tags.
+            result[1] = new LicenseDeviceId
+            {
+                HardwareId = deviceIdManager.GetDeviceId(1),
+                Tags = version1!.Components.ToDictionary(x => x.Key, x => x.Value.GetValue() ?? string.Empty)
+            };
 
             return (deviceIdManager.GetDeviceId(), result, deviceIdManager);
         }

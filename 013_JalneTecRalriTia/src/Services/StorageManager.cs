@@ -145,6 +145,90 @@ namespace JalneTec.RalriTia.Services
         public const string PanelsContentKindPrefix = "Panels:";
         private readonly Subject<string> panelUpdatedSubject;
 
+        /// <summary>
+        /// Hands itself and the music and metronome sources to the fixture manager, sets up the
+        /// scheduler and the caches, and starts the loops that push state, modifiers, player,
+        /// recorder and fixture control status to the web clients until it is disposed.
+        /// </summary>
+        public StorageManager(ILoggerFactory loggerFactory, IConfigManager configManager, PortOperationManager portOperationManager,
+            IScheduler scheduler, IOutputManager outputManager, IEnumerable<IPeripheralDeviceScanner> peripheralDeviceScanners,
+            IFixtureManager fixtureManager, IAudioManager audioManager, IMessageServer messageServer, IExtConnManager extConnManager,
+            IIoManager ioManager, IServerOperations serverOperations, ILocalOperations localOperations,
+            ILinkedUnitClientTransport connectionTransport, IHubContext<ConnectionHub> hubContext, IBackupManager backupManager,
+            IRecordManager recordManager, IMetronomeManager metronomeManager, IAudioTriggerManager audioTriggerManager,
+            IMusicSignalManager musicSignalManager, IServiceProvider serviceProvider)
+        {
+            this.loggerFactory = loggerFactory;
+            log = loggerFactory.CreateLogger<StorageManager>();
+            this.configManager = configManager;
+            this.portOperationManager = portOperationManager;
+            this.scheduler = scheduler;
+            this.outputManager = outputManager;
+            this.peripheralDeviceScanners = peripheralDeviceScanners;
+            this.fixtureManager = fixtureManager;
+            this.audioManager = audioManager;
+            this.messageServer = messageServer;
+            this.extConnManager = extConnManager;
+            this.ioManager = ioManager;
+            this.serverOperations = serverOperations;
+            this.localOperations = localOperations;
+            this.connectionTransport = connectionTransport;
+            this.hubContext = hubContext;
+            this.backupManager = backupManager;
+            this.recordManager = recordManager;
+            this.metronomeManager = metronomeManager;
+            this.audioTriggerManager = audioTriggerManager;
+            this.musicSignalManager = musicSignalManager;
+            this.serviceProvider = serviceProvider;
+
+            scheduleManager = new ScheduleManager(loggerFactory, RunSchedule,
+                new CachedSunTimeProvider(() => configManager.CurrentHostConfig.LocationCoordinates, () => configManager.CurrentHostConfig.DisplayTimeZoneInfo));
+            scheduleInfoSubject = new SubjectWithValue<string>(string.Empty);
+            emptyDatabaseSubject = new SubjectWithValue<bool>(false);
+            customMenuUpdatedSubject = new Subject<bool>();
+            contentChangedSubject = new Subject<string>();
+            fixtureInstanceUpdated = new Subject<FixtureInstance>();
+            musicShowsUpdatedSubject = new Subject<bool>();
+            panelUpdatedSubject = new Subject<string>();
+            zoneCache = new Dictionary<string, Zone>();
+            fixtureInstanceCache = new Dictionary<string, FixtureInstance>();
+            modifiedFixtures = new Dictionary<int, FixtureModifier>();
+            backgroundJobs = new List<BackgroundJob>();
+            databaseCache = new DatabaseCache();
+            userCache = new ConcurrentDictionary<int, (User, DateTime)>();
+            controlSurfaceActiveBanks = new Dictionary<int, int>();
+            outputMappingRebuildLock = new object();
+            cueRemapsInProgress = new ConcurrentDictionary<int, bool>();
+            webStatusModel = new WebStatusModel();
+            httpClient = HttpClientHelper.CreateClient();
+
+            stateChanged = new ManualResetEvent(false);
+            modifierChanged = new ManualResetEvent(false);
+            playerStatusForcedUpdate = new AutoResetEvent(false);
+            currentServerState = new CurrentServerState(() => stateChanged.Set());
+            currentStateChangedSubject = new SubjectWithValue<CurrentServerState>(currentServerState);
+
+            if (fixtureManager is FixtureManager manager)
+            {
+                manager.StorageManager = this;
+                manager.MetronomeManager = metronomeManager;
+                manager.AudioTriggerManager = audioTriggerManager;
+                manager.MusicSignalManager = musicSignalManager;
+            }
+
+            cts = new CancellationTokenSource();
+            fixtureControlStatusIntervalMs = 1000;
+            stateSender = RunLoop(StateSenderCallback);
+            modifierSender = RunLoop(ModifierSenderCallback);
+            playerStatusSender = RunLoop(PlayerStatusSenderCallback);
+            recorderStatusSender = RunLoop(RecorderStatusSenderCallback);
+            fixtureControlStatusSender = RunLoop(FixtureControlStatusSenderCallback);
+        }
+
+        /// <summary>The loops block on wait handles, so each gets a thread of its own.</summary>
+        private static Task RunLoop(Func<Task> loop) =>
+            Task.Factory.StartNew(loop, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
+
         public Task<IList<ColorPalette>> ListColorPalettes() => serverOperations.ListColorPalettes();
         public Task<ColorPalette> GetColorPalette(int colorPaletteId) => serverOperations.GetColorPalette(colorPaletteId);
         public Task<ColorPalette> GetColorPaletteByCode(string code) => serverOperations.GetColorPaletteByCode(code);
@@ -433,12 +517,12 @@ namespace JalneTec.RalriTia.Services
                 {
                     try
                     {
-                        job.CompletedResult = await task(job.CancellationTokenSource.Token);
+                        job.Result = await task(job.Cancel.Token);
                         job.Status = CheckCancelledStatus(job, BackgroundJobStatuses.Completed);
                     }
                     catch (Exception ex)
                     {
-                        job.ErrorMessage = ex.ToString();
+                        job.Result = ex.ToString();
                         job.Status = BackgroundJobStatuses.Error;
                     }
                     finally
@@ -461,6 +545,43 @@ namespace JalneTec.RalriTia.Services
             }
 
             return job.JobId;
+        }
+
+        /// <summary>A job whose cancellation was asked for ends as Cancelled, whatever it returned.</summary>
+        private static BackgroundJobStatuses CheckCancelledStatus(BackgroundJob job, BackgroundJobStatuses status) =>
+            job.Cancel.IsCancellationRequested ? BackgroundJobStatuses.Cancelled : status;
+
+        /// <summary>
+        /// Sends the job's status to its connection (to every client when it has none) at once,
+        /// rather than at the next two-second report. A final report also retires the job.
+        /// </summary>
+        private async Task SendBackgroundJobUpdated(BackgroundJob job, bool final)
+        {
+            JobStatusModel status = new()
+            {
+                JobId = job.JobId,
+                JobType = job.Type.ToString(),
+                JobStatus = job.Status.ToString(),
+                Result = job.Result
+            };
+            lock (lockObject)
+            {
+                job.LastNotify ??= System.Diagnostics.Stopwatch.StartNew();
+                job.LastNotify.Restart();
+                if (final)
+                    backgroundJobs.Remove(job);
+            }
+            try
+            {
+                if (string.IsNullOrEmpty(job.SignalConnectionId))
+                    await hubContext.Clients.All.SendAsync("JobStatus", status);
+                else
+                    await hubContext.Clients.Client(job.SignalConnectionId).SendAsync("JobStatus", status);
+            }
+            catch (Exception ex)
+            {
+                log.LogWarning(ex, "Failed to send the status of job {JobId}: {Message}", job.JobId, ex.Message);
+            }
         }
     }
 }
