@@ -1,7 +1,5 @@
 using JalneTec.RalriTia.Common;
-using JalneTec.Globals;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.Shared.Classes;
 
 namespace JalneTec.RalriTia.BusinessObject
 {

@@ -1,5 +1,4 @@
 using JalneTec.RalriTia.Common;
-using JalneTec.RalriTia.FixtureLibrary;
 using Newtonsoft.Json;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;

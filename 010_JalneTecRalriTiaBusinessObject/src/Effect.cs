@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JalneTec.RalriTia.Contract;
 
 namespace JalneTec.RalriTia.BusinessObject;
 

@@ -1,4 +1,3 @@
-using JalneTec.RalriTia.BusinessObject.Base;
 
 namespace JalneTec.RalriTia.BusinessObject;
 

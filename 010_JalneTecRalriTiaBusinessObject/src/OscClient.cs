@@ -1,6 +1,5 @@
 namespace JalneTec.RalriTia.BusinessObject;
 
-using JalneTec.RalriTia.BusinessObject.Base;
 
 /// <summary>
 /// A remote OSC sender and where feedback to it goes.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using UsefulDotNet.LoggingExtensions;
 using JalneTec.WelvaLio.Contract;
 
 namespace JalneTec.RalriTia.BusinessObject

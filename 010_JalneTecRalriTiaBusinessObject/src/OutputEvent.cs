@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using Humanizer;
-using UsefulDotNet.LoggingExtensions;
 
 namespace JalneTec.RalriTia.BusinessObject
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 

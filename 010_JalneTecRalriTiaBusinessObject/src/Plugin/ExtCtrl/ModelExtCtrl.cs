@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using JalneTec.Contract;
 using Newtonsoft.Json;
 
 namespace JalneTec.RalriTia.BusinessObject.Plugin.ExtCtrl;

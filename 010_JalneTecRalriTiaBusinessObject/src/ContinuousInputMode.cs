@@ -1,0 +1,10 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>How a continuous input reports its value.</summary>
+    public enum ContinuousInputMode
+    {
+        Buttons,
+        Relative,
+        Rotation
+    }
+}

@@ -1,0 +1,12 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The family of a control surface.</summary>
+    public enum ControlSurfaceType
+    {
+        Unknown,
+        KeyDigital,
+        MidiKeypad,
+        Osc,
+        StreamDeck
+    }
+}

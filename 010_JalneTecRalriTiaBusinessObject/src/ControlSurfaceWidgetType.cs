@@ -1,0 +1,12 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The kind of widget in a control surface section.</summary>
+    public enum ControlSurfaceWidgetType
+    {
+        Button,
+        Buttons,
+        Encoder,
+        Slider,
+        TriggerSection
+    }
+}

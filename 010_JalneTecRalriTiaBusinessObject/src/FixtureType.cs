@@ -1,0 +1,12 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The kind of fixture a profile describes.</summary>
+    public enum FixtureType
+    {
+        ArrayPixelBar,
+        Haze,
+        LED,
+        Matrix,
+        Smoke
+    }
+}

@@ -1,0 +1,9 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The kind of a network adapter.</summary>
+    public enum NetworkAdapterKind
+    {
+        Ethernet,
+        Wifi
+    }
+}

@@ -1,0 +1,26 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The kind of output an output event sends.</summary>
+    public enum OutputEventTypes
+    {
+        ArtNet,
+        ArtNetSend,
+        DigitalOutput,
+        DmxChannel,
+        DMXOutput,
+        DmxSerial,
+        EnttecDmxUsbPro,
+        HTTP,
+        MQTT,
+        OSC,
+        Plugin,
+        RS232,
+        sACN,
+        SACNInput,
+        SatelliteUnit,
+        TCP,
+        TcpSend,
+        UDP,
+        UdpSend
+    }
+}

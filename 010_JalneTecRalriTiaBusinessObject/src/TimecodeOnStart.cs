@@ -1,0 +1,11 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>What a timeline does when timecode starts.</summary>
+    public enum TimecodeOnStart
+    {
+        AutoStart,
+        Ignore,
+        PlayAndStop,
+        SYNC
+    }
+}
