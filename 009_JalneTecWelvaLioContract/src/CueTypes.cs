@@ -8,4 +8,6 @@ public enum CueTypes
     Unknown,
     Capture,
     DmxSnapshot,
+    /// <summary>A capture recorded by hand; stored like Capture.</summary>
+    Manual,
 }

@@ -34,4 +34,17 @@ public enum StreamPortTypes
 
     [Description("Sig-Net")]
     SigNet,
+
+    [Description("sACN input")]
+    sACNInput,
+
+    [Description("Art-Net input")]
+    ArtNetInput,
+
+    /// <summary>An FTDI-based Open DMX USB interface.</summary>
+    [Description("Open DMX USB")]
+    FtdiOpen,
+
+    [Description("DMXking ultraDMX Pro")]
+    DmxKingUsbPro,
 }

@@ -101,6 +101,9 @@ namespace JalneTec.RalriTia.BusinessObject
         /// Toggle the strobe effect
         /// </summary>
         Strobe,
+        ShowCode,
+        ShowName,
+        TriggerAction,
     }
 
     /// <summary>

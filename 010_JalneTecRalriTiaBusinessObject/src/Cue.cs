@@ -10,13 +10,13 @@ namespace JalneTec.RalriTia.BusinessObject
         // Capture cues may ship as .cap.zst, static cues as .dmx.
         public static string GetCueFileName(int cueId, CueTypes cueType)
         {
-            // Manual and CaptureCommand share the .cap extension, e.g. cue 42 gives "42.cap"; this
+            // Manual and Capture share the .cap extension, e.g. cue 42 gives "42.cap"; this
             // test must match IsCapture.
-            if (cueType == CueTypes.Manual || cueType == CueTypes.CaptureCommand)
+            if (cueType == CueTypes.Manual || cueType == CueTypes.Capture)
             {
                 return $"{cueId}.cap";
             }
-            else if (cueType == CueTypes.SimpleDmxCommand)
+            else if (cueType == CueTypes.DmxSnapshot)
             {
                 return $"{cueId}.dmx";
             }
@@ -32,7 +32,7 @@ namespace JalneTec.RalriTia.BusinessObject
         {
             // Always the capture name plus ".zst", e.g. cue 42 gives "42.cap.zst", whatever the
             // cue's type.
-            return GetCueFileName(cueId, CueTypes.CaptureCommand) + CompressedCaptureExtension;
+            return GetCueFileName(cueId, CueTypes.Capture) + CompressedCaptureExtension;
         }
 
         // Compressed container only where it applies.
@@ -81,7 +81,7 @@ namespace JalneTec.RalriTia.BusinessObject
 
         private static bool IsCapture(CueTypes cueType)
         {
-            return cueType == CueTypes.Manual || cueType == CueTypes.CaptureCommand;
+            return cueType == CueTypes.Manual || cueType == CueTypes.Capture;
         }
 
         public static string GetWaveformFileName(int cueId)
@@ -211,7 +211,7 @@ namespace JalneTec.RalriTia.BusinessObject
         private string GetDurationText(Milliseconds input)
         {
             // Static DMX cues have no running length, so they always show infinity.
-            if (CueType == CueTypes.SimpleDmxCommand)
+            if (CueType == CueTypes.DmxSnapshot)
             {
                 return "∞";
             }

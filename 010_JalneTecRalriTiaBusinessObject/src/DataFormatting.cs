@@ -75,7 +75,7 @@ namespace JalneTec.RalriTia.BusinessObject
             {
                 StreamPortTypes.ArtNet => "Art-Net",
                 StreamPortTypes.sACN => "sACN / E1.31",
-                StreamPortTypes.DMXSerial => "DMX Serial",
+                StreamPortTypes.DmxSerial => "DMX Serial",
                 StreamPortTypes.KiNet => "KiNet",
                 StreamPortTypes.SigNet => "Sig-Net",
                 _ => "Unknown",

@@ -732,10 +732,10 @@ public abstract class EffectGenerator
 					Options = new List<EffectParameterOption>
 					{
 						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.Internal, Label = "Internal" },
-						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.Beat, Label = "Reset on Downbeat" },
-						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.BarSync, Label = "One Cycle Per Bar" },
-						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.AudioTrigger, Label = "Reset on Audio Trigger" },
-						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.ExternalTrigger, Label = "Reset on External Trigger" }
+						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.ResetOnDownbeat, Label = "Reset on Downbeat" },
+						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.OneCyclePerBar, Label = "One Cycle Per Bar" },
+						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.ResetOnAudioTrigger, Label = "Reset on Audio Trigger" },
+						new EffectParameterOption() { Value = (int)RampUpDownEffect.RampSyncMode.ResetOnExternalTrigger, Label = "Reset on External Trigger" }
 					}
 				}
 			},
@@ -786,10 +786,10 @@ public abstract class EffectGenerator
 					Options = new List<EffectParameterOption>
 					{
 						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.Internal, Label = "Internal" },
-						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.Beat, Label = "Reset on Downbeat" },
-						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.BarSync, Label = "One Cycle Per Bar" },
-						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.AudioTrigger, Label = "Reset on Audio Trigger" },
-						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.ExternalTrigger, Label = "Reset on External Trigger" }
+						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.ResetOnDownbeat, Label = "Reset on Downbeat" },
+						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.OneCyclePerBar, Label = "One Cycle Per Bar" },
+						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.ResetOnAudioTrigger, Label = "Reset on Audio Trigger" },
+						new EffectParameterOption() { Value = (int)SinusEffect.SinusSyncMode.ResetOnExternalTrigger, Label = "Reset on External Trigger" }
 					}
 				}
 			},
@@ -894,10 +894,10 @@ public abstract class EffectGenerator
 					Options = new List<EffectParameterOption>
 					{
 						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.Internal, Label = "Internal" },
-						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.Beat, Label = "Reset on Downbeat" },
-						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.BarSync, Label = "One Breath Per Bar" },
-						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.AudioTrigger, Label = "Reset on Audio Trigger" },
-						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.ExternalTrigger, Label = "Reset on External Trigger" }
+						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.ResetOnDownbeat, Label = "Reset on Downbeat" },
+						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.OneBreathPerBar, Label = "One Breath Per Bar" },
+						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.ResetOnAudioTrigger, Label = "Reset on Audio Trigger" },
+						new EffectParameterOption() { Value = (int)BreathingEffect.BreathingSyncMode.ResetOnExternalTrigger, Label = "Reset on External Trigger" }
 					}
 				}
 			},
@@ -955,8 +955,8 @@ public abstract class EffectGenerator
 					{
 						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.SingleInternal, Label = "Single - Internal" },
 						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.DoubleInternal, Label = "Double - Internal" },
-						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.BeatOnce, Label = "Metronome - Downbeat" },
-						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.BeatOnceStep, Label = "Metronome - All Beats" },
+						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.MetronomeDownbeat, Label = "Metronome - Downbeat" },
+						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.MetronomeAllBeats, Label = "Metronome - All Beats" },
 						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.AudioTrigger, Label = "Audio Trigger" },
 						new EffectParameterOption() { Value = (int)PulseEffect.PulseMode.ExternalTrigger, Label = "External Trigger" }
 					}
@@ -1059,12 +1059,12 @@ public abstract class EffectGenerator
 					Options = new List<EffectParameterOption>
 					{
 						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.Internal, Label = "Internal" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.Beat, Label = "Reset on Downbeat" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.BeatStep, Label = "Step on Downbeat" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.BeatOnce, Label = "Step on All Beats" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.AudioTrigger, Label = "Step on Audio Trigger" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.ExternalTrigger, Label = "Step on External Trigger" },
-						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.SectionChange, Label = "Step on Section Change" }
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.ResetOnDownbeat, Label = "Reset on Downbeat" },
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.StepOnDownbeat, Label = "Step on Downbeat" },
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.StepOnAllBeats, Label = "Step on All Beats" },
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.StepOnAudioTrigger, Label = "Step on Audio Trigger" },
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.StepOnExternalTrigger, Label = "Step on External Trigger" },
+						new EffectParameterOption() { Value = (int)ChaserEffect.ChaserSyncMode.StepOnSectionChange, Label = "Step on Section Change" }
 					}
 				}
 			},
@@ -1101,7 +1101,7 @@ public abstract class EffectGenerator
 					{
 						new EffectParameterOption() { Value = (int)SpectrumEffect.SpectrumShape.Forward, Label = "Forward (Bass First)" },
 						new EffectParameterOption() { Value = (int)SpectrumEffect.SpectrumShape.Backward, Label = "Backward (Bass Last)" },
-						new EffectParameterOption() { Value = (int)SpectrumEffect.SpectrumShape.Center, Label = "Center Out (Bass in the Middle)" }
+						new EffectParameterOption() { Value = (int)SpectrumEffect.SpectrumShape.CenterOut, Label = "Center Out (Bass in the Middle)" }
 					}
 				},
 				new EffectParameterInfo() { Name = "spread", Label = "Spread", DefaultValue = 1.0 / 6, Min = 0.01, Max = 1, Step = 0.001 },
@@ -1141,8 +1141,8 @@ public abstract class EffectGenerator
 					Options = new List<EffectParameterOption>
 					{
 						new EffectParameterOption() { Value = (int)OnsetFlashEffect.FlashShape.All, Label = "All Fixtures" },
-						new EffectParameterOption() { Value = (int)OnsetFlashEffect.FlashShape.Random, Label = "Random Fixture" },
-						new EffectParameterOption() { Value = (int)OnsetFlashEffect.FlashShape.Walk, Label = "Run Left to Right" }
+						new EffectParameterOption() { Value = (int)OnsetFlashEffect.FlashShape.RandomFixture, Label = "Random Fixture" },
+						new EffectParameterOption() { Value = (int)OnsetFlashEffect.FlashShape.Run, Label = "Run Left to Right" }
 					}
 				},
 				new EffectParameterInfo() { Name = "decay", Label = "Decay", DefaultValue = 0.4, Min = 0, Max = 1, Step = 0.01 },

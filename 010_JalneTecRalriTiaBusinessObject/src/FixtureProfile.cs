@@ -80,7 +80,7 @@ namespace JalneTec.RalriTia.BusinessObject
                     }
                 }
             }
-            return cache.TryGetValue(personalityName ?? string.Empty, out var p) ? p : null;
+            return cache.TryGetValue(personalityName ?? string.Empty, out var found) ? found : null;
         }
         // DMX writers take Span<byte> so callers can pass a span directly backed by
         // a slice of a larger buffer (no copy), or stackalloc scratch space, or the

@@ -34,7 +34,7 @@ public static class LicenseTiers
     public static LicensedFeature? RequiredFeature(TriggerActionTypes actionType) => actionType switch
     {
         TriggerActionTypes.Timeline => LicensedFeature.Timelines,
-        TriggerActionTypes.Music or TriggerActionTypes.ShowCode or TriggerActionTypes.ShowName => LicensedFeature.MusicMode,
+        TriggerActionTypes.MusicMode or TriggerActionTypes.ShowCode or TriggerActionTypes.ShowName => LicensedFeature.MusicMode,
         _ => null,
     };
 

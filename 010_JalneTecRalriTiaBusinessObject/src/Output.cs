@@ -99,11 +99,11 @@ namespace JalneTec.RalriTia.BusinessObject
             {
                 switch (status)
                 {
-                    case OutputStatuses.NotConnected:
+                    case OutputStatuses.NotOperational:
                         return "Not Operational";
                     case OutputStatuses.Conflict:
                         return "Configuration Conflict";
-                    case OutputStatuses.Disconnected:
+                    case OutputStatuses.Unavailable:
                         return "Unavailable";
                     case OutputStatuses.RoutingConflict:
                         return "Routing Conflict";

@@ -23,7 +23,7 @@ namespace JalneTec.RalriTia.BusinessObject
         [JsonIgnore]
         public int OutputFrequencyInt { get => (int)OutputFrequency; set => OutputFrequency = value; }
 
-        public EndOfDataOperations EndOfDataOperation { get; set; } = EndOfDataOperations.RemainAsLastSent;
+        public EndOfDataOperations EndOfDataOperation { get; set; } = EndOfDataOperations.RepeatLast;
         public byte FixtureControlPriority { get; set; } = 100;
         /// <summary>
         /// The byte cast wraps instead of clamping: 300 becomes 44, and 44 then passes Validate's
