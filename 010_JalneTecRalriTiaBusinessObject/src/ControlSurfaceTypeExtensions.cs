@@ -44,7 +44,7 @@ public static class ControlSurfaceTypeExtensions
 
     // Seed the surface type from the transport chosen at creation, so the
     // editor can default to a matching wire format.
-    public static ControlSurfaceType FromTransport(ControlSurfaceTransport transport)
+    public static ControlSurfaceType FromTransport(this ControlSurfaceTransport transport)
     {
         // Any transport not listed here, including every MIDI variant, maps to MidiKeypad, so a
         // newly added non-MIDI transport must be given its own arm or it will seed the wrong type.

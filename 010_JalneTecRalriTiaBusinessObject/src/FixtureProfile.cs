@@ -12,6 +12,10 @@ namespace JalneTec.RalriTia.BusinessObject
         [System.Text.Json.Serialization.JsonIgnore]
         public int FixtureProfileId { get; set; }
 
+        /// <summary>A profile contributed by a plugin; these have negative ids.</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public bool IsPluginProfile => FixtureProfileId < 0;
+
         [System.Text.Json.Serialization.JsonIgnore]
         public string ExternalId { get; set; }
         [System.Text.Json.Serialization.JsonIgnore]

@@ -30,7 +30,7 @@ public static class FixtureTypeExtensions
     /// Safe inverse of <see cref="ToWireName{T}"/>. Rejects numeric strings and
     /// anything that doesn't resolve to a defined enum member.
     /// </summary>
-    public static TEnum? ParseWireName<TEnum>(string? value)
+    public static TEnum? ParseWireName<TEnum>(this string? value)
         where TEnum : struct, Enum
     {
         if (string.IsNullOrWhiteSpace(value)) return null;

@@ -1,0 +1,10 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>Where a backup is written.</summary>
+    public enum BackupDestinationTypes
+    {
+        Device,
+        File,
+        Cloud
+    }
+}
