@@ -10,7 +10,7 @@ namespace JalneTec.RalriTia.BusinessObject
     {
         public FixtureChannelRangeInt() { }
 
-        public FixtureChannelRangeInt(FixtureFunctions function, FixtureRange range, bool isFine)
+        public FixtureChannelRangeInt(FixtureFunctions function, FixtureRange range, bool isFine = false)
         {
             Function = function;
             Range = range;
