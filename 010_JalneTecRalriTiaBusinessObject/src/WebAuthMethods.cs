@@ -10,6 +10,8 @@ namespace JalneTec.RalriTia.BusinessObject
         /// <summary>Username + PIN: explicit username is required plus PIN as the password.</summary>
         Pin,
         /// <summary>Username + real password: explicit username is required plus the user's enabled web password as the password.</summary>
-        Password
+        Password,
+        /// <summary>Password login switched off; a stored password hash is cleared.</summary>
+        None
     }
 }
