@@ -3,10 +3,10 @@ namespace JalneTec.RalriTia.BusinessObject
     /// <summary>The state of a peripheral device.</summary>
     public enum PeripheralDeviceStatuses
     {
+        Disconnected,
         AuthError,
         AuthFailed,
         Connected,
-        Disconnected,
         Healthy,
         Offline,
         Present
