@@ -6,6 +6,9 @@ public enum ReceiveDataKind
     /// <summary>DMX level data.</summary>
     Levels = 0,
 
+    /// <summary>DMX data: the levels.</summary>
+    Data = Levels,
+
     /// <summary>Synchronisation data.</summary>
     Sync,
 }

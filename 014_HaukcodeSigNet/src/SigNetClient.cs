@@ -187,9 +187,13 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 	/// <summary>
 	/// Start the device: open sockets, start a Session and send the boot notification.
 	/// </summary>
-	public SigNetClient(SigNetKeys keys, Tuid tuid, SigNetDeviceInfo deviceInfo, ISessionIdStore sessionIdStore, IPAddress localAddress, string scope = SigNetUri.DefaultScope, int port = DefaultPort)
-		: base(port, CheckArguments(keys, tuid, deviceInfo, sessionIdStore, localAddress, scope, port))
+	/// <param name="channelWriter">Receives the levels and syncs of subscribed universes</param>
+	/// <param name="channelWriterComplete">Called once when the client stops receiving</param>
+	public SigNetClient(SigNetKeys keys, Tuid tuid, SigNetDeviceInfo deviceInfo, ISessionIdStore sessionIdStore, IPAddress localAddress, Func<ReceiveDataPacket, Task> channelWriter, Action channelWriterComplete, string scope = SigNetUri.DefaultScope, int port = DefaultPort, int senderCount = 1, int replayTableCapacity = ReplayProtection.MinimumCapacity)
+		: base(port, CheckArguments(keys, tuid, deviceInfo, sessionIdStore, localAddress, scope, port), DeliveryRelay.Create(channelWriter, out var deliveryRelay), channelWriterComplete, senderCount)
 	{
+		relay = deliveryRelay;
+		verifier = new SigNetPacketVerifier(keys, scope, tuid, new ReplayProtection(replayTableCapacity));
 		this.keys = keys;
 		Tuid = tuid;
 		Scope = scope;
@@ -269,7 +273,10 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 	/// <summary>The security scope, identically configured on all devices (spec 8.3.1)</summary>
 	public string Scope { get; }
 	/// <summary>The local endpoint</summary>
-	public IPEndPoint LocalEndPoint => localEndPoint;
+	public new IPEndPoint LocalEndPoint => localEndPoint;
+
+	/// <summary>The transport's name in source names and URIs</summary>
+	public string TransportScheme => SigNetUri.Prefix;
 	private volatile SigNetDeviceInfo deviceInfo;
 
 	/// <summary>The device identity, status and endpoint configuration this device replies with</summary>
@@ -387,7 +394,8 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 		listenSocket.ReceiveBufferSize = ReceiveBufferSize;
 		Network.Utils.SetSocketOptions(listenSocket);
 
-		listenSocket.Bind(new IPEndPoint(IPAddress.Any, localEndPoint.Port));
+		// Runs from the base constructor, before localEndPoint is set
+		listenSocket.Bind(new IPEndPoint(IPAddress.Any, base.LocalEndPoint.Port));
 
 		if (RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
 			membershipSockets = new List<Socket>();
@@ -1222,7 +1230,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 		var result = verifier.Verify(buffer, receivePacket, out var path);
 		CountVerifyResult(result);
 
-		if (result != VerifyResult.Ok) {
+		if (result != VerifyResult.Accepted) {
 			ReportRejected(result, sourceIP.Address);
 			return null;
 		}

@@ -33,7 +33,7 @@ public sealed record SigNetDeviceInfo
     /// An empty list by default, so a device with no declared endpoints still yields a valid, empty
     /// table.
     /// </summary>
-    public IReadOnlyList<SigNetEndpointInfo> Endpoints { get; init; } = Array.Empty<SigNetEndpointInfo>();
+    public IReadOnlyList<SigNetEndpointInfo> Endpoints { get; set; } = Array.Empty<SigNetEndpointInfo>();
 
     public SigNetDeviceInfo(uint soemCode, string modelName, string deviceLabel)
     {

@@ -104,6 +104,35 @@ public enum SigNetRoles : uint
 
     /// <summary>Open mode is supported.</summary>
     OpenModeSupported = 128,
+
+    /// <summary>Sends levels: the sender role.</summary>
+    Source = Sender,
+
+    /// <summary>Receives levels: the node role.</summary>
+    Sink = Node,
+
+    /// <summary>Receives levels: the node role.</summary>
+    Receiver = Node,
+
+    /// <summary>Is managed (answers polls and queries): the node role.</summary>
+    ControlReceiver = Node,
+}
+
+/// <summary>The state of an endpoint reported in its status property.</summary>
+[Flags]
+public enum EndpointStatus : uint
+{
+    /// <summary>Nothing received or sent.</summary>
+    Idle = 0,
+
+    /// <summary>An input receives at least one source.</summary>
+    ReceiveSource = 1,
+
+    /// <summary>The universe is owned: sent by this device, or received from a source.</summary>
+    UniverseOwner = 2,
+
+    /// <summary>More than one source, and the highest priority one is not the owner.</summary>
+    HighestPriorityNotOwner = 4,
 }
 
 /// <summary>Outcome of decoding a TID resource URI.</summary>

@@ -73,6 +73,19 @@ public static partial class SigNetMulticast
         _ => throw new ArgumentException($"No multicast address for {path.Resource}", nameof(path)),
     };
 
+    /// <summary>
+    /// The IPv6 group of an IPv4 SigNet group: the IPv4 address in the low 32 bits of ff18::/96
+    /// (site-local scope), so 239.254.0.1 becomes ff18::efe:1.
+    /// </summary>
+    public static IPAddress ToIpv6(IPAddress group)
+    {
+        var bytes = new byte[16];
+        bytes[0] = 0xFF;
+        bytes[1] = 0x18;
+        group.MapToIPv4().GetAddressBytes().CopyTo(bytes, 12);
+        return new IPAddress(bytes);
+    }
+
     internal static void CheckUniverse(ushort universe)
     {
         // Valid universes are 1–63999. Both 0 and values above 63999 throw before any folding

@@ -215,19 +215,4 @@ namespace Haukcode.SigNet
         internal static bool IsUnreserved(int c) =>
             c is (>= 'A' and <= 'Z') or (>= 'a' and <= 'z') or (>= '0' and <= '9') or '-' or '.' or '_' or '~';
     }
-
-    public enum SigNetUriParseResult
-    {
-        Ok,
-        /// <summary>Not a SigNet datagram at all (no "sig-net" first segment) — ignore it.</summary>
-        NotSigNet,
-        /// <summary>A different protocol version than v1.</summary>
-        UnsupportedVersion,
-        /// <summary>A SigNet datagram, but for a different scope than the receiver is bound to.</summary>
-        WrongScope,
-        /// <summary>A resource this protocol version doesn't know — such datagrams are ignored.</summary>
-        UnknownResource,
-        /// <summary>Right prefix and version, but not a path this implementation recognises.</summary>
-        Malformed,
-    }
 }

@@ -31,6 +31,18 @@ public enum QueryLevel : byte
 
     /// <summary>Extended report.</summary>
     Extended = 3,
+
+    /// <summary>Properties in every reply (heartbeat level).</summary>
+    Public = Heartbeat,
+
+    /// <summary>Endpoint configuration properties.</summary>
+    Private = Config,
+
+    /// <summary>Network and device detail (full report).</summary>
+    Secure = Full,
+
+    /// <summary>Diagnostic properties (extended report).</summary>
+    Info = Extended,
 }
 
 /// <summary>Security mode values carried in Sig-Net messages.</summary>
@@ -54,19 +66,6 @@ public enum UniverseCommand : byte
 
     /// <summary>Withdraw the universe from the endpoint.</summary>
     Leave = 2,
-}
-
-/// <summary>Outcome of walking a concatenated TLV array.</summary>
-public enum TlvValidationResult
-{
-    /// <summary>Every byte belongs to a well structured TLV.</summary>
-    Ok = 0,
-
-    /// <summary>The array ended before a declared length was satisfied.</summary>
-    Truncated,
-
-    /// <summary>A length field was invalid.</summary>
-    InvalidLength,
 }
 
 /// <summary>Outcome of parsing a received Sig-Net (CoAP) message.</summary>

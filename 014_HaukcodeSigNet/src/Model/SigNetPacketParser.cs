@@ -40,7 +40,7 @@ public static class SigNetPacketParser
         packet.MessageId = BinaryPrimitives.ReadUInt16BigEndian(data[2..]);
         // The header fields are stored before this check, so a rejected non-POST datagram still
         // exposes its code and message id.
-        if (packet.Code != SigNetCodes.Post) return SigNetParseResult.NotPost;
+        if (packet.Code != Coap.CodePost) return SigNetParseResult.NotPost;
 
         int position = 4 + tokenLength;
         if (position > data.Length) return SigNetParseResult.TooShort;
@@ -55,7 +55,7 @@ public static class SigNetPacketParser
         while (position < data.Length)
         {
             byte first = data[position];
-            if (first == SigNetCodes.OptionEndMarker)
+            if (first == Coap.PayloadMarker)
             {
                 position++;
                 // A payload marker followed by no bytes is a format error in CoAP, not an empty
@@ -87,10 +87,10 @@ public static class SigNetPacketParser
                 case 3:  // Uri-Host
                 case 7:  // Uri-Port
                     break;
-                case CoapOptions.UriPath:
+                case CoapOption.UriPath:
                     if (!packet.AddUriSegment(position, optionLength)) return SigNetParseResult.TooManyUriSegments;
                     break;
-                case CoapOptions.UriQuery:
+                case CoapOption.UriQuery:
                     // Too many queries reports the same result as too many path segments.
                     if (!packet.AddUriQuery(position, optionLength)) return SigNetParseResult.TooManyUriSegments;
                     break;

@@ -15,6 +15,57 @@ public static class SigNetPacketWriter
     /// </summary>
     public static int GetMaxLength(int payloadLength) => 274 + payloadLength;
 
+    /// <summary>
+    /// Writes a non-confirmable CoAP POST: the path as Uri-Path options, the security header options,
+    /// the authentication tag (HMAC-SHA256 with <paramref name="key"/> in mode 0, empty in open mode,
+    /// none for a beacon) and the payload. Returns the datagram length.
+    /// </summary>
+    public static int Write(Span<byte> destination, ushort messageId, in SigNetPath path, in SigNetSecurityHeader header, ReadOnlySpan<byte> payload, ReadOnlySpan<byte> key)
+    {
+        destination[0] = (byte)((Coap.Version << 6) | (Coap.TypeNonConfirmable << 4));
+        destination[1] = Coap.CodePost;
+        BinaryPrimitives.WriteUInt16BigEndian(destination[2..], messageId);
+        int position = Coap.HeaderLength;
+        int option = 0;
+
+        Span<byte> segment = stackalloc byte[64];
+        for (int i = 0; i < path.SegmentCount; i++)
+        {
+            position += WriteOption(destination[position..], CoapOption.UriPath - option, segment[..path.WriteSegment(i, segment)]);
+            option = CoapOption.UriPath;
+        }
+
+        Span<byte> fields = stackalloc byte[SigNetSecurityHeader.Length];
+        header.WriteTo(fields);
+        position += WriteOption(destination[position..], CoapOption.SecurityMode - option, fields[..1]);
+        position += WriteOption(destination[position..], CoapOption.SenderId - CoapOption.SecurityMode, fields[1..9]);
+        position += WriteOption(destination[position..], CoapOption.MfgCode - CoapOption.SenderId, fields[9..11]);
+        position += WriteOption(destination[position..], CoapOption.SessionId - CoapOption.MfgCode, fields[11..15]);
+        position += WriteOption(destination[position..], CoapOption.SequenceNumber - CoapOption.SessionId, fields[15..19]);
+
+        if (header.SecurityMode == SecurityMode.HmacSha256)
+        {
+            Span<byte> uri = stackalloc byte[SigNetUri.MaxUriStringLength];
+            Span<byte> tag = stackalloc byte[Security.SigNetHmac.TagLength];
+            Security.SigNetHmac.Compute(key, uri[..path.WriteUriString(uri)], in header, payload, tag);
+            position += WriteOption(destination[position..], CoapOption.Auth - CoapOption.SequenceNumber, tag);
+        }
+        else if (header.SecurityMode == SecurityMode.Open)
+        {
+            position += WriteOption(destination[position..], CoapOption.Auth - CoapOption.SequenceNumber, ReadOnlySpan<byte>.Empty);
+        }
+
+        // A payload marker is only written before a payload: a marker with nothing after it is malformed
+        if (!payload.IsEmpty)
+        {
+            destination[position++] = Coap.PayloadMarker;
+            payload.CopyTo(destination[position..]);
+            position += payload.Length;
+        }
+
+        return position;
+    }
+
     private static int WriteOption(Span<byte> destination, int delta, ReadOnlySpan<byte> value)
     {
         int header = WriteOptionHeader(destination, delta, value.Length);

@@ -77,14 +77,14 @@ public sealed class SigNetPacketVerifier
 
         // "Don't echo a bad TLV received from HES" (SigNet §8.6): never relay, log or act on a datagram
         // that does not parse as SigNet.
-        if (SigNetPacketParser.TryParse(datagram, packet) != ParseResult.Success)
+        if (SigNetPacketParser.TryParse(datagram, packet) != SigNetParseResult.Ok)
             return VerifyResult.Malformed;
 
         // Mode checks run before URI parsing and key lookup, so unauthenticated modes never reach
         // the HMAC or replay code.
         switch (packet.SecurityMode)
         {
-            case (byte)SecurityMode.HardDeprecated:
+            case (byte)SecurityMode.Open:
                 return VerifyResult.OpenModeRejected;
 
             // Forward-compatible: a mode this build does not implement is unauthenticated by
@@ -96,7 +96,7 @@ public sealed class SigNetPacketVerifier
                 // §9.4.2: no key, never authenticated -- drop before any replay-window or HMAC code runs.
                 return VerifyResult.Beacon;
 
-            case (byte)SecurityMode.InbandHmac:
+            case (byte)SecurityMode.HmacSha256:
                 break;
         }
 
@@ -148,7 +148,7 @@ public sealed class SigNetPacketVerifier
 
         // Envelope only, not TLV semantics -- types are not constrained to appear once or in a
         // particular order (SigNet §7.3.3).
-        if (TlvReader.Validate(payload) != TlvParseResult.Success)
+        if (TlvReader.Validate(payload) != TlvValidationResult.Ok)
             return VerifyResult.MalformedPayload;
 
         // SigNet §12.9: no set on the manager resource inside the bootstrap window.

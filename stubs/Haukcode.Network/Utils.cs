@@ -1,0 +1,78 @@
+// Stand-in for the Haukcode.Network library (not served by any registry): picks the local
+// interface to bind to and sets the common options on UDP sockets, using the .NET network APIs.
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace Haukcode.Network;
+
+public static class Utils
+{
+    /// <summary>Lets several sockets share a port, as the DMX clients bind the same port</summary>
+    public static void SetSocketOptions(Socket socket)
+    {
+        socket.ExclusiveAddressUse = false;
+        socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+    }
+
+    /// <summary>IPv4 224.0.0.0/4 or IPv6 ff00::/8</summary>
+    public static bool IsMulticast(this IPAddress address)
+    {
+        if (address.IsIPv4MappedToIPv6)
+            address = address.MapToIPv4();
+
+        return address.AddressFamily == AddressFamily.InterNetworkV6
+            ? address.IsIPv6Multicast
+            : (address.GetAddressBytes()[0] & 0xF0) == 0xE0;
+    }
+
+    /// <summary>
+    /// The first operational, non-loopback interface with an IPv4 address: its address, subnet mask
+    /// and MAC address; all null when there is none.
+    /// </summary>
+    public static (IPAddress? Address, IPAddress? SubnetMask, byte[]? MacAddress) GetFirstBindAddress()
+    {
+        foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
+        {
+            if (nic.OperationalStatus != OperationalStatus.Up || nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                continue;
+
+            foreach (var unicast in nic.GetIPProperties().UnicastAddresses)
+            {
+                if (unicast.Address.AddressFamily == AddressFamily.InterNetwork)
+                    return (unicast.Address, unicast.IPv4Mask, nic.GetPhysicalAddress().GetAddressBytes());
+            }
+        }
+
+        return (null, null, null);
+    }
+
+    /// <summary>
+    /// Binds the socket to the device of the interface holding the address (Linux SO_BINDTODEVICE), so
+    /// sends bypass the routing table. Returns the interface name, or null when nothing was bound.
+    /// </summary>
+    public static string? BindToInterfaceOfAddress(Socket socket, IPAddress address)
+    {
+        if (!OperatingSystem.IsLinux())
+            return null;
+
+        foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
+        {
+            if (!nic.GetIPProperties().UnicastAddresses.Any(x => x.Address.Equals(address)))
+                continue;
+
+            try
+            {
+                // SOL_SOCKET = 1, SO_BINDTODEVICE = 25
+                socket.SetRawSocketOption(1, 25, System.Text.Encoding.ASCII.GetBytes(nic.Name + "\0"));
+                return nic.Name;
+            }
+            catch (SocketException)
+            {
+                return null;
+            }
+        }
+
+        return null;
+    }
+}
