@@ -48,6 +48,49 @@ public static class Utils
     }
 
     /// <summary>
+    /// The operational interfaces with their IPv4 addresses: interface name, address text, address
+    /// and subnet mask. Loopback and link-local (169.254/16) addresses are left out when asked.
+    /// </summary>
+    public static IList<(string Interface, string IP, IPAddress ipv4Node, IPAddress ipv4Mask)> GetCommonInterfaces(bool filterLoopbackLinkLocal = true, bool ipv4 = true)
+    {
+        var result = new List<(string, string, IPAddress, IPAddress)>();
+
+        foreach (var adapter in GetCommonAdapters(filterLoopbackLinkLocal))
+        {
+            foreach (var (address, mask) in adapter.Ipv4Addresses)
+                result.Add((adapter.Name, address.ToString(), address, mask));
+        }
+
+        return result;
+    }
+
+    /// <summary>The operational network adapters that hold an IPv4 address</summary>
+    public static IList<Adapter> GetCommonAdapters(bool filterLoopbackLinkLocal = true)
+    {
+        var result = new List<Adapter>();
+
+        foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
+        {
+            if (nic.OperationalStatus != OperationalStatus.Up)
+                continue;
+
+            if (filterLoopbackLinkLocal && nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                continue;
+
+            var addresses = nic.GetIPProperties().UnicastAddresses
+                .Where(x => x.Address.AddressFamily == AddressFamily.InterNetwork)
+                .Where(x => !filterLoopbackLinkLocal || !(IPAddress.IsLoopback(x.Address) || x.Address.GetAddressBytes() is [169, 254, ..]))
+                .Select(x => (x.Address, x.IPv4Mask))
+                .ToList();
+
+            if (addresses.Count > 0)
+                result.Add(new Adapter(nic.Id, nic.Name, nic.NetworkInterfaceType, addresses));
+        }
+
+        return result;
+    }
+
+    /// <summary>
     /// Binds the socket to the device of the interface holding the address (Linux SO_BINDTODEVICE), so
     /// sends bypass the routing table. Returns the interface name, or null when nothing was bound.
     /// </summary>
@@ -75,4 +118,18 @@ public static class Utils
 
         return null;
     }
+}
+
+/// <summary>A network adapter and its IPv4 addresses</summary>
+public sealed class Adapter(string id, string name, NetworkInterfaceType type, IList<(IPAddress Address, IPAddress Mask)> ipv4Addresses)
+{
+    public string Id { get; } = id;
+
+    public string Name { get; } = name;
+
+    public NetworkInterfaceType Type { get; } = type;
+
+    public IList<(IPAddress Address, IPAddress Mask)> Ipv4Addresses { get; } = ipv4Addresses;
+
+    public IEnumerable<IPAddress> AllIpv4Addresses => Ipv4Addresses.Select(x => x.Address);
 }
