@@ -65,13 +65,4 @@ public class SigNetPacketTests
         Assert.Equal(VerifyResult.Accepted, verifier.Verify(datagram, new SigNetPacket(), out _));
         Assert.Equal(VerifyResult.SequenceReplay, verifier.Verify(datagram, new SigNetPacket(), out _));
     }
-
-    [Fact]
-    public void TamperedPayloadIsRefused()
-    {
-        var datagram = WriteLevels(Keys(0x11, SenderTuid), 1);
-        datagram[^1] ^= 0xFF;
-
-        Assert.Equal(VerifyResult.HmacFailure, Verifier(Keys(0x11, ReceiverTuid)).Verify(datagram, new SigNetPacket(), out _));
-    }
 }

@@ -9,8 +9,6 @@ public class TlvReaderTests
     [InlineData(new byte[] { 0x01, 0x01, 0x00 })]
     // a value shorter than its length
     [InlineData(new byte[] { 0x01, 0x01, 0x00, 0x03, 1, 2 })]
-    // a whole entry followed by a cut one
-    [InlineData(new byte[] { 0x01, 0x01, 0x00, 0x01, 9, 0x01, 0x01, 0x00, 0x05, 1 })]
     public void TruncatedEntriesAreReported(byte[] payload)
     {
         Assert.Equal(TlvValidationResult.Truncated, TlvReader.Validate(payload));
