@@ -12,6 +12,10 @@ namespace JalneTec.RalriTia.BusinessObject
         [System.Text.Json.Serialization.JsonIgnore]
         public int FixtureProfileId { get; set; }
 
+        /// <summary>A profile contributed by a plugin; these have negative ids.</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public bool IsPluginProfile => FixtureProfileId < 0;
+
         [System.Text.Json.Serialization.JsonIgnore]
         public string ExternalId { get; set; }
         [System.Text.Json.Serialization.JsonIgnore]
@@ -80,7 +84,7 @@ namespace JalneTec.RalriTia.BusinessObject
                     }
                 }
             }
-            return cache.TryGetValue(personalityName ?? string.Empty, out var p) ? p : null;
+            return cache.TryGetValue(personalityName ?? string.Empty, out var found) ? found : null;
         }
         // DMX writers take Span<byte> so callers can pass a span directly backed by
         // a slice of a larger buffer (no copy), or stackalloc scratch space, or the
