@@ -251,7 +251,7 @@ namespace JalneTec.RalriTia.BusinessObject.Interfaces
         /// Checks the license file on the device for validity.
         /// </summary>
         /// <returns>Valid flag and license signature payload.</returns>
-        (bool, LicenseSignaturePayload) ValidateLicense();
+        (bool IsValid, LicenseSignaturePayload Payload) ValidateLicense();
 
         /// <summary>
         /// Hardware identity that the license is bound to; compare it with the license payload when

@@ -41,7 +41,7 @@ namespace JalneTec.RalriTia.Controllers
             };
             // The run is only queued, not awaited to completion; the returned state string is
             // whatever the manager reports at queue time and may be null.
-            string? state = await manager.QueueRunById(id, invocation);
+            var state = await manager.QueueRunById(id, invocation);
 
             return new ItemResponse(state);
         }

@@ -74,6 +74,17 @@ public static class IntegrationWire
     /// The control commands exposed for an entity: those of its kind, plus
     /// <c>Activate</c> for flag entities whose code starts with <c>output.</c>.
     /// </summary>
+    /// <summary>The commands an entity of a kind accepts, in the SDK's words.</summary>
+    public static IReadOnlyList<PluginEntityCommandType> CommandsFor(PluginEntityKind kind) => kind switch
+    {
+        PluginEntityKind.Toggle => [PluginEntityCommandType.TurnOn, PluginEntityCommandType.TurnOff, PluginEntityCommandType.Toggle],
+        PluginEntityKind.Slider => [PluginEntityCommandType.SetLevel],
+        PluginEntityKind.Combo => [PluginEntityCommandType.SetChoice],
+        PluginEntityKind.Number => [PluginEntityCommandType.SetNumber],
+        PluginEntityKind.Activation or PluginEntityKind.Action => [PluginEntityCommandType.Activate],
+        _ => []
+    };
+
     public static IReadOnlyList<PluginEntityCommandType> CommandsFor(PluginEntity entity)
     {
         var commands = CommandsFor(entity.Kind);

@@ -5,7 +5,7 @@ namespace JalneTec.RalriTia.Mcp;
 
 /// <summary>Prompts that set the assistant up to operate the lighting through the tools.</summary>
 [McpServerPromptType]
-public static class JalneTecMcpPrompts
+public class JalneTecMcpPrompts
 {
     [McpServerPrompt(Name = "operate_lighting")]
     [Description("Starts a conversation in which the assistant operates the lighting on request.")]

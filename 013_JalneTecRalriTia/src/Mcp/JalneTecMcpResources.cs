@@ -8,7 +8,7 @@ namespace JalneTec.RalriTia.Mcp;
 
 /// <summary>The entity catalog as a resource the assistant can read in full.</summary>
 [McpServerResourceType]
-public static class JalneTecMcpResources
+public class JalneTecMcpResources
 {
     [McpServerResource(UriTemplate = "jalnetec://entities", Name = "entities", MimeType = "application/json")]
     [Description("Every controllable entity: code, name, kind and the choices or range it takes.")]

@@ -64,7 +64,7 @@ internal sealed class NettyFrameHandler : ChannelHandlerAdapter
     private readonly Action<IChannelHandlerContext, bool> activeChanged;
     private readonly Action<Exception> failed;
 
-    public NettyFrameHandler(Action<IChannelHandlerContext, (string, string, Guid, byte[])> received, Action<IChannelHandlerContext, bool> activeChanged, Action<Exception> failed)
+    public NettyFrameHandler(Action<IChannelHandlerContext, (string InstanceId, string MessageType, Guid MessageId, byte[] Data)> received, Action<IChannelHandlerContext, bool> activeChanged, Action<Exception> failed)
     {
         this.received = received;
         this.activeChanged = activeChanged;

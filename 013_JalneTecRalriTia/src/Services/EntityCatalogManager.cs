@@ -510,6 +510,14 @@ namespace JalneTec.RalriTia.Services
             // Invalid arguments throw, but a malformed or unknown code is only logged and ignored.
             ArgumentException.ThrowIfNullOrWhiteSpace(entityCode);
             ArgumentNullException.ThrowIfNull(command);
+            // Callers speak the SDK's words, where activate fires once and turnOn switches on;
+            // below these are OneShot and Activate.
+            command = command.Type switch
+            {
+                PluginEntityCommandType.Activate => command with { Type = PluginEntityCommandType.OneShot },
+                PluginEntityCommandType.TurnOn => command with { Type = PluginEntityCommandType.Activate },
+                _ => command
+            };
 
             var separator = entityCode.IndexOf('.');
             // The code needs a namespace before the first dot and something after it. Example:

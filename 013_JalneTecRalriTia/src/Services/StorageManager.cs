@@ -200,7 +200,7 @@ namespace JalneTec.RalriTia.Services
             outputMappingRebuildLock = new object();
             cueRemapsInProgress = new ConcurrentDictionary<int, bool>();
             webStatusModel = new WebStatusModel();
-            httpClient = HttpClientHelper.CreateClient();
+            httpClient = Common.HttpClientHelper.CreateClient();
 
             stateChanged = new ManualResetEvent(false);
             modifierChanged = new ManualResetEvent(false);

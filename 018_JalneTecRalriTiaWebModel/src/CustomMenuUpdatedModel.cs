@@ -1,4 +1,4 @@
-namespace JalneTec.RalriTia.Models;
+namespace JalneTec.RalriTia.WebModel;
 
 /// <summary>The custom menus that changed or were removed, sent to every page.</summary>
 public class CustomMenuUpdatedModel
