@@ -66,7 +66,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0);
@@ -86,7 +86,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: false);
@@ -106,7 +106,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0L);
@@ -129,7 +129,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -148,7 +148,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -170,7 +170,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -189,7 +189,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -211,7 +211,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: new DateTimeOffset(new DateTime(1, 1, 1, 0, 0, 0, 0, DateTimeKind.Unspecified), new TimeSpan(0, 0, 0, 0, 0)));
@@ -231,7 +231,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -250,7 +250,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -271,7 +271,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -290,7 +290,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -311,7 +311,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0.0);
@@ -331,7 +331,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0.0);
@@ -351,7 +351,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -370,7 +370,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: false);
@@ -390,7 +390,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -409,7 +409,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -428,7 +428,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -447,7 +447,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: false);
@@ -467,7 +467,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -486,7 +486,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0.0);
@@ -506,7 +506,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0);
@@ -528,7 +528,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -547,7 +547,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: false);
@@ -570,7 +570,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -589,7 +589,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0);
@@ -609,7 +609,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0);
@@ -629,7 +629,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0.0);
@@ -651,7 +651,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null,
                 sentinel: 0L);
@@ -671,7 +671,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 
@@ -690,7 +690,7 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 unicode: null,
                 precision: null,
                 scale: null,
-                providerClrType: null,
+                providerPropertyType: null,
                 valueGeneratorFactory: null,
                 providerValueComparer: null);
 

@@ -1,4 +1,3 @@
-using JalneTec.RalriTia.DataModel.Metadata;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;

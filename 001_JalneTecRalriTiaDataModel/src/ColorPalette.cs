@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace JalneTec.RalriTia.DataModel;
+
+/// <summary>
+/// Row of the ColorPalette table; the compiled model binds each property by its backing field.
+/// </summary>
+public class ColorPalette
+{
+    [Key]
+    public int ColorPaletteId { get; set; }
+    public string Code { get; set; }
+    public DateTimeOffset Created { get; set; }
+    public int? CreatedUserId { get; set; }
+    public DateTimeOffset? Deleted { get; set; }
+    public DateTimeOffset? LastModified { get; set; }
+    public string Name { get; set; }
+    public string Stops { get; set; }
+}
