@@ -249,16 +249,6 @@ namespace JalneTec.RalriTia.DataAccess
             }
         }
 
-        public async Task<BusinessObject.FixtureProfile> GetFixtureProfile(int fixtureProfileId) {
-
-            using (var db = GetDbContext(true)) {
-                var dbItem = await db.FixtureProfile
-                        .Where(x => x.FixtureProfileId == fixtureProfileId)
-                        .SingleAsync();
-                return Transform.FixtureProfile(dbItem, null);
-            }
-        }
-
         /// <summary>
         /// SingleOrDefaultAsync throws if more than one live profile shares the external id, and
         /// returns null when none does.

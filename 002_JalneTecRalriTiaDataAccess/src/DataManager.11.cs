@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.DataModel;
-using JalneTec.RalriTia.WelvaLio.Contract;
 using System;
 using System.Collections.Generic;
 using System.Linq;

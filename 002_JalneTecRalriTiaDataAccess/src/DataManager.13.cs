@@ -10,8 +10,6 @@ using System.Linq.Expressions;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
-using UsefulDotNet.Utility;
-using usefulDotnet;
 using devicesDb = JalneTec.RalriTia.DataModel;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
 using Formatting = Newtonsoft.Json.Formatting;

@@ -18,7 +18,7 @@ public partial class DataManager
     /// Lookup by number: the query uses SingleAsync and does not filter on Deleted, so an unknown
     /// id throws instead of returning null, and a deleted clip is still returned.
     /// </summary>
-    public async Task<Sound?> FetchSound(int soundId)
+    public async Task<Sound?> GetSound(int soundId)
     {
         using (var ctx = GetDbContext(true))
         {
@@ -34,7 +34,7 @@ public partial class DataManager
         }
     }
 
-    public async Task<Sound?> FetchSound(string code)
+    public async Task<Sound?> GetSoundByCode(string code)
     {
         using (var ctx = GetDbContext(true))
         {
@@ -57,7 +57,7 @@ public partial class DataManager
         }
     }
 
-    public async Task<IList<SoundLink>> FetchCuesForSound(int soundId)
+    public async Task<IList<SoundLink>> GetSoundUsage(int soundId)
     {
         using (var ctx = GetDbContext(true))
         {

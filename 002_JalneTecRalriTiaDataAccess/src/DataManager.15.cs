@@ -9,7 +9,7 @@ namespace JalneTec.RalriTia.DataAccess
 {
     public partial class DataManager : IDataManager
     {
-        public async Task<Timeline> GetTimelineAsync(int timelineId)
+        public async Task<Timeline> GetTimeline(int timelineId)
         {
             using (var db = GetDbContext(true))
             {

@@ -13,7 +13,7 @@ public partial class DataManager : IDataManager
     /// schema, then create defaults and remove stale files. Each default is created only when its
     /// table has no matching row, so repeated starts leave existing data alone.
     /// </summary>
-    public async Task InitializeAsync(IHostConfig hostConfig)
+    public async Task InitializeDatabase(IEnumerable<(string PluginCode, string PluginName)> internalPorts, HostConfig hostConfig)
     {
         // If the database is missing or corrupt, try a backup copy
         // before anything else opens it for write.

@@ -55,12 +55,12 @@ namespace JalneTec.RalriTia.DataAccess
         /// Получить список экземпляров темизированных настроек, которые недавно были изменены и ждут резервного копирования.
         /// </summary>
         /// <returns>Возвращает список темизированных настроек.</returns>
-        public async System.Threading.Tasks.Task<IList<(string Type, GenericValueSetting Value)>> GetUnsavedGenericValueSettingsAsync()
+        public async System.Threading.Tasks.Task<IList<(string TypeLabel, GenericValueSetting Setting)>> ListPendingBackupSettings()
         {
             // GetDbContext(false) differs from the parameterless call used by the fixture queries.
             using (var db = GetDbContext(false))
             {
-                var result = new List<(string Type, GenericValueSetting Value)>();
+                var result = new List<(string TypeLabel, GenericValueSetting Setting)>();
 
                 // Custom menu settings are read in id order, so they come first in the result and
                 // keep a stable order between calls.

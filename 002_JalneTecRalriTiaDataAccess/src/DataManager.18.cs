@@ -82,7 +82,7 @@ public partial class DataManager:IDataManager
         return new SaveData(dbItem.ControlValueId, dbItem.Code
             , dbItem.Created, dbItem.LastModified);
     }
-    public async Task<IList<Sound>> GetSounds(string? searchPattern=null
+    public async Task<IList<Sound>> ListSounds(string? searchPattern=null
         , System.Linq.Expressions.Expression<Func<DataModel.Sound, bool>>? predicate = null
     )
     {
@@ -117,6 +117,6 @@ public partial class DataManager:IDataManager
       .GroupBy(x => x.SoundId)
       .ToDictionaryAsync(x => x.Key
                 , x => x.Select(s => Transform.SoundLink(s.CueId,s.Code,s.Name)).ToList() );
-      return data.Select(x => Transform.Sound(x,used)).ToList();
+      return data.Select(x => Transform.Sound(x,used.GetValueOrDefault(x.SoundId) ?? new List<SoundLink>())).ToList();
     }
 }

@@ -251,7 +251,7 @@ namespace JalneTec.RalriTia.DataAccess
                         var migrator = new DatabaseMigrator(loggerFactory, db);
                         // Only MigrationResults.Migrated counts as success; any other result, or
                         // an exception, leaves restored false and leads to the rollback below.
-                        restored = await migrator.MigrateAsync(hostConfig, pauseBackground: false) == MigrationResults.Migrated;
+                        restored = await migrator.MigrateAsync(hostConfig, allowRecreate: false) == MigrationResults.Migrated;
                     }
                 }
                 catch (Exception ex)

@@ -10,7 +10,7 @@ public partial class DataManager : IDataManager
     /// <inheritdoc />
     public async Task<IList<PanelData>> ListPanels()
     {
-        using var db = GetDbContext(useProxy: true);
+        using var db = GetDbContext(readOnly: true);
         var panelList = await db.Panel
             .OrderBy(x => x.PanelId)
             .ToListAsync();
@@ -20,7 +20,7 @@ public partial class DataManager : IDataManager
     /// <inheritdoc />
     public async Task<PanelData?> GetPanelByCode(string code)
     {
-        using var db = GetDbContext(useProxy: true);
+        using var db = GetDbContext(readOnly: true);
         var upper = code.ToUpperInvariant();
         // The match ignores letter case. The query takes the first row that fits, even if several
         // rows differ only in case.
@@ -35,7 +35,7 @@ public partial class DataManager : IDataManager
         // fields may be null and are stored as empty strings further down.
         ArgumentException.ThrowIfNullOrWhiteSpace(value.Code);
 
-        using var db = GetDbContext(useProxy: false);
+        using var db = GetDbContext(readOnly: false);
         var upper = value.Code.ToUpperInvariant();
         // The duplicate check is case-insensitive on both sides. With Id 0 for a new panel, every
         // existing row is compared, and a code such as "stage" is refused while "STAGE" exists.
@@ -100,7 +100,7 @@ public partial class DataManager : IDataManager
     /// <inheritdoc />
     public async Task<bool> DeletePanel(int panelId)
     {
-        using var db = GetDbContext(useProxy: false);
+        using var db = GetDbContext(readOnly: false);
         var existing = await db.Panel.FirstOrDefaultAsync(x => x.PanelId == panelId);
         if (existing is null)
             return false;
@@ -323,9 +323,9 @@ public partial class DataManager : IDataManager
             // the using block disposes the context.
             return Transform.Preset(
                 dm,
-                fixtureCodeResolver: id => dbContext.FixtureInstance.FirstOrDefault(x => x.FixtureInstanceId == id)?.Code,
-                zoneCodeResolver: id => dbContext.Zone.FirstOrDefault(x => x.ZoneId == id)?.Code,
-                active: true);
+                fixtureInstanceIdToCodeFunc: id => dbContext.FixtureInstance.FirstOrDefault(x => x.FixtureInstanceId == id)?.Code,
+                zoneIdToCodeFunc: id => dbContext.Zone.FirstOrDefault(x => x.ZoneId == id)?.Code,
+                includeContent: true);
         }
     }
 }

@@ -12,9 +12,7 @@ using Microsoft.Data.Sqlite;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
 using Data = JalneTec.RalriTia.DataModel;
-using JalneTec.WelvaLio.Contract.BusinessObject;
 
-using UsefulDotNet;
 
 namespace JalneTec.RalriTia.DataAccess
 {

@@ -526,9 +526,9 @@ namespace JalneTec.RalriTia.DataAccess
             using var db = GetDbContext(true);
 
             // No Deleted filter is applied here. Every fixture instance row is returned.
-            var rows = await db.FixtureInstance.ToListAsync();
+            var rows = await db.FixtureInstance.Include(x => x.Zone).ToListAsync();
 
-            return rows.Select(x => Transform.FixtureInstance(x)!).ToList()!;
+            return rows.Select(x => Transform.FixtureInstance(x, x.Zone?.Name)!).ToList()!;
         }
 
         public async Task<bool> AnyFixtureInstances()
@@ -551,22 +551,12 @@ namespace JalneTec.RalriTia.DataAccess
             // lists fixtures with no zone.
             var rows = await db.FixtureInstance
                 .Where(x => x.ZoneId == zoneId)
+                .Include(x => x.Zone)
                 .ToListAsync();
 
-            return rows.Select(x => Transform.FixtureInstance(x)!).ToList()!;
+            return rows.Select(x => Transform.FixtureInstance(x, x.Zone?.Name)!).ToList()!;
         }
 
-        public async Task<BO.FixtureInstance?> GetFixtureInstance(int fixtureInstanceId)
-        {
-            using var db = GetDbContext(true);
-
-            // An unknown id throws, so the nullable return is never null because of a missing row.
-            var row = await db.FixtureInstance
-                .Where(x => x.FixtureInstanceId == fixtureInstanceId)
-                .SingleAsync();
-
-            return Transform.FixtureInstance(row);
-        }
         #endregion
     }
 }

@@ -33,7 +33,7 @@ namespace JalneTec.RalriTia.DataAccess
 
 				// Built once per call and shared by every view, so fixtures are looked up once,
 				// not per view.
-				var codeToId = await GetLiveFixtureCodeToId(db);
+				var codeToId = await GetFixtureInstanceIdsByCode(db);
 
 				return list
 					.Select(x => ResolvePlacementFixtures(Transform.VisualizerView(x), codeToId))
@@ -58,7 +58,7 @@ namespace JalneTec.RalriTia.DataAccess
 
 				// Placements are filtered here too, so a deleted view still loses stale
 				// placements.
-				var codeToId = await GetLiveFixtureCodeToId(db);
+				var codeToId = await GetFixtureInstanceIdsByCode(db);
 				return ResolvePlacementFixtures(Transform.VisualizerView(item), codeToId);
 			}
 			finally

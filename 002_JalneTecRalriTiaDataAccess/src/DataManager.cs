@@ -299,13 +299,13 @@ public partial class DataManager : IDataManager
 
     private static void NormalizeStop(ColorPaletteStop stop)
     {
-        stop.Red = si(stop.Red);
-        stop.Green = si(stop.Green);
-        stop.Blue = si(stop.Blue);
+        stop.Red = NormalizeUnit(stop.Red);
+        stop.Green = NormalizeUnit(stop.Green);
+        stop.Blue = NormalizeUnit(stop.Blue);
         // The optional channels stay null when absent, rather than being given a value.
-        stop.White = stop.White.HasValue ? si(stop.White.Value) : null;
-        stop.Amber = stop.Amber.HasValue ? si(stop.Amber.Value) : null;
-        stop.UltraViolet = stop.UltraViolet.HasValue ? si(stop.UltraViolet.Value) : null;
+        stop.White = stop.White.HasValue ? NormalizeUnit(stop.White.Value) : null;
+        stop.Amber = stop.Amber.HasValue ? NormalizeUnit(stop.Amber.Value) : null;
+        stop.UltraViolet = stop.UltraViolet.HasValue ? NormalizeUnit(stop.UltraViolet.Value) : null;
     }
 
     // The next unused numbered code with the given prefix ("PAL1", "PALGRP1", ...)
