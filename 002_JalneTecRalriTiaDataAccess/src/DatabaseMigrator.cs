@@ -1,6 +1,9 @@
 using System.IO.Compression;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using JalneTec.RalriTia.BusinessObject;
@@ -85,6 +88,7 @@ public class DatabaseMigrator
         // While the LocalDB connection is open within the server app, the migration may hang for some reason.
         // Arbitrarily, give it a 2 minute timeout, normally it is instant or seconds.
         var cancellationTokenSource = new CancellationTokenSource(TimeSpan.FromMinutes(2));
+        await CreateSchemaIfEmptyAsync(cancellationTokenSource.Token);
         await dbContext.Database.MigrateAsync(cancellationTokenSource.Token);
 
         return recreatedDatabase ? MigrationResults.Recreated : MigrationResults.Migrated;
@@ -164,6 +168,26 @@ public class DatabaseMigrator
     // Reached after ten passes without a successful MigrateAsync.
     log.LogError("Giving up on the database migration after repeated failures");
     return MigrationResults.Failed;
+  }
+
+  /// <summary>
+  /// A new database (no tables but the migration history) gets the whole schema of the model, and
+  /// every migration is recorded as applied, since the model already holds what they add.
+  /// </summary>
+  private async Task CreateSchemaIfEmptyAsync(CancellationToken cancellationToken)
+  {
+    var tableCount = dbContext.Database.SqlQuery<int>($"SELECT COUNT(*) AS \"Value\" FROM sqlite_master WHERE type = 'table' AND name NOT LIKE '__EF%' AND name <> 'sqlite_sequence'").FirstOrDefault();
+    if (tableCount > 0) {
+      return;
+    }
+
+    log.LogInformation("New database, creating the schema");
+    await dbContext.GetService<IRelationalDatabaseCreator>().CreateTablesAsync(cancellationToken);
+    var history = dbContext.GetService<IHistoryRepository>();
+    await history.CreateIfNotExistsAsync(cancellationToken);
+    foreach (var migrationId in await dbContext.Database.GetPendingMigrationsAsync(cancellationToken)) {
+      await dbContext.Database.ExecuteSqlRawAsync(history.GetInsertScript(new HistoryRow(migrationId, ProductInfo.GetVersion())), cancellationToken);
+    }
   }
 
   /// <summary>
