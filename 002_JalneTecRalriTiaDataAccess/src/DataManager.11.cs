@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.DataModel;
+using InputTrigger = JalneTec.RalriTia.BusinessObject.InputTrigger;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using Sound = JalneTec.RalriTia.BusinessObject.Sound;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 

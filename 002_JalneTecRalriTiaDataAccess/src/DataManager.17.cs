@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using FixtureInstance = JalneTec.RalriTia.BusinessObject.FixtureInstance;
 using Microsoft.EntityFrameworkCore;
 
 namespace JalneTec.RalriTia.DataAccess

@@ -3,6 +3,7 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Logging;
 
 namespace JalneTec.RalriTia.DataAccess;
 

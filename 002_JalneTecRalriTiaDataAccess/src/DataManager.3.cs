@@ -1,5 +1,6 @@
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using Panel = JalneTec.RalriTia.DataModel.Panel;
 using JalneTec.RalriTia.Common;
 using Microsoft.EntityFrameworkCore;
 

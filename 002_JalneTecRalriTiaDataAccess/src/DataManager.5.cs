@@ -1,6 +1,9 @@
 using Microsoft.EntityFrameworkCore;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using Output = JalneTec.RalriTia.BusinessObject.Output;
+using Preset = JalneTec.RalriTia.BusinessObject.Preset;
+using Schedule = JalneTec.RalriTia.BusinessObject.Schedule;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

@@ -11,6 +11,7 @@ using Microsoft.Data.Sqlite;
 
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
+using DataEntity = JalneTec.RalriTia.BusinessObject.AuditModels.DataEntity;
 using Data = JalneTec.RalriTia.DataModel;
 
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using ControlSurface = JalneTec.RalriTia.BusinessObject.ControlSurface;
+using OscClient = JalneTec.RalriTia.BusinessObject.OscClient;
 using Microsoft.EntityFrameworkCore;
 
 namespace JalneTec.RalriTia.DataAccess

@@ -1,6 +1,7 @@
 /// manage api data
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using Api = JalneTec.RalriTia.BusinessObject.Api;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System;

@@ -1,6 +1,7 @@
 /// manage Role RolePermissions table data
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using Role = JalneTec.RalriTia.BusinessObject.Role;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;

@@ -98,7 +98,7 @@ namespace JalneTec.RalriTia.DataAccess
 				}
 
 				// Upsert ContinuousAction
-				this.UpsertChild( db,
+				UpsertChild( db,
 					value.ContinuousAction, dbItem.ContinuousAction,
 					( bo, existing ) => Transform.ContinuousActionToDb( bo!, existing ),
 					ca => dbItem.ContinuousAction = ca,
@@ -322,8 +322,8 @@ namespace JalneTec.RalriTia.DataAccess
 				Transform.ControlValueToDb( value, dbItem );
 
 				// Upsert Drives child
-				this.UpsertChild( db,
-					value.ContinuousAction, dbItem.Drives,
+				UpsertChild( db,
+					value.Drives, dbItem.Drives,
 					( bo, existing ) => Transform.ContinuousActionToDb( bo!, existing ),
 					ca => dbItem.Drives = ca,
 					() => dbItem.Drives = null );

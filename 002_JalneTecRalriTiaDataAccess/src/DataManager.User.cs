@@ -1,7 +1,9 @@
 /// manage user data
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
+using DataEntity = JalneTec.RalriTia.BusinessObject.AuditModels.DataEntity;
 using JalneTec.RalriTia.DataModel;
+using User = JalneTec.RalriTia.BusinessObject.User;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using System;
@@ -65,7 +67,7 @@ namespace JalneTec.RalriTia.DataAccess
             var dbItem = await db.User.Where(x => x.UserId == userId).SingleAsync();
             dbItem.Pin = newPin;
             dbItem.CredentialsChanged = DateTimeOffset.UtcNow;
-            await InternalAddAudit(db, AuditTypes.UserPinSet, auditSource);
+            await InternalAddAudit(db, AuditTypes.UserPinSet, auditSource, null, null);
             await db.SaveChangesAsync();
         }
 
