@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using UsefulDotNet.LoggingExtensions;
 using JalneTec.WelvaLio.Contract;
 
 namespace JalneTec.RalriTia.BusinessObject
@@ -100,11 +99,11 @@ namespace JalneTec.RalriTia.BusinessObject
             {
                 switch (status)
                 {
-                    case OutputStatuses.NotConnected:
+                    case OutputStatuses.NotOperational:
                         return "Not Operational";
                     case OutputStatuses.Conflict:
                         return "Configuration Conflict";
-                    case OutputStatuses.Disconnected:
+                    case OutputStatuses.Unavailable:
                         return "Unavailable";
                     case OutputStatuses.RoutingConflict:
                         return "Routing Conflict";

@@ -1,0 +1,14 @@
+namespace JalneTec.RalriTia.BusinessObject
+{
+    /// <summary>The state of a peripheral device.</summary>
+    public enum PeripheralDeviceStatuses
+    {
+        Disconnected,
+        AuthError,
+        AuthFailed,
+        Connected,
+        Healthy,
+        Offline,
+        Present
+    }
+}
