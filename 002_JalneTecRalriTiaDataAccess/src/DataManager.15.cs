@@ -32,7 +32,7 @@ namespace JalneTec.RalriTia.DataAccess
                 // most, not once per event.
                 foreach (var ev in timeline.Events)
                 {
-                    if (ev.Type == TimelineEventTypes.CommandCue && ev.PlayCode != null)
+                    if (ev.Type == TimelineEventTypes.Cue && ev.PlayCode != null)
                     {
                         var match = cueCodes.FirstOrDefault(x => x.Code == ev.PlayCode);
                         // Codes that match no live cue, or cue type text that doesn't parse

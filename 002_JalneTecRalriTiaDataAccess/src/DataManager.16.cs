@@ -353,7 +353,7 @@ public partial class DataManager : IDataManager
                 // Carry over the permissions the legacy level granted.
                 switch (user.Level.Value)
                 {
-                    case UserLevels.Local:
+                    case UserLevels.Standard:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
                             UserPermissions.OpenCue,
@@ -363,7 +363,7 @@ public partial class DataManager : IDataManager
                             UserPermissions.ApplyManualFixtureValues,
                         };
                         break;
-                    case UserLevels.Director:
+                    case UserLevels.Operator:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
                             UserPermissions.OpenCue,

@@ -70,9 +70,9 @@ namespace JalneTec.RalriTia.DataAccess
 				dbItem.UniverseId = value.UniverseId;
 				dbItem.Channel = value.Channel;
 				dbItem.Threshold = value.Threshold;
-				// The satellite unit id is kept only for SATELLITE_UNIT triggers and cleared for
+				// The satellite unit id is kept only for SatelliteUnit triggers and cleared for
 				// every other type, so a type change drops a stale link.
-				dbItem.SatelliteUnitApiId = value.Type == TriggerTypes.SATELLITE_UNIT ? value.SatelliteUnitApiId : null;
+				dbItem.SatelliteUnitApiId = value.Type == TriggerTypes.SatelliteUnit ? value.SatelliteUnitApiId : null;
 				dbItem.DmxTriggerMode = value.DmxTriggerMode.ToString().ToUpper();
 
 				dbItem.ExternalId = value.ExternalId;

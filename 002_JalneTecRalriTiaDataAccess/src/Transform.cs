@@ -722,7 +722,7 @@ public static class Transform
 		}
 		else
 		{
-			target.CueType = CueTypes.Fades;
+			target.CueType = CueTypes.Unknown;
 		}
 
 		target.Bytes = source.Bytes;
@@ -1163,7 +1163,7 @@ public static class Transform
 		}
 		else
 		{
-			target.Type = TriggerTypes.Switch;
+			target.Type = TriggerTypes.Unknown;
 		}
 		target.Address = source.Address;
 		target.StartPayload = source.StartPayload;
@@ -1176,7 +1176,7 @@ public static class Transform
 		target.SatelliteUnitApiId = source.SatelliteUnitApiId;
 		target.Mode = Enum.TryParse<TriggerModes>(source.Mode, true, out var modeParsed)
 			? modeParsed
-			: TriggerModes.Normal;
+			: TriggerModes.Edge;
 		target.InputMin = source.InputMin;
 		target.InputMax = source.InputMax;
 		target.InputJsonPath = source.InputJsonPath;
@@ -1191,7 +1191,7 @@ public static class Transform
 		}
 		else
 		{
-			target.DmxTriggerMode = DmxTriggerModes.Sequence;
+			target.DmxTriggerMode = DmxTriggerModes.Unknown;
 		}
 
 		if (source.TriggerAction != null)
@@ -1590,7 +1590,7 @@ public static class Transform
 		target.Options = ParseOptions(source.Options);
 
 		// OutputProtocol is the canonical column; ProtocolVersion drives the
-		// 1→Artnet, 2→SacnUnicast fallback. Unknown plugin values
+		// 1→KiNetV1DmxOut, 2→KiNetV2PortOut fallback. Unknown plugin values
 		// stay in target.PluginProtocol.
 		if (Enum.TryParse<OutputProtocols>(source.OutputProtocol, true, out var parsedOutputProtocol))
 		{
@@ -1608,8 +1608,8 @@ public static class Transform
 			// keeps the value the target already had.
 			target.OutputProtocol = source.ProtocolVersion switch
 			{
-				1 => OutputProtocols.Artnet,
-				2 => OutputProtocols.SacnUnicast,
+				1 => OutputProtocols.KiNetV1DmxOut,
+				2 => OutputProtocols.KiNetV2PortOut,
 				_ => target.OutputProtocol
 			};
 		}
@@ -1695,7 +1695,7 @@ public static class Transform
 		}
 		else
 		{
-			target.Type = OutputEventTypes.Sacn;
+			target.Type = OutputEventTypes.sACN;
 		}
 		target.Destination = source.Destination;
 		target.Address = source.Address;
@@ -1942,7 +1942,7 @@ public static class Transform
 			// Admins have all non-restrictive permissions
 			target.Permissions = new HashSet<UserPermissions>(
 				Enum.GetValues<UserPermissions>()
-					.Where(x => x != UserPermissions.None
+					.Where(x => x != UserPermissions.Unknown
 						&& typeof(UserPermissions).GetField(x.ToString())
 							?.GetCustomAttributes(typeof(BusinessObject.RestrictivePermissionAttribute), false).Length == 0));
 		}
@@ -2140,7 +2140,7 @@ public static class Transform
 		}
 		else
 		{
-			target.FileFormat = SoundFileFormats.Wave;
+			target.FileFormat = SoundFileFormats.Wav;
 		}
 		target.UsedBy = usedBy.ToList();
 		target.InPointMS = source.InPointMS;
@@ -2523,7 +2523,7 @@ public static class Transform
 		target.Type = Enum.Parse<TriggerActionTypes>(source.Type, true);
 		target.PlayCode = source.PlayCode;
 		target.Mode = string.IsNullOrEmpty(source.Mode)
-			? BusinessObject.TriggerActionMode.TriggerCue
+			? BusinessObject.TriggerActionMode.Normal
 			: Enum.Parse<BusinessObject.TriggerActionMode>(source.Mode, true);
 		target.AfterTouchDimmer = source.AfterTouchDimmer;
 		target.FadeInDurationMS = source.FadeInDurationMS;
@@ -2606,7 +2606,7 @@ public static class Transform
 			}
 			else
 			{
-				target.Level = UserLevels.Regular;
+				target.Level = UserLevels.Standard;
 			}
 		}
 		target.AutoLogOffMinutes = source.AutoLogOffMinutes;
@@ -2765,7 +2765,7 @@ public static class Transform
 		}
 		else
 		{
-			target.Type = VisualizerObjectTypes.Rectangle;
+			target.Type = VisualizerObjectTypes.Rect;
 		}
 		target.X = source.X;
 		target.Y = source.Y;
@@ -2823,7 +2823,7 @@ public static class Transform
 		target.CopyIndex = source.CopyIndex;
 		target.OverlayKind = Enum.TryParse(source.OverlayKind, true, out VisualizerOverlayKinds kind)
 			? kind
-			: VisualizerOverlayKinds.Icon;
+			: VisualizerOverlayKinds.Unknown;
 		target.X = source.X;
 		target.Y = source.Y;
 		target.X2 = source.X2;

@@ -47,4 +47,5 @@ public enum StreamPortTypes
 
     [Description("DMXking ultraDMX Pro")]
     DmxKingUsbPro,
+    Plugin,
 }

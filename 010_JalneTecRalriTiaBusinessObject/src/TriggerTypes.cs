@@ -34,6 +34,7 @@ namespace JalneTec.RalriTia.BusinessObject
         [Description("Control Value")]
         ControlValue,
         Plugin,
-        Music
+        Music,
+        SatelliteUnit
     }
 }

@@ -23,7 +23,7 @@ namespace JalneTec.RalriTia.BusinessObject
         public WebAuthMethods WebAuthMethod { get; set; }
 
 #pragma warning disable CS0612
-        public UserLevels Level { get; set; }
+        public UserLevels? Level { get; set; }
 #pragma warning restore CS0612
 
         public int? RoleId { get; set; }
