@@ -142,6 +142,25 @@ public class DataManagerTests : IDisposable
     }
 
     [Fact]
+    public async Task FixtureProfileIsReadBackWithItsPersonalitiesAndChannels()
+    {
+        var dataManager = await StartAsync();
+        var range = new FixtureChannelRangeInt(FixtureFunctions.Blue, new FixtureRange { Start = 0, End = 255, Name = "Blue" });
+        var profile = new FixtureProfile
+        {
+            Name = "LED Bar", Manufacturer = "Maker", ExternalId = "bar-1", PanRange = 540, Comments = "four cells",
+            Personalities = [new Personality { Name = "3ch", Channels = [new FixtureChannel { Name = "B", Channel = 2, Ranges = [range], FallbackValue = 9 }] }],
+        };
+
+        var saved = await dataManager.SaveFixtureProfile(profile);
+        var read = await dataManager.GetFixtureProfile(saved.Id);
+
+        Assert.Equal(("LED Bar", "Maker", "bar-1", (decimal?)540, "four cells"), (read.Name, read.Manufacturer, read.ExternalId, read.PanRange, read.Comments));
+        var channel = Assert.Single(Assert.Single(read.Personalities, p => p.Name == "3ch").Channels);
+        Assert.Equal(("B", 2, (byte?)9, FixtureFunctions.Blue, "Blue"), (channel.Name, channel.Channel, channel.FallbackValue, Assert.Single(channel.Ranges).Function, channel.Ranges[0].Range.Name));
+    }
+
+    [Fact]
     public async Task PluginSettingIsPendingBackupUntilItsContentIsBackedUp()
     {
         var dataManager = await StartAsync();
