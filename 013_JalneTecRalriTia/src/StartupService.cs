@@ -4,7 +4,6 @@ using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Extensions;
-using JalneTec.RalriTia.Handlers;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Services;
 using JalneTec.WelvaLio;

@@ -14,7 +14,7 @@ using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
-using JalneTec.RalriTia.BusinessObject.EffectGenerator;
+using static JalneTec.RalriTia.BusinessObject.EffectGenerator;
 
 namespace JalneTec.RalriTia.Controllers
 {

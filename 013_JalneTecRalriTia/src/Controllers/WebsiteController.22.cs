@@ -1,8 +1,6 @@
-using JalneTec.RalriTia.Attributes;
 using JalneTec.RalriTia.Authorization;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
-using JalneTec.RalriTia.BusinessObject.Exceptions;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.Extensions;

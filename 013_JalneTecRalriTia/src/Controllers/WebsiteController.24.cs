@@ -1,8 +1,6 @@
 using Common;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObjects;
 using JalneTec.RalriTia.Common;
-using JalneTec.RalriTia.Connection;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Services;
 using JalneTec.RalriTia.WebModel;

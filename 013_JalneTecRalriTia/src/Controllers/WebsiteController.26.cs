@@ -4,10 +4,8 @@ using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
-using JalneTec.RalriTia.thePlayer;
 using JalneTec.RalriTia.UserActivities;
 using JalneTec.RalriTia.Services;
-using JalneTec.RalriTia.Web.Services;
 using JalneTec.RalriTia.WebModel;
 using Humanizer;
 using Microsoft.AspNetCore.Authorization;
@@ -26,21 +24,8 @@ using System.Threading.Tasks;
 
 namespace JalneTec.RalriTia.Controllers
 {
-    [Authorize]
-    [ApiController]
-    [Route("api/[controller]/[action]")]
-    [TypeFilter<AuditInfoFilter>(Arguments = [AuditSources.WebSite])]
     public partial class WebsiteController : ControllerBase
     {
-        private readonly ILogger log;
-        private readonly IIoManager ioManager;
-        private readonly IConfigManager configManager;
-        private readonly IStorageManager storageManager;
-        private readonly WelvaLio.PortOperationManager portOperationManager;
-        private readonly WelvaLio.Contract.IAudioManager audioManager;
-        private readonly IFactoryResetManager factoryResetManager;
-        private readonly DmxStatisticsService statisticsService;
-
         [HttpPost("/api/[controller]/signet/offboard")]
         [RequiresPermission(UserPermissions.FactoryReset)]
         [UserActivity("Sig-Net", "Offboard")]

@@ -2,7 +2,6 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.DMX;
 using JalneTec.RalriTia.FixturePatch;
 using JalneTec.RalriTia.Services;
-using JalneTec.RalriTia.Services.PluginOutputRegistry;
 using JalneTec.WelvaLio.Contract;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -23,11 +23,7 @@ using Newtonsoft.Json;
 
 namespace JalneTec.RalriTia.Controllers;
 
-[Authorize]
-[ApiController]
-[Route("api/[controller]/[action]")]
-[TypeFilter(typeof(AuditInfoFilter), Arguments = [AuditSources.SingleUserWebsite])]
-public class WebsiteController(IConfigManager configManager, IStorageManager storageManager, IFixtureManager fixtureManager) : ControllerBase
+public partial class WebsiteController
 {
     /// <summary>
     /// Delete Monitored Device

@@ -1,6 +1,6 @@
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.RalriTia.BusinessObject.EffectGenerator;
+using static JalneTec.RalriTia.BusinessObject.EffectGenerator;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

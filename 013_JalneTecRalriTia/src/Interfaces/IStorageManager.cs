@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
-using JalneTec.RalriTia.BusinessObject.EffectGenerator;
+using static JalneTec.RalriTia.BusinessObject.EffectGenerator;
 using JalneTec.RalriTia.BusinessObject.Storage;
 using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.WebModel;

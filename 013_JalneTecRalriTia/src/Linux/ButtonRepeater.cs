@@ -1,4 +1,5 @@
 using Iot.Device.Gpio;
+using Iot.Device.Button;
 using System.Device.Gpio;
 
 namespace JalneTec.RalriTia.Linux;

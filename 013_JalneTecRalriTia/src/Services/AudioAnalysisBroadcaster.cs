@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using JalneTec.RalriTia.Interfaces;
-using JalneTec.RalriTia.Web;
 using JalneTec.WelvaLio.Contract;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Hosting;

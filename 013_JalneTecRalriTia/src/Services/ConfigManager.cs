@@ -10,7 +10,6 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Services.LinkedUnits;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Palettes;
 using JalneTec.WelvaLio.StreamIO;
 using Newtonsoft.Json.Linq;
 using Serilog;

@@ -1,5 +1,4 @@
 using System.Net;
-using ABimport;
 using JalneTec.RalriTia.BusinessLogic.ControlSurfaces;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Storage;

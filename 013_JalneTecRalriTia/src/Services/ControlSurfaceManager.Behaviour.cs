@@ -4,7 +4,6 @@ using Microsoft.VisualStudio.Threading;
 
 using JalneTec.RalriTia.BusinessLogic.ControlSurfaces;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.Hubs;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.WebModel;

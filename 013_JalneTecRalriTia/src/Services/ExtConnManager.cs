@@ -2,7 +2,6 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
-using JalneTec.RalriTia.Services.Engine;
 using JalneTec.RalriTia.Services.LinkedUnits;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;

@@ -2,7 +2,6 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Contract.Exceptions;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Concurrent;

@@ -1,13 +1,9 @@
-using BusinessLogic;
-using BusinessObject;
 using JalneTec.RalriTia.BusinessLogic;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Extensions;
-using JalneTec.WelvaLio.Interfaces;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using System;

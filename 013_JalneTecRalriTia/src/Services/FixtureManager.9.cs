@@ -1,10 +1,7 @@
 using System.Text.RegularExpressions;
-using JalneTec.RalriTia.BusinessLogic.PluginLoader;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObject.TimingObject;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Interfaces;
-using JalneTec.RalriTia.State;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Serilog.Context;

@@ -221,46 +221,11 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
 
     public Task<GenericValueSetting> GetPluginSetting(string pluginName) => dataManager.GetPluginSetting(pluginName);
 
-    /// <summary>
-    /// Upserts the setting by name. A missing entry is created with pluginName as ValueName, and an
-    /// existing one keeps its identity and gets the new ValueData.
-    /// </summary>
-    public async Task<SaveData> SavePluginSetting(string pluginName, string value)
-    {
-        var existing = await dataManager.GetPluginSetting(pluginName);
-
-        if (existing == null)
-        {
-            existing = new GenericValueSetting
-            {
-                ValueName = pluginName,
-                ValueData = value
-            };
-        }
-        else
-        {
-            existing.ValueData = value;
-        }
-
-        // The saved instance that comes back replaces the local one, so the SaveData carries what
-        // was stored.
-        existing = await dataManager.SavePluginSetting(existing);
-
-        var result = new SaveData
-        {
-            Value = existing
-        };
-
-        return result;
-    }
-
     #endregion
 
     #region Custom Control Settings
 
     public Task<IList<CustomMenuSettingData>> ListCustomMenuSettings() => dataManager.ListCustomMenuSettings();
-
-    public Task<IList<SaveData>> SaveCustomMenuSettings(IList<CustomMenuSettingData> values) => dataManager.SaveCustomMenuSettings(values);
 
     #endregion
 

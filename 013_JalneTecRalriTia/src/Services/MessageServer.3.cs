@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using System.Linq.Expressions;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
-using Common.Yaml;
 
 namespace JalneTec.RalriTia.Services
 {

@@ -2,7 +2,6 @@ using MQTTnet;
 using MQTTnet.Protocol;
 using Microsoft.Extensions.Logging;
 using JalneTec.RalriTia.Interfaces;
-using JalneTec.RalriTia.utils;
 using JalneTec.WelvaLio.Contract;
 using System;
 using System.Collections.Concurrent;

@@ -1,5 +1,4 @@
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObject.HostConfig;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.WebModel;

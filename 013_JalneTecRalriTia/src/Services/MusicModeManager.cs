@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
-using JalneTec.RalriTia.Hubs;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.WebModel;

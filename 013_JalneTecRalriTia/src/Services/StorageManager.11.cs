@@ -1,5 +1,5 @@
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObject.EffectGenerator;
+using static JalneTec.RalriTia.BusinessObject.EffectGenerator;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;

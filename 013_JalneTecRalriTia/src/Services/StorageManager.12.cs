@@ -2,7 +2,6 @@ using JalneTec.RalriTia.BusinessLogic;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
-using JalneTec.RalriTia.Common.Config;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.WebModel;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using JalneTec.RalriTia.BusinessObject.Snippets;
 //Specific
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
@@ -12,13 +11,11 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Storage;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Configuration;
 using System.Runtime.CompilerServices;
 using System.Reactive;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;
-using JalneTec.RalriTia.InformationDisplay;
 using System.Device.Gpio;
 using System.Security.AccessControl;
 using System.ComponentModel;

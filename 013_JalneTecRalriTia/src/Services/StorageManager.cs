@@ -1,5 +1,4 @@
 using UsefulDotNet;
-using BusinessObject;
 using JalneTec.RalriTia.Services;
 using System;
 using System.Collections.Generic;
@@ -21,11 +20,9 @@ using JalneTec.RalriTia.Models;
 using Haukcode.Reactive.Linq;
 using Haukcode.Reactive.Subjects;
 using Common;
-using DataAccess.Repository;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Contract.Preferences;
 using Haukcode.HighResolutionTimer;
 using Iot.Device.CpuTemperature;
 using ActuatorType = JalneTec.WelvaLio.Contract.ActuatorType;
@@ -35,7 +32,6 @@ using Meadow.Foundation.Graphics;
 using Meadow.Foundation.Displays;
 using Meadow.Foundation.Displays.Ssd130x;
 using Meadow;
-using JalneTec.RalriTia.Drivers.ExternalDisplay;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
 

@@ -1,7 +1,4 @@
 using System.Collections.Concurrent;
-using Common.Entities;
-using Common.ExtensionsCore;
-using Common.Interfaces;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObject.EffectGenerator;
+using static JalneTec.RalriTia.BusinessObject.EffectGenerator;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Services.LinkedUnits;
 using JalneTec.RalriTia.Models;
