@@ -6,7 +6,6 @@ using Meadow;
 using Meadow.Foundation.ICs.IOExpanders;
 using Meadow.Foundation.Displays;
 using Meadow.Peripherals.Displays;
-using Meadow.Units;
 using Microsoft.Extensions.Logging;
 using System.Runtime.Versioning;
 

@@ -30,7 +30,6 @@ using BypassMode = JalneTec.WelvaLio.Contract.BypassMode;
 using Newtonsoft.Json;
 using Meadow.Foundation.Graphics;
 using Meadow.Foundation.Displays;
-using Meadow.Foundation.Displays.Ssd130x;
 using Meadow;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
