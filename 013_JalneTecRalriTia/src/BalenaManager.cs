@@ -7,6 +7,7 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Common;
 using Tmds.DBus;
 using NetworkManager.DBus;
+using IConnection = NetworkManager.DBus.IConnection;
 using JalneTec.RalriTia.Models;
 using JalneTec.CloudApi;
 
