@@ -29,10 +29,6 @@ using Velopack;
 
 namespace JalneTec.RalriTia.Controllers
 {
-    [ApiController]
-    [Authorize]
-    [Route("api/[controller]/[action]")]
-    [TypeFilter(typeof(AuditInfoFilter), Arguments = [ AuditSources.Website ] )]
     public partial class WebsiteController : ControllerBase
     {
         /// <summary>
