@@ -6,7 +6,7 @@ using Makaretu.Dns;
 
 namespace Haukcode.Mdns;
 
-public sealed class MdnsBrowser : IAsyncDisposable
+public sealed class MdnsBrowser : IDisposable, IAsyncDisposable
 {
     private static readonly TimeSpan RequeryInterval = TimeSpan.FromSeconds(30);
 
@@ -129,13 +129,19 @@ public sealed class MdnsBrowser : IAsyncDisposable
         }
     }
 
-    public ValueTask DisposeAsync()
+    public void Dispose()
     {
+        if (cts.IsCancellationRequested)
+            return;
         cts.Cancel();
         discovery?.Dispose();
         mdns?.Stop();
         mdns?.Dispose();
-        cts.Dispose();
+    }
+
+    public ValueTask DisposeAsync()
+    {
+        Dispose();
         return ValueTask.CompletedTask;
     }
 }
