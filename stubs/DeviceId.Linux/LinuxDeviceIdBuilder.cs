@@ -20,10 +20,28 @@ public class LinuxDeviceIdBuilder
         return this;
     }
 
-    /// <summary>The processor description, hashed.</summary>
+    // The lines of /proc/cpuinfo that name the processor; clock speeds and counters change from
+    // read to read, so they are left out.
+    private static readonly string[] CpuInfoKeys = ["vendor_id", "model name", "cpu family", "model", "Hardware", "Serial", "CPU implementer", "CPU part"];
+
+    /// <summary>The processor's identifying lines.</summary>
     public LinuxDeviceIdBuilder AddCpuInfo()
     {
-        builder.AddComponent("CPUInfo", new FileContentsDeviceIdComponent("/proc/cpuinfo", true));
+        builder.AddComponent("CPUInfo", new DeviceIdComponent(() =>
+        {
+            try
+            {
+                return string.Join(";", File.ReadLines("/proc/cpuinfo")
+                    .Select(line => line.Split(':', 2))
+                    .Where(parts => parts.Length == 2 && CpuInfoKeys.Contains(parts[0].Trim()))
+                    .Select(parts => parts[0].Trim() + "=" + parts[1].Trim())
+                    .Distinct());
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }));
         return this;
     }
 

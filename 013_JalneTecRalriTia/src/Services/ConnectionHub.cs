@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using JalneTec.RalriTia.WebModel;
+using JalneTec.RalriTia.Authentication;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;

@@ -8,6 +8,8 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.Extensions;
+using JalneTec.RalriTia.Networking;
+using JalneTec.RalriTia.RemoteCommunication;
 using Haukcode.Reactive.Linq;
 using Haukcode.Reactive.Subjects;
 

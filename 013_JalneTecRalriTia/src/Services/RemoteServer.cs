@@ -6,6 +6,8 @@ using Newtonsoft.Json;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Models;
+using JalneTec.RalriTia.Networking;
+using JalneTec.RalriTia.RemoteCommunication;
 using JalneTec.RalriTia.Services.Generated;
 using JalneTec.RalriTia.Interfaces;
 using Microsoft.Extensions.Logging;
