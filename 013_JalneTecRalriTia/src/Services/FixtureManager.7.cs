@@ -6,7 +6,6 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Microsoft.Extensions.Logging;
-using UsefulDotNet;
 
 namespace JalneTec.RalriTia.Services;
 

@@ -1,4 +1,3 @@
-using UsefulDotNet;
 using JalneTec.RalriTia.Services;
 using System;
 using System.Collections.Generic;
