@@ -1,6 +1,5 @@
 using System;
 using System.Device.Gpio;
-using Iot.Device.Button;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using JalneTec.RalriTia.BusinessObject.Interfaces;

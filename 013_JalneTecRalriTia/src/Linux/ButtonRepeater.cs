@@ -1,5 +1,4 @@
 using Iot.Device.Gpio;
-using Iot.Device.Button;
 using System.Device.Gpio;
 
 namespace JalneTec.RalriTia.Linux;
