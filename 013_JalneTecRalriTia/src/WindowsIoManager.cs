@@ -14,7 +14,6 @@ using Microsoft.Extensions.Logging;
 using UnitsNet;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
-using JalneTec.RalriTia.BusinessObject.Common;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.Services;
 

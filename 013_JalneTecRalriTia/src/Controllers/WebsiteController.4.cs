@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Reactive.Concurrency;
-using NetworkWifiConnectionDetails = JalneTec.RalriTia.BusinessObject.NetworkWifiConnectionDetails;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
@@ -20,7 +19,6 @@ using Newtonsoft.Json.Linq;
 using JalneTec.RalriTia.Authorization;
 using JalneTec.RalriTia.Models;
 using System.Reflection.PortableExecutable;
-using MqttModel = JalneTec.RalriTia.WebModel.MqttModel;
 
 namespace JalneTec.RalriTia.Controllers
 {

@@ -2,10 +2,6 @@ using System.Collections.Concurrent;
 
 using JalneTec.RalriTia.BusinessLogic.ControlSurfaces;
 using static JalneTec.RalriTia.BusinessLogic.ControlSurfaces.SoftTakeover;
-using JalneTec.RalriTia.BusinessLogic.ControlSurfaces.Protocols;
-using JalneTec.RalriTia.BusinessLogic.ControlSurfaces.Protocols.StreamDeck.v2;
-using JalneTec.RalriTia.BusinessLogic.ControlSurfaces.RtpMidi;
-using JalneTec.RalriTia.BusinessLogic.ControlSurfaces.UsbMidi;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.BusinessObject;
@@ -17,8 +13,6 @@ using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
 
 using BusinessObjectControlSurface = JalneTec.RalriTia.BusinessObject.ControlSurface;
-using SoftwareControlSurface = JalneTec.RalriTia.BusinessLogic.ControlSurfaces.Software.ControlSurface;
-using SoftwareReceivedData = JalneTec.RalriTia.BusinessLogic.ControlSurfaces.Software.ReceivedData;
 
 namespace JalneTec.RalriTia.Services;
 

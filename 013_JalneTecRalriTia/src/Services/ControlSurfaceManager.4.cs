@@ -9,8 +9,6 @@ using JalneTec.RalriTia.BusinessLogic.ControlSurfaces;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;
-using BLOperationResult = JalneTec.RalriTia.BusinessObject.OperationResult;
-using BLOperationStatus = JalneTec.RalriTia.BusinessObject.OperationStatus;
 namespace JalneTec.RalriTia.Services;
 
 /// <summary>

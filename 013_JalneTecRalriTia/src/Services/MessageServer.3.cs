@@ -7,8 +7,6 @@ using DM = JalneTec.RalriTia.DataModel;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
-using XForm = JalneTec.RalriTia.BusinessObject.XFormers;
-using YForm = JalneTec.RalriTia.YAMLFormers;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System.Linq.Expressions;

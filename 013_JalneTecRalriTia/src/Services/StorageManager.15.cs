@@ -14,15 +14,8 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CreateBackup_Item = JalneTec.RalriTia.WebModel.History.CreateBackup_Item;
-using IStoragePlayer = JalneTec.RalriTia.BusinessObject.Interfaces.IStoragePlayer;
-using ISufaceButtonHandler = JalneTec.WelvaLio.Contract.Plugin.ExtCtrl.ISufaceButtonHandler;
-using KeyType = JalneTec.RalriTia.BusinessObject.Plugin.ExtCtrl.KeyType;
 using Page = JalneTec.RalriTia.BusinessObject.Plugin.ExtCtrl.Page;
 using PortOperationManager = JalneTec.WelvaLio.PortOperationManager;
-using SettingsTypes = JalneTec.RalriTia.BusinessObject.SettingsTypes;
-using SufaceButtonHandler = JalneTec.RalriTia.BusinessObject.Plugin.ExtCtrl.SufaceButtonHandler;
-using SufaceButtonHandlerAction = JalneTec.RalriTia.BusinessObject.Plugin.ExtCtrl.SufaceButtonHandlerAction;
 
 // ReSharper disable RedundantAssertion
 

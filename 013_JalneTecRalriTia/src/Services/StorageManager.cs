@@ -24,8 +24,6 @@ using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Haukcode.HighResolutionTimer;
 using Iot.Device.CpuTemperature;
-using ActuatorType = JalneTec.WelvaLio.Contract.ActuatorType;
-using BypassMode = JalneTec.WelvaLio.Contract.BypassMode;
 using Newtonsoft.Json;
 using Meadow.Foundation.Graphics;
 using Meadow.Foundation.Displays;
