@@ -1,18 +1,21 @@
 namespace JalneTec.RalriTia.BusinessObject
 {
-    /// <summary>The actions offered for a user file.</summary>
+    /// <summary>
+    /// The actions offered for a user file. The file list offers Import, ImportProfile,
+    /// ImportTimeline and ImportPluginFile under the names that carrying them out reads.
+    /// </summary>
     public enum FileActions
     {
         Analyze,
-        Import,
         ImportBundle,
         ImportFixtureProfile,
         ImportFseqCue,
         ImportMagusCue,
         ImportPluginCue,
-        ImportPluginFile,
-        ImportProfile,
         ImportSound,
-        ImportTimeline
+        Import = ImportSound,
+        ImportProfile = ImportFixtureProfile,
+        ImportTimeline = ImportFseqCue,
+        ImportPluginFile = ImportPluginCue
     }
 }
