@@ -337,7 +337,7 @@ namespace JalneTec.RalriTia.Services
                             {
                                 // On release a held action (lights) must end; everything else just ignores falses.
                                 if (v is bool edge2 && edge2)
-                                    await storageManager.Value.ProcessTriggerAction(trigger.Action, ActualModels.ControlValueOrigins.Trigger(trigger.InputTriggerId), scripts: new ScriptInvocation { Source = trigger.Type.ToString().ToUpper(), TriggerCode = trigger.Code, Payload = v as string });
+                                    await storageManager.Value.ProcessTriggerAction(trigger.Action, ActualModels.ControlValueOrigins.Trigger(trigger.InputTriggerId), scriptContext: new ScriptInvocation { Source = trigger.Type.ToString().ToUpper(), TriggerCode = trigger.Code, Payload = v as string });
                                 else if (v is bool)
                                     await storageManager.Value.ProcessTriggerRelease(trigger.Action, ActualModels.ControlValueOrigins.Trigger(trigger.InputTriggerId));
                             }
