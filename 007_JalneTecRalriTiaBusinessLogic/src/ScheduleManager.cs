@@ -78,6 +78,15 @@ namespace JalneTec.RalriTia.BusinessLogic
         #endregion Public Properties
 
         #region Public Methods
+        /// <summary>
+        /// Replaces the schedules that CheckSchedules works through; running instances of schedules
+        /// no longer listed are ended on the next check.
+        /// </summary>
+        public void RefreshScheduler(IEnumerable<Schedule> schedules)
+        {
+            this.schedules = schedules.ToDictionary(x => x.ScheduleId);
+        }
+
         public async Task StopAllRunningSchedules()
         {
             // EndSchedule removes the entry from scheduleInstances while this loop enumerates it
@@ -113,7 +122,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                 var scheduleStatus = new ScheduleStatus
                 {
                     NextEnd = schedule.NextEnd(now),
-                    State = ScheduleStates.NotSet
+                    State = ScheduleStates.NotRunning
                 };
 
                 try
@@ -126,7 +135,7 @@ namespace JalneTec.RalriTia.BusinessLogic
 
                     if (schedule.ScheduleId == editModelScheduleId)
                     {
-                        scheduleStatus.State = ScheduleStates.EditModeSnooze;
+                        scheduleStatus.State = ScheduleStates.InEditor;
                         continue;
                     }
 
@@ -134,7 +143,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                     if (schedulesInError.TryGetValue(schedule.ScheduleId, out var retryAfter) && DateTime.UtcNow < retryAfter)
                     {
                         log.LogDebug("Schedule {ScheduleId} is in error snooze", schedule.ScheduleId);
-                        scheduleStatus.State = ScheduleStates.ErrorSnooze;
+                        scheduleStatus.State = ScheduleStates.Error;
                         continue;
                     }
 
@@ -151,7 +160,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                     {
                         if (sunTimeProvider is null || !sunTimeProvider.IsConfigured)
                         {
-                            scheduleStatus.State = ScheduleStates.ErrorSnooze;
+                            scheduleStatus.State = ScheduleStates.Error;
                             scheduleStatus.StatusTextOverride = "Set device location for sunrise/sunset";
                             continue;
                         }
@@ -176,7 +185,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                     }
                     else
                     {
-                        scheduleStatus.State = ScheduleStates.Ended;
+                        scheduleStatus.State = ScheduleStates.Expired;
                     }
 
                     scheduleStatus.NextStart = nextStart;
@@ -247,7 +256,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                             // unchanged. The schedule is skipped until the retry time, and after
                             // that it may fire for the same start time again.
                             schedulesInError[scheduleToRun.ScheduleId] = DateTime.UtcNow.AddHours(1);
-                            schStatus.State = ScheduleStates.ErrorSnooze;
+                            schStatus.State = ScheduleStates.Error;
                         }
                     }
                 }
@@ -271,14 +280,14 @@ namespace JalneTec.RalriTia.BusinessLogic
                             // disabled schedules are not candidates. The check keeps that state in
                             // case it was set some other way.
                             if (schStatus.State != ScheduleStates.Disabled)
-                                schStatus.State = ScheduleStates.NotSet;
+                                schStatus.State = ScheduleStates.NotRunning;
                         }
                     }
                     else
                     {
                         await EndSchedule(instance.Key, instance.Value);
                         if (schStatus.State != ScheduleStates.Disabled)
-                            schStatus.State = ScheduleStates.NotSet;
+                            schStatus.State = ScheduleStates.NotRunning;
                     }
                 }
             }
@@ -340,7 +349,7 @@ namespace JalneTec.RalriTia.BusinessLogic
                         scheduleStatus.State = ScheduleStates.Snoozed;
                         scheduleStatus.StatusText = scheduleInfo;
                     }
-                    else if (scheduleStatus.State == ScheduleStates.NotSet)
+                    else if (scheduleStatus.State == ScheduleStates.NotRunning)
                     {
                         if (scheduleStatus.NextStart is not null)
                             scheduleStatus.StatusText = "Start at " + LanguageHelper.GetDateTime(now, scheduleStatus.NextStart.Value);

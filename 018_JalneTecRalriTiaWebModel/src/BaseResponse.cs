@@ -153,6 +153,29 @@ namespace JalneTec.RalriTia.WebModel
   }
 
   /// <summary>
+  /// The id and code of a saved item, with its created/modified text and any warnings the save
+  /// raised.
+  /// </summary>
+  public class SaveResponse<T> : BaseResponse
+  {
+    public SaveResponse(T id, string code = null, string createdLastModifiedText = null)
+    {
+      Id = id;
+      Code = code;
+      CreatedLastModifiedText = createdLastModifiedText;
+    }
+
+    public T Id { get; set; }
+
+    public string Code { get; set; }
+
+    public string CreatedLastModifiedText { get; set; }
+
+    [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+    public List<string> Warnings { get; set; }
+  }
+
+  /// <summary>
   /// Passes the id and code from saveData, plus created/modified text formatted in timeZoneInfo, to
   /// the generic base.
   /// </summary>

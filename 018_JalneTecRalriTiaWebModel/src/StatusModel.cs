@@ -1,4 +1,3 @@
-using JalneTec.RalriTia.Interface;
 using System.Text.Json.Serialization;
 
 namespace JalneTec.RalriTia.WebModel

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObject.Common;
 using JalneTec.RalriTia.Common;
 using Humanizer;
 using JalneTec.WelvaLio.Contract;

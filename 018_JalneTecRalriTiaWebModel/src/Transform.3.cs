@@ -356,7 +356,7 @@ public static partial class Transform
         // two directions round-trip.
         target.SatelliteUnitApiId = source.SatelliteUnitApiId ?? 0;
         // Music triggers send no DMX trigger mode.
-        target.DmxTriggerMode = source.Type == BO.TriggerTypes.TRIGGER_MUSIC
+        target.DmxTriggerMode = source.Type == BO.TriggerTypes.Music
             ? null
             : source.DmxTriggerMode.ToString().ToUpper();
         target.Mode        = source.Mode.ToString().ToUpper();
@@ -366,7 +366,7 @@ public static partial class Transform
         target.ValueTransformScriptCode = source.ValueTransformScriptCode;
         target.ContinuousAction = source.ContinuousAction is null ? null : ContinuousActionToWeb(source.ContinuousAction);
         // A trigger without an action is shown as a plain start action.
-        target.Action      = TriggerActionToWeb(source.Action ?? new BO.TriggerActionBase { Type = BO.TriggerActionTypes.TRIGGER_START });
+        target.Action      = TriggerActionToWeb(source.Action ?? new BO.TriggerActionBase { Type = BO.TriggerActionTypes.None });
 
         return target;
     }
@@ -399,10 +399,10 @@ public static partial class Transform
         target.ValueTransformScriptCode = source.ValueTransformScriptCode;
         target.ContinuousAction = source.ContinuousAction is null ? null : ContinuousAction(source.ContinuousAction);
         // An action object must exist before the incoming action is applied onto it.
-        target.Action ??= new BO.TriggerActionBase { Type = BO.TriggerActionTypes.TRIGGER_START };
+        target.Action ??= new BO.TriggerActionBase { Type = BO.TriggerActionTypes.None };
         TriggerAction(source.Action!, target.Action);
         // Music normalisation runs last so it sees the final type, action and thresholds.
-        if (target.Type == BO.TriggerTypes.TRIGGER_MUSIC)
+        if (target.Type == BO.TriggerTypes.Music)
             BO.MusicTriggerCondition.Normalize(target);
         return target;
     }

@@ -123,8 +123,8 @@ namespace JalneTec.RalriTia.WebModel
             target.TimelineEventId = source.TimelineEventId;
             target.TimestampMS = source.TimestampMS;
             // Round-trip unknown type strings unchanged, so an event type this
-            // version doesn't know is not turned into a NO_OP on the next save.
-            target.Type = (source.Type == TimelineEventTypes.NO_OP && source.RawType != null)
+            // version doesn't know is not turned into Unknown on the next save.
+            target.Type = (source.Type == TimelineEventTypes.Unknown && source.RawType != null)
                 ? source.RawType
                 : source.Type.ToString().ToUpper();
             target.Enabled = source.Enabled;
@@ -159,7 +159,7 @@ namespace JalneTec.RalriTia.WebModel
         {
             if (target == null) target = new TimelineEvent();
             target.TimestampMS = source.TimestampMS;
-            // An unknown type string is stored as NO_OP with the raw text kept in RawType, so
+            // An unknown type string is stored as Unknown with the raw text kept in RawType, so
             // TimelineEventToWeb can send it back unchanged. A recognised type clears RawType, so
             // a stale raw string never overrides it.
             if (Enum.TryParse(source.Type, ignoreCase: true, out TimelineEventTypes parsedType))
@@ -169,7 +169,7 @@ namespace JalneTec.RalriTia.WebModel
             }
             else
             {
-                target.Type = TimelineEventTypes.NO_OP;
+                target.Type = TimelineEventTypes.Unknown;
                 target.RawType = source.Type;
             }
             target.Enabled = source.Enabled;
@@ -197,24 +197,24 @@ namespace JalneTec.RalriTia.WebModel
             // Each type decides which of duration and track survive.
             switch (target.Type)
             {
-                case TimelineEventTypes.PLAY_CUE:
-                case TimelineEventTypes.PLAY_AUDIO:
-                case TimelineEventTypes.END_CUES:
-                case TimelineEventTypes.END_AUDIO:
+                case TimelineEventTypes.Cue:
+                case TimelineEventTypes.Sound:
+                case TimelineEventTypes.EndCues:
+                case TimelineEventTypes.EndAudio:
                     target.DurationMS = source.DurationMS;
                     target.TrackId = source.TrackId;
                     // Track id 0 from the web means no timeline track, so 0 becomes null and 4
                     // stays 4.
                     target.TimelineTrackId = source.TimelineTrackId == 0 ? null : source.TimelineTrackId;
                     break;
-                case TimelineEventTypes.NAME:
+                case TimelineEventTypes.Comment:
                     target.DurationMS = source.DurationMS;
                     target.TrackId = 0;
                     target.TimelineTrackId = null;
                     break;
                 // Unknown events keep duration and track fields exactly as sent, including a 0
                 // track id, so nothing is lost on the round trip.
-                case TimelineEventTypes.NO_OP:
+                case TimelineEventTypes.Unknown:
                     target.DurationMS = source.DurationMS;
                     target.TrackId = source.TrackId;
                     target.TimelineTrackId = source.TimelineTrackId;
@@ -290,9 +290,9 @@ namespace JalneTec.RalriTia.WebModel
             target.OutputEventOperation = source.OutputEventOperation.ToString().ToUpper();
             // These fields are sent only for the type that uses them, matching the masking applied
             // when saving.
-            target.Color = source.Type == TriggerActionTypes.LAYER_COLOR ? source.Color : null;
-            target.StrobeRateHz = source.Type == TriggerActionTypes.LAYER_STROBE ? source.StrobeRateHz : (double?)null;
-            target.StrobeShape = source.Type == TriggerActionTypes.LAYER_STROBE ? source.StrobeShape?.ToString().ToUpper() : null;
+            target.Color = source.Type == TriggerActionTypes.Blinder ? source.Color : null;
+            target.StrobeRateHz = source.Type == TriggerActionTypes.Strobe ? source.StrobeRateHz : (double?)null;
+            target.StrobeShape = source.Type == TriggerActionTypes.Strobe ? source.StrobeShape?.ToString().ToUpper() : null;
             return target;
         }
 
@@ -327,21 +327,21 @@ namespace JalneTec.RalriTia.WebModel
 
             // An empty target state defaults to TOGGLE, and an unknown one throws.
             if (string.IsNullOrEmpty(source.TargetState))
-                target.TargetState = ToggleTargetState.TOGGLE;
+                target.TargetState = ToggleTargetState.Toggle;
             else
                 target.TargetState = Enum.Parse<ToggleTargetState>(source.TargetState, ignoreCase: true);
 
             target.OutputEventOperation = Enum.TryParse(source.OutputEventOperation, ignoreCase: true, out OutputEventOperation outputEventOperation) ? outputEventOperation : OutputEventOperation.DEFAULT;
 
-            // Color is kept only for LAYER_COLOR and is trimmed. Blank or whitespace becomes null,
+            // Color is kept only for Blinder and is trimmed. Blank or whitespace becomes null,
             // so switching type drops a leftover color.
-            target.Color = (target.Type == TriggerActionTypes.LAYER_COLOR && !string.IsNullOrWhiteSpace(source.Color))
+            target.Color = (target.Type == TriggerActionTypes.Blinder && !string.IsNullOrWhiteSpace(source.Color))
                 ? source.Color.Trim()
                 : (string)null;
-            target.StrobeRateHz = target.Type == TriggerActionTypes.LAYER_STROBE ? source.StrobeRateHz : (double?)null;
-            // Strobe settings exist only for LAYER_STROBE. An unknown shape string becomes null
+            target.StrobeRateHz = target.Type == TriggerActionTypes.Strobe ? source.StrobeRateHz : (double?)null;
+            // Strobe settings exist only for Strobe. An unknown shape string becomes null
             // rather than throwing.
-            target.StrobeShape = (target.Type == TriggerActionTypes.LAYER_STROBE && Enum.TryParse(source.StrobeShape, ignoreCase: true, out StrobeShapes shape))
+            target.StrobeShape = (target.Type == TriggerActionTypes.Strobe && Enum.TryParse(source.StrobeShape, ignoreCase: true, out StrobeShapes shape))
                 ? shape
                 : (StrobeShapes?)null;
 
@@ -392,7 +392,7 @@ namespace JalneTec.RalriTia.WebModel
             }
             else
             {
-                target.WebAuthMethod = WebAuthMethods.NONE;
+                target.WebAuthMethod = WebAuthMethods.None;
             }
 
             target.AutoLogOffMinutes = source.AutoLogOffMinutes;

@@ -43,13 +43,13 @@ namespace JalneTec.RalriTia.WebModel
 			target.FixtureCode = source.FixtureCode ?? string.Empty;
 			target.CopyIndex = source.CopyIndex;
 			VisualizerOverlayKinds kind;
-			// Text that fails to parse, a null value or NONE all become POINT, so NONE is never
+			// Text that fails to parse, a null value or Unknown all become Icon, so Unknown is never
 			// stored from the web form.
-			if (System.Enum.TryParse(source.OverlayKind, ignoreCase: true, out kind) && kind != VisualizerOverlayKinds.NONE)
+			if (System.Enum.TryParse(source.OverlayKind, ignoreCase: true, out kind) && kind != VisualizerOverlayKinds.Unknown)
 			{
 				target.OverlayKind = kind;
 			}
-			else target.OverlayKind = VisualizerOverlayKinds.POINT;
+			else target.OverlayKind = VisualizerOverlayKinds.Icon;
 			target.X = source.X;
 			target.Y = source.Y;
 			target.X2 = source.X2;
@@ -88,7 +88,7 @@ namespace JalneTec.RalriTia.WebModel
 			VisualizerObjectTypes parsed;
 			// A missing or unknown type falls back to RECTANGLE instead of failing the request.
 			if (System.Enum.TryParse(source.Type, ignoreCase: true, out parsed)) target.Type = parsed;
-			else target.Type = VisualizerObjectTypes.RECTANGLE;
+			else target.Type = VisualizerObjectTypes.Rect;
 			target.X = source.X;
 			target.Y = source.Y;
 			target.Rotation = source.Rotation;

@@ -535,7 +535,7 @@ namespace JalneTec.RalriTia.WebModel
             target.DescriptionText = source.GetDescriptionText(status);
             // Only enabled outputs can be in error; a disabled output is never flagged, whatever
             // its status.
-            target.InError = source.Enabled && status != OutputStatuses.CONNECTED;
+            target.InError = source.Enabled && status != OutputStatuses.Operational;
 
             return target;
         }
@@ -653,7 +653,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static SearchZoneModel SearchZoneToWeb(Zone source, SearchZoneModel target = null)
+        public static SearchZoneModel SearchZoneToWeb(this Zone source, SearchZoneModel target = null)
         {
             if (target == null) target = new SearchZoneModel();
 

@@ -127,8 +127,8 @@ namespace JalneTec.RalriTia.WebModel
                     {
                         WelvaLio.Contract.PlayerStatuses.Paused => "PAUSED",
                         WelvaLio.Contract.PlayerStatuses.Holding => "HOLDING",
-                        WelvaLio.Contract.PlayerStatuses.Playing => "PLAYING",
-                        WelvaLio.Contract.PlayerStatuses.Ending => "PLAYING",
+                        WelvaLio.Contract.PlayerStatuses.Active => "PLAYING",
+                        WelvaLio.Contract.PlayerStatuses.Disposing => "PLAYING",
                         _ => "STOPPED",
                     };
                 }
@@ -159,9 +159,9 @@ namespace JalneTec.RalriTia.WebModel
                 {
                     switch (playerDetails.playerStatus)
                     {
-                        case WelvaLio.Contract.PlayerStatuses.Initialising:
-                        case WelvaLio.Contract.PlayerStatuses.Starting:
-                        case WelvaLio.Contract.PlayerStatuses.Ending:
+                        case WelvaLio.Contract.PlayerStatuses.Loading:
+                        case WelvaLio.Contract.PlayerStatuses.NotStarted:
+                        case WelvaLio.Contract.PlayerStatuses.Disposing:
                             return false;
                     }
                 }
@@ -284,7 +284,7 @@ namespace JalneTec.RalriTia.WebModel
         {
             if (!configManager.HasLightingLicense) return (string.Empty, true);
             var status = GetDisplayStatus(v);
-            if (status == WelvaLio.Contract.OperationStatuses.PlayingSuspended) return ("Routing", true);
+            if (status == WelvaLio.Contract.OperationStatuses.Routing) return ("Routing", true);
             if (v.PlayingFixture && status != WelvaLio.Contract.OperationStatuses.Playing) return (string.Empty, true);
             switch (status)
             {
@@ -296,11 +296,11 @@ namespace JalneTec.RalriTia.WebModel
                     break;
                 case WelvaLio.Contract.OperationStatuses.Recording:
                     return ("Recording", false);
-                case WelvaLio.Contract.OperationStatuses.RecordNetwork:
+                case WelvaLio.Contract.OperationStatuses.RecorderActive:
                     return ("Recorder active", false);
                 case WelvaLio.Contract.OperationStatuses.Previewing:
                     return ("Previewing", false);
-                case WelvaLio.Contract.OperationStatuses.Ready:
+                case WelvaLio.Contract.OperationStatuses.Stopped:
                     return ("Stopped", true);
             }
 

@@ -1,0 +1,11 @@
+namespace JalneTec.RalriTia.WebModel;
+
+public class SearchOutputEventModel
+{
+	public int OutputEventId { get; set; }
+	public string Code { get; set; }
+	public string Name { get; set; }
+	public bool Enabled { get; set; }
+	public string Type { get; set; }
+	public string DescriptionText { get; set; }
+}
