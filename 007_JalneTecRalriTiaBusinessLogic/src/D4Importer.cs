@@ -640,12 +640,12 @@ public static partial class D4Importer
         if (name.Contains("Closed", StringComparison.OrdinalIgnoreCase) ||
             name.Contains("Shut", StringComparison.OrdinalIgnoreCase))
         {
-            return FixtureFunctions.Shutter_Closed;
+            return FixtureFunctions.ShutterClosed;
         }
         
         if (name.Contains("Open", StringComparison.OrdinalIgnoreCase))
         {
-            return FixtureFunctions.Shutter_Open;
+            return FixtureFunctions.ShutterOpen;
         }
 
         if (name.Contains("Random", StringComparison.OrdinalIgnoreCase) ||
@@ -676,7 +676,7 @@ public static partial class D4Importer
 
         if (name.Contains("Strobe", StringComparison.OrdinalIgnoreCase))
         {
-            return FixtureFunctions.Strobe_PulseClosed;
+            return FixtureFunctions.StrobePulseClosed;
         }
 
         return null;

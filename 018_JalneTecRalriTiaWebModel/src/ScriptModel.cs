@@ -13,6 +13,6 @@ public class ScriptModel : DataEntityModel
 	public bool Enabled { get; set; }
 	public string Description { get; set; }
 	public string Source { get; set; }
-	public int TimeoutSeconds { get; set; }
+	public int? TimeoutSeconds { get; set; }
 	public List<string> RunOn { get; set; }
 }

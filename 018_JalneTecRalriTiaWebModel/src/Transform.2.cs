@@ -143,8 +143,8 @@ namespace JalneTec.RalriTia.WebModel
       target.OnlyAdmin = source.OnlyAdmin;
       target.Bounce = source.Bounce;
       target.CueType = source.CueType.ToString().ToUpper();
-      // Every type other than Scene is labelled as a dynamic cue.
-      target.CueTypeText = source.CueType == CueTypes.Scene ? "Static Cue" : "Dynamic Cue";
+      // Every type other than DmxSnapshot is labelled as a dynamic cue.
+      target.CueTypeText = source.CueType == CueTypes.DmxSnapshot ? "Static Cue" : "Dynamic Cue";
       target.InPointMS = source.InPointMS;
       target.OutPointMS = source.OutPointMS;
       target.RestartSoundAtLoop = source.RestartSoundAtLoop;
@@ -423,7 +423,7 @@ namespace JalneTec.RalriTia.WebModel
       Id = source.ScheduleId, Type = FavoriteTypes.Schedule.ToString().ToUpper(), Name = source.Name,
       Code = source.Code, Enabled = source.Enabled, PlayType = source.Action.Type.ToString().ToUpper(),
       PlayCode = source.Action.PlayCode,
-      Days = Schedule.DaysShortTextRenderer(source.Days),
+      Days = BusinessObject.Schedule.DaysShortTextRenderer(source.Days),
       State = scheduleData.State.ToString().ToUpper(),
       Status = scheduleData.StatusText
     };

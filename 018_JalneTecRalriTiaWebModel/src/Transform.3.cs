@@ -392,7 +392,7 @@ public static partial class Transform
             target.DmxTriggerMode = Enum.Parse<WelvaLio.Contract.DmxTriggerModes>(source.DmxTriggerMode, true);
         // An unknown or missing mode falls back to instant, unlike the DMX trigger mode, which
         // keeps the existing value.
-        target.Mode = Enum.TryParse<BO.TriggerModes>(source.Mode, true, out var dm) ? dm : BO.TriggerModes.TRIGGER_INSTANT;
+        target.Mode = Enum.TryParse<BO.TriggerModes>(source.Mode, true, out var dm) ? dm : BO.TriggerModes.Edge;
         target.InputMin      = source.InputMin;
         target.InputMax      = source.InputMax;
         target.InputJsonPath = source.InputJsonPath;

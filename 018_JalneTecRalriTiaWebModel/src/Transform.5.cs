@@ -1,5 +1,6 @@
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.WelvaLio.Contract;
+using TimelineEvent = JalneTec.RalriTia.BusinessObject.TimelineEvent;
 using Haukcode.UsefulDotNet;
 using Humanizer;
 using System;
@@ -72,7 +73,7 @@ namespace JalneTec.RalriTia.WebModel
             target.Dimmer = source.Dimmer;
             // Null or unrecognised strings fall back to fixed defaults instead of failing the
             // save.
-            target.TimecodeChaseMode = Enum.TryParse(source.TimecodeChaseMode, ignoreCase: true, out TimecodeChaseMode tcMode) ? tcMode : TimecodeChaseMode.OFF;
+            target.TimecodeChaseMode = Enum.TryParse(source.TimecodeChaseMode, ignoreCase: true, out TimecodeChaseMode tcMode) ? tcMode : TimecodeChaseMode.Off;
             // Stream ids are clamped to 0–255, so 300 becomes 255 and -4 becomes 0.
             target.TimecodeStreamId = Math.Clamp(source.TimecodeStreamId, 0, 255);
             // Negative offsets and freewheel times are stored as 0.

@@ -18,7 +18,7 @@ namespace JalneTec.RalriTia.WebModel
 		/// <summary>
 		/// This starts as an empty list, so a new model serializes Tokens as [] rather than null.
 		/// </summary>
-		public IList<UserTokenModel> Tokens { get; set; } = new List<UserTokenModel>();
+		public List<UserTokenModel> Tokens { get; set; } = new List<UserTokenModel>();
 		public string NewPassword { get; set; }
 		public bool HasPassword { get; set; }
 		public int AutoLogOffMinutes { get; set; }
