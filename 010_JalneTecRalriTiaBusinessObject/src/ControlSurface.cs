@@ -51,6 +51,7 @@ namespace JalneTec.RalriTia.BusinessObject
         public string Label { get; set; }
         public string DefaultIndicatorColorActive { get; set; }
         public string DefaultIndicatorColorInactive { get; set; }
+        public List<ControlSurfaceAssignment> Assignments { get; set; } = new();
     }
 
     /// <summary>
@@ -66,6 +67,7 @@ namespace JalneTec.RalriTia.BusinessObject
         public bool BankScoped { get; set; }
         public int? GridColumns { get; set; }
         public bool LayoutReversed { get; set; }
+        public List<ControlSurfaceAssignment> Assignments { get; set; } = new();
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ namespace JalneTec.RalriTia.BusinessObject
         /// <summary>
         /// Human-readable label for a stream input's wire protocol.
         /// </summary>
-        public static string GetInputPortTypeDisplay(StreamPortTypes portType)
+        public static string GetInputPortTypeDisplay(this StreamPortTypes portType)
         {
             return portType switch
             {

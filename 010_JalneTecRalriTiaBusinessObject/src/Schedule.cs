@@ -86,6 +86,14 @@ namespace JalneTec.RalriTia.BusinessObject
 
         public bool HasEnded(DateTime now) => !IsTimeToRun(now);
 
+        /// <summary>The days as short names from Monday on, e.g. "Fri, Sat"; no days or all seven give "Every day".</summary>
+        public static string DaysShortTextRenderer(ICollection<DayOfWeek> days)
+        {
+            if (days == null || days.Count == 0 || days.Count == 7)
+                return "Every day";
+            return string.Join(", ", days.OrderBy(d => ((int)d + 6) % 7).Select(d => System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.GetAbbreviatedDayName(d)));
+        }
+
         /// <summary>The first start after now, or null when there is none within a week or the range has ended.</summary>
         public DateTime? NextStart(DateTime now)
         {

@@ -42,5 +42,9 @@ namespace JalneTec.RalriTia.BusinessObject
         /// (sensor reading / control value) holds, releases when it stops.
         /// </summary>
         Hold,
+        /// <summary>Ends the cues playing on its track.</summary>
+        EndCues,
+        /// <summary>Ends the sound playing on its track.</summary>
+        EndAudio,
     }
 }

@@ -32,5 +32,7 @@ namespace JalneTec.RalriTia.BusinessObject
         Glow = 3,
         /// <summary>Video-wall style pixel strip overlay (build 5).</summary>
         Strip = 4,
+        /// <summary>Only the fixture's icon at its point, with no light drawn.</summary>
+        Icon = 5,
     }
 }
