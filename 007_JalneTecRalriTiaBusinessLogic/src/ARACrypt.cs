@@ -37,7 +37,7 @@ public class ARACrypt
             if (lsb != 0)
                 registerA ^= 0xD0000001;
             registerB = registerB * 1103515245 + 12345;
-            mask = (byte)(mask << 1 | (lsb ^ (registerB >> 31)));
+            mask = (byte)(mask << 1 | (int)(lsb ^ (registerB >> 31)));
         }
         return (byte)(value ^ mask);
     }
