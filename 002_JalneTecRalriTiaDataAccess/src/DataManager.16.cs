@@ -13,7 +13,7 @@ public partial class DataManager : IDataManager
     /// schema, then create defaults and remove stale files. Each default is created only when its
     /// table has no matching row, so repeated starts leave existing data alone.
     /// </summary>
-    public async Task InitializeAsync(IHostConfig hostConfig)
+    public async Task InitializeDatabase(IEnumerable<(string PluginCode, string PluginName)> internalPorts, HostConfig hostConfig)
     {
         // If the database is missing or corrupt, try a backup copy
         // before anything else opens it for write.
@@ -353,7 +353,7 @@ public partial class DataManager : IDataManager
                 // Carry over the permissions the legacy level granted.
                 switch (user.Level.Value)
                 {
-                    case UserLevels.Local:
+                    case UserLevels.Standard:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
                             UserPermissions.OpenCue,
@@ -363,7 +363,7 @@ public partial class DataManager : IDataManager
                             UserPermissions.ApplyManualFixtureValues,
                         };
                         break;
-                    case UserLevels.Director:
+                    case UserLevels.Operator:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
                             UserPermissions.OpenCue,
