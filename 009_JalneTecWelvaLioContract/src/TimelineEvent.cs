@@ -9,4 +9,5 @@ public class TimelineEvent
     public ITimeline? Parent { get; set; }
     public bool InUse { get; set; }
     public int Track { get; set; }
+    public virtual TimelineEventMainTypes MainType => TimelineEventMainTypes.Unknown;
 }

@@ -13,5 +13,7 @@ public enum TimelineEventMainTypes
 
     Preset,
 
-    Other
+    Other,
+
+    Status
 }

@@ -1,6 +1,5 @@
 #region
 
-using JalneTec.Shared;
 using System;
 using System.Buffers;
 using System.Buffers.Text;

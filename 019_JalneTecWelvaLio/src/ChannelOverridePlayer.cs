@@ -338,12 +338,12 @@ public partial class ChannelOverridePlayer : IPlayer, IDisposable
     public bool RequiresDimmer => false;
 
     /// <summary>See DataOperator.</summary>
-    public IObservable<(Milliseconds TimeMS, TriggerDataOperations Operation, object? Data)> DataOperator => stager.DataOperator;
+    public IObservable<(Milliseconds, TriggerDataOperations, object?)> DataOperator => stager.DataOperator;
 
     /// <summary>
     /// No dimmer involvement -- overrides are final values. Returns null.
     /// </summary>
-    public IDictionary<int, (IMemoryOwner<byte> Data, bool[] Mask)>? ApplyDimmer (IDictionary<int, ReadOnlyMemory<byte>> playerData) => null;
+    public IDictionary<int, (IMemoryOwner<byte>, bool[])>? ApplyDimmer (IDictionary<int, ReadOnlyMemory<byte>> playerData) => null;
 
     /// <summary>See PlayerBase.</summary>
     public IFader AddFader (string key, Milliseconds? startTimeMS, Milliseconds duration, IList<FaderData> data, Action? preAction = null, Action? postAction = null) =>

@@ -90,6 +90,8 @@ public abstract class DimmerController
     /// </summary>
     public bool RequiresDimmer => dimmers.Any(x => x != 1.0);
 
+    public ISyncItem SyncItem { get; set; }
+
     protected double GetDimmerValue()
     {
         double val = 1.0;

@@ -2,7 +2,6 @@ using System;
 using System.Buffers;
 using System.Collections.Generic;
 using JalneTec.WelvaLio.Contract;
-using JalneTec.Shared;
 
 namespace JalneTec.WelvaLio;
 

@@ -808,7 +808,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
     public int PlaybackLayer { get; set; }
 
-    public IDictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)> ApplyDimmer(
+    public IDictionary<int, (IMemoryOwner<byte>, bool[])> ApplyDimmer(
       IDictionary<int, ReadOnlyMemory<byte>> playerData)
     {
       // Do dimming

@@ -75,7 +75,7 @@ public class FixturePlayer : DimmerController, IPlayer
     }
 
     public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
-    public IObservable<(Milliseconds timestampMS, TriggerDataOperations op, object value)> DataOperator => stager.DataOperator;
+    public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;
 
     public void PausePlayback()
     {
@@ -445,7 +445,7 @@ public class FixturePlayer : DimmerController, IPlayer
         stager.CancelFader(key);
     }
 
-    public IDictionary<int, (IMemoryOwner<byte> memory, bool[]? mask)>? ApplyDimmer(
+    public IDictionary<int, (IMemoryOwner<byte>, bool[]?)>? ApplyDimmer(
         IDictionary<int, ReadOnlyMemory<byte>> playerData)
     {
         return null;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using JalneTec.WelvaLio.Contract;
-using UsefulDotNet;
 
 namespace JalneTec.WelvaLio
 {

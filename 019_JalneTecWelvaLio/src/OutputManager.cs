@@ -1744,7 +1744,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
         return outputPortInfos;
     }
 
-    public IDictionary<StreamPortTypes, (bool UniverseIdMapping, int MaxUniverseId)> ListPortTypes()
+    public IDictionary<StreamPortTypes, (bool, int)> ListPortTypes()
     {
         var streamPorts = new Dictionary<StreamPortTypes, (bool UniverseIdMapping, int MaxUniverseId)>();
 
@@ -1765,7 +1765,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
         configuredSerialDeviceIds = deviceIds.Where(x => !string.IsNullOrEmpty(x)).Select(x => x!).ToHashSet(StringComparer.Ordinal);
     }
 
-    public (int? outputInstanceId, IDmxCommunication? output) FindOutputMatch(StreamPortTypes outputType, string portId, string deviceId)
+    public (int?, IDmxCommunication?) FindOutputMatch(StreamPortTypes outputType, string portId, string deviceId)
     {
         if (outputType == StreamPortTypes.Serial)
         {

@@ -154,7 +154,7 @@ namespace JalneTec.WelvaLio
         #region Internals
 
         public IObservableWithValue<RecordStates> CurrentState => currentState.AsObservableWithValue();
-        public IObservable<(Milliseconds? observationTime, long samplesReceived, int sequenceErrors)> InputProgress => recorderProgressSubject.AsObservable();
+        public IObservable<(Milliseconds?, long, int)> InputProgress => recorderProgressSubject.AsObservable();
         public string? RecordedFilename => tempRecordedFilename;
         public Milliseconds? RecordedDurationMS => recordedDurationMS;
         public long SamplesReceived { get;private set; }

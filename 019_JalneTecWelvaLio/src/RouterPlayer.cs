@@ -40,7 +40,7 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 	internal bool Drained => stager.SendQueueLength == 0;
 	public string Id => $"Router:{source.Key}";
 	public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
-	public IObservable<(Milliseconds masterClockMSOffset, TriggerDataOperations op, object sender)> DataOperator => stager.DataOperator;
+	public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;
 	public Milliseconds? DurationMS => null;
 
 	// ---- Per-tick fill ----
@@ -157,7 +157,7 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 
 	// ---- IStager ----
 
-	public IDictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)> ApplyDimmer(IDictionary<int, ReadOnlyMemory<byte>> playerData)
+	public IDictionary<int, (IMemoryOwner<byte>, bool[])> ApplyDimmer(IDictionary<int, ReadOnlyMemory<byte>> playerData)
 	{
 		var result = new Dictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)>();
 		foreach (var kvp in playerData)

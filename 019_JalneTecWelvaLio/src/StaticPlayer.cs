@@ -2,7 +2,6 @@ using JalneTec.WelvaLio.Contract;
 using Haukcode.Reactive.Linq;
 using Haukcode.Reactive.Subjects;
 using Microsoft.Extensions.Logging;
-using UsefulDotNet;
 using System;
 using System.Buffers;
 using System.Collections.Generic;
@@ -54,6 +53,14 @@ public class StaticPlayer : DimmerController, ICuePlayer
 
     public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
     public IObservable<ValueTuple<Milliseconds, TriggerDataOperations, object>> DataOperator => stager.DataOperator;
+
+    public int ChannelOffset { get; set; }
+
+    public int PlaybackLayer { get; set; }
+
+    public int? ZoneId { get; set; }
+
+    public byte? PriorityOverride { get; set; }
 
     /// <summary>
     /// Sync item failures are logged and swallowed so the worker loop keeps running.

@@ -15,7 +15,7 @@ namespace JalneTec.WelvaLio {
 		/// <param name="input">Statistic object supplied by the low level sender</param>
 		/// <param name="universeCount">The configured universe count from the settings, not necessarily matching the number of universes that were actually transmitted</param>
 		/// <param name="activeDuration">How long the sender has been active</param>
-		public static JalneTec.WelvaLio.Contract.SendStatistics GetSendStatistics(SendStatistics input, int universeCount, TimeSpan activeDuration) {
+		public static JalneTec.WelvaLio.Contract.SendStatistics GetSendStatistics(Haukcode.HighPerfComm.SendStatistics input, int universeCount, TimeSpan activeDuration) {
 			// UniverseCount comes from settings, not from input, so it can differ from what was
 			// actually sent.
 			return new Contract.SendStatistics {

@@ -8,11 +8,9 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using JalneTec.WelvaLio.Contract;
-using HighResolutionTimer;
 using Haukcode.Reactive.Linq;
 using Haukcode.Reactive.Subjects;
 using Microsoft.Extensions.Logging;
-using UsefulDotNet;
 
 namespace JalneTec.WelvaLio
 {

@@ -1,4 +1,3 @@
-using Haukcode.Reactive;
 using System.Reactive.Linq;
 
 namespace JalneTec.WelvaLio;

@@ -1,5 +1,4 @@
 using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.Live;
 using System;
 using System.Threading;
 

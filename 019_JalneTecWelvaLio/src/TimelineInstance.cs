@@ -612,10 +612,10 @@ class TimelineInstance : ITimelineInstance
         }
     }
 
-    public void TriggerDataOperation((Milliseconds timestamp, TriggerDataOperations operation, object? data) value)
+    public void TriggerDataOperation((Milliseconds, TriggerDataOperations, object?) value)
     {
         // The first-frame operation is forwarded only once per instance; later ones are dropped.
-        if (value.operation == TriggerDataOperations.FirstFrame)
+        if (value.Item2 == TriggerDataOperations.FirstFrame)
         {
             if (firstFrameTriggered)
                 return;

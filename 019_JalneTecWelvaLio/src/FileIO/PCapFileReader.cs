@@ -87,7 +87,7 @@ namespace JalneTec.WelvaLio.FileIO
             sequenceWraparoundsSync.Clear();
         }
 
-        protected (Ipv4Packet?, ReadOnlyMemory<byte>?, Milliseconds) ReadPacket()
+        protected (Ipv4Packet? Ipv4Packet, ReadOnlyMemory<byte>? Data, Milliseconds TimeSinceStart) ReadPacket()
         {
             // Callers must check DataAvailable first; reading past the end throws rather than
             // returning an empty result.

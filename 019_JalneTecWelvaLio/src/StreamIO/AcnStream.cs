@@ -570,7 +570,7 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
             inputUniverseIds.Add(universeId);
     }
 
-    public SendStatistics GetOutputStatistics(bool reset)
+    public Contract.SendStatistics GetOutputStatistics(bool reset)
     {
         var sendStatistics = acnClient.GetSendStatistics(reset);
 
@@ -592,10 +592,10 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
         return Statistics.GetSendStatistics(sendStatistics, usedUniverses, activated.HasValue ? DateTime.UtcNow - activated.Value : default);
     }
 
-    public ReceiveStatistics GetInputStatistics()
+    public Contract.ReceiveStatistics GetInputStatistics()
     {
         var receiveStatistics = acnClient.GetReceiveStatistics();
-        return new ReceiveStatistics
+        return new Contract.ReceiveStatistics
         {
             SequenceErrors = sequenceErrors,
             ObjectsInQueue1 = receiveStatistics.ObjectsInQueue1,

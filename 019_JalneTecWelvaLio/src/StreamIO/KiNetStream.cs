@@ -9,7 +9,6 @@ using Haukcode.KiNet.Model;
 using Haukcode.HighPerfComm;
 using Haukcode.Network;
 using Microsoft.Extensions.Logging;
-using UsefulDotNet;
 
 namespace JalneTec.WelvaLio.StreamIO;
 
@@ -124,7 +123,7 @@ public class KiNetStream : BaseStream, IDmxCommunicationSync, IDmxCommunication,
     /// Counts distinct universe ids sent since the last reset; with reset true the marks are
     /// cleared so the next call counts afresh.
     /// </summary>
-    public SendStatistics GetOutputStatistics(bool reset)
+    public Contract.SendStatistics GetOutputStatistics(bool reset)
     {
         var stat = kiNetClient.GetSendStatistics(reset);
         var universes = 0;
@@ -142,9 +141,9 @@ public class KiNetStream : BaseStream, IDmxCommunicationSync, IDmxCommunication,
         return Statistics.GetSendStatistics(stat, universes, (activated == null ? TimeSpan.Zero : (DateTime.UtcNow - activated.Value)));
     }
 
-    public ReceiveStatistics GetInputStatistics() {
+    public Contract.ReceiveStatistics GetInputStatistics() {
         var receiveStatistics = kiNetClient.GetReceiveStatistics();
-        return new ReceiveStatistics {
+        return new Contract.ReceiveStatistics {
             SequenceErrors = sequenceErrors,
             ObjectsInQueue1 = receiveStatistics.ObjectsInQueue1,
             ObjectsInQueue2 = receiveStatistics.ObjectsInQueue2,

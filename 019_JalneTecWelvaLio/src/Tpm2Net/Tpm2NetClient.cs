@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using JalneTec.WelvaLio.Tpm2Net;
 
 using HdrHistogram;
-using Haukcode;
 using Haukcode.HighPerfComm;
 using Haukcode.Network;
 
@@ -266,13 +265,13 @@ public sealed class Tpm2NetClient : IDisposable {
 	/// </summary>
 	/// <param name="reset">If we should clear statistics</param>
 	/// <returns>SendStatistics</returns>
-	public SendStatistics GetSendStatistics(bool reset) {
+	public Haukcode.HighPerfComm.SendStatistics GetSendStatistics(bool reset) {
 		// Interval histograms are taken on every call whatever the reset flag is, so the histogram
 		// data always covers only the time since the previous call.
 		HistogramBase send = sendRecorder.GetIntervalHistogram();
 		HistogramBase age = ageRecorder.GetIntervalHistogram();
 
-		SendStatistics stats = new SendStatistics {
+		Haukcode.HighPerfComm.SendStatistics stats = new Haukcode.HighPerfComm.SendStatistics {
 			DroppedPackets = (int) Interlocked.Read(ref sendErrors),
 			QueueLength = 0, // TPM2.net has no asynchronous send queue
 			FullQueue = 0,
