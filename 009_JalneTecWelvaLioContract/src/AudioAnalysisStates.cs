@@ -7,5 +7,6 @@ public enum AudioAnalysisStates
 {
     Stopped,
     Running,
-    InputLost
+    InputLost,
+    Failed
 }

@@ -7,5 +7,6 @@ public enum DmxTriggerModes
 {
     Unknown = 0,
     AboveThreshold = 1,
-    ZeroThenAboveThreshold = 2
+    ZeroThenAboveThreshold = 2,
+    UntilInitialHigh = 3
 }

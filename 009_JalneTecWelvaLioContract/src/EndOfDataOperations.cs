@@ -8,5 +8,8 @@ public enum EndOfDataOperations
     RepeatLast,
     Blackout,
     StopOutput,
-    BlackoutAndStop
+    BlackoutAndStop,
+    None,
+    Stop,
+    StopAndBlackout
 }

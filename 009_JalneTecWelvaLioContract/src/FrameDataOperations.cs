@@ -9,5 +9,17 @@ public enum FrameDataOperations
     LastFrame,
     LoopAround,
     Scrub,
-    End
+    End,
+    Copy,
+    DropDestinations,
+    EndOfData,
+    Heartbeat,
+    JumpToEvent,
+    LoopClearData,
+    PlayerTerminating,
+    ResetClock,
+    ResetDmxBuffer,
+    SeekClearData,
+    Send,
+    Stop
 }

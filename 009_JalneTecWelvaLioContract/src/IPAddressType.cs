@@ -13,4 +13,6 @@ public enum IPAddressType
 
     /// <summary> same as multicast but not recommended for sACN protocol </summary>
     Broadcast = 3,
+    IPv4 = 4,
+    IPv6 = 6
 }

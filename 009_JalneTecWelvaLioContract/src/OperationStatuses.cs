@@ -30,4 +30,11 @@ public enum OperationStatuses
     /// The recorder is claimed but not yet previewing or recording.
     /// </summary>
     RecorderActive,
+    Arming,
+    ArmingRecorder,
+    Cue,
+    Error,
+    Idle,
+    Playback,
+    Streaming
 }

@@ -28,4 +28,14 @@ public enum OutputFrameTypes
 
     // Flags
     Important = 0x40000000,
+    KeepAlive = 0x0004,
+    Stop = 0x0005,
+    NoData = 0x0006,
+    Last = 0x0007,
+    LastWithTerminate = 0x0008,
+    SendFrame = Normal,
+    TransitionToNative = 0x08000000,
+    PreviewData = 0x10000000,
+    ForceSend = 0x20000000,
+    Force = ForceSend
 }

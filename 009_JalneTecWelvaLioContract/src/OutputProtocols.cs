@@ -23,4 +23,6 @@ public enum OutputProtocols
     /// </summary>
     [Description("KiNet V2 (PORTOUT)")]
     KiNetV2PortOut = 2,
+    sACN = 3,
+    ArtNet = 4
 }

@@ -23,5 +23,10 @@ public enum OutputStatuses
     /// <summary>
     /// The output conflicts with routed input.
     /// </summary>
-    RoutingConflict
+    RoutingConflict,
+    OK,
+    Duplicate,
+    Laps,
+    NoInput,
+    NotMatched
 }

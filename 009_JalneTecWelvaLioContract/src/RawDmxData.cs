@@ -128,6 +128,16 @@ public class RawDmxData : IDisposable
         /// <summary>
         /// Output is subscribing to the reset clock flow.
         /// </summary>
-        ResetClock = 4
+        ResetClock = 4,
+        CopyOfData = 8,
+        CopyOfDataPlusMetaDataForward = 16,
+        EmptyData = 32,
+        Input = 64,
+        NoData = 0,
+        Preview = 256,
+        RecordWrite = 512,
+        SamplingStart = 1024,
+        SourceChanged = 2048,
+        TriggerCheck = 4096
     }
 }

@@ -19,6 +19,7 @@ namespace JalneTec.WelvaLio.Contract
 
         Saving,
         
-        TriggerFinished
+        TriggerFinished,
+        Off
     }
 }

@@ -11,5 +11,8 @@ public enum SendResultTypes
 
     NotMapped,
 
-    NotSentOptimized
+    NotSentOptimized,
+    DidNotSend,
+    NoOutputsMapped,
+    Skipped
 }

@@ -18,5 +18,9 @@ public enum SerialPassthruFunctions
     /// <summary>
     /// Pass through from B (serial port2) to A (serial port1)
     /// </summary>
-    FromBToA = 2
+    FromBToA = 2,
+    Send1ToSerial = 3,
+    Send1730ToSerial = 4,
+    UartToUsb = 5,
+    UsbToUart = 6
 }

@@ -8,5 +8,12 @@ namespace JalneTec.WelvaLio.Contract
         Manual,
         RepeatUniverseId,
         Timestamp,
+        Auto,
+        Exclusive,
+        ForceUnsynced,
+        None,
+        Optional,
+        WaitForSync,
+        FrameSync
     }
 }

@@ -11,6 +11,7 @@ namespace JalneTec.WelvaLio.Contract
 
         Yellow,
        
-        Green
+        Green,
+        Null
     }
 }

@@ -19,6 +19,21 @@ namespace JalneTec.WelvaLio.Contract
 
         FadeStart,
 
-        FadeEnd
+        FadeEnd,
+        DonePlaying,
+        DropDestinations,
+        Jump,
+        LastMediaExhausted,
+        Loop,
+        PlayTrack,
+        PlayerTerminating,
+        Releasepause,
+        Reset,
+        Start,
+        StartNoStop,
+        StartPlaying,
+        Starttriggered,
+        StopTrack,
+        TriggerMark
     }
 }

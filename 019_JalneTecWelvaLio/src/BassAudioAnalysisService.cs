@@ -210,7 +210,7 @@ internal class BassAudioAnalysisService : IDisposable
         // recordings.
         Stop();
 
-        if (analysisSource == AudioAnalysisSources.Record && !StartRecording(recordDeviceIndex))
+        if (analysisSource == AudioAnalysisSources.RecordInput && !StartRecording(recordDeviceIndex))
         {
             return false;
         }
@@ -228,7 +228,7 @@ internal class BassAudioAnalysisService : IDisposable
         analysisThread = new Thread(() => RunAnalysisLoop(token)) { Name = "AudioAnalysis", IsBackground = true };
         analysisThread.Start();
 
-        if (analysisSource == AudioAnalysisSources.Record)
+        if (analysisSource == AudioAnalysisSources.RecordInput)
         {
             log.LogInformation("Audio analysis started, source {Source}, device {Device} (driver {Driver}) at {SampleRate} Hz, {Channels} channels",
                 analysisSource, recordDeviceName, GetDriverName(recordDevice), recordSampleRate, recordChannelCount);
@@ -760,7 +760,7 @@ internal class BassAudioAnalysisService : IDisposable
 
             // An existing capture window is joined rather than replaced, so concurrent callers all
             // get the same result regardless of the seconds they asked for.
-            window = capture ??= source == AudioAnalysisSources.Record
+            window = capture ??= source == AudioAnalysisSources.RecordInput
                 ? new AudioCaptureWindow(seconds, source, recordDeviceName, recordSampleRate)
                 : new AudioCaptureWindow(seconds, source, null, 0);
         }

@@ -89,7 +89,7 @@ namespace JalneTec.WelvaLio
 
             // With no device ID, -1 is passed, which leaves the choice of device to the analysis
             // service.
-            if (source == AudioAnalysisSources.Input && !string.IsNullOrEmpty(recordDeviceId))
+            if (source == AudioAnalysisSources.RecordInput && !string.IsNullOrEmpty(recordDeviceId))
             {
                 AudioDevice device = GetRecordDevices().FirstOrDefault(d => d.Id == recordDeviceId);
                 if (device == null)
@@ -555,7 +555,7 @@ namespace JalneTec.WelvaLio
 
                 // FLAC is the default when the channel type is not listed, including MP1 to MP4,
                 // which only set Encoded.
-                SoundFileFormats format_ = SoundFileFormats.FLAC;
+                SoundFileFormats format_ = SoundFileFormats.Flac;
                 bool isEncoded = false;
 
                 var info = new ChannelInfo();
@@ -574,21 +574,21 @@ namespace JalneTec.WelvaLio
 
                         case ChannelType.MF:
                         case ChannelType.FLAC:
-                            format_ = SoundFileFormats.FLAC;
+                            format_ = SoundFileFormats.Flac;
                             break;
 
                         case ChannelType.AIFF:
-                            format_ = SoundFileFormats.AIFF;
+                            format_ = SoundFileFormats.Aiff;
                             break;
 
                         case ChannelType.OGG:
-                            format_ = SoundFileFormats.OGG;
+                            format_ = SoundFileFormats.Ogg;
                             break;
 
                         case ChannelType.Wave:
                         case ChannelType.WavePCM:
                         case ChannelType.WaveFloat:
-                            format_ = SoundFileFormats.WAV;
+                            format_ = SoundFileFormats.Wav;
                             break;
                     }
 

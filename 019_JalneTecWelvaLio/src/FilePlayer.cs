@@ -539,7 +539,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
           } while (inputFrame != null);
 
           // If we skipped anything forward, make sure the loop around happens so the timestamps line up for proper timing
-          if (skippedLoopAround && inputFrame != null && inputFrame.Operation == FrameDataOperations.None)
+          if (skippedLoopAround && inputFrame != null && inputFrame.Operation == FrameDataOperations.Normal)
           {
             // If a ResetClock was skipped, the next plain frame takes it over, so the stager still
             // sees the loop restart.

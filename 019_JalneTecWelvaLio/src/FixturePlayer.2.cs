@@ -159,7 +159,7 @@ public class FixturePlayer : DimmerController, IPlayer
                             // Cosmos without a controlled-channel mask are staged unmasked with no
                             // merge priority, claiming the whole universe.
                             bool[]? mask = localChannelMasks.GetValueOrDefault(buffer.Key);
-                            stager.StageData(playTimestampMS, buffer.Key, buffer.Value, FrameDataOperations.None,
+                            stager.StageData(playTimestampMS, buffer.Key, buffer.Value, FrameDataOperations.Normal,
                                              null,
                                              SyncModes.Exclusive,
                                              null, 0, null,

@@ -57,7 +57,7 @@ public class InputReader : IInputReader, IDisposable
     private int loopCount;
     private int writeInstanceId = 0;
     private int readInstanceId = 0;
-    private FrameDataOperations dataOperation = FrameDataOperations.None;
+    private FrameDataOperations dataOperation = FrameDataOperations.Normal;
     private Channel<InputFrame>? channel;
     private Milliseconds? lastSyncTimestampMS;
     private int channelCapacity;
@@ -440,7 +440,7 @@ public class InputReader : IInputReader, IDisposable
                 frame.LoopCount = loopCount;
                 frame.InstanceId = writeInstanceId;
                 frame.Operation = dataOperation;
-                dataOperation = FrameDataOperations.None;
+                dataOperation = FrameDataOperations.Normal;
                 foreach (KeyValuePair<UniverseKey, DmxDataFrame> kvp in nonSyncUniverses)
                 {
                     frame.DmxData.Add(kvp.Value);
@@ -526,7 +526,7 @@ public class InputReader : IInputReader, IDisposable
                         frame.TimestampMS = p.TimestampMS;
                         frame.Position = position++;
                         frame.Operation = dataOperation;
-                        dataOperation = FrameDataOperations.None;
+                        dataOperation = FrameDataOperations.Normal;
 
                         framePerSyncAddress.Remove(sync.SyncAddress);
                     }
@@ -539,7 +539,7 @@ public class InputReader : IInputReader, IDisposable
                         frame.LoopCount = loopCount;
                         frame.InstanceId = writeInstanceId;
                         frame.Operation = dataOperation;
-                        dataOperation = FrameDataOperations.None;
+                        dataOperation = FrameDataOperations.Normal;
                         foreach (KeyValuePair<UniverseKey, DmxDataFrame> kvp in nonSyncUniverses)
                         {
                             frame.DmxData.Add(kvp.Value);
@@ -580,7 +580,7 @@ public class InputReader : IInputReader, IDisposable
                     frame.LoopCount = loopCount;
                     frame.InstanceId = writeInstanceId;
                     frame.Operation = dataOperation;
-                    dataOperation = FrameDataOperations.None;
+                    dataOperation = FrameDataOperations.Normal;
                     foreach (KeyValuePair<UniverseKey, DmxDataFrame> kvp in nonSyncUniverses)
                     {
                         frame.DmxData.Add(kvp.Value);
@@ -730,7 +730,7 @@ public class InputReader : IInputReader, IDisposable
             framePerSyncAddress.Clear();
             nonSyncUniverses.Clear();
             nonSyncTimestamp = null;
-            dataOperation = FrameDataOperations.None;
+            dataOperation = FrameDataOperations.Normal;
             startDataFilePosition = null;
             reachedEOF = false;
             inBounce = null;

@@ -336,9 +336,9 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
                     receivedUniverses ??= new HashSet<int>();
                     switch (binding.OutputType)
                     {
-                        case StreamPortTypes.SACN:
+                        case StreamPortTypes.sACN:
                         case StreamPortTypes.ArtNet:
-                        case StreamPortTypes.SoundTransport:
+                        case StreamPortTypes.KiNet:
                             if (!inputActive || !receivedUniverses.Contains(binding.UniverseId))
                             {
                                 break;
@@ -356,7 +356,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
                                 blocked = ownAddresses.Contains(binding.Destination);
                             }
                             break;
-                        case StreamPortTypes.Serial:
+                        case StreamPortTypes.DmxSerial:
                             // Blocked when the port's own input is received, or when the passthru function relays into this port.
                             if (inputActive && receivedUniverses.Contains(binding.SubPort)
                                 || (output is IHasPassthru && passthruSnapshot == SerialPassthruFunctions.Send1ToSerial && binding.SubPort == 2)
@@ -382,7 +382,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
                         log.Log(routingEnabled ? LogLevel.Warning : LogLevel.Debug,
                             "Output {OutputType} universe/port {UniverseId}/{SubPort} @ {Destination} is not routed: its destination is an input we listen on (routing loop)",
                             binding.OutputType, binding.UniverseId, binding.SubPort,
-                            binding.Destination?.ToString() ?? (binding.OutputType == StreamPortTypes.SoundTransport ? "broadcast" : "multicast"));
+                            binding.Destination?.ToString() ?? (binding.OutputType == StreamPortTypes.KiNet ? "broadcast" : "multicast"));
                     }
                 }
                 else
@@ -1767,7 +1767,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
 
     public (int?, IDmxCommunication?) FindOutputMatch(StreamPortTypes outputType, string portId, string deviceId)
     {
-        if (outputType == StreamPortTypes.Serial)
+        if (outputType == StreamPortTypes.DmxSerial)
         {
             return FindSerialOutputMatch(portId, deviceId);
         }
@@ -1795,7 +1795,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
     {
         // Candidates are ordered by instance id so the matcher sees the same order on every call.
         var serial = SerialDeviceMatcher.Find(outputs
-            .Where(x => x.Value.PortType == StreamPortTypes.Serial)
+            .Where(x => x.Value.PortType == StreamPortTypes.DmxSerial)
             .OrderBy(x => x.Key)
             .Select(x => new SerialDeviceMatcher.Candidate(x.Key, x.Value.PortId, x.Value.DeviceId, x.Value.Model))
             .ToList(), portId, deviceId, configuredSerialDeviceIds);

@@ -215,10 +215,10 @@ public class OutputProcessor : IOutputProcessor, IStreamOutputProcessor, IDispos
         // None means no recording, and callers get null rather than a writer.
         return null;
 
-      case FileOutputOptions.Acn:
+      case FileOutputOptions.PCapAcn:
         return new FileIO.PCapAcnFileWriter(filename, acnSourceId, acnSourceName, priority: 100, compress: compress);
 
-      case FileOutputOptions.ArtNet:
+      case FileOutputOptions.PCapArtNet:
         return new FileIO.PCapArtNetFileWriter(filename, compress: compress);
 
       default:

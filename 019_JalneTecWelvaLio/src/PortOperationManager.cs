@@ -25,7 +25,7 @@ namespace JalneTec.WelvaLio
         readonly IList<ICuePlayer> cuePlayers = new List<ICuePlayer>();
         readonly HashSet<ICuePlayer> directCuePlayers = new HashSet<ICuePlayer>();
         readonly SubjectWithValue<OperationStatus> operationStatusSubject;
-        readonly SubjectWithValue<OutputTypes> outputTypeSubject = new SubjectWithValue<OutputTypes>(OutputTypes.Off);
+        readonly SubjectWithValue<OutputTypes> outputTypeSubject = new SubjectWithValue<OutputTypes>(OutputTypes.None);
         readonly SubjectWithValue<bool> recordActiveSubject = new SubjectWithValue<bool>(false);
         readonly Subject<(Milliseconds? ReceiveClockMS, long NumFrames, int SequenceErrors)> recorderProgressSubject = new Subject<(Milliseconds? ReceiveClockMS, long NumFrames, int SequenceErrors)>();
         readonly Subject<bool> recordTriggerSubject = new Subject<bool>();
@@ -110,12 +110,12 @@ namespace JalneTec.WelvaLio
         /// </summary>
         void UpdateOutputType()
         {
-            var outputType = OutputTypes.Off;
+            var outputType = OutputTypes.None;
             if (scheduler.OutputActive.Value)
             {
                 if (audioManager.OutputActive.Value)
                 {
-                    outputType = OutputTypes.LightAndSound;
+                    outputType = OutputTypes.LightSound;
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace JalneTec.WelvaLio
                 }
                 else
                 {
-                    outputType = OutputTypes.Off;
+                    outputType = OutputTypes.None;
                 }
             }
             outputTypeSubject.OnNext(outputType);
@@ -1149,7 +1149,7 @@ namespace JalneTec.WelvaLio
         public async Task<ICuePlayer> LoadPlayer(string fullCueFilename, Milliseconds? filePeriodMS, Milliseconds? maxDurationMS, int? internalCueId,
             CueTypes cueType, bool bounce = false, int channelOffset = 0, Milliseconds? inPoint = null, Milliseconds? outPoint = null)
         {
-            if (cueType == CueTypes.File)
+            if (cueType == CueTypes.Capture)
             {
                 var filename = fullCueFilename;
                 // The format is detected from the file content; an unrecognised file throws rather
@@ -1197,7 +1197,7 @@ namespace JalneTec.WelvaLio
                 filePlayer.LoadFile(inputReader, filePeriodMS, totalDurationMS, channelOffset);
                 return filePlayer;
             }
-            else if (cueType == CueTypes.Static)
+            else if (cueType == CueTypes.DmxSnapshot)
             {
                 var staticPlayer = GetNewStaticPlayer(internalCueId);
                 // Static cue files hold JSON mapping universe numbers to channel bytes; a null

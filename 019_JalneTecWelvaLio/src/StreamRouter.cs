@@ -193,7 +193,7 @@ public partial class StreamRouter : IDisposable
 			if (!sources.TryGetValue(key, out source))
 				return;
 
-			if (frame.PortType == StreamPortTypes.artnet)
+			if (frame.PortType == StreamPortTypes.ArtNet)
 				Volatile.Write(ref source.LastArtSyncTicks, now);
 
 			// Each slot is locked because the worker may be swapping its buffers in
@@ -238,9 +238,9 @@ public partial class StreamRouter : IDisposable
 			slot = source.Slots.GetOrAdd(frame.CosmosId, id => new Slot(id));
 		}
 
-		// Only sACN and cosmosEm carry a priority of their own; every other protocol always gets
+		// Only sACN and Sig-Net carry a priority of their own; every other protocol always gets
 		// InputPriority.
-		byte priority = !OverrideInputPriority && frame.PortType is StreamPortTypes.sacn or StreamPortTypes.cosmosEm 
+		byte priority = !OverrideInputPriority && frame.PortType is StreamPortTypes.sACN or StreamPortTypes.SigNet 
 			? frame.Priority 
 			: InputPriority;
 
@@ -248,7 +248,7 @@ public partial class StreamRouter : IDisposable
 		// that sent an Art-Net sync within ArtSyncActiveMS, because Art-Net data has no sync
 		// address field of its own.
 		bool gatedByArtSync = 
-			frame.SyncAddress != 0 || (frame.PortType == StreamPortTypes.artnet && source.ArtSyncActive(now));
+			frame.SyncAddress != 0 || (frame.PortType == StreamPortTypes.ArtNet && source.ArtSyncActive(now));
 
 		lock (slot)
 		{
@@ -766,7 +766,7 @@ public partial class StreamRouter : IDisposable
 			// Frames with an sACN source id are keyed by that id alone and always labelled sacn,
 			// whatever port delivered them.
 			if (frame.AcnSourceId is not null && frame.AcnSourceId != Guid.Empty)
-				return new SourceKey(frame.AcnSourceId.Value, StreamPortTypes.sacn, 0);
+				return new SourceKey(frame.AcnSourceId.Value, StreamPortTypes.sACN, 0);
 
 			uint address = 0;
 			if (frame.Source is not null)

@@ -510,7 +510,7 @@ namespace JalneTec.WelvaLio
                         destData[i] = isMaskedB ? valB : valA;
                     }
                     else if ((fadeMasking != null && i < fadeMasking.Length && fadeMasking[i])
-                             || tieBreak == MergeModes.HighestTakesPrecedence)
+                             || tieBreak == MergeModes.Htp)
                     {
                         destData[i] = valA > valB ? valA : valB;
                     }
@@ -539,7 +539,7 @@ namespace JalneTec.WelvaLio
             {
                 if (fadeMasking == null)
                 {
-                    if (tieBreak == MergeModes.HighestTakesPrecedence)
+                    if (tieBreak == MergeModes.Htp)
                     {
                         Htp(destData, sourceDataA, sourceDataB);
                     }
@@ -564,7 +564,7 @@ namespace JalneTec.WelvaLio
 
                     bool isFadeSet = (fixedSize || i < fadeMasking.Length) && fadeMasking[i];
 
-                    if (isFadeSet || tieBreak == MergeModes.HighestTakesPrecedence)
+                    if (isFadeSet || tieBreak == MergeModes.Htp)
                     {
                         destData[i] = (byte)(valA > valB ? valA : valB);
                     }
@@ -1584,7 +1584,7 @@ namespace JalneTec.WelvaLio
 
                                             // External sources colliding with each other always merge HTP
                                             var externalOnly = existingSendData.ExternalSourceOnly & stagerIsExternal;
-                                            var tieBreak = externalOnly ? MergeModes.HighestTakesPrecedence : MergeMode;
+                                            var tieBreak = externalOnly ? MergeModes.Htp : MergeMode;
 
                                             var mergedPriority = existingSendData.Merge(owner1.Memory.Span,
                                                 sendData2.Value.DmxData.Memory.Span,

@@ -1179,7 +1179,7 @@ public class StreamStager : IStreamStager, IDisposable
                 var (faderStarted, completedFader) = fader.Process(timestampMS, isLastFrame);
                 if (faderStarted)
                 {
-                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeStarted, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
+                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeStart, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
                 }
 
                 if (fader.HasStarted && fader.HasPendingPreAction)
@@ -1197,7 +1197,7 @@ public class StreamStager : IStreamStager, IDisposable
 
                     fader.Completed = true;
                     log.LogDebug("Completed fade {FadeId} - {FadeKey}", fader.FadeId, fader.FadeKey);
-                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeCompleted, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
+                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeEnd, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
                 }
             }
 

@@ -598,7 +598,7 @@ namespace JalneTec.WelvaLio.DeviceIO
             this.passthruFunction = passthruFunction;
             switch (passthruFunction)
             {
-                case SerialPassthruFunctions.Disabled:
+                case SerialPassthruFunctions.None:
                     this.SendSerialCommand(161, new byte[] { 0 }); // 0xA1 = Set Passthru function
                     break;
                 case SerialPassthruFunctions.UsbToUart:

@@ -22,7 +22,7 @@ namespace JalneTec.WelvaLio.FileIO
 
         public string FileFormatName => "ArtNet";
 
-        public FileFormats FileFormat => FileFormats.ArtNet;
+        public FileFormats FileFormat => FileFormats.PCapArtNet;
 
         public bool SupportsSyncAddress => false;
 

@@ -97,7 +97,7 @@ namespace JalneTec.WelvaLio.FileIO
 
         public bool DataAvailable => staging.Count > 0;
         public string FileFormatName => "PharosRec";
-        public FileFormats FileFormat => FileFormats.PharosRec;
+        public FileFormats FileFormat => FileFormats.PdRec;
         public bool SupportsSyncAddress => false;
 
         public long Position

@@ -340,7 +340,7 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
                 universeFrame.SyncAddress,
                 receiveData.Destination,
                 universeFrame.Priority,
-                StreamPortTypes.Sacn,
+                StreamPortTypes.sACN,
                 receiveData.Destination != null ? IPAddressType.Multicast : IPAddressType.Unicast);
             rawDmxData.SourceName = universeFrame.SourceName;
             rawDmxData.Source = receiveData.Source.Address;
@@ -365,7 +365,7 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
                 syncFrame.SyncAddress,
                 receiveData.Destination,
                 0,
-                StreamPortTypes.Sacn,
+                StreamPortTypes.sACN,
                 receiveData.Destination != null ? IPAddressType.Multicast : IPAddressType.Unicast);
             rawDmxData.Source = receiveData.Source.Address;
             rawDmxData.AcnSourceId = receiveData.Packet.RootLayer.UUID;
@@ -486,7 +486,7 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
     public override Task SendDmx(Milliseconds timestampMS, IPAddress? destination, int universeIdOrSubPort, ReadOnlyMemory<byte> dmxData, OutputFrameTypes outputFrameType,
         DmxDebugData? debugData = null, byte? priority = null, int syncAddress = 0, OutputProtocols? protocol = null)
     {
-        var keepAlive = (outputFrameType & OutputFrameTypes.Type) == OutputFrameTypes.KeepAlive;
+        var keepAlive = (outputFrameType & OutputFrameTypes.TypeMask) == OutputFrameTypes.KeepAlive;
         // The unsigned compare also rejects negative ids, so neither array is indexed out of
         // range.
         if ((uint)universeIdOrSubPort < (uint)statUsedUniverseIds.Length)
@@ -649,7 +649,7 @@ public class AcnStream : BaseStream, IDmxCommunicationSync, IDisposable, IDmxRec
     /// </summary>
     public Milliseconds? ReceiveClockMS => clockOffset == null ? null : Milliseconds.FromMS(acnClient.ReceiveClock - clockOffset.Value);
 
-    public StreamPortTypes PortType => StreamPortTypes.Sacn;
+    public StreamPortTypes PortType => StreamPortTypes.sACN;
 
     public bool SupportsUniverseId => true;
 

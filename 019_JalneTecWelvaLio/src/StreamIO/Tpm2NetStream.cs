@@ -184,7 +184,7 @@ public class Tpm2NetStream : BaseStream, IDmxCommunicationSync
 
     public bool Operational => tpm2NetClient.IsOperational;
     public string Name => "TPM2.net";
-    public StreamPortTypes PortType => StreamPortTypes.OutputOnly;
+    public StreamPortTypes PortType => StreamPortTypes.TPM2net;
     public string Manufacturer => "DMX Core";
     public string Model => "TPM2.net";
     public string PortId => "TPM2net:65506";
