@@ -20,6 +20,11 @@ namespace JalneTec.WelvaLio.Contract
         Saving,
         
         TriggerFinished,
-        Off
+        Off,
+        EnterReady,
+        PreviewReady,
+        PreviewActive,
+        RecordingFinished,
+        ConvertingRecording
     }
 }

@@ -446,7 +446,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
                       debugData,
                       syncMode,
                       loopCount: inputFrame.LoopCount,
-                      playerId: this.ZoneId,
+                      zoneId: this.ZoneId,
                       priority: this.PriorityOverride ?? dmxDataFrame.Priority);
                     usedUniverseIds.Add(cosmosId);
                   }
@@ -467,7 +467,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
                   debugData,
                   syncMode,
                   loopCount: inputFrame.LoopCount,
-                  playerId: this.ZoneId,
+                  zoneId: this.ZoneId,
                   priority: this.PriorityOverride ?? dmxDataFrame.Priority);
                 usedUniverseIds.Add(dmxDataFrame.UniverseId);
               }

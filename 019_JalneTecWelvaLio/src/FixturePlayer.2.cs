@@ -63,7 +63,7 @@ public class FixturePlayer : DimmerController, IPlayer
             basicStager.SetQueueDepth(FillDepth, FullDepth);
         }
         stager.DataOperator.Subscribe(
-            dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.timestampMS, dataOp.op));
+            dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.position, dataOp.operation));
         // Any status other than Playing is forwarded to the sync item, so it learns of pauses,
         // stops and the initial state.
         playbackActive.Where(x => x != PlayerStatuses.Playing).Subscribe(x =>
@@ -75,6 +75,9 @@ public class FixturePlayer : DimmerController, IPlayer
     }
 
     public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
+
+    /// <summary>Merge priority of the fixture data against other sources; null merges as the default.</summary>
+    public byte? MergePriority { get; set; }
     public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;
 
     public void PausePlayback()

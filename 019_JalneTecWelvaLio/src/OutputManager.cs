@@ -511,7 +511,7 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
         outputMapPerCosmosId.TryAdd((zoneId, cosmosId), Array.Empty<StreamPortOutput>());
 
         var outputMatch = FindOutputMatch(outputType, portId, deviceId);
-        if (outputMatch.outputInstanceId is not { } outputInstanceId || outputMatch.output is not { } outputInstance)
+        if (outputMatch.Item1 is not { } outputInstanceId || outputMatch.Item2 is not { } outputInstance)
         {
             log.LogDebug("Output type {OutputType} on port {PortId} and device {DeviceId} is not matching any output", outputType, portId, deviceId);
 

@@ -41,6 +41,8 @@ namespace JalneTec.WelvaLio
         readonly IOutputManager outputManager;
         readonly IAudioManager audioManager;
         readonly StreamRouter streamRouter;
+        readonly FixturePlayer fixturePlayer;
+        readonly ChannelOverridePlayer channelOverridePlayer;
         bool routingEnabled;
         IReadOnlyDictionary<StreamPortTypes, IDictionary<int, int>> inputMappings = new Dictionary<StreamPortTypes, IDictionary<int, int>>();
         StreamPortTypes? recordPortType;
@@ -89,7 +91,7 @@ namespace JalneTec.WelvaLio
             streamRouter.Streaming.Subscribe(_ => { UpdateCurrentOperationStatus(); });
 
             timelinePlayer = new TimelinePlayer(loggerFactory, masterTimerSchedule, fixturePlayer, masterClock);
-            timelinePlayer.PlaybackActive.Subscribe(v => { PlaybackActiveUpdated(v.timelineInstanceId, v.internalId, v.status); });
+            timelinePlayer.PlaybackActive.Subscribe(v => { PlaybackActiveUpdated(v.instanceId, v.timelineId, v.status); });
 
             // Publish an initial status so subscribers holding the value start from a computed
             // state rather than an unset one.

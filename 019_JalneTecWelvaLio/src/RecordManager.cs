@@ -59,21 +59,21 @@ namespace JalneTec.WelvaLio
             this.outputManager = outputManager;
             disposables.Add(this.portOperationManager.InputProgress.Subscribe(v =>
             {
-                SamplesReceived = v.recordedBytes;
-                SequenceErrors = v.sequenceErrors;
+                SamplesReceived = v.NumFrames;
+                SequenceErrors = v.SequenceErrors;
 
                 // While recording, progress carries the observation time and drives the free-space
                 // guard. Otherwise the universe table is refreshed for the preview and the time is
                 // reported as null.
                 if (currentState.Value == Recording)
                 {
-                    RecorderClock = v.observationTime;
-                    recorderProgressSubject.OnNext((v.observationTime, v.recordedBytes, v.sequenceErrors));
+                    RecorderClock = v.ReceiveClockMS;
+                    recorderProgressSubject.OnNext((v.ReceiveClockMS, v.NumFrames, v.SequenceErrors));
                     CheckFreeSpaceWhileRecording();
                 }
                 else
                 {
-                    recorderProgressSubject.OnNext((null, v.recordedBytes, v.sequenceErrors));
+                    recorderProgressSubject.OnNext((null, v.NumFrames, v.SequenceErrors));
 
                     var universeList = this.portOperationManager.OutputProcessor?.GetCurrentUniverseData();
 
@@ -226,7 +226,7 @@ namespace JalneTec.WelvaLio
 
             // Stops output without restarting it, so nothing plays out while the recorder window
             // is open; Exit restarts output.
-            portOperationManager.HaltOutput(UniverseExpireMS, restartOutput: false);
+            portOperationManager.HaltOutput(UniverseExpireMS);
 
             tempRecordedFilename = null;
             recordedDurationMS = null;
@@ -315,7 +315,7 @@ namespace JalneTec.WelvaLio
 
             // Nothing is captured here, so halt what the pass drove and
             // restore the parked routing and channel overrides.
-            portOperationManager.HaltOutput(UniverseExpireMS, restartOutput: true);
+            portOperationManager.HaltOutput(UniverseExpireMS);
             portOperationManager.ResumeRouting();
             portOperationManager.ResumeChannelOverrides();
 

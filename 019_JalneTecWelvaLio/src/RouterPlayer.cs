@@ -32,12 +32,14 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 		// A depth of one keeps routed input close to real time, with at most one queued frame.
 		stager.SetQueueDepth(1, 1);
 		stager.Disabled = false;
-		stager.DataOperator.Subscribe(dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.masterClockMSOffset, dataOp.op));
+		stager.DataOperator.Subscribe(dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.position, dataOp.operation));
 	}
 
 	internal StreamStager Stager => stager;
 	internal StreamRouter.Source Source => source;
 	internal bool Drained => stager.SendQueueLength == 0;
+	/// <summary>Set once all its data has expired; the router removes it when drained.</summary>
+	internal bool Retiring { get; private set; }
 	public string Id => $"Router:{source.Key}";
 	public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
 	public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;

@@ -194,7 +194,7 @@ public class StaticPlayer : DimmerController, ICuePlayer
                     {
                         frameItemAdded = true;
                         DmxDebugData cueDebugData = null;
-                        stager.StageData(playTimestampMS, kvp.Key, kvp.Value, FrameDataOperations.Normal, cueDebugData, priorityOverride: PriorityOverride, zoneId: ZoneId);
+                        stager.StageData(playTimestampMS, kvp.Key, kvp.Value, FrameDataOperations.Normal, cueDebugData, priority: PriorityOverride, zoneId: ZoneId);
                     }
                     buffers.Clear();
 

@@ -198,9 +198,9 @@ public partial class StreamRouter : IDisposable
 
 			// Each slot is locked because the worker may be swapping its buffers in
 			// CommitPendingIfOverdue at the same time.
-			foreach (var slot in source.Slots.Values)
-				lock (slot)
-					slot.CommitPending(frame.SyncAddress, now);
+			foreach (var pendingSlot in source.Slots.Values)
+				lock (pendingSlot)
+					pendingSlot.CommitPending(frame.SyncAddress, now);
 
 			WakeIfNeeded(source);
 			return;
@@ -427,13 +427,13 @@ public partial class StreamRouter : IDisposable
 			if (parkedNow)
 			{
 				// Park: run dry the in-flight chain
-				player.Fill(now, settings, releaseOnly: true);
+				player.Fill(now, settings, releaseAll: true);
 				continue;
 			}
 
 			// Fill is repeated while the stager signals free buffer space and Fill reports
 			// progress, so one wake can catch up several frames.
-			while (player.Stager.FillBuffer.WaitOne(0) && player.Fill(now, settings, releaseOnly: false))
+			while (player.Stager.FillBuffer.WaitOne(0) && player.Fill(now, settings, releaseAll: false))
 			{
 			}
 

@@ -995,7 +995,7 @@ namespace JalneTec.WelvaLio
 
                             try
                             {
-                                dataSent = await outputManager.SendDmx(timestampMS, sendData.CosmosId, sendData.DmxData.Memory, sendData.Priority, zoneId: sendData.ZoneId, isExternal: sendData.HasExternalSource);
+                                dataSent = await outputManager.SendDmx(timestampMS, sendData.CosmosId, sendData.DmxData.Memory, sendData.Priority, zoneId: sendData.ZoneId, routed: sendData.HasExternalSource);
                             }
                             catch (Exception e)
                             {

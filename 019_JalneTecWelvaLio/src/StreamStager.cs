@@ -264,7 +264,7 @@ public class StreamStager : IStreamStager, IDisposable
             var startAtString = startTimestampMS.HasValue ? startTimestampMS.Value + (masterClockOffset ?? lastUsedMasterClockMS ?? default) + localClockOffset : (Milliseconds?)null;
 
             var start = startAtString?.ToString("N0") ?? "ASAP";
-            var fader = new Fader(key, duration, startAtString, action, startValue, endValue, preAction, postAction);
+            var fader = new Fader(key, duration, startAtString, [new FaderData(startValue, endValue, action)], preAction, postAction);
             faders.Add(fader.FadeId, fader);
             log.LogDebug("Adding fade {FadeId} with key {FadeKey}, start at {StartTimestampMS} (cur {TimestampMS}), duration {FadeDuration} ({StartValue:P0} - {EndValue:P0})", fader.FadeId, fader.FadeKey, start, lastUsedMasterClockMS, duration, startValue, endValue);
 
@@ -303,7 +303,7 @@ public class StreamStager : IStreamStager, IDisposable
         {
             InternalCancelFader(key);
 
-            var linkedFader = new LinkedFader(key, action, startValue, endValue, preAction, postAction);
+            var linkedFader = new LinkedFader(key, [new FaderData(startValue, endValue, action)], preAction, postAction);
             parentFader.AddLinkedFader(linkedFader);
             linkedFaders.Add(linkedFader.FadeId, linkedFader);
 

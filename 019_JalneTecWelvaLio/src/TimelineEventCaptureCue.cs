@@ -151,7 +151,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         // The returned signal holds playback until Set, either by the scheduled path below or by
         // TriggerAsync.
-        startSignal = player.RestartPlayback(true, bounce, loop, scrubOffset: scrubOffset);
+        startSignal = player.RestartPlayback(true, bounce, loop, startPos: scrubOffset);
 
         // Three separate dimmer inputs are multiplied or combined by the player; each is pushed on
         // every change.
@@ -214,7 +214,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         if (FadeOutDuration > Consts.MinimumFadeDuration)
         {
-            player.SetFadeOut(FadeOutDuration);
+            player.SetFadeOut(FadeOutDuration, null);
         }
 
         player.WarnIfEndedBeforeItPlayed(Name);

@@ -81,7 +81,7 @@ namespace JalneTec.WelvaLio
                 {
                     // Checked before the player so that a looping or detached event is never
                     // sustained, whatever its playback state.
-                    if (Parent == null || Parent.loop == (int)ThreeState.On) return false;
+                    if (Parent == null || Parent.loop != 1) return false;
                     if (Player == null) return false;
                     return Player.PlaybackActive.Value == PlayerStatuses.Playing;
                 }

@@ -525,7 +525,7 @@ class TimelineInstance : ITimelineInstance
             lock (lockObject)
                 backgroundFinished = backgroundEvents
                     .Where(x => !alreadyFinished.Contains(x))
-                    .Select(x => x.Finished)
+                    .Select(x => (WaitHandle)x.Finished)
                     .ToList();
 
             if (backgroundFinished.Count > 0)

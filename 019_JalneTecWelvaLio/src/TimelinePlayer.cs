@@ -231,6 +231,10 @@ namespace JalneTec.WelvaLio
 
         public Milliseconds MasterClockMS => masterClock.GetClockMS(ClockResolutionMS);
 
+        /// <summary>The timestamp rounded up to a whole number of clock resolution steps.</summary>
+        private Milliseconds CeilingToResolution(Milliseconds timestamp)
+            => Milliseconds.FromMS(Math.Ceiling(timestamp.InternalValue / ClockResolutionMS.InternalValue) * ClockResolutionMS.InternalValue);
+
         public bool IsActive
         {
             get
@@ -515,7 +519,7 @@ namespace JalneTec.WelvaLio
             var timelineInstance = await CreateNewTimelineInstance(timeline, startPos ?? Milliseconds.Zero);
             if (!armOnly)
             {
-                _ = timelineInstance.Play(1, 1, timelineInstance.StartPosition);
+                timelineInstance.Play(1, 1, timelineInstance.StartPosition);
                 playDataAvailable.Set();
                 reevaluateNextTimestamp = true;
             }
@@ -544,7 +548,7 @@ namespace JalneTec.WelvaLio
             {
                 return false;
             }
-            _ = timelineInstance.Play(loop, 1, timelineInstance.StartPosition);
+            timelineInstance.Play(loop, 1, timelineInstance.StartPosition);
             playDataAvailable.Set();
             reevaluateNextTimestamp = true;
             return true;
@@ -632,7 +636,7 @@ namespace JalneTec.WelvaLio
         {
             if (timelineInstances.TryGetValue(instanceId, out var timelineInstance))
             {
-                timelineInstance.Stop();
+                timelineInstance.Stop(false, false);
                 reevaluateNextTimestamp = true;
             }
         }
@@ -641,14 +645,14 @@ namespace JalneTec.WelvaLio
         {
             if (timelineInstances.TryGetValue(instanceId, out var timelineInstance))
             {
-                timelineInstance.FadeOut(duration);
+                timelineInstance.FadeOut(duration, false, null);
             }
         }
         public void StopAll()
         {
             foreach (var (_, instance) in timelineInstances)
             {
-                instance.Stop();
+                instance.Stop(false, false);
             }
             reevaluateNextTimestamp = true;
         }
@@ -715,7 +719,7 @@ namespace JalneTec.WelvaLio
                 {
                     continue;
                 }
-                timelineInstance.Stop(internalStop);
+                timelineInstance.Stop(internalStop, false);
                 found = true;
             }
             if (found)
@@ -731,7 +735,7 @@ namespace JalneTec.WelvaLio
             {
                 return false;
             }
-            timelineInstance.Stop(internalStop);
+            timelineInstance.Stop(internalStop, false);
             reevaluateNextTimestamp = true;
             return true;
         }

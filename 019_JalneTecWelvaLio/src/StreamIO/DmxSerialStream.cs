@@ -109,7 +109,7 @@ public partial class DmxSerialStream : BaseStream, IDmxCommunication, IDisposabl
         writerTask = Task.Factory.StartNew(async () => { await WriteToWriter(writerChannel); }, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
 
         // Subscribe to packets
-        device.PacketReceived.Subscribe(v => ReceiveDmxData(v.timestampMS, v.port, v.seq, v.data));
+        device.PacketReceived.Subscribe(v => ReceiveDmxData(v.timestampMS, v.label, v.portId, v.dmxData));
 
         // Subscribe to digital input changes for trigger evaluation.
         ((IObservable<bool>)device.DigitalInput1).Do(async v => await DigitalInputTriggerChecker(1, v)).Subscribe();
@@ -355,7 +355,7 @@ public partial class DmxSerialStream : BaseStream, IDmxCommunication, IDisposabl
         var universeData = memoryPool.Rent(data.Length);
         data.CopyTo(universeData.Memory.Span);
         // Example: offset 5000 and a frame at 5040 give a recorded time of 40 ms.
-        var dmxData = RawDmxData.Create(timestampMS - clockOffset.Value, (long)sequence, port, universeData, 0, null, 0, StreamPortTypes.DmxSerial);
+        var dmxData = RawDmxData.Create(timestampMS - clockOffset.Value, (long)sequence, port, universeData, 0, null, 0, StreamPortTypes.DmxSerial, IPAddressType.Unknown);
 
         if (inputUniverseIds.Contains(dmxData.UniverseId))
         {
