@@ -8,12 +8,5 @@ namespace JalneTec.WelvaLio.Contract
         Manual,
         RepeatUniverseId,
         Timestamp,
-        Auto,
-        Exclusive,
-        ForceUnsynced,
-        None,
-        Optional,
-        WaitForSync,
-        FrameSync
     }
 }

@@ -34,6 +34,7 @@ public partial class ChannelOverridePlayer
         this.scheduler = scheduler;
         this.blackoutExemptChanged = blackoutExemptChanged;
         stager = scheduler.GetStreamStager (loggerFactory.CreateLogger ("StagerChannelOverride"), this, false, isExternalSource: false, isOverrideSource: true);
+        stager.Disabled = false;
         }
 
     /// <summary>Overrides are final values, so no dimmer applies.</summary>

@@ -284,7 +284,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
       // Files that carry sync frames are queued frame by frame and wait for sync. Other files are
       // paced automatically.
-      var syncMode = this.inputReader.HasSyncFrames ? SyncModes.WaitForSync : SyncModes.Auto;
+      var syncMode = this.inputReader.HasSyncFrames ? SyncModes.Manual : SyncModes.Timestamp;
       var eventWaiter = this.stager.GetEventWaiter(this.Id);
       try
       {
@@ -507,7 +507,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
           // In sync mode, staged data is queued per frame here. In auto mode, the stager queues it
           // itself.
-          if (syncMode == SyncModes.WaitForSync)
+          if (syncMode == SyncModes.Manual)
           {
             this.stager.QueueStagedData();
           }

@@ -164,7 +164,7 @@ public class FixturePlayer : DimmerController, IPlayer
                             bool[]? mask = localChannelMasks.GetValueOrDefault(buffer.Key);
                             stager.StageData(playTimestampMS, buffer.Key, buffer.Value, FrameDataOperations.Normal,
                                              null,
-                                             SyncModes.Exclusive,
+                                             SyncModes.Timestamp,
                                              null, 0, null,
                                              mask == null ? null : MergePriority,
                                              mask);

@@ -93,7 +93,7 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 							{
 								var blackout = memoryPool.Rent(512);
 								blackout.Memory.Span.Clear();
-								stager.StageData(playTimestampMS, slot.CosmosId, blackout, FrameDataOperations.Copy, null, SyncModes.None, null, 0, null, slot.Priority, null);
+								stager.StageData(playTimestampMS, slot.CosmosId, blackout, FrameDataOperations.Copy, null, SyncModes.Manual, null, 0, null, slot.Priority, null);
 								slot.BlackoutStaged = true;
 								anyStaged = true;
 								anyLiveData = true;

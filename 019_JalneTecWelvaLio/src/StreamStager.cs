@@ -411,13 +411,13 @@ public class StreamStager : IStreamStager, IDisposable
         return newData;
     }
 
-    public void StageData(Milliseconds timestampMS, int cosmosId, IMemoryOwner<byte>? dmxData, FrameDataOperations operation, DmxDebugData? debugData, SyncModes syncMode = SyncModes.Optional, byte? priority = null, int loopCount = 0, int? zoneId = null, byte? mergePriority = null, bool[]? channelMask = null)
+    public void StageData(Milliseconds timestampMS, int cosmosId, IMemoryOwner<byte>? dmxData, FrameDataOperations operation, DmxDebugData? debugData, SyncModes syncMode = SyncModes.Timestamp, byte? priority = null, int loopCount = 0, int? zoneId = null, byte? mergePriority = null, bool[]? channelMask = null)
     {
         lock (lockObject)
         {
             switch (syncMode)
             {
-                case SyncModes.ForceUnsynced:
+                case SyncModes.RepeatUniverseId:
                     // Staging a universe a second time in ForceUnsynced mode closes the current
                     // frame first, so no data is overwritten within a frame.
                     if (stageData.ContainsKey(cosmosId))
@@ -425,7 +425,7 @@ public class StreamStager : IStreamStager, IDisposable
                         QueueStagedData();
                     }
                     break;
-                case SyncModes.Optional:
+                case SyncModes.Timestamp:
                     if (stageTimestampMS != Milliseconds.Invalid)
                     {
                         // In Optional mode, a timestamp more than a third of a period away from
