@@ -284,7 +284,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
       // Files that carry sync frames are queued frame by frame and wait for sync. Other files are
       // paced automatically.
-      var syncMode = this.inputReader.HasSyncFrames ? SyncModes.WaitForSync : SyncModes.Auto;
+      var syncMode = this.inputReader.HasSyncFrames ? SyncModes.Manual : SyncModes.Timestamp;
       var eventWaiter = this.stager.GetEventWaiter(this.Id);
       try
       {
@@ -446,7 +446,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
                       debugData,
                       syncMode,
                       loopCount: inputFrame.LoopCount,
-                      playerId: this.ZoneId,
+                      zoneId: this.ZoneId,
                       priority: this.PriorityOverride ?? dmxDataFrame.Priority);
                     usedUniverseIds.Add(cosmosId);
                   }
@@ -467,7 +467,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
                   debugData,
                   syncMode,
                   loopCount: inputFrame.LoopCount,
-                  playerId: this.ZoneId,
+                  zoneId: this.ZoneId,
                   priority: this.PriorityOverride ?? dmxDataFrame.Priority);
                 usedUniverseIds.Add(dmxDataFrame.UniverseId);
               }
@@ -507,7 +507,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
           // In sync mode, staged data is queued per frame here. In auto mode, the stager queues it
           // itself.
-          if (syncMode == SyncModes.WaitForSync)
+          if (syncMode == SyncModes.Manual)
           {
             this.stager.QueueStagedData();
           }
@@ -539,7 +539,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
           } while (inputFrame != null);
 
           // If we skipped anything forward, make sure the loop around happens so the timestamps line up for proper timing
-          if (skippedLoopAround && inputFrame != null && inputFrame.Operation == FrameDataOperations.None)
+          if (skippedLoopAround && inputFrame != null && inputFrame.Operation == FrameDataOperations.Normal)
           {
             // If a ResetClock was skipped, the next plain frame takes it over, so the stager still
             // sees the loop restart.
@@ -808,7 +808,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
 
     public int PlaybackLayer { get; set; }
 
-    public IDictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)> ApplyDimmer(
+    public IDictionary<int, (IMemoryOwner<byte>, bool[])> ApplyDimmer(
       IDictionary<int, ReadOnlyMemory<byte>> playerData)
     {
       // Do dimming
