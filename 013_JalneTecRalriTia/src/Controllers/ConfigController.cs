@@ -46,7 +46,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.HostConfigRead)]
+        [RequiresPermission(UserPermissions.ChangeSystemSettings)]
         [UserActivity("Host Config", null)]
         public HostConfig HostConfig()
         {
@@ -54,7 +54,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost]
-        [RequiresPermission(UserPermissions.HostConfigRead)]
+        [RequiresPermission(UserPermissions.ChangeSystemSettings)]
         [UserActivity("Host Config", null)]
         public IActionResult HostConfig([FromBody] HostConfig hostConfig)
         {
@@ -64,7 +64,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.OutputConfigRead)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [UserActivity("Output Config", null)]
         public OutputConfig OutputConfig()
         {
@@ -72,7 +72,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost]
-        [RequiresPermission(UserPermissions.OutputConfigRead)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [UserActivity("Output Config", null)]
         public IActionResult OutputConfig([FromBody] OutputConfig outputConfig)
         {

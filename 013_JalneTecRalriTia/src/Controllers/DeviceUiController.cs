@@ -54,7 +54,7 @@ public class DeviceUiController : ControllerBase
 
     /// <summary>Logs a user on to the device's own touchscreen interface.</summary>
     [HttpPost("/api/deviceui/logon")]
-    [RequiresPermission(UserPermissions.UserUpdate)]
+    [RequiresPermission(UserPermissions.RemoteScreen)]
     public async Task<IActionResult> LogOn(int userId)
     {
         if (deviceUi == null) return NotFound();
@@ -72,7 +72,7 @@ public class DeviceUiController : ControllerBase
 
     /// <summary>Navigates the device's own touchscreen interface to the named screen.</summary>
     [HttpPost("/api/deviceui/navigate")]
-    [RequiresPermission(UserPermissions.DmxConfigUpdate)]
+    [RequiresPermission(UserPermissions.RemoteScreen)]
     public async Task<IActionResult> Navigate(string screen)
     {
         if (deviceUi == null) return NotFound();
@@ -91,13 +91,13 @@ public class DeviceUiController : ControllerBase
 
     /// <summary>Taps the device's own touchscreen interface at a point.</summary>
     [HttpPost("/api/deviceui/tap")]
-    [RequiresPermission(UserPermissions.DmxConfigUpdate)]
+    [RequiresPermission(UserPermissions.RemoteScreen)]
     public Task<IActionResult> Tap(double x, double y, int ms = 60, double? w = null, double? h = null) =>
         RunGesture(() => deviceUi.Tap(x, y, ms, w, h), $"tap at ({x}, {y})", new { x, y, ms });
 
     /// <summary>Drags on the device's own touchscreen interface from one point to another.</summary>
     [HttpPost("/api/deviceui/drag")]
-    [RequiresPermission(UserPermissions.DmxConfigUpdate)]
+    [RequiresPermission(UserPermissions.RemoteScreen)]
     public Task<IActionResult> Drag(double x1, double y1, double x2, double y2, int ms = 300, double? w = null, double? h = null) =>
         RunGesture(() => deviceUi.Drag(x1, y1, x2, y2, ms, w, h), $"drag ({x1}, {y1}) to ({x2}, {y2})", new { x1, y1, x2, y2, ms });
 

@@ -45,7 +45,7 @@ namespace JalneTec.RalriTia.Controllers
 
         // Both plain and compressed cues are downloadable; by default the file is served exactly as stored.
         [HttpGet]
-        [RequiresPermission(UserPermissions.CueRead)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> DownloadCue(int? cueId, string cueCode, bool plain = false)
         {
             Cue cue = null;
@@ -73,7 +73,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost]
-        [RequiresPermission(UserPermissions.CueUpdate)]
+        [RequiresPermission(UserPermissions.EditCue)]
         public async Task<IActionResult> UploadCue()
         {
             var files = Request.Form.Files;
@@ -120,7 +120,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete]
-        [RequiresPermission(UserPermissions.CueRemove)]
+        [RequiresPermission(UserPermissions.DeleteCue)]
         public async Task<IActionResult> DeleteCue(int cueId)
         {
             await storageManager.DeleteCue(cueId);

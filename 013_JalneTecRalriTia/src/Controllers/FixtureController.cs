@@ -48,7 +48,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]")]
-        [RequiresPermission(UserPermissions.FixtureEdit)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<FixtureInstanceModel> SaveFixture(FixtureInstanceModel model)
         {
             // The instance is read back by its new id so the response reflects what storage holds,
@@ -60,7 +60,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete]
-        [RequiresPermission(UserPermissions.FixtureEdit)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<IActionResult> DeleteFixture(int fixtureInstanceId)
         {
             await this.storageManager.DeleteFixtureInstance(fixtureInstanceId);
@@ -111,7 +111,7 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost]
         [Route("/api/[controller]/profile/import")]
-        [RequiresPermission(UserPermissions.FixtureEdit)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<IActionResult> ImportFixtureProfile()
         {
             var fileCollection = this.Request.Form.Files;
@@ -166,7 +166,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete]
-        [RequiresPermission(UserPermissions.FixtureEdit)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<IActionResult> DeleteFixtureProfile(int fixtureProfileId)
         {
             await this.storageManager.DeleteFixtureProfile(fixtureProfileId);

@@ -114,7 +114,7 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpGet]
         [Route("/api/audit")]
-        [RequiresPermission(UserPermissions.Administrator)]
+        [RequiresPermission(UserPermissions.ViewAuditLog)]
         public async Task<ListResponse> GetAuditLog(int take = 10)
         {
             var audits = await this.storageManager.ListAudits(take);
@@ -122,7 +122,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.SystemSet)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         [UserActivity("Network Settings", "Get")]
         public Task<NetworkInterfaceSettings> Network()
         {
@@ -131,7 +131,7 @@ namespace JalneTec.RalriTia.Controllers
 
         #region Test
         [HttpGet]
-        [RequiresPermission(UserPermissions.HardwareEdit)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [NoUserActivity]
         public async Task<IActionResult> Test(bool value)
         {
@@ -151,7 +151,7 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpGet]
         [Route("/api/gc")]
-        [RequiresPermission(UserPermissions.HardwareEdit)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [UserActivity(null, "Force GC")]
         public IActionResult ForceGC()
         {
@@ -163,7 +163,7 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpGet]
         [Route("/api/ping")]
-        [RequiresPermission(UserPermissions.SystemSet)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         public async Task<IActionResult> PingHost([FromQuery] string host)
         {
             if (string.IsNullOrWhiteSpace(host))

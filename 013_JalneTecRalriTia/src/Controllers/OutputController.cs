@@ -54,7 +54,7 @@ namespace JalneTec.RalriTia.Controllers
             return new OutputStatus { Active = (uint)portOperationManager.OutputType.Value != 0 };
         }
 
-        [RequiresPermission(UserPermissions.OutputControl)]
+        [RequiresPermission(UserPermissions.StartStopOutput)]
         [AllowApiKey]
         [HttpPut]
         public async Task<IActionResult> Stop(bool blackout)
@@ -69,7 +69,7 @@ namespace JalneTec.RalriTia.Controllers
             return Ok();
         }
 
-        [RequiresPermission(UserPermissions.OutputControl)]
+        [RequiresPermission(UserPermissions.StartStopOutput)]
         [AllowApiKey]
         [HttpPut]
         public IActionResult Blackout(bool? on)
@@ -81,7 +81,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [AllowApiKey]
-        [RequiresPermission(UserPermissions.OutputControl)]
+        [RequiresPermission(UserPermissions.StartStopOutput)]
         [HttpPut]
         [UserActivity("Output", "Toggle")]
         public IActionResult Output(bool? on)

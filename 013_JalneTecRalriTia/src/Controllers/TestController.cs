@@ -37,7 +37,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.Administration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [NoUserActivity]
         public async Task<IActionResult> Temperature()
         {
@@ -57,7 +57,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.Administration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [NoUserActivity]
         public IActionResult PushButton(int? index)
         {
@@ -65,14 +65,14 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost]
-        [RequiresPermission(UserPermissions.Administration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public IActionResult SetLed(int led, bool value)
         {
             return Ok();
         }
 
         [HttpGet]
-        [RequiresPermission(UserPermissions.Administration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [NoUserActivity]
         public async Task<IActionResult> Test()
         {

@@ -56,14 +56,14 @@ namespace JalneTec.RalriTia.Controllers
 		private Task<User> ValidateUser() => Task.FromResult(this.HttpContext.GetAuthenticatedUser());
 
 		/// <summary>
-		/// Throws UnauthorizedAccessException unless the user holds ManageVisualizerViews. This
+		/// Throws UnauthorizedAccessException unless the user holds EditVisualizer. This
 		/// check runs in addition to the RequiresPermission attribute on each action.
 		/// </summary>
 		private async Task ValidateEditPermission()
 		{
 			var user = await this.ValidateUser();
 
-			if (!user.HasPermission(UserPermissions.ManageVisualizerViews))
+			if (!user.HasPermission(UserPermissions.EditVisualizer))
 				throw new System.UnauthorizedAccessException();
 		}
 
@@ -95,7 +95,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Create or update a visualizer view
 		/// </summary>
 		[HttpPut("/api/[controller]/view")]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.ItemResponse> SaveView([FromBody] WebModel.VisualizerViewModel model)
 		{
 			await this.ValidateEditPermission();
@@ -113,7 +113,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Delete a visualizer view
 		/// </summary>
 		[HttpDelete("/api/[controller]/view/{visualizerViewId}")]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.EmptyResponse> DeleteView(int visualizerViewId)
 		{
 			await this.ValidateEditPermission();
@@ -127,7 +127,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Replace all the fixture placements for a visualizer view
 		/// </summary>
 		[HttpPut("/api/[controller]/view/{visualizerViewId}/placements")]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.ItemResponse> SavePlacements(int visualizerViewId, [FromBody] List<WebModel.VisualizerPlacementModel> models)
 		{
 			await this.ValidateEditPermission();
@@ -145,7 +145,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Replace all the scene objects for a visualizer view
 		/// </summary>
 		[HttpPut("/api/[controller]/view/{visualizerViewId}/objects")]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.ItemResponse> SaveObjects(int visualizerViewId, [FromBody] List<WebModel.VisualizerObjectModel> models)
 		{
 			await this.ValidateEditPermission();
@@ -164,7 +164,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// </summary>
 		[HttpPost("/api/[controller]/view/{visualizerViewId}/photo")]
 		[DisableFormValueModelBinding]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.ItemResponse> UploadPhoto(int visualizerViewId)
 		{
 			await this.ValidateEditPermission();
@@ -223,7 +223,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Remove the background photo from a visualizer view
 		/// </summary>
 		[HttpDelete("/api/[controller]/view/{visualizerViewId}/photo")]
-		[RequiresPermission(UserPermissions.ManageVisualizerViews)]
+		[RequiresPermission(UserPermissions.EditVisualizer)]
 		public async Task<WebModel.EmptyResponse> DeletePhoto(int visualizerViewId)
 		{
 			await this.ValidateEditPermission();

@@ -55,7 +55,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// available, and which credentials and address a viewer uses.
 		/// </summary>
 		[HttpGet("/api/vnc/info")]
-		[RequiresPermission(UserPermissions.VncScreen)]
+		[RequiresPermission(UserPermissions.RemoteScreen)]
 		[NoUserActivity]
 		public async Task<ItemResponse> GetRemoteScreenInfo()
 		{
@@ -96,7 +96,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Bridge the browser to the VNC server over a web socket.
 		/// </summary>
 		[HttpGet("/api/vnc")]
-		[RequiresPermission(UserPermissions.VncScreen)]
+		[RequiresPermission(UserPermissions.RemoteScreen)]
 		public async Task ConnectRemoteScreen()
 		{
 			// Plain HTTP requests get 400; only a web socket upgrade can be bridged.

@@ -22,7 +22,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         private async Task<string> ImportDemoPanel(User user, string code)
         {
-            if (!user.HasPermission(UserPermissions.CreatePanel))
+            if (!user.HasPermission(UserPermissions.ChangeCustomMenu))
                 throw new System.UnauthorizedAccessException();
 
             var demoPanel = JalneTec.RalriTia.Panels.DemoPanels.Find(code);

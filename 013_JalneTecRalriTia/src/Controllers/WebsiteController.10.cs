@@ -19,7 +19,7 @@ namespace JalneTec.RalriTia.Controllers;
 public partial class WebsiteController : ControllerBase
 {
     [HttpPost("/api/[controller]/files/file/fseqimport")]
-    [RequiresPermission(UserPermissions.IMP)]
+    [RequiresPermission(UserPermissions.FileExplorerAction)]
     [UserActivity("FSEQ Sequence", "Import as cue")]
     public async Task<EmptyResponse> ImportFseq(string type, string subFolder, string filename,
         [FromBody] JalneTec.RalriTia.Models.FseqImportOptions options)
@@ -78,12 +78,12 @@ public partial class WebsiteController : ControllerBase
         => JalneTec.RalriTia.Services.FseqCueImportService.ResolveNetworksPath(folder, options);
 
     [HttpGet("/api/[controller]/files/file/backupinfo")]
-    [RequiresPermission(UserPermissions.BAK)]
+    [RequiresPermission(UserPermissions.RestoreLocalBackup)]
     public async Task<ItemResponse> GetBackupInfo(string type, string subFolder, string filename)
     {
         // The permission is checked against the validated user in addition to the attribute.
         var user = await ValidateUser(false);
-        if (!user.HasPermission(UserPermissions.BAK))
+        if (!user.HasPermission(UserPermissions.RestoreLocalBackup))
             throw new UnauthorizedAccessException();
 
         var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
@@ -96,18 +96,18 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/restorefullbackup")]
-    [RequiresPermission(UserPermissions.BAK, UserPermissions.CBU)]
+    [RequiresPermission(UserPermissions.RestoreLocalBackup, UserPermissions.RestoreCloudBackup)]
     public async Task<EmptyResponse> RestoreFullBackup(string type, string subFolder, string filename, string? deviceSerial = null)
     {
         var user = await ValidateUser(false);
 
         var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
 
-        // Cloud restores need only CBU and return before the BAK check below. Local restores need
-        // BAK.
+        // Cloud restores need only RestoreCloudBackup and return before the RestoreLocalBackup check below. Local restores need
+        // RestoreLocalBackup.
         if (returnFolder == UserFolders.Cloud || returnFolder == UserFolders.CloudUpdates)
         {
-            if (!user.HasPermission(UserPermissions.CBU))
+            if (!user.HasPermission(UserPermissions.RestoreCloudBackup))
                 throw new UnauthorizedAccessException();
 
             var cloudCompletedResult = PlatformEnvironment.Current.IsBalena
@@ -124,7 +124,7 @@ public partial class WebsiteController : ControllerBase
             return new EmptyResponse { Info = "Background download job started" };
         }
 
-        if (!user.HasPermission(UserPermissions.BAK))
+        if (!user.HasPermission(UserPermissions.RestoreLocalBackup))
             throw new UnauthorizedAccessException();
 
         filename = Path.GetFileName(filename);
@@ -173,11 +173,11 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/files/restorebackup")]
-    [RequiresPermission(UserPermissions.BAK)]
+    [RequiresPermission(UserPermissions.RestoreLocalBackup)]
     public async Task<EmptyResponse> RestoreFileBackup(string type, string subFolder, string filename,
         string? backupType, string? zipFolder, string? name)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.BAK))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.RestoreLocalBackup))
             throw new UnauthorizedAccessException();
 
         var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
@@ -217,10 +217,10 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPatch("/api/[controller]/files/file")]
-    [RequiresPermission(UserPermissions.REN)]
+    [RequiresPermission(UserPermissions.FileExplorerRename)]
     public async Task<EmptyResponse> RenameFile(string type, string subFolder, string filename, string newFilename)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.REN))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.FileExplorerRename))
             throw new UnauthorizedAccessException();
 
         var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
@@ -237,10 +237,10 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPatch("/api/[controller]/files/file/move")]
-    [RequiresPermission(UserPermissions.MOV)]
+    [RequiresPermission(UserPermissions.FileExplorerMove)]
     public async Task<EmptyResponse> MoveFile(string type, string subFolder, string filename, string newType)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.MOV))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.FileExplorerMove))
             throw new UnauthorizedAccessException();
 
         var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
@@ -260,17 +260,17 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/files")]
     [DisableFormValueModelBinding]
-    [RequiresPermission(UserPermissions.UPD, UserPermissions.UAU)]
+    [RequiresPermission(UserPermissions.FileExplorerUpload, UserPermissions.FileExplorerUploadTransfer)]
     public async Task<EmptyResponse> UploadFiles(string type, string subFolder)
     {
         var user = await ValidateUser(false);
         var userFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders uf) ? uf : UserFolders.Cues;
 
-        // UPD allows uploads to any folder. UAU alone allows uploads only to the Users folder.
+        // FileExplorerUpload allows uploads to any folder. FileExplorerUploadTransfer alone allows uploads only to the Users folder.
         var allowed = false;
-        if (userFolder == UserFolders.Users && user.HasPermission(UserPermissions.UAU))
+        if (userFolder == UserFolders.Users && user.HasPermission(UserPermissions.FileExplorerUploadTransfer))
             allowed = true;
-        if (user.HasPermission(UserPermissions.UPD))
+        if (user.HasPermission(UserPermissions.FileExplorerUpload))
             allowed = true;
 
         if (!allowed)
@@ -408,10 +408,10 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/channelrule/{id}")]
     [RequiresLicense(LicensedFeature.ChannelRules)]
-    [RequiresPermission(UserPermissions.RLE)]
+    [RequiresPermission(UserPermissions.EditChannelRules)]
     public async Task<SaveResponse<int>> SaveChannelRule([FromRoute] int id, [FromBody] ChannelRuleModel model)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.RLE))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.EditChannelRules))
             throw new UnauthorizedAccessException();
 
         ChannelRule rule;
@@ -438,10 +438,10 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/channelrule/{id}/clone")]
     [RequiresLicense(LicensedFeature.ChannelRules)]
-    [RequiresPermission(UserPermissions.RLE)]
+    [RequiresPermission(UserPermissions.EditChannelRules)]
     public async Task<SaveResponse<int>> CloneChannelRule([FromRoute] int id)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.RLE))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.EditChannelRules))
             throw new UnauthorizedAccessException();
 
         return new SaveResponse(await storageManager.CloneChannelRule(id), configManager.CurrentHostConfig.DisplayTimeZoneInfo);
@@ -449,10 +449,10 @@ public partial class WebsiteController : ControllerBase
 
     [HttpDelete("/api/[controller]/channelrule/{id}")]
     [RequiresLicense(LicensedFeature.ChannelRules)]
-    [RequiresPermission(UserPermissions.RLE)]
+    [RequiresPermission(UserPermissions.EditChannelRules)]
     public async Task<EmptyResponse> DeleteChannelRule([FromRoute] int id)
     {
-        if (!(await ValidateUser(false)).HasPermission(UserPermissions.RLE))
+        if (!(await ValidateUser(false)).HasPermission(UserPermissions.EditChannelRules))
             throw new UnauthorizedAccessException();
 
         await storageManager.DeleteChannelRule(id);

@@ -351,12 +351,12 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPut("/api/[controller]/fixture/{id}/intensitytrims")]
-    [RequiresPermission(UserPermissions.ControlFixture)]
+    [RequiresPermission(UserPermissions.EditFixtures)]
     public async Task<ItemResponse> SetFixtureIntensityTrims([FromRoute] int id, [FromBody] FixtureIntensityTrimsRequest request)
     {
         // Checks the permission again against the validated user, on top of the attribute.
         User user = await ValidateUser(false);
-        if (!user.HasPermission(UserPermissions.ControlFixture))
+        if (!user.HasPermission(UserPermissions.EditFixtures))
         {
             throw new UnauthorizedAccessException();
         }
@@ -370,7 +370,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPut("/api/[controller]/fixture/{id}/intensitytrims/preview")]
-    [RequiresPermission(UserPermissions.ControlFixture)]
+    [RequiresPermission(UserPermissions.EditFixtures)]
     [NoUserActivity]
     public EmptyResponse PreviewFixtureIntensityTrims([FromRoute] int id, [FromBody] FixtureIntensityTrimsRequest request)
     {
@@ -386,7 +386,7 @@ public partial class WebsiteController : ControllerBase
     /// after applying the requested modifiers.
     /// </summary>
     [HttpPost("/api/[controller]/fixture/createpreset")]
-    [RequiresPermission(UserPermissions.SavePreset)]
+    [RequiresPermission(UserPermissions.EditPreset)]
     public async Task<CreatePresetResponse> CreatePreset([FromBody] CreatePresetRequest request)
     {
         var entries = new List<PresetEntry>();

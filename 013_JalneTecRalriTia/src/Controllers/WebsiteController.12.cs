@@ -33,11 +33,11 @@ namespace JalneTec.RalriTia.Controllers
         // ---------------------------------------------------------------------
 
         [HttpPost("/api/[controller]/cuefademask/{id}")]
-        [RequiresPermission(UserPermissions.CuefadeMaskManagement)]
+        [RequiresPermission(UserPermissions.EditCueFadeMasks)]
         public async Task<SaveResponse<int>> SaveCueFadeMask([FromRoute] int id, [FromBody] CueFadeMaskModel model)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CuefadeMaskManagement))
+            if (!user.HasPermission(UserPermissions.EditCueFadeMasks))
                 throw new UnauthorizedAccessException();
 
             CueFadeMask cueFadeMask;
@@ -59,11 +59,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/cuefademask/{id}/clone")]
-        [RequiresPermission(UserPermissions.CuefadeMaskManagement)]
+        [RequiresPermission(UserPermissions.EditCueFadeMasks)]
         public async Task<SaveResponse<int>> CloneCueFadeMask([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CuefadeMaskManagement))
+            if (!user.HasPermission(UserPermissions.EditCueFadeMasks))
                 throw new UnauthorizedAccessException();
 
             return new SaveResponse(await storageManager.CloneCueFadeMask(id),
@@ -71,11 +71,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/cuefademask/{id}")]
-        [RequiresPermission(UserPermissions.CuefadeMaskManagement)]
+        [RequiresPermission(UserPermissions.EditCueFadeMasks)]
         public async Task<EmptyResponse> DeleteCueFadeMask([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CuefadeMaskManagement))
+            if (!user.HasPermission(UserPermissions.EditCueFadeMasks))
                 throw new UnauthorizedAccessException();
 
             // The mask is fetched before the delete and the result is discarded, so a lookup
@@ -109,31 +109,31 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixturesettings/import/preview")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         [NoUserActivity]
         public async Task<ItemResponse> PreviewFixturePatchImport([FromForm] IFormFile file, [FromForm] string options)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
-            var result = await RunFixturePatchImport(file, options, user.HasPermission(UserPermissions.ManageFixtureTypes));
+            var result = await RunFixturePatchImport(file, options, user.HasPermission(UserPermissions.EditFixtures));
             return new ItemResponse(result.Preview);
         }
 
         [HttpPost("/api/[controller]/fixturesettings/import/apply")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         [UserActivity("Fixture Patch", "Import")]
         public async Task<ItemResponse> ApplyFixturePatchImport([FromForm] IFormFile file, [FromForm] string options)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
             // The file is parsed and matched again on apply rather than reusing an earlier
             // preview, so the result reflects the current patch. Zones can only be created when
-            // the user holds ManageFixtureTypes.
-            var result = await RunFixturePatchImport(file, options, user.HasPermission(UserPermissions.ManageFixtureTypes));
+            // the user holds EditFixtures.
+            var result = await RunFixturePatchImport(file, options, user.HasPermission(UserPermissions.EditFixtures));
             var preview = result.Preview;
             // Apply is all or nothing: any row error in the re-run preview rejects the whole file
             // before storage is touched.
@@ -414,15 +414,15 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixturesettings/{id}")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<SaveResponse<int>> SaveFixtureSettings([FromRoute] int id, [FromBody] FixtureInstanceModel model)
         {
             var user = await ValidateUser();
             // The moving-head profile is gated by its own permission instead of
-            // ManageFixtureTypes. The id is compared case-insensitively.
+            // EditFixtures. The id is compared case-insensitively.
             var canManageFixtureTypes = string.Equals(model.FixtureProfileId, FixtureProfile.MovingHeadFixtureProfileId, StringComparison.OrdinalIgnoreCase)
-                ? user.HasPermission(UserPermissions.ReconfigureMovingHeadFixtureType)
-                : user.HasPermission(UserPermissions.ManageFixtureTypes);
+                ? user.HasPermission(UserPermissions.EditFixtures)
+                : user.HasPermission(UserPermissions.EditFixtures);
 
             if (id == 0)
             {
@@ -469,23 +469,23 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/fixturesettings/{id}")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<EmptyResponse> DeleteFixtureSettings([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
             await storageManager.DeleteFixtureInstance(id);
             return new EmptyResponse();
         }
 
         [HttpPost("/api/[controller]/fixturesettings/batch/delete")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         [UserActivity("Fixtures", "Batch Delete")]
         public async Task<ItemResponse> DeleteFixtureSettingsBatch([FromBody] FixtureBatchDeleteRequest request)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
             // Duplicate ids are removed first, so the NotFound list holds each missing id once. It
@@ -502,12 +502,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixturesettings/batch/enabled")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         [UserActivity("Fixtures", "Batch Enable/Disable")]
         public async Task<ItemResponse> SetFixtureSettingsEnabledBatch([FromBody] FixtureBatchEnabledRequest request)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
             var requested = request.FixtureInstanceIds.Distinct().ToList();
@@ -524,11 +524,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixturesettings/{id}/clone")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<SaveResponse<int>> CloneFixtureSettings([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
             return new SaveResponse(await storageManager.CloneFixture(id), configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }
@@ -588,11 +588,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixturesettings/{id}/split")]
-        [RequiresPermission(UserPermissions.FixtureManagement)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<EmptyResponse> SplitFixtureSettings([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FixtureManagement))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
             await storageManager.SplitFixture(id);

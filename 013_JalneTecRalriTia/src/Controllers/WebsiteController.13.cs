@@ -19,13 +19,13 @@ namespace JalneTec.RalriTia.Controllers
     {
         // Combine multiple FixtureInstances, that were previously split
         [HttpPost("/api/[controller]/fixturesettings/{id}/combine")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<EmptyResponse> CombineFixtureSettings([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
 
             // Check that user has permission
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -94,11 +94,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixtureprofile/import")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<ItemResponse> ImportFixtureProfileLibrary([FromForm] List<IFormFile> file)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -174,11 +174,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/fixtureprofile/library/{id}")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<EmptyResponse> DeleteFixtureProfileLibraryItem([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -190,11 +190,11 @@ namespace JalneTec.RalriTia.Controllers
 
         // Opens a profile for editing: the profile as an editable document, and who it affects.
         [HttpGet("/api/[controller]/fixtureprofile/library/{id}/edit")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<ItemResponse> GetFixtureProfileForEdit([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -229,12 +229,12 @@ namespace JalneTec.RalriTia.Controllers
 
         // Checks an edit without changing anything.
         [HttpPost("/api/[controller]/fixtureprofile/library/validate")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         [NoUserActivity]
         public async Task<ItemResponse> ValidateFixtureProfile([FromBody] FixtureProfileSaveRequest request)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -245,11 +245,11 @@ namespace JalneTec.RalriTia.Controllers
 
         // Saves an edited profile.
         [HttpPut("/api/[controller]/fixtureprofile/library/{id}")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<ItemResponse> SaveFixtureProfileEdit([FromRoute] int id, [FromBody] FixtureProfileSaveRequest request)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -266,11 +266,11 @@ namespace JalneTec.RalriTia.Controllers
 
         // Saves an upload as a new library profile.
         [HttpPost("/api/[controller]/fixtureprofile/library")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<ItemResponse> CreateFixtureProfile([FromBody] FixtureProfileSaveRequest request)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -353,12 +353,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/fixture/{id}/clone")]
-        [RequiresPermission(UserPermissions.WebManage)]
+        [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<SaveResponse<int>> CloneFixture([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.WebManage))
+            if (!user.HasPermission(UserPermissions.EditFixtures))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -401,13 +401,13 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/zone/{id}")]
-        [RequiresPermission(UserPermissions.WebEdit)]
+        [RequiresPermission(UserPermissions.EditZones)]
         public async Task<SaveResponse<int>> SaveZone([FromRoute] int id, [FromBody] ZoneModel model)
         {
             User? user = await ValidateUser(false);
 
             // Check that user has permission
-            if (!user.HasPermission(UserPermissions.WebEdit))
+            if (!user.HasPermission(UserPermissions.EditZones))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -434,13 +434,13 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/zone/{id}")]
-        [RequiresPermission(UserPermissions.WebEdit)]
+        [RequiresPermission(UserPermissions.EditZones)]
         public async Task<EmptyResponse> DeleteZone([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
 
             // Check that user has permission
-            if (!user.HasPermission(UserPermissions.WebEdit))
+            if (!user.HasPermission(UserPermissions.EditZones))
             {
                 throw new UnauthorizedAccessException();
             }

@@ -207,13 +207,13 @@ public partial class WebsiteController : ControllerBase
     /// Saves the recording port and the routing switch, then applies the routing configuration.
     /// </summary>
     [HttpPut("/api/[controller]/inputs/config")]
-    [RequiresPermission(UserPermissions.ManageSettings)]
+    [RequiresPermission(UserPermissions.EditInputTrigger)]
     public async Task<BaseResponse> SaveInputsConfig([FromBody] UpdateInputsConfigRequest request)
     {
         // The permission is checked again here as well as by the attribute, using the validated
         // user. That same user is named in the routing log line.
         var authenticatedUser = await ValidateUser();
-        if (!authenticatedUser.HasPermission(UserPermissions.ManageSettings))
+        if (!authenticatedUser.HasPermission(UserPermissions.EditInputTrigger))
         {
             throw new UnauthorizedAccessException();
         }
@@ -301,11 +301,11 @@ public partial class WebsiteController : ControllerBase
     /// <param name="id">0 to create a new row, or the existing row id to update.</param>
     /// <param name="model">The edited values from the input mapping editor.</param>
     [HttpPost("/api/[controller]/inputmapping/{id}")]
-    [RequiresPermission(UserPermissions.ManageSettings)]
+    [RequiresPermission(UserPermissions.EditInputTrigger)]
     public async Task<SaveResponse<int>> SaveInputMapping([FromRoute] int id, [FromBody] InputMappingModel model)
     {
         var authenticatedUser = await this.ValidateUser();
-        if (!authenticatedUser.HasPermission(UserPermissions.ManageSettings))
+        if (!authenticatedUser.HasPermission(UserPermissions.EditInputTrigger))
         {
             throw new UnauthorizedAccessException();
         }
@@ -344,11 +344,11 @@ public partial class WebsiteController : ControllerBase
     /// </summary>
     /// <param name="id">The input mapping id.</param>
     [HttpDelete("/api/[controller]/inputmapping/{id}")]
-    [RequiresPermission(UserPermissions.ManageSettings)]
+    [RequiresPermission(UserPermissions.DeleteInputTrigger)]
     public async Task<EmptyResponse> DeleteInputMapping([FromRoute] int id)
     {
         var authenticatedUser = await this.ValidateUser();
-        if (!authenticatedUser.HasPermission(UserPermissions.ManageSettings))
+        if (!authenticatedUser.HasPermission(UserPermissions.DeleteInputTrigger))
         {
             throw new UnauthorizedAccessException();
         }
@@ -434,11 +434,11 @@ public partial class WebsiteController : ControllerBase
     /// <param name="id">The input trigger id, and use 0 for a new input trigger.</param>
     /// <param name="model">The edited input trigger values from the web editor.</param>
     [HttpPost("/api/[controller]/inputtrigger/{id}")]
-    [RequiresPermission(UserPermissions.Triggers)]
+    [RequiresPermission(UserPermissions.EditInputTrigger)]
     public async Task<SaveResponse<int>> SaveInputTrigger([FromRoute] int id, [FromBody] InputTriggerModel model)
     {
         var authenticatedUser = await this.ValidateUser();
-        if (!authenticatedUser.HasPermission(UserPermissions.Triggers))
+        if (!authenticatedUser.HasPermission(UserPermissions.EditInputTrigger))
         {
             throw new UnauthorizedAccessException();
         }

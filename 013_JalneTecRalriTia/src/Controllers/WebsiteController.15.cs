@@ -33,13 +33,13 @@ namespace JalneTec.RalriTia.Controllers
         /// Delete input trigger
         /// </summary>
         [HttpDelete("/api/[controller]/inputtrigger/{id}")]
-        [RequiresPermission(UserPermissions.ManageProject)]
+        [RequiresPermission(UserPermissions.DeleteInputTrigger)]
         public async Task<EmptyResponse> DeleteInputTrigger([FromRoute] int id)
         {
             // This repeats the permission named in the attribute. The explicit check throws
             // UnauthorizedAccessException if the user lacks it.
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageProject))
+            if (!user.HasPermission(UserPermissions.DeleteInputTrigger))
                 throw new UnauthorizedAccessException();
 
             await this.storageManager.GetInputTrigger(id);
@@ -221,12 +221,12 @@ namespace JalneTec.RalriTia.Controllers
         /// Get Internet Passthrough activation status (the JalneTec Connect gateway).
         /// </summary>
         [HttpGet("/api/[controller]/internetpassthrough/status")]
-        [RequiresPermission(UserPermissions.ApplicationSettings)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         [NoUserActivity]
         public async Task<ItemResponse> GetInternetPassthroughStatus()
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ApplicationSettings))
+            if (!user.HasPermission(UserPermissions.ChangeNetworkSettings))
                 throw new UnauthorizedAccessException();
 
             // Status fields are copied one to one into the web model. A new status field must also
@@ -251,11 +251,11 @@ namespace JalneTec.RalriTia.Controllers
         /// List JalneTec Connect Helper services currently discoverable via mDNS.
         /// </summary>
         [HttpGet("/api/[controller]/internetpassthrough/discover")]
-        [RequiresPermission(UserPermissions.ApplicationSettings)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         public async Task<ListResponse> DiscoverConnectHelpers([FromQuery] bool refresh = false)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ApplicationSettings))
+            if (!user.HasPermission(UserPermissions.ChangeNetworkSettings))
                 throw new UnauthorizedAccessException();
 
             var mdnsService = HttpContext.RequestServices.GetRequiredService<MdnsService>();
@@ -353,11 +353,11 @@ namespace JalneTec.RalriTia.Controllers
         /// Activate Internet Passthrough with the supplied Helper coordinates.
         /// </summary>
         [HttpPost("/api/[controller]/internetpassthrough/activate")]
-        [RequiresPermission(UserPermissions.ApplicationSettings)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         public async Task<EmptyResponse> ActivateInternetPassthrough([FromBody] InternetPassthroughActivateModel request)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ApplicationSettings))
+            if (!user.HasPermission(UserPermissions.ChangeNetworkSettings))
                 throw new UnauthorizedAccessException();
 
             // Activation is refused outside the built-in hardware deployment. This check runs
@@ -374,11 +374,11 @@ namespace JalneTec.RalriTia.Controllers
         /// Deactivate Internet Passthrough and restore normal networking.
         /// </summary>
         [HttpPost("/api/[controller]/internetpassthrough/deactivate")]
-        [RequiresPermission(UserPermissions.ApplicationSettings)]
+        [RequiresPermission(UserPermissions.ChangeNetworkSettings)]
         public async Task<EmptyResponse> DeactivateInternetPassthrough()
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ApplicationSettings))
+            if (!user.HasPermission(UserPermissions.ChangeNetworkSettings))
                 throw new UnauthorizedAccessException();
 
             // The same deployment guard as activation, so deactivation also cannot run on other
@@ -397,7 +397,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpGet("/api/[controller]/linkedunits/satellites")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.ManageApiKeys)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [NoUserActivity] // Polled by the Satellite Units settings page; would flood LastActivity/AuditLog.
         public async Task<ItemResponse> ListSatelliteUnits()
         {
@@ -428,7 +428,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpGet("/api/[controller]/linkedunits/satellites/options")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.EditIoInput, UserPermissions.EditOutputEvent, UserPermissions.IoSettings)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits, UserPermissions.EditOutputEvent)]
         [NoUserActivity] // Fetched on Linked Unit IO form open/refresh; would flood LastActivity/AuditLog.
         public async Task<ListResponse> ListSatelliteUnitOptions()
         {
@@ -445,7 +445,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpPost("/api/[controller]/linkedunits/satellites/{apiId}/approve")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.ManageApiKeys)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [UserActivity("Satellite Unit", "Approve")]
         public async Task<ItemResponse> ApproveSatelliteUnit(int apiId)
         {
@@ -458,7 +458,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpPost("/api/[controller]/linkedunits/satellites/{apiId}/revoke")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.ManageApiKeys)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [UserActivity("Satellite Unit", "Revoke")]
         public async Task<ItemResponse> RevokeSatelliteUnitApproval(int apiId)
         {
@@ -471,7 +471,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpPost("/api/[controller]/linkedunits/satellites/{apiId}/rename")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.ManageApiKeys)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [UserActivity("Satellite Unit", "Rename")]
         public async Task<ItemResponse> RenameSatelliteUnit(int apiId, [FromBody] RenameSatelliteUnitRequest request)
         {
@@ -484,7 +484,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [HttpDelete("/api/[controller]/linkedunits/satellites/{apiId}")]
         [RequiresLicense(LicensedFeature.DistributedRig)]
-        [RequiresPermission(UserPermissions.ManageApiKeys)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [UserActivity("Satellite Unit", "Delete")]
         public async Task<BaseResponse> DeleteSatelliteUnit(int apiId)
         {

@@ -461,7 +461,7 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/musicmode/blinder")]
     [RequiresLicense(LicensedFeature.MusicModeEffects)]
-    [RequiresPermission(UserPermissions.MusicModePerformer)]
+    [RequiresPermission(UserPermissions.ManipulatePlayback)]
     [UserActivities.UserActivity("Music Mode", "Blinder")]
     public async Task<ItemResponse> MusicModeBlinder
     (
@@ -483,7 +483,7 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/musicmode/strobe")]
     [RequiresLicense(LicensedFeature.MusicModeEffects)]
-    [RequiresPermission(UserPermissions.MusicModePerformer)]
+    [RequiresPermission(UserPermissions.ManipulatePlayback)]
     [UserActivities.UserActivity("Music Mode", "Strobe")]
     public async Task<ItemResponse> MusicModeStrobe
     (
@@ -510,7 +510,7 @@ public partial class WebsiteController : ControllerBase
 
     [HttpPost("/api/[controller]/musicshow/starter")]
     [RequiresLicense(LicensedFeature.MusicModeEffects)]
-    [RequiresPermission(UserPermissions.EditMusicShows)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     [UserActivities.UserActivity("Music Show", "Create Starter Styles")]
     public async Task<ItemResponse> CreateStarterMusicShows
     (

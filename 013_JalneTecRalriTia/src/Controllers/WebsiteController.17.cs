@@ -62,7 +62,7 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="model"></param>
         [HttpPost("/api/[controller]/musicshow/{id:int}")]
         [Authorization.RequiresLicense(BusinessObject.LicensedFeature.MusicShow)]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ManageMusicShows)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.EditEffect)]
         public async Task<WebModel.SaveResponse<int>> SaveMusicShow([FromRoute] int id, [FromBody] WebModel.MusicShowModel model)
         {
             BusinessObject.MusicShow mus;
@@ -99,7 +99,7 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="id"></param>
         [HttpPost("/api/[controller]/musicshow/{id:int}/clone")]
         [Authorization.RequiresLicense(BusinessObject.LicensedFeature.MusicShow)]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ManageMusicShows)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.EditEffect)]
         public async Task<WebModel.SaveResponse<int>> CloneMusicShow([FromRoute] int id)
         {
             return new WebModel.SaveResponse(await storageManager.CloneMusicShow(id), configManager.CurrentHostConfig.DisplayTimeZoneInfo);
@@ -111,7 +111,7 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="id"></param>
         [HttpDelete("/api/[controller]/musicshow/{id:int}")]
         [Authorization.RequiresLicense(BusinessObject.LicensedFeature.MusicShow)]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.DeleteMusicShows)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.DeleteEffect)]
         public async Task<WebModel.EmptyResponse> DeleteMusicShow([FromRoute] int id)
         {
             await storageManager.DeleteMusicShow(id);
@@ -122,13 +122,13 @@ namespace JalneTec.RalriTia.Controllers
         /// /api/GET/network/adapters
         /// </summary>
         [HttpGet("/api/[controller]/network/adapters")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.SystemNetworking)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ChangeNetworkSettings)]
         [UserActivities.NoUserActivity]
         public async Task<WebModel.ListResponse> GetNetworkAdapters()
         {
             // This permission check repeats the one in the attribute on the method, through
             // ValidateUser; without the permission the request throws UnauthorizedAccessException.
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.SystemNetworking))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ChangeNetworkSettings))
                 throw new System.UnauthorizedAccessException();
 
             var items = (await ioManager.GetNetworkAdapters()).Select(x => new WebModel.NetworkAdapterModel
@@ -159,10 +159,10 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="adapterId"></param>
         /// <param name="refresh"></param>
         [HttpGet("/api/[controller]/network/wifi/scan")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.SystemNetworking)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ChangeNetworkSettings)]
         public async Task<WebModel.ListResponse> ScanWifiNetworks([FromQuery] string adapterId = null, [FromQuery] bool refresh = false)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.SystemNetworking))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ChangeNetworkSettings))
                 throw new System.UnauthorizedAccessException();
 
             var items = (await ioManager.ScanWifiNetworks(adapterId, refresh)).Select(x => new WebModel.WifiNetworkModel
@@ -182,10 +182,10 @@ namespace JalneTec.RalriTia.Controllers
         /// Adds (or updates) a saved connection profile and connects using it.
         /// </summary>
         [HttpPost("/api/[controller]/network/wifi/connect")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.SystemNetworking)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ChangeNetworkSettings)]
         public async Task<WebModel.EmptyResponse> ConnectWifi([FromBody] WebModel.WifiConnectModel request)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.SystemNetworking))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ChangeNetworkSettings))
                 throw new System.UnauthorizedAccessException();
 
             // Wi-Fi changes are refused with NotSupportedException unless the deployment is the
@@ -213,10 +213,10 @@ namespace JalneTec.RalriTia.Controllers
         /// Removes a saved Wi-Fi connection profile.
         /// </summary>
         [HttpPost("/api/[controller]/network/wifi/forget")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.SystemNetworking)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ChangeNetworkSettings)]
         public async Task<WebModel.EmptyResponse> ForgetWifiNetwork([FromBody] WebModel.WifiForgetModel request)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.SystemNetworking))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ChangeNetworkSettings))
                 throw new System.UnauthorizedAccessException();
 
             if (Common.PlatformEnvironment.Current.Deployment != Common.DeploymentEnvironment.Device)
@@ -234,10 +234,10 @@ namespace JalneTec.RalriTia.Controllers
         /// Applies an adapter's addressing directly: DHCP or a static address, and its route priority.
         /// </summary>
         [HttpPost("/api/[controller]/network/ipconfig")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.SystemNetworking)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ChangeNetworkSettings)]
         public async Task<WebModel.EmptyResponse> SetNetworkAdapterIpConfig([FromBody] WebModel.NetworkAdapterIpConfigModel request)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.SystemNetworking))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ChangeNetworkSettings))
                 throw new System.UnauthorizedAccessException();
 
             // Addressing changes are refused unless the deployment is the device itself.
@@ -394,10 +394,10 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="id"></param>
         /// <param name="model"></param>
         [HttpPost("/api/[controller]/output/{id}")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.ManageOutputs)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.EditOutput)]
         public async Task<WebModel.SaveResponse<int>> SaveOutput([FromRoute] int id, [FromBody] WebModel.OutputModel model)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.ManageOutputs))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.EditOutput))
                 throw new System.UnauthorizedAccessException();
 
             // Id 0 creates a new output; any other id loads the stored one so that fields the
@@ -436,10 +436,10 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         /// <param name="id"></param>
         [HttpDelete("/api/[controller]/output/{id}")]
-        [Authorization.RequiresPermission(BusinessObject.UserPermissions.DeleteOutputs)]
+        [Authorization.RequiresPermission(BusinessObject.UserPermissions.DeleteOutput)]
         public async Task<WebModel.EmptyResponse> DeleteOutput([FromRoute] int id)
         {
-            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.DeleteOutputs))
+            if (!(await ValidateUser(false)).HasPermission(BusinessObject.UserPermissions.DeleteOutput))
                 throw new System.UnauthorizedAccessException();
 
             // The fetch happens before the delete, so the request fails before anything is removed

@@ -95,13 +95,13 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/output/createfromdevice")]
-        [RequiresPermission(UserPermissions.configuration)]
+        [RequiresPermission(UserPermissions.EditOutput)]
         public async Task<ActionResult<CreateOutputFromDeviceResponse>> CreateOutputFromDevice([FromBody] CreateOutputFromDeviceModel model)
         {
             User user = await ValidateUser(emptyUserIsValid: false);
             // This repeats the permission check on the user resolved here, on top of the
             // attribute.
-            if (!user.HasPermission(UserPermissions.configuration))
+            if (!user.HasPermission(UserPermissions.EditOutput))
                 throw new UnauthorizedAccessException();
 
             if (model == null || string.IsNullOrWhiteSpace(model.DeviceKey))

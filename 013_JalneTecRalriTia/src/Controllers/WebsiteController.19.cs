@@ -43,13 +43,13 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpGet("/api/[controller]/plugins/catalog")]
         [RequiresLicense(LicensedFeature.PluginUpdates)]
-        [RequiresPermission(UserPermissions.SystemUpdate)]
+        [RequiresPermission(UserPermissions.ChangePluginSettings)]
         public async Task<ItemResponse> GetPluginCatalog([FromQuery] bool refresh = false)
         {
             User user = await ValidateUser();
-            // The attribute already names SystemUpdate. This check repeats it against the user
+            // The attribute already names ChangePluginSettings. This check repeats it against the user
             // ValidateUser returns.
-            if (!user.HasPermission(UserPermissions.SystemUpdate))
+            if (!user.HasPermission(UserPermissions.ChangePluginSettings))
                 throw new UnauthorizedAccessException();
 
             PluginCatalog? catalog = null;
@@ -140,7 +140,7 @@ namespace JalneTec.RalriTia.Controllers
         {
             User? user = await ValidateUser();
             // An editor sees every panel, including ones IsVisibleTo would hide.
-            bool canEdit = user?.HasPermission(UserPermissions.SystemSetup) ?? false;
+            bool canEdit = user?.HasPermission(UserPermissions.ChangeCustomMenu) ?? false;
 
             // An install that routes to a main unit does not hand out the Satellite Unit lists.
             bool satellite = configManager.RoutesToMainUnit;
@@ -175,7 +175,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPost("/api/[controller]/panel/import")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Import")]
         public async Task<ItemResponse> ImportPanel([FromForm] IFormFile file)
         {
@@ -202,7 +202,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPost("/api/[controller]/panel/sample/install")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Install sample")]
         public async Task<ItemResponse> InstallPanelSample([FromQuery] string name)
         {
@@ -247,7 +247,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpGet("/api/[controller]/panel/export")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Export")]
         public async Task<IActionResult> ExportPanel([FromQuery] int id)
         {
@@ -269,7 +269,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPost("/api/[controller]/panel/replace")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Replace")]
         public async Task<EmptyResponse> ReplacePanel([FromQuery] int id, [FromForm] IFormFile file)
         {
@@ -300,7 +300,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPut("/api/[controller]/panel/settings")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Save settings")]
         public async Task<EmptyResponse> SavePanelSettings([FromBody] PanelSettingsRequest request)
         {
@@ -338,7 +338,7 @@ namespace JalneTec.RalriTia.Controllers
         /// <param name="id">Id of the panel to remove.</param>
         [Mvc.HttpDelete("/api/[controller]/panel")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         public async Task<EmptyResponse> DeletePanel([FromQuery] int id)
         {
             // DeletePanel returns false when no panel has this id, and that becomes a not-found
@@ -354,7 +354,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpGet("/api/[controller]/panel/document")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Open in designer")]
         public async Task<IActionResult> GetPanelDocument([FromQuery] int id)
         {
@@ -378,7 +378,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPut("/api/[controller]/panel/document")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Save design")]
         public async Task<ItemResponse> SavePanelDocument()
         {
@@ -421,7 +421,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpGet("/api/[controller]/panel/targets")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [NoUserActivity]
         public async Task<ListResponse> ListPanelTargets([FromQuery] int id)
         {
@@ -444,7 +444,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         [Mvc.HttpPost("/api/[controller]/panel/show")]
         [RequiresLicense(LicensedFeature.Panels)]
-        [RequiresPermission(UserPermissions.SystemSetup)]
+        [RequiresPermission(UserPermissions.ChangeCustomMenu)]
         [UserActivity("Panel", "Show on Satellite Units")]
         public async Task<ListResponse> ShowPanelOnSatelliteUnits([FromBody] PanelShowRequest request)
         {

@@ -81,7 +81,7 @@ namespace JalneTec.RalriTia.Controllers
 
             if (PlatformEnvironment.Current.Deployment != DeploymentEnvironment.Host && configManager.CurrentHostConfig.HideLinkedUnits)
             {
-                authUser.Role.Permissions.Remove(UserPermissions.Unit);
+                authUser.Role.Permissions.Remove(UserPermissions.EditLinkedUnits);
             }
             return Ok(new ItemResponse(new LoginResponse()
             {
@@ -119,7 +119,7 @@ namespace JalneTec.RalriTia.Controllers
 
             if (PlatformEnvironment.Current.Deployment != DeploymentEnvironment.Host && configManager.CurrentHostConfig.HideLinkedUnits)
             {
-                authUser.Role.Permissions.Remove(UserPermissions.Unit);
+                authUser.Role.Permissions.Remove(UserPermissions.EditLinkedUnits);
             }
 
             return Ok(new ItemResponse(new LoginResponse()
@@ -340,18 +340,18 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/vncpassword")]
-        [RequiresPermission(UserPermissions.Setup)]
+        [RequiresPermission(UserPermissions.RemoteScreen)]
         public Task<ItemResponse> GetVncPassword()
         {
             return Task.FromResult(new ItemResponse(storageManager.VncPassword));
         }
 
         [HttpPost("/api/[controller]/vncpassword/regenerate")]
-        [RequiresPermission(UserPermissions.Setup)]
+        [RequiresPermission(UserPermissions.RemoteScreen)]
         public async Task<ItemResponse> RegenerateVncPassword()
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.Setup))
+            if (!authenticatedUser.HasPermission(UserPermissions.RemoteScreen))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -364,7 +364,7 @@ namespace JalneTec.RalriTia.Controllers
         /// Returns the active token to the reserving client.
         /// </summary>
         [HttpPut("/api/[controller]/channeltester")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         public ItemResponse ActivateChannelTester()
         {
             var connectionId = (string)Request.Headers["X-SignalR-ConnectionId"];
@@ -380,7 +380,7 @@ namespace JalneTec.RalriTia.Controllers
 
         /// <summary>Release a Channel Tester session.</summary>
         [HttpDelete("/api/[controller]/channeltester")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         public EmptyResponse ReleaseChannelTester(string token)
         {
             storageManager.ReleaseChannelTester(token);
@@ -389,7 +389,7 @@ namespace JalneTec.RalriTia.Controllers
 
         /// <summary>Select the Cosmos (or none) the Channel Tester drives.</summary>
         [HttpPut("/api/[controller]/channeltester/select")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         public BaseResponse SelectChannelTesterCosmos(int? cosmosId, string token)
         {
             // Move the session to the calling connection.
@@ -405,7 +405,7 @@ namespace JalneTec.RalriTia.Controllers
 
         /// <summary>Set channel levels; a null value is passed on without a level.</summary>
         [HttpPut("/api/[controller]/channeltester/levels")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         [NoUserActivity]
         public BaseResponse SetChannelTesterLevels([FromBody] ChannelTesterLevelsRequest request)
         {
@@ -426,7 +426,7 @@ namespace JalneTec.RalriTia.Controllers
 
         /// <summary>Reset the Channel Tester levels.</summary>
         [HttpPost("/api/[controller]/channeltester/reset")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         [UserActivity("Channel Tester Levels", "Reset")]
         public BaseResponse ResetChannelTesterLevels(string token)
         {
@@ -439,7 +439,7 @@ namespace JalneTec.RalriTia.Controllers
         /// of a fixture appears separately.
         /// </summary>
         [HttpGet("/api/[controller]/channeltester/fixtures")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         [NoUserActivity]
         public ListResponse ListChannelTesterFixtures(int cosmosId)
         {
@@ -512,7 +512,7 @@ namespace JalneTec.RalriTia.Controllers
         /// Check whether a tester token is still the active session.
         /// </summary>
         [HttpGet("/api/[controller]/channeltester/status")]
-        [RequiresPermission(UserPermissions.Fixture)]
+        [RequiresPermission(UserPermissions.ChannelTester)]
         [NoUserActivity]
         public BaseResponse GetChannelTesterStatus(string token)
         {

@@ -31,11 +31,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/catalog/refresh")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> CheckPluginUpdates()
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             string? error = null;
             // Only a client disconnect aborts the request. Any other failure during the forced
             // check is kept as text, so the cached catalog is still returned and marked stale
@@ -60,11 +60,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/install")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> InstallPluginFromRegistry([FromBody] PluginInstallRequestModel request)
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             System.ArgumentNullException.ThrowIfNull(request);
             // A blank id is rejected here. A null or empty version is passed on for the manager to
             // resolve.
@@ -79,11 +79,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/{code}/update")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> UpdatePluginFromRegistry([FromRoute] string code)
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             // The log records the requested code, while the response returns the code reported by
             // the manager.
             var status = await this.PluginManager.UpdateFromRegistryAsync(code);
@@ -94,11 +94,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/{code}/autoupdate")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> SetPluginAutoUpdate([FromRoute] string code, [FromBody] PluginAutoUpdateModel request)
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             System.ArgumentNullException.ThrowIfNull(request);
             // The flag is stored for the given code and echoed back unchanged.
             await this.storageManager.SetInstalledPluginAutoUpdate(code, request.AutoUpdate);
@@ -107,11 +107,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpGet("/api/[controller]/plugins/registry/settings")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> GetPluginRegistrySettings()
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             var hostConfig = this.configManager.CurrentHostConfig;
             return new ItemResponse(new PluginRegistrySettingsModel
             {
@@ -124,11 +124,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/registry/settings")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> SavePluginRegistrySettings([FromBody] PluginRegistrySettingsModel request)
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             System.ArgumentNullException.ThrowIfNull(request);
             // The policy is trimmed and upper-cased before validation, so " manual " and "MANUAL"
             // are stored the same way.
@@ -286,7 +286,7 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpGet("/api/[controller]/plugins")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.View, JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ListResponse> ListPlugins()
         {
             var installed = await this.storageManager.ListInstalledPlugins();
@@ -381,11 +381,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/upload")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> UploadPlugin()
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             var files = this.Request.Form.Files;
             // Zero files or several files are both rejected. Only a single upload per request is
             // handled.
@@ -406,11 +406,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/{code}/reload")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.Settings)]
+        [RequiresPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.ChangePluginSettings)]
         public async System.Threading.Tasks.Task<ItemResponse> ReloadPlugin([FromRoute] string code)
         {
             var authenticatedUser = await ValidateUser(false);
-            if (!authenticatedUser.HasPermission(UserPermissions.Settings)) { throw new System.UnauthorizedAccessException(); }
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings)) { throw new System.UnauthorizedAccessException(); }
             // The reload is not guarded by the global disable switch, unlike the upload path.
             var status = await this.PluginManager.ReloadPluginAsync(code);
             log.LogInformation("User {User} reloaded plugin {PluginCode} (state {State})", authenticatedUser.Name, code, status.State);

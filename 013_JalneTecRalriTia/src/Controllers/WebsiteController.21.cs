@@ -16,11 +16,11 @@ namespace JalneTec.RalriTia.Controllers
     {
         [HttpPost("/api/[controller]/plugins/{code}/enabled/{enabled}")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(UserPermissions.EditPlugins)]
+        [RequiresPermission(UserPermissions.ChangePluginSettings)]
         public async Task<ItemResponse> SetPluginEnabled([FromRoute] string code, [FromRoute] bool enabled)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.EditPlugins))
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings))
                 throw new UnauthorizedAccessException();
             await PluginManager.SetPluginEnabledAsync(code, enabled);
             return new ItemResponse(new { code, enabled });
@@ -28,11 +28,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpDelete("/api/[controller]/plugins/{code}")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(UserPermissions.EditPlugins)]
+        [RequiresPermission(UserPermissions.ChangePluginSettings)]
         public async Task<ItemResponse> DeletePlugin([FromRoute] string code)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.EditPlugins))
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings))
                 throw new UnauthorizedAccessException();
             // The result is true when the plugin could be removed at once; when it is false, the
             // response reports that a restart is still pending.
@@ -44,11 +44,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/plugins/{code}/settings")]
         [RequiresLicense(LicensedFeature.Plugins)]
-        [RequiresPermission(UserPermissions.EditSettings)]
+        [RequiresPermission(UserPermissions.ChangePluginSettings)]
         public async Task<ItemResponse> SaveInstalledPluginSettings([FromRoute] string code, [FromBody] Dictionary<string, string> values)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.EditSettings))
+            if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings))
                 throw new UnauthorizedAccessException();
 
             // The returned count is used only for the log line, and the response echoes just the
@@ -71,7 +71,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/preset/defaults")]
-        [RequiresPermission(UserPermissions.EditDefaults)]
+        [RequiresPermission(UserPermissions.EditPreset)]
         public async Task<EmptyResponse> SavePresetDefaults([FromBody] PresetDefaultsModel model)
         {
             // Both defaults are assigned before one save of the system state, so they are
@@ -87,9 +87,9 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<ListResponse> ListPresets()
         {
             var authenticatedUser = await ValidateUser();
-            // Users without ManageAllPresets get the restricted list; the flag passed in is the
+            // Users without EditPreset get the restricted list; the flag passed in is the
             // negation of that permission.
-            var list = await storageManager.ListPresets(!authenticatedUser.HasPermission(UserPermissions.ManageAllPresets));
+            var list = await storageManager.ListPresets(!authenticatedUser.HasPermission(UserPermissions.EditPreset));
             return new ListResponse(list.Select(x => Transform.SearchPresetToWeb(x)).ToList(), list.Count);
         }
 
@@ -117,11 +117,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/preset/{id}")]
-        [RequiresPermission(UserPermissions.EditDefaults)]
+        [RequiresPermission(UserPermissions.EditPreset)]
         public async Task<SaveResponse<int>> SavePreset([FromRoute] int id, [FromBody] PresetModel model)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.EditDefaults))
+            if (!authenticatedUser.HasPermission(UserPermissions.EditPreset))
                 throw new UnauthorizedAccessException();
             Preset preset;
             // Id 0 creates a new preset; any other id loads the stored one so that the model's
@@ -189,11 +189,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/preset/{id}")]
-        [RequiresPermission(UserPermissions.DeletePresets)]
+        [RequiresPermission(UserPermissions.DeletePreset)]
         public async Task<EmptyResponse> DeletePreset([FromRoute] int id)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.DeletePresets))
+            if (!authenticatedUser.HasPermission(UserPermissions.DeletePreset))
                 throw new UnauthorizedAccessException();
             var preset = await storageManager.GetPreset(id);
             await storageManager.DeletePreset(id);
@@ -221,11 +221,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/preset/{id}/backup")]
-        [RequiresPermission(UserPermissions.BackupRestore)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetPresetBackup([FromRoute] int id)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.BackupRestore))
+            if (!authenticatedUser.HasPermission(UserPermissions.CreateLocalBackup))
                 throw new UnauthorizedAccessException();
             var backup = await storageManager.GetPreset(id);
             // A missing preset returns 404 before any backup file is created.
@@ -240,11 +240,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/preset/backup")]
-        [RequiresPermission(UserPermissions.BackupRestore)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetAllPresetBackup()
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.BackupRestore))
+            if (!authenticatedUser.HasPermission(UserPermissions.CreateLocalBackup))
                 throw new UnauthorizedAccessException();
 
             var tmpFile = await storageManager.CreatePresetBackup();
@@ -252,11 +252,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/preset/{id}/clone")]
-        [RequiresPermission(UserPermissions.EditDefaults)]
+        [RequiresPermission(UserPermissions.EditPreset)]
         public async Task<SaveResponse<int>> ClonePreset([FromRoute] int id)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.EditDefaults))
+            if (!authenticatedUser.HasPermission(UserPermissions.EditPreset))
                 throw new UnauthorizedAccessException();
             return new SaveResponse(await storageManager.ClonePreset(id), configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }
@@ -332,11 +332,11 @@ namespace JalneTec.RalriTia.Controllers
             };
         }
         [HttpPut("/api/[controller]/recorder/config")]
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         public async Task<BaseResponse> SaveRecordConfig([FromBody] UpdateRecordConfigRequest request)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.ManageRecordings))
+            if (!authenticatedUser.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             // A null InputTriggerId clears the trigger, which means manual recording.
             storageManager.RecordInputTriggerId = request.InputTriggerId;
@@ -345,7 +345,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/monitor")]
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         public BaseResponse SetRecorderMonitor(int? universeId, string token)
         {
             storageManager.SetRecorderMonitorUniverseId(token, universeId);
@@ -353,12 +353,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/recorder/status")]
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         [NoUserActivity]
         public async Task<GetRecorderStatusResponse> GetRecorderStatus(string? token)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.ManageRecordings))
+            if (!authenticatedUser.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             // Test playback flags are reported only for an active session; for an inactive token
             // both report false.
@@ -386,11 +386,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder")] // Request token
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         public async Task<ItemResponse> ActivateRecorder()
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.ManageRecordings))
+            if (!authenticatedUser.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             // A recorder session cannot be activated without a SignalR connection id to send its
             // messages to.
@@ -407,7 +407,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/recorder")]
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         public EmptyResponse ReleaseRecorder(string? token)
         {
             storageManager.ReleaseWebRecorder(token);
@@ -415,12 +415,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/preview")]
-        [RequiresPermission(UserPermissions.ManageRecordings)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Preview")]
         public async Task<EmptyResponse> RecordPreview(string? token)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.ManageRecordings))
+            if (!authenticatedUser.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             // Preview needs an active recorder session for this token; otherwise it is rejected
             // before any recorder state changes.

@@ -30,13 +30,13 @@ namespace JalneTec.RalriTia.Controllers
         // --- Web Recorder actions ---
 
         [HttpPut("/api/[controller]/recorder/abort")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         public async Task<EmptyResponse> AbortRecording([FromQuery] string token)
         {
             // The permission is checked again here even though the attribute declares it, so the
             // action stays guarded on its own.
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             // The token must name an active web recorder session; a permission alone does not
             // allow these actions.
@@ -53,12 +53,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/trigger")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Manual Trigger")]
         public async Task<EmptyResponse> ManualTrigger([FromQuery] string token)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             if (!storageManager.IsWebRecorderActive(token))
                 throw new ArgumentException("Recorder not active");
@@ -69,12 +69,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/savesnapshot")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Save Snapshot")]
         public async Task<EmptyResponse> RecorderSaveSnapshot([FromQuery] string token)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             if (!storageManager.IsWebRecorderActive(token))
                 throw new ArgumentException("Recorder not active");
@@ -90,12 +90,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/savecue")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Save Cue")]
         public async Task<RecorderSaveResponse> RecorderSaveCue([FromQuery] string token)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             if (!storageManager.IsWebRecorderActive(token))
                 throw new ArgumentException("Recorder not active");
@@ -132,12 +132,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/testplaypause")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Test Play/Pause")]
         public async Task<EmptyResponse> RecorderTestPlayPause([FromQuery] string token)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             if (!storageManager.IsWebRecorderActive(token))
                 throw new ArgumentException("Recorder not active");
@@ -148,12 +148,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/recorder/testrestart")]
-        [RequiresPermission(UserPermissions.WebRecorder)]
+        [RequiresPermission(UserPermissions.Record)]
         [UserActivity("Recorder", "Test Restart")]
         public async Task<EmptyResponse> RecorderTestRestart([FromQuery] string token)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.WebRecorder))
+            if (!user.HasPermission(UserPermissions.Record))
                 throw new UnauthorizedAccessException();
             if (!storageManager.IsWebRecorderActive(token))
                 throw new ArgumentException("Recorder not active");
@@ -184,9 +184,9 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<ItemResponse> GetScenePanel()
         {
             User? user = await ValidateScenePanelAccess();
-            // The first flag is true for guests and for users without SceneOnly; the second is
-            // true only for signed-in users who have SaveScene, so guests never get it.
-            return new ItemResponse(await ScenePanel.GetPanelAsync(user == null || !user.HasPermission(UserPermissions.SceneOnly), user?.HasPermission(UserPermissions.SaveScene) ?? false));
+            // The first flag is true for guests and for users without AccessOnlyAdminItems; the second is
+            // true only for signed-in users who have SaveScenePanel, so guests never get it.
+            return new ItemResponse(await ScenePanel.GetPanelAsync(user == null || !user.HasPermission(UserPermissions.AccessOnlyAdminItems), user?.HasPermission(UserPermissions.SaveScenePanel) ?? false));
         }
 
         [HttpGet("/api/[controller]/scenepanel/status")]
@@ -265,18 +265,18 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/scenepanel/preset/{id}/save")]
-        [RequiresPermission(UserPermissions.SaveScene)]
+        [RequiresPermission(UserPermissions.SaveScenePanel)]
         [UserActivity("Scene", "Save")]
         public async Task<EmptyResponse> SaveScene([FromRoute] int id)
         {
-            // There is no panel-access or visibility check here; the SaveScene permission
+            // There is no panel-access or visibility check here; the SaveScenePanel permission
             // attribute is the only guard.
             await ScenePanel.SaveAsync(id);
             return new EmptyResponse();
         }
 
         [HttpPut("/api/[controller]/scenepanel/preset/{id}/saveas")]
-        [RequiresPermission(UserPermissions.SaveScene)]
+        [RequiresPermission(UserPermissions.SaveScenePanel)]
         [UserActivity("Scene", "Save as new")]
         public async Task<ItemResponse> SaveSceneAs([FromRoute] int id, [FromBody] ScenePanelSaveAsRequest request)
         {
@@ -337,11 +337,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/schedule/{id}")]
-        [RequiresPermission(UserPermissions.ManageSchedule)]
+        [RequiresPermission(UserPermissions.EditSchedule)]
         public async Task<SaveResponse<int>> SaveSchedule([FromRoute] int id, [FromBody] ScheduleModel model)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageSchedule))
+            if (!user.HasPermission(UserPermissions.EditSchedule))
                 throw new UnauthorizedAccessException();
             Schedule? schedule;
             // Id 0 creates a new schedule; storage gives it the ScheduleId that is returned.
@@ -370,11 +370,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/schedule/{id}/clone")]
-        [RequiresPermission(UserPermissions.ManageSchedule)]
+        [RequiresPermission(UserPermissions.EditSchedule)]
         public async Task<SaveResponse<int>> CloneSchedule([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageSchedule))
+            if (!user.HasPermission(UserPermissions.EditSchedule))
                 throw new UnauthorizedAccessException();
             // The clone's result is wrapped together with the display time zone, so returned times
             // match the editor.
@@ -404,11 +404,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/script/{id}")]
-        [RequiresPermission(UserPermissions.ManageScripts)]
+        [RequiresPermission(UserPermissions.EditScript)]
         public async Task<SaveResponse<int>> SaveScript([FromRoute] int id, [FromBody] ScriptModel model)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageScripts))
+            if (!user.HasPermission(UserPermissions.EditScript))
                 throw new UnauthorizedAccessException();
             Script? script;
             if (id == 0)
@@ -421,11 +421,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/script/{id}")]
-        [RequiresPermission(UserPermissions.DeleteScripts)]
+        [RequiresPermission(UserPermissions.DeleteScript)]
         public async Task<EmptyResponse> DeleteScript([FromRoute] int id)
         {
             User? user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.DeleteScripts))
+            if (!user.HasPermission(UserPermissions.DeleteScript))
                 throw new UnauthorizedAccessException();
             // Any run of this script is cancelled before its row is deleted, so a running script
             // does not outlive its record.

@@ -20,13 +20,13 @@ namespace JalneTec.RalriTia.Controllers
         /// <c>{ "payload": "&lt;string&gt;" }</c> is passed to the script as its invocation payload.
         /// </summary>
         [HttpPost("/api/[controller]/script/{id}/run")]
-        [RequiresPermission(UserPermissions.Edit | UserPermissions.View | UserPermissions.SystemAdmin)]
+        [RequiresPermission(UserPermissions.EditScript)]
         public async Task<ItemResponse> RunScript([FromRoute] int id, [FromBody(EmptyBodyBehavior = Microsoft.AspNetCore.Mvc.ModelBinding.EmptyBodyBehavior.Allow)] ScriptRunRequest? request = null)
         {
             User user = await ValidateUser();
             // The permission check repeats the attribute's flags against the validated user, so
             // the call is refused even if the attribute check was bypassed.
-            if(!user.HasPermission(UserPermissions.Edit | UserPermissions.View | UserPermissions.SystemAdmin))
+            if(!user.HasPermission(UserPermissions.EditScript))
                 throw new UnauthorizedAccessException();
 
             IScriptManager manager = HttpContext.RequestServices.GetRequiredService<IScriptManager>();
@@ -64,11 +64,11 @@ namespace JalneTec.RalriTia.Controllers
         /// Cancels an in-flight manual script run for the asset, if any.
         /// </summary>
         [HttpPost("/api/[controller]/script/{id}/cancel")]
-        [RequiresPermission(UserPermissions.Edit | UserPermissions.View | UserPermissions.SystemAdmin)]
+        [RequiresPermission(UserPermissions.EditScript)]
         public async Task<EmptyResponse> CancelScript([FromRoute] int id)
         {
             User user = await ValidateUser();
-            if(!user.HasPermission(UserPermissions.Edit | UserPermissions.View | UserPermissions.SystemAdmin))
+            if(!user.HasPermission(UserPermissions.EditScript))
                 throw new UnauthorizedAccessException();
 
             IScriptManager manager = HttpContext.RequestServices.GetRequiredService<IScriptManager>();
@@ -99,7 +99,7 @@ namespace JalneTec.RalriTia.Controllers
         /// Pass refresh=true to re-scan.
         /// </summary>
         [HttpGet("/api/[controller]/linkedunits/discover")]
-        [RequiresPermission(UserPermissions.SystemAdmin)]
+        [RequiresPermission(UserPermissions.EditScript)]
         [NoUserActivity]
         public async Task<ListResponse> DiscoverMainUnits(bool refresh = false)
         {

@@ -57,7 +57,7 @@ namespace JalneTec.RalriTia.Controllers
             // list, so the reassignment does not disturb it.
             var settingsList = new List<SettingModel>();
 
-            if (user.HasPermission(UserPermissions.Network))
+            if (user.HasPermission(UserPermissions.ChangeNetworkSettings))
             {
                 // Host name, NTP server and passthrough are offered only on the Property
                 // deployment; on other deployments the Network section holds only the discovery
@@ -93,7 +93,7 @@ namespace JalneTec.RalriTia.Controllers
             }
             // Linked Units needs both the permission and HideLinkedUnits turned off; the System
             // section's "Hide Linked Units" setting is what brings this section back.
-            if (user.HasPermission(UserPermissions.LinkedUnits) && !hostConfig.HideLinkedUnits)
+            if (user.HasPermission(UserPermissions.EditLinkedUnits) && !hostConfig.HideLinkedUnits)
             {
                 var settingModels = new List<SettingModel>();
                 // The header is added before its settings are filled in; this works because the
@@ -124,7 +124,7 @@ namespace JalneTec.RalriTia.Controllers
             }
             // A satellite unit shows the Main Unit's cues and has its own outputs off, so output
             // protocol settings are hidden there, as they are without a lighting licence.
-            if (!configManager.RunsAsSatellite && configManager.HasLightingLicense && user.HasPermission(UserPermissions.Output))
+            if (!configManager.RunsAsSatellite && configManager.HasLightingLicense && user.HasPermission(UserPermissions.ChangeOutputSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "Protocol", Section = SettingHeaderModel.Sections.Lighting, Settings = settingModels });
@@ -187,9 +187,9 @@ namespace JalneTec.RalriTia.Controllers
 						onChange: () => { handler.RoutingChanged = true; }));
 				}
 			}
-            // MQTT, System, Advanced and Installer are separate checks on the same SystemSettings
+            // MQTT, System, Advanced and Installer are separate checks on the same ChangeSystemSettings
             // permission; they are kept apart so each becomes its own section, in this order.
-            if (user.HasPermission(UserPermissions.SystemSettings))
+            if (user.HasPermission(UserPermissions.ChangeSystemSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "MQTT", Section = SettingHeaderModel.Sections.MQTT, Settings = settingModels });
@@ -213,7 +213,7 @@ namespace JalneTec.RalriTia.Controllers
                     "MQTT Password", hostConfig, x => x.ExternalMqttPassword, null, null, 0, null, null, null,
                     () => { handler.MqttChanged = true; }));
             }
-            if (user.HasPermission(UserPermissions.SystemSettings))
+            if (user.HasPermission(UserPermissions.ChangeSystemSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "System", Section = SettingHeaderModel.Sections.System, Settings = settingModels });
@@ -385,7 +385,7 @@ namespace JalneTec.RalriTia.Controllers
                 }
             }
 
-            if (user.HasPermission(UserPermissions.TouchscreenSettings))
+            if (user.HasPermission(UserPermissions.ChangePreferenceSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "Touchscreen", Section = SettingHeaderModel.Sections.Touchscreen, Settings = settingModels });
@@ -429,7 +429,7 @@ namespace JalneTec.RalriTia.Controllers
                     "Display Host Name",
                     hostConfig, x => x.DisplayHostName));
             }
-            if (user.HasPermission(UserPermissions.SystemSettings))
+            if (user.HasPermission(UserPermissions.ChangeSystemSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "Advanced", Section = SettingHeaderModel.Sections.Advanced, Settings = settingModels });
@@ -440,7 +440,7 @@ namespace JalneTec.RalriTia.Controllers
                     "Turn on features that are still being developed and may change: currently Sig-Net output and input (onboarded from Utilities). Leave off for normal use.",
                     onChange: () => { handler.OutputsChanged = true; }));
             }
-            if (user.HasPermission(UserPermissions.SystemSettings))
+            if (user.HasPermission(UserPermissions.ChangeSystemSettings))
             {
                 var settingModels = new List<SettingModel>();
                 mainList.Add(new SettingHeaderModel() { Header = "Installer", Section = SettingHeaderModel.Sections.Installer, Settings = settingModels });

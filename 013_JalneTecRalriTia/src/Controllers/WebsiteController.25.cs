@@ -474,7 +474,7 @@ namespace JalneTec.RalriTia.Controllers
                 list.Add(new ListItem("UPDATES", "Updates", "Managed automatically by the Snap Store"));
             }
             // On Balena the update is only offered to users with the required permission.
-            else if (PlatformEnvironment.Current.Deployment != DeploymentEnvironment.Balena || authenticatedUser.HasPermission(UserPermissions.SystemControl))
+            else if (PlatformEnvironment.Current.Deployment != DeploymentEnvironment.Balena || authenticatedUser.HasPermission(UserPermissions.UpgradeSoftware))
             {
                 // Entries whose id starts with an underscore have no label. They appear to be
                 // machine-readable values for the UI, not display rows.
@@ -520,7 +520,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/signet/status")]
-        [RequiresPermission(UserPermissions.ConfigureToggleSettings)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [NoUserActivity]
         public async Task<ActionResult<ItemResponse>> GetSigNetStatus()
         {
@@ -542,7 +542,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/signet/onboard")]
-        [RequiresPermission(UserPermissions.ConfigureToggleSettings)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [UserActivity("Sig-Net", "Onboard")]
         public async Task<ActionResult<EmptyResponse>> OnboardSigNet([FromBody] SigNetOnboardModel model)
         {

@@ -42,7 +42,7 @@ namespace JalneTec.RalriTia.Controllers
         private readonly DmxStatisticsService statisticsService;
 
         [HttpPost("/api/[controller]/signet/offboard")]
-        [RequiresPermission(UserPermissions.FactoryReset)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [UserActivity("Sig-Net", "Offboard")]
         public async Task<ActionResult<EmptyResponse>> OffboardSigNet()
         {
@@ -70,7 +70,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/defaults")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<EmptyResponse> SaveSoundDefaults([FromBody] SoundDefaultsModel model)
         {
             storageManager.DefaultSoundLoop = model.SoundLoop;
@@ -83,11 +83,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/sound/import")]
         [DisableFormValueModelBinding]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<ItemResponse> ImportSounds()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -156,9 +156,9 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<ListResponse> ListSounds()
         {
             var user = await ValidateUser();
-            // Offline sounds are listed only for users with ViewWorkOffline; the flag passed is
+            // Offline sounds are listed only for users with AccessOnlyAdminItems; the flag passed is
             // the negation of that permission.
-            var sounds = await storageManager.ListSounds(!user.HasPermission(UserPermissions.ViewWorkOffline));
+            var sounds = await storageManager.ListSounds(!user.HasPermission(UserPermissions.AccessOnlyAdminItems));
 
             return new ListResponse(sounds.Select(x => Transform.SearchSoundToWeb(x)).ToList(), sounds.Count);
         }
@@ -188,11 +188,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/{id}")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<SaveResponse<int>> SaveSound([FromRoute] int id, [FromBody] SoundModel model)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -208,11 +208,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/{id}/clone")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<SaveResponse<int>> CloneSound([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -221,11 +221,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/sound/{id}")]
-        [RequiresPermission(UserPermissions.DeleteSounds)]
+        [RequiresPermission(UserPermissions.DeleteSound)]
         public async Task<EmptyResponse> DeleteSound([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.DeleteSounds))
+            if (!user.HasPermission(UserPermissions.DeleteSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -336,11 +336,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/sound/{id}/backup")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetSoundBackup([FromRoute]int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -358,11 +358,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/sound/backup")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetAllSoundBackup()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -403,12 +403,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/reinitports")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [UserActivity(null, "Re-initialize Ports")]
         public async Task<EmptyResponse> ReInitPorts()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -423,11 +423,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/cleanupfiles")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> CleanupFiles()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -445,11 +445,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/reboot")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> Reboot(bool force = false)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -459,11 +459,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/restart")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> Restart(bool force = false)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -473,12 +473,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/factoryreset")]
-        [RequiresPermission(UserPermissions.FactoryReset)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [UserActivity(null, "Factory Reset")]
         public async Task<EmptyResponse> FactoryReset()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FactoryReset))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -498,12 +498,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/backup/cloud")]
-        [RequiresPermission(UserPermissions.CreateBackupCloud)]
+        [RequiresPermission(UserPermissions.CreateCloudBackup)]
         [UserActivity("Cloud Backup", "Create")]
         public async Task<EmptyResponse> BackupToCloud()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateBackupCloud))
+            if (!user.HasPermission(UserPermissions.CreateCloudBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -519,12 +519,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/backup/device")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         [UserActivity("Device Backup", "Create")]
         public async Task<EmptyResponse> BackupToDevice()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }

@@ -28,12 +28,12 @@ namespace JalneTec.RalriTia.Controllers
     public partial class WebsiteController : ControllerBase
     {
         [HttpGet("/api/[controller]/backup")]
-        [RequiresPermission(UserPermissions.BackupRestore)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         [UserActivity("Backup File", "Download")]
         public async Task<IActionResult> BackupToFile()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.BackupRestore))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -128,20 +128,20 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/support/package")]
-        [RequiresPermission(UserPermissions.BackupRestore)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         [UserActivity("Support Package", "Download")]
         public async Task<IActionResult> DownloadSupportPackage(
             [FromServices] JalneTec.RalriTia.Interfaces.ISupportInfoService supportInfoService)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.BackupRestore))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
 
             // Peer configurations go into the package only when the user also holds
-            // UpdateSettings. BackupRestore alone does not include them.
-            var includePeerConfigs = user.HasPermission(UserPermissions.UpdateSettings);
+            // DownloadLogs. CreateLocalBackup alone does not include them.
+            var includePeerConfigs = user.HasPermission(UserPermissions.DownloadLogs);
 
             var tempZipPath = await supportInfoService.CreateSupportPackage(includePeerConfigs);
             if (tempZipPath is null)
@@ -169,7 +169,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/screenshot")]
-        [RequiresPermission(UserPermissions.UseWebClientDebug)]
+        [RequiresPermission(UserPermissions.DownloadLogs)]
         [NoUserActivity]
         public async Task<IActionResult> TakeScreenshot()
         {
@@ -216,11 +216,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/log/download")]
-        [RequiresPermission(UserPermissions.UpdateSettings)]
+        [RequiresPermission(UserPermissions.DownloadLogs)]
         public async Task<IActionResult> DownloadLog()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.UpdateSettings))
+            if (!user.HasPermission(UserPermissions.DownloadLogs))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -258,11 +258,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/log/downloadseq")]
-        [RequiresPermission(UserPermissions.UpdateSettings)]
+        [RequiresPermission(UserPermissions.DownloadLogs)]
         public async Task<IActionResult> DownloadLogSeq()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.UpdateSettings))
+            if (!user.HasPermission(UserPermissions.DownloadLogs))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -293,17 +293,17 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         #region -- API --
-        [HttpGet("/api/[controller]/demodata"), RequiresPermission(UserPermissions.UpdateSoundsCuesEffects)]
+        [HttpGet("/api/[controller]/demodata"), RequiresPermission(UserPermissions.CreateDemoData)]
         public async Task<ListResponse> GetDemoData(string? type = null)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.UpdateSoundsCuesEffects))
+            if (!user.HasPermission(UserPermissions.CreateDemoData))
             {
                 throw new UnauthorizedAccessException();
             }
 
             // Bundled types are answered locally, and for them the cloud is never asked.
-            var listData = ListBundledDemoData(type, user.HasPermission(UserPermissions.ManageUsers));
+            var listData = ListBundledDemoData(type, user.HasPermission(UserPermissions.ChangeCustomMenu));
             if (IsBundledDemoType(type))
             {
                 return new ListResponse(listData, listData.Count);
@@ -339,11 +339,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/demodata")]
-        [RequiresPermission(UserPermissions.UpdateSoundsCuesEffects)]
+        [RequiresPermission(UserPermissions.CreateDemoData)]
         public async Task<EmptyResponse> CreateDemoData([FromBody] IList<CreateDemoDataModel> request)
         {
             var authenticatedUser = await ValidateUser();
-            if (!authenticatedUser.HasPermission(UserPermissions.UpdateSoundsCuesEffects))
+            if (!authenticatedUser.HasPermission(UserPermissions.CreateDemoData))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -492,7 +492,7 @@ namespace JalneTec.RalriTia.Controllers
             return newCue.Code;
         }
 
-        [HttpPost("/api/[controller]/settings/systemclock"), RequiresPermission(UserPermissions.SettingUpdate)]
+        [HttpPost("/api/[controller]/settings/systemclock"), RequiresPermission(UserPermissions.ChangeSystemSettings)]
         public async Task<EmptyResponse> SetSystemClock([FromBody] SetSystemClockRequest request)
         {
             await ValidateUser();
@@ -534,7 +534,7 @@ namespace JalneTec.RalriTia.Controllers
             return new ItemResponse(web);
         }
 
-        [HttpPost("/api/[controller]/releases/{id}/upgrade"), RequiresPermission(UserPermissions.UpdateServerManage)]
+        [HttpPost("/api/[controller]/releases/{id}/upgrade"), RequiresPermission(UserPermissions.UpgradeSoftware)]
         public async Task<EmptyResponse> UpgradeRelease([FromRoute] long id)
         {
             // Checked before the user is validated. An unsupported platform returns Success=false
@@ -545,7 +545,7 @@ namespace JalneTec.RalriTia.Controllers
             }
 
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.UpdateServerManage))
+            if (!user.HasPermission(UserPermissions.UpgradeSoftware))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -554,7 +554,7 @@ namespace JalneTec.RalriTia.Controllers
             return new();
         }
 
-        [HttpPost("/api/[controller]/systemstate"), RequiresPermission(UserPermissions.UseWebClientDebug)]
+        [HttpPost("/api/[controller]/systemstate"), RequiresPermission(UserPermissions.DownloadLogs)]
         public async Task<EmptyResponse> SaveSystemState()
         {
             await storageManager.SaveSystemState();

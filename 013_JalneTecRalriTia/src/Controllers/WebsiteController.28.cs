@@ -38,8 +38,8 @@ namespace JalneTec.RalriTia.Controllers
 		public async Task<ListResponse> ListTimelines()
 		{
 			var watchedUser = await ValidateUser(false);
-			var hasControlPermissions = watchedUser.HasPermission(UserPermissions.ControlPermissions);
-			// Users without ControlPermissions get the list filtered by passing true; holders of
+			var hasControlPermissions = watchedUser.HasPermission(UserPermissions.AccessOnlyAdminItems);
+			// Users without AccessOnlyAdminItems get the list filtered by passing true; holders of
 			// that permission see every timeline.
 			var timelines = await storageManager.ListTimelines(!hasControlPermissions);
 			return new ListResponse(timelines.Select(x => x.SearchTimelineToWeb()).ToList(), timelines.Count);
@@ -77,13 +77,13 @@ namespace JalneTec.RalriTia.Controllers
 
 		[HttpPost("/api/[controller]/timeline/{id}")]
 		[RequiresLicense(LicensedFeature.Timelines)]
-		[RequiresPermission(UserPermissions.ViewEditTimelines)]
+		[RequiresPermission(UserPermissions.EditTimeline)]
 		public async Task<SaveResponse<int>> SaveTimeline([FromRoute] int id, [FromBody] TimelineModel model)
 		{
 			// The permission is checked again here in addition to the attribute; the same pattern
 			// is used by every editing and admin action below.
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ViewEditTimelines))
+			if (!watchedUser.HasPermission(UserPermissions.EditTimeline))
 				throw new UnauthorizedAccessException();
 
 			Timeline timeline;
@@ -107,11 +107,11 @@ namespace JalneTec.RalriTia.Controllers
 
 		[HttpPost("/api/[controller]/timeline/{id}/clone")]
 		[RequiresLicense(LicensedFeature.Timelines)]
-		[RequiresPermission(UserPermissions.ViewEditTimelines)]
+		[RequiresPermission(UserPermissions.EditTimeline)]
 		public async Task<SaveResponse<int>> CloneTimeline([FromRoute] int id)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ViewEditTimelines))
+			if (!watchedUser.HasPermission(UserPermissions.EditTimeline))
 				throw new UnauthorizedAccessException();
 
 			var newId = await storageManager.CloneTimeline(id);
@@ -122,11 +122,11 @@ namespace JalneTec.RalriTia.Controllers
 
 		[HttpPost("/api/[controller]/timeline/{id}/events")]
 		[RequiresLicense(LicensedFeature.Timelines)]
-		[RequiresPermission(UserPermissions.ViewEditTimelines)]
+		[RequiresPermission(UserPermissions.EditTimeline)]
 		public async Task<EmptyResponse> SaveTimelineEvents([FromRoute] int id, [FromBody] List<TimelineEventModel> events)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ViewEditTimelines))
+			if (!watchedUser.HasPermission(UserPermissions.EditTimeline))
 				throw new UnauthorizedAccessException();
 
 			var timeline = await storageManager.GetTimeline(id);
@@ -145,11 +145,11 @@ namespace JalneTec.RalriTia.Controllers
 
 		[HttpDelete("/api/[controller]/timeline/{id}")]
 		[RequiresLicense(LicensedFeature.Timelines)]
-		[RequiresPermission(UserPermissions.DeleteTimelines)]
+		[RequiresPermission(UserPermissions.DeleteTimeline)]
 		public async Task<EmptyResponse> DeleteTimeline([FromRoute] int id)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.DeleteTimelines))
+			if (!watchedUser.HasPermission(UserPermissions.DeleteTimeline))
 				throw new UnauthorizedAccessException();
 
 			await storageManager.GetTimeline(id);
@@ -293,26 +293,26 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpGet("/api/[controller]/permission/list")]
-        [RequiresPermission(UserPermissions.ManageUsers)]
+        [RequiresPermission(UserPermissions.UserManagement)]
         public async Task<ListResponse> ListPermissions()
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			// None is left out; each option's value is the upper-cased enum name and its label is
 			// the humanized name, sorted by label.
-			var responseModel = Enum.GetValues<UserPermissions>().Where(x => x != UserPermissions.None)
+			var responseModel = Enum.GetValues<UserPermissions>().Where(x => x != UserPermissions.Unknown)
 				.Select(x => new InputOptionModel<string>(x.ToString().ToUpper(), x.Humanize())).OrderBy(x => x.Label).ToList();
             return new ListResponse(responseModel, responseModel.Count);
         }
 
         [HttpGet("/api/[controller]/user/list")]
-        [RequiresPermission(UserPermissions.ManageUsers)]
+        [RequiresPermission(UserPermissions.UserManagement)]
         public async Task<ListResponse> ListUsers()
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			var models = await storageManager.ListUsers();
@@ -320,11 +320,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpGet("/api/[controller]/user/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.UserManagement)]
 		public async Task<ItemResponse> GetUser([FromRoute] int id)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			var user = await storageManager.GetFullUser(id);
@@ -334,11 +334,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpPost("/api/[controller]/user/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.EditUser)]
 		public async Task<SaveResponse<int>> SaveUser([FromRoute] int id, [FromBody] UserModel model)
 		{
 			var authenticatedUser = await ValidateUser(false);
-			if (!authenticatedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!authenticatedUser.HasPermission(UserPermissions.EditUser))
 				throw new UnauthorizedAccessException();
 
 			User user;
@@ -386,11 +386,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpDelete("/api/[controller]/user/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.DeleteUser)]
 		public async Task<EmptyResponse> DeleteUser([FromRoute] int id)
 		{
 			var authenticatedUser = await ValidateUser(false);
-			if (!authenticatedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!authenticatedUser.HasPermission(UserPermissions.DeleteUser))
 				throw new UnauthorizedAccessException();
 
 			var user = await storageManager.GetFullUser(id);
@@ -405,11 +405,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpGet("/api/[controller]/role/list")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.UserManagement)]
 		public async Task<ListResponse> ListRoles()
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			var models = await storageManager.ListRoles();
@@ -417,11 +417,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpGet("/api/[controller]/role/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.UserManagement)]
 		public async Task<ItemResponse> GetRole([FromRoute] int id)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			var item = await storageManager.GetRole(id);
@@ -431,11 +431,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpPost("/api/[controller]/role/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.UserManagement)]
 		public async Task<SaveResponse<int>> SaveRole([FromRoute] int id, [FromBody] RoleModel model)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			Role role;
@@ -462,11 +462,11 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpDelete("/api/[controller]/role/{id}")]
-		[RequiresPermission(UserPermissions.ManageUsers)]
+		[RequiresPermission(UserPermissions.UserManagement)]
 		public async Task<EmptyResponse> DeleteRole([FromRoute] int id)
 		{
 			var watchedUser = await ValidateUser(false);
-			if (!watchedUser.HasPermission(UserPermissions.ManageUsers))
+			if (!watchedUser.HasPermission(UserPermissions.UserManagement))
 				throw new UnauthorizedAccessException();
 
 			await storageManager.DeleteRole(id);

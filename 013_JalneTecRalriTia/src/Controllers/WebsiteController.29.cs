@@ -4,13 +4,13 @@ public partial class WebsiteController : Microsoft.AspNetCore.Mvc.ControllerBase
 {
     // GET /api/Website/audit/list
     [Microsoft.AspNetCore.Mvc.HttpGet("/api/[controller]/audit/list")]
-    [Authorization.RequiresPermission(BusinessObject.UserPermissions.SYSTEMMANAGEMENT)]
+    [Authorization.RequiresPermission(BusinessObject.UserPermissions.ViewAuditLog)]
     public async Task<WebModel.ListResponse> ListAudit(int take = 100)
     {
         // The permission is checked here as well as by the attribute, so the endpoint stays
         // restricted to system managers even if the attribute is not enforced.
         var user = await ValidateUser(false);
-        if (!user.HasPermission(BusinessObject.UserPermissions.SYSTEMMANAGEMENT))
+        if (!user.HasPermission(BusinessObject.UserPermissions.ViewAuditLog))
             throw new UnauthorizedAccessException();
 
         // The count is read separately from the page, so total can exceed list.Count; a client can
@@ -23,13 +23,13 @@ public partial class WebsiteController : Microsoft.AspNetCore.Mvc.ControllerBase
 
     // GET /api/Website/audit/download
     [Microsoft.AspNetCore.Mvc.HttpGet("/api/[controller]/audit/download")]
-    [Authorization.RequiresPermission(BusinessObject.UserPermissions.SYSTEMMANAGEMENT)]
+    [Authorization.RequiresPermission(BusinessObject.UserPermissions.ViewAuditLog)]
     public async Task<Microsoft.AspNetCore.Mvc.IActionResult> DownloadAuditCsv(int take = 1000)
     {
         // Same system management check as the list endpoint; the download defaults to 1000 rows
         // instead of 100.
         var user = await ValidateUser(false);
-        if (!user.HasPermission(BusinessObject.UserPermissions.SYSTEMMANAGEMENT))
+        if (!user.HasPermission(BusinessObject.UserPermissions.ViewAuditLog))
             throw new UnauthorizedAccessException();
 
         var list = await this.storageManager.ListAudits(take);

@@ -49,7 +49,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/colorpalette/{id:int}")]
-    [RequiresPermission(UserPermissions.AccessAll)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> SaveColorPalette([FromRoute] int id, [FromBody] ColorPaletteModel model)
     {
         ColorPalette item;
@@ -70,7 +70,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/colorpalette/{id:int}/clone")]
-    [RequiresPermission(UserPermissions.AccessAll)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> CloneColorPalette([FromRoute] int id)
     {
         // Cloning happens entirely in storage; the response carries the new record's save result.
@@ -79,7 +79,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpDelete("/api/[controller]/colorpalette/{id:int}")]
-    [RequiresPermission(UserPermissions.DeleteRecords)]
+    [RequiresPermission(UserPermissions.DeleteEffect)]
     public async Task<EmptyResponse> DeleteColorPalette([FromRoute] int id)
     {
         await storageManager.DeleteColorPalette(id);
@@ -113,7 +113,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/colorpalettegroup/{id:int}")]
-    [RequiresPermission(UserPermissions.AccessAll)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> SaveColorPaletteGroup([FromRoute] int id, [FromBody] ColorPaletteGroupModel model)
     {
         ColorPaletteGroup item;
@@ -133,7 +133,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/colorpalettegroup/{id:int}/clone")]
-    [RequiresPermission(UserPermissions.AccessAll)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> CloneColorPaletteGroup([FromRoute] int id)
     {
         var result = await storageManager.CloneColorPaletteGroup(id);
@@ -141,7 +141,7 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpDelete("/api/[controller]/colorpalettegroup/{id:int}")]
-    [RequiresPermission(UserPermissions.DeleteRecords)]
+    [RequiresPermission(UserPermissions.DeleteEffect)]
     public async Task<EmptyResponse> DeleteColorPaletteGroup([FromRoute] int id)
     {
         await storageManager.DeleteColorPaletteGroup(id);
@@ -413,13 +413,13 @@ public partial class WebsiteController : ControllerBase
     }
 
     [HttpPost("/api/[controller]/controlsurface/{id}")]
-    [RequiresPermission(UserPermissions.ManageSystemFunctions)]
+    [RequiresPermission(UserPermissions.EditControlSurfaces)]
     public async Task<SaveResponse<int>> SaveControlSurface([FromRoute] int id, [FromBody] ControlSurfaceModel model)
     {
         // Checks the permission again in code on top of the attribute; a user without it gets
         // UnauthorizedAccessException.
         var user = await ValidateUser(false);
-        if (!user.HasPermission(UserPermissions.ManageSystemFunctions))
+        if (!user.HasPermission(UserPermissions.EditControlSurfaces))
         {
             throw new UnauthorizedAccessException();
         }

@@ -302,7 +302,7 @@ namespace JalneTec.RalriTia.Controllers
 		private async Task<(string FilePath, string DirPath)> GetUploadDestinationAsync(string type, string filename, string? subFolder)
 		{
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.Upload))
+			if (!user.HasPermission(UserPermissions.FileExplorerUpload))
 			{
 				throw new UnauthorizedAccessException();
 			}

@@ -20,7 +20,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<SaveResponse<int>> ControlValue(int id, ControlValueModel model)
         {
             // Do we have permission?
-            if (!(await ValidateUser()).HasPermission(UserPermissions.IO))
+            if (!(await ValidateUser()).HasPermission(UserPermissions.EditControlValue))
                 throw new UnauthorizedAccessException();
 
             ControlValue controlvalue;
@@ -65,7 +65,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<SaveResponse<int>> FixtureInstance(int id, FixtureInstanceModel model)
         {
             // Do we have permission?
-            if (!(await ValidateUser()).HasPermission(UserPermissions.Patch))
+            if (!(await ValidateUser()).HasPermission(UserPermissions.EditFixtures))
                 throw new UnauthorizedAccessException();
 
             FixtureInstance fixtureinstance;

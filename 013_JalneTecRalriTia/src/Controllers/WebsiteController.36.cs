@@ -26,9 +26,9 @@ namespace JalneTec.RalriTia.Controllers
 		public async Task<ItemResponse> SavePluginSettings(string code, [FromBody] Dictionary<string, string>? values)
 		{
 			// The permission check runs before the body is checked, so a caller without
-			// ManagePlugins gets the access error first.
+			// ChangePluginSettings gets the access error first.
 			var user = await ValidateUser();
-			if (!user.HasPermission(UserPermissions.ManagePlugins))
+			if (!user.HasPermission(UserPermissions.ChangePluginSettings))
 				throw new UnauthorizedAccessException();
 
 			ArgumentNullException.ThrowIfNull(values);

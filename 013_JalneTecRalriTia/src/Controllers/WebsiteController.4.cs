@@ -111,7 +111,7 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpPost("/api/[controller]/controlvalue/{id}")]
-		[RequiresPermission(UserPermissions.EditControlValues)]
+		[RequiresPermission(UserPermissions.EditControlValue)]
 		public async Task<WebModel.SaveResponse<int>> SaveControlValue([FromRoute] int id, [FromBody] WebModel.ControlValueModel model)
 		{
 			// Saving loads the existing record and overwrites it from the model, so IsSaved is set
@@ -124,13 +124,13 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpDelete("/api/[controller]/controlvalue/{id}")]
-		[RequiresPermission(UserPermissions.DeleteControlValues)]
+		[RequiresPermission(UserPermissions.DeleteControlValue)]
 		public async Task<WebModel.EmptyResponse> DeleteControlValue([FromRoute] int id)
 		{   // MPA-798
 			// Repeats the permission already required by the attribute, so removing the attribute
 			// still leaves deletion guarded.
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.DeleteControlValues))
+			if (!user.HasPermission(UserPermissions.DeleteControlValue))
 				throw new UnauthorizedAccessException();
 			// The result is discarded; the lookup runs before the delete so a bad id is handled by
 			// GetControlValue before any deletion is attempted.
@@ -192,9 +192,9 @@ namespace JalneTec.RalriTia.Controllers
 		public async Task<WebModel.ListResponse> ListCues()
 		{
 			User user = await ValidateUser(false);
-			// Users without ViewSPXCues get the list with applyListMap set, so the listing can
+			// Users without AccessOnlyAdminItems get the list with applyListMap set, so the listing can
 			// differ per permission.
-			bool applyListMap = !user.HasPermission(UserPermissions.ViewSPXCues);
+			bool applyListMap = !user.HasPermission(UserPermissions.AccessOnlyAdminItems);
 			var listItems = await storageManager.ListCues(applyListMap);
 			// The total count is the length of the returned list, so it always equals the number
 			// of items sent.
@@ -223,7 +223,7 @@ namespace JalneTec.RalriTia.Controllers
 		/// Updates the cue-validation defaults and persists them so they survive a server restart
 		/// </summary>
 		[HttpPost("/api/[controller]/cue/defaults")]
-		[RequiresPermission(UserPermissions.EditCues)]
+		[RequiresPermission(UserPermissions.EditCue)]
 		public async Task<WebModel.EmptyResponse> SaveCueDefaults([FromBody] WebModel.CueDefaultsModel model)
 		{
 			storageManager.DefaultCueLoop = model.CueLoop;
@@ -317,13 +317,13 @@ namespace JalneTec.RalriTia.Controllers
 		/// </summary>
 		/// <returns>Flag indicating whether or not operation was successful and an error message if not</returns>
 		[HttpPost("/api/[controller]/cue/{id}")]
-		[RequiresPermission(UserPermissions.EditCues)]
+		[RequiresPermission(UserPermissions.EditCue)]
 		public async Task<WebModel.SaveResponse<int>> SaveCue([FromRoute] int id, [FromBody] WebModel.CueModel model)
 		{
 			var user = await ValidateUser(false);
 			// Same double check as DeleteControlValue: the attribute and an explicit permission
 			// test must both pass.
-			if (!user.HasPermission(UserPermissions.EditCues))
+			if (!user.HasPermission(UserPermissions.EditCue))
 				throw new UnauthorizedAccessException();
 			var cue = await storageManager.GetCue(id);
 			WebModel.Transform.Cue(model, cue);
@@ -336,11 +336,11 @@ namespace JalneTec.RalriTia.Controllers
 		/// </summary>
 		/// <returns>Flag indicating whether or not operation was successful and an error message if not</returns>
 		[HttpPost("/api/[controller]/cue/{id}/clone")]
-		[RequiresPermission(UserPermissions.EditCues)]
+		[RequiresPermission(UserPermissions.EditCue)]
 		public async Task<WebModel.SaveResponse<int>> CloneCue([FromRoute] int id)
 		{
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.EditCues))
+			if (!user.HasPermission(UserPermissions.EditCue))
 				throw new UnauthorizedAccessException();
 			var newCueId = await storageManager.CloneCue(id);
 			return new WebModel.SaveResponse<int>(newCueId, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
@@ -351,11 +351,11 @@ namespace JalneTec.RalriTia.Controllers
 		/// </summary>
 		/// <returns>Flag indicating whether or not operation was successful and an error message if not</returns>
 		[HttpDelete("/api/[controller]/cue/{id}")]
-		[RequiresPermission(UserPermissions.DeleteCues)]
+		[RequiresPermission(UserPermissions.DeleteCue)]
 		public async Task<WebModel.EmptyResponse> DeleteCue([FromRoute] int id)
 		{
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.DeleteCues))
+			if (!user.HasPermission(UserPermissions.DeleteCue))
 				throw new UnauthorizedAccessException();
 			// The lookup runs before DeleteCue, so a missing id is handled by GetCue before
 			// deletion.
@@ -469,11 +469,11 @@ namespace JalneTec.RalriTia.Controllers
 		/// Downloads a Backup Document for the cue
 		/// </summary>
 		[HttpGet("/api/[controller]/cue/{id}/backup")]
-		[RequiresPermission(UserPermissions.ExportCues)]
+		[RequiresPermission(UserPermissions.CreateLocalBackup)]
 		public async Task<IActionResult> GetCueBackup([FromRoute] int id)
 		{
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.ExportCues))
+			if (!user.HasPermission(UserPermissions.CreateLocalBackup))
 				throw new UnauthorizedAccessException();
 			var cueExists = await storageManager.GetCue(id);
 			if (cueExists == null)
@@ -488,11 +488,11 @@ namespace JalneTec.RalriTia.Controllers
 		/// Downloads a Backup Document for all the cues
 		/// </summary>
 		[HttpGet("/api/[controller]/cue/backup")]
-		[RequiresPermission(UserPermissions.ExportCues)]
+		[RequiresPermission(UserPermissions.CreateLocalBackup)]
 		public async Task<IActionResult> GetAllCueBackup()
 		{
 			var user = await ValidateUser(false);
-			if (!user.HasPermission(UserPermissions.ExportCues))
+			if (!user.HasPermission(UserPermissions.CreateLocalBackup))
 				throw new UnauthorizedAccessException();
 			// With no id, all cues are exported into a single backup file.
 			var backupFile = await storageManager.CreateCueBackup();

@@ -18,10 +18,10 @@ namespace JalneTec.RalriTia.Controllers
 	public partial class WebsiteController
 	{
 		[HttpGet("/api/[controller]/custommenu/list")]
-		[RequiresPermission(UserPermissions.Editor)]
+		[RequiresPermission(UserPermissions.ChangeCustomMenu)]
 		public async Task<ListResponse> ListCustomMenus()
 		{
-			if (!(await ValidateUser(false)).HasPermission(UserPermissions.Editor))
+			if (!(await ValidateUser(false)).HasPermission(UserPermissions.ChangeCustomMenu))
 				throw new UnauthorizedAccessException();
 
 			var data = await storageManager.GetCustomMenus();
@@ -31,10 +31,10 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpGet("/api/[controller]/custommenu/{id}")]
-		[RequiresPermission(UserPermissions.Editor)]
+		[RequiresPermission(UserPermissions.ChangeCustomMenu)]
 		public async Task<ItemResponse> GetCustomMenuForEdit([FromRoute] int id)
 		{
-			if (!(await ValidateUser(false)).HasPermission(UserPermissions.Editor))
+			if (!(await ValidateUser(false)).HasPermission(UserPermissions.ChangeCustomMenu))
 				throw new UnauthorizedAccessException();
 
 			var timeZone = configManager.CurrentHostConfig.DisplayTimeZoneInfo;
@@ -65,10 +65,10 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpPost("/api/[controller]/custommenu/{id}")]
-		[RequiresPermission(UserPermissions.Editor)]
+		[RequiresPermission(UserPermissions.ChangeCustomMenu)]
 		public async Task<SaveResponse<int>> SaveCustomMenu([FromRoute] int id, [FromBody] CustomMenuEditWebModel model)
 		{
-			if (!(await ValidateUser(false)).HasPermission(UserPermissions.Editor))
+			if (!(await ValidateUser(false)).HasPermission(UserPermissions.ChangeCustomMenu))
 				throw new UnauthorizedAccessException();
 
 			// A missing items payload is treated as an empty array, so the saved menu ends up with
@@ -156,10 +156,10 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpDelete("/api/[controller]/custommenu/{id}")]
-		[RequiresPermission(UserPermissions.Editor)]
+		[RequiresPermission(UserPermissions.ChangeCustomMenu)]
 		public async Task<EmptyResponse> DeleteCustomMenu([FromRoute] int id)
 		{
-			if (!(await ValidateUser(false)).HasPermission(UserPermissions.Editor))
+			if (!(await ValidateUser(false)).HasPermission(UserPermissions.ChangeCustomMenu))
 				throw new UnauthorizedAccessException();
 
 			var all = (await storageManager.GetCustomMenus()).ToList();
@@ -377,10 +377,10 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		[HttpPut("/api/[controller]/schedule/toggle/{scheduleId}")]
-		[RequiresPermission(UserPermissions.Player)]
+		[RequiresPermission(UserPermissions.SnoozeSchedules)]
 		public async Task<ItemResponse> ToggleSchedule(int scheduleId)
 		{
-			if (!(await ValidateUser(false)).HasPermission(UserPermissions.Player))
+			if (!(await ValidateUser(false)).HasPermission(UserPermissions.SnoozeSchedules))
 				throw new UnauthorizedAccessException();
 
 			var schedule = await storageManager.GetSchedule(scheduleId);

@@ -413,16 +413,16 @@ public partial class WebsiteController : ControllerBase
 
         // Callers without the favorite-setting permission pass true, which changes what each list
         // call returns; schedules are listed without this argument.
-        var cues = await storageManager.ListCues(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.FavoriteSetting));
+        var cues = await storageManager.ListCues(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.AccessOnlyAdminItems));
         favorites.AddRange(cues.Where(x => x.Favorite).Select(x => JalneTec.RalriTia.WebModel.Transform.FavoriteToWeb(x)));
 
-        var sounds = await storageManager.ListSounds(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.FavoriteSetting));
+        var sounds = await storageManager.ListSounds(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.AccessOnlyAdminItems));
         favorites.AddRange(sounds.Where(x => x.Favorite).Select(x => JalneTec.RalriTia.WebModel.Transform.FavoriteToWeb(x)));
 
-        var timelines = await storageManager.ListTimelines(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.FavoriteSetting));
+        var timelines = await storageManager.ListTimelines(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.AccessOnlyAdminItems));
         favorites.AddRange(timelines.Where(x => x.Favorite).Select(x => JalneTec.RalriTia.WebModel.Transform.FavoriteToWeb(x)));
 
-        var presets = await storageManager.ListPresets(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.FavoriteSetting));
+        var presets = await storageManager.ListPresets(!authenticatedUser.HasPermission(JalneTec.RalriTia.BusinessObject.UserPermissions.AccessOnlyAdminItems));
         favorites.AddRange(presets.Where(x => x.Favorite).Select(x => JalneTec.RalriTia.WebModel.Transform.FavoriteToWeb(x)));
 
         var schedules = await storageManager.ListSchedules();

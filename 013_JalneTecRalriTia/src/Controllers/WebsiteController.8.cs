@@ -177,7 +177,7 @@ public class WebsiteController(IConfigManager configManager, IStorageManager sto
     /// Save an effect (create if id is 0, update otherwise).
     /// </summary>
     [HttpPost("/api/[controller]/effect/{id:int}")]
-    [RequiresPermission(UserPermissions.ManageSettings | UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> SaveEffect([FromRoute] int id, [FromBody] EffectModel model)
     {
         Effect effect;
@@ -205,7 +205,7 @@ public class WebsiteController(IConfigManager configManager, IStorageManager sto
     /// Clone an existing effect.
     /// </summary>
     [HttpPost("/api/[controller]/effect/{id:int}/clone")]
-    [RequiresPermission(UserPermissions.ManageSettings | UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> CloneEffect([FromRoute] int id)
     {
         var cloneId = await storageManager.CloneEffect(id);
@@ -216,7 +216,7 @@ public class WebsiteController(IConfigManager configManager, IStorageManager sto
     /// Delete an effect.
     /// </summary>
     [HttpDelete("/api/[controller]/effect/{id:int}")]
-    [RequiresPermission(UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.DeleteEffect)]
     public async Task<EmptyResponse> DeleteEffect([FromRoute] int id)
     {
         await storageManager.DeleteEffect(id);

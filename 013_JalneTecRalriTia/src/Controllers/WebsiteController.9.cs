@@ -301,11 +301,11 @@ namespace JalneTec.RalriTia.Controllers
         
 #region file handling
 		[HttpGet("/api/[controller]/files/list")]
-        [RequiresPermission(UserPermissions.ReadFiles)]
+        [RequiresPermission(UserPermissions.FileExplorer)]
         public async Task<ListResponse> ListFiles(string type, string subFolder, string? deviceSerial = null)
         {
             var user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ReadFiles))
+            if (!user.HasPermission(UserPermissions.FileExplorer))
                 throw new UnauthorizedAccessException();
 
             if (!Enum.TryParse<UserFolders>(type.Replace("-", ""), true, out var folderType))
@@ -323,11 +323,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/files/file")]
-        [RequiresPermission(UserPermissions.DeleteFiles)]
+        [RequiresPermission(UserPermissions.FileExplorerDelete)]
         public async Task<EmptyResponse> DeleteFile(string type, string subFolder, string filename)
         {
             var user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.DeleteFiles))
+            if (!user.HasPermission(UserPermissions.FileExplorerDelete))
                 throw new UnauthorizedAccessException();
 
             if (!Enum.TryParse<UserFolders>(type.Replace("-", ""), true, out var folderType))
@@ -341,11 +341,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/files/file")]
-        [RequiresPermission(UserPermissions.DownloadFiles)]
+        [RequiresPermission(UserPermissions.FileExplorerDownload)]
         public async Task<IActionResult> DownloadFile(string type, string subFolder, string filename)
         {
             var user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.DownloadFiles))
+            if (!user.HasPermission(UserPermissions.FileExplorerDownload))
                 throw new UnauthorizedAccessException();
 
             if (!Enum.TryParse<UserFolders>(type.Replace("-", ""), true, out var folderType))
@@ -357,11 +357,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/files/file")]
-        [RequiresPermission(UserPermissions.ExecuteFiles)]
+        [RequiresPermission(UserPermissions.FileExplorerAction)]
         public async Task<EmptyResponse> ExecuteFileAction(string type, string subFolder, string filename, [FromQuery(Name = "action")] string actionName)
         {
             var user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ExecuteFiles))
+            if (!user.HasPermission(UserPermissions.FileExplorerAction))
                 throw new UnauthorizedAccessException();
 
             if (!Enum.TryParse<UserFolders>(type.Replace("-", ""), true, out var folderType))
@@ -417,7 +417,7 @@ namespace JalneTec.RalriTia.Controllers
 
         // Reports what an FSEQ import would produce; the POST variant takes the import options from the body
         [HttpGet("/api/[controller]/files/file/fseqinfo")]
-        [RequiresPermission(UserPermissions.ExecuteFiles)]
+        [RequiresPermission(UserPermissions.FileExplorerAction)]
         [UserActivity("FSEQ Sequence Info")]
         public async Task<ItemResponse> GetFseqInfo(string type, string subFolder, string filename)
         {
@@ -430,7 +430,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/files/file/fseqinfo")]
-        [RequiresPermission(UserPermissions.ExecuteFiles)]
+        [RequiresPermission(UserPermissions.FileExplorerAction)]
         [NoUserActivity]
         public async Task<ItemResponse> PreviewFseqImport(string type, string subFolder, string filename, [FromBody] FseqImportOptions options)
         {

@@ -223,14 +223,14 @@ public partial class WebsiteController
 
     /// <summary>Create or update an OSC client.</summary>
     [HttpPost]
-    [RequiresPermission(UserPermissions.ControlConfiguration)]
+    [RequiresPermission(UserPermissions.EditControlSurfaces)]
     [Route("/api/[controller]/oscclient/{id}")]
     public async Task<SaveResponse<int>> SaveOscClient([FromRoute] int id, [FromBody] OscClientModel model)
     {
         // Repeats the RequiresPermission check in code, so the endpoint stays guarded even if the
         // attribute is bypassed.
         var user = await ValidateUser();
-        if (!user.HasPermission(UserPermissions.ControlConfiguration))
+        if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             throw new UnauthorizedAccessException();
 
         OscClient client;
@@ -263,12 +263,12 @@ public partial class WebsiteController
 
     /// <summary>Delete an OSC client by id.</summary>
     [HttpDelete]
-    [RequiresPermission(UserPermissions.ControlConfiguration)]
+    [RequiresPermission(UserPermissions.EditControlSurfaces)]
     [Route("/api/[controller]/oscclient/{id}")]
     public async Task<EmptyResponse> DeleteOscClient([FromRoute] int id)
     {
         var user = await ValidateUser();
-        if (!user.HasPermission(UserPermissions.ControlConfiguration))
+        if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             throw new UnauthorizedAccessException();
         await storageManager.DeleteOscClient(id);
 
@@ -323,12 +323,12 @@ public partial class WebsiteController
 
     /// <summary>Clear the OSC client discovery list.</summary>
     [HttpDelete]
-    [RequiresPermission(UserPermissions.ControlConfiguration)]
+    [RequiresPermission(UserPermissions.EditControlSurfaces)]
     [Route("/api/[controller]/oscclient/discovery")]
     public async Task<EmptyResponse> ClearOscDiscovery()
     {
         var user = await ValidateUser();
-        if (!user.HasPermission(UserPermissions.ControlConfiguration))
+        if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             throw new UnauthorizedAccessException();
 
         var manager = HttpContext.RequestServices.GetRequiredService<IControlSurfaceManager>();
@@ -369,12 +369,12 @@ public partial class WebsiteController
 
     /// <summary>Clear every subscribed OSC sender.</summary>
     [HttpDelete]
-    [RequiresPermission(UserPermissions.ControlConfiguration)]
+    [RequiresPermission(UserPermissions.EditControlSurfaces)]
     [Route("/api/[controller]/oscclient/subscribed")]
     public async Task<EmptyResponse> ClearOscSubscribedSenders()
     {
         var user = await ValidateUser();
-        if (!user.HasPermission(UserPermissions.ControlConfiguration))
+        if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             throw new UnauthorizedAccessException();
 
         // Does nothing if no OscServer is registered; the call still succeeds.

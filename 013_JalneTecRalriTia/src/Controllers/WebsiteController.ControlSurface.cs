@@ -28,11 +28,11 @@ namespace JalneTec.RalriTia.Controllers
     {
         #region Control Surface
         [HttpDelete("/api/[controller]/controlsurface/{id}")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         public async Task<EmptyResponse> DeleteControlSurface([FromRoute] int id)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -57,11 +57,11 @@ namespace JalneTec.RalriTia.Controllers
         /// "{name}.json", where {name} is the surface's sanitized Name.
         /// </summary>
         [HttpGet("/api/[controller]/controlsurface/{id}/export")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         public async Task<IActionResult> ExportControlSurface([FromRoute] int id)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -105,11 +105,11 @@ namespace JalneTec.RalriTia.Controllers
         /// cleared before saving.
         /// </summary>
         [HttpPost("/api/[controller]/controlsurface/import")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         public async Task<SaveResponse<int>> ImportControlSurface([FromBody] ImportControlSurfaceRequest request)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -440,12 +440,12 @@ namespace JalneTec.RalriTia.Controllers
         /// item when the timeout fires without an event.
         /// </summary>
         [HttpPost("/api/[controller]/controlsurface/learn")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         [UserActivity("Control Surface", "MIDI Learn")]
         public async Task<ItemResponse> MidiLearn([FromBody] MidiLearnRequest request, CancellationToken cancellationToken)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -479,12 +479,12 @@ namespace JalneTec.RalriTia.Controllers
         /// timeout fires without an event.
         /// </summary>
         [HttpPost("/api/[controller]/controlsurface/osclearn")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         [UserActivity("Control Surface", "OSC Learn")]
         public async Task<ItemResponse> OscLearn([FromBody] OscLearnRequest request, CancellationToken cancellationToken)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -513,11 +513,11 @@ namespace JalneTec.RalriTia.Controllers
         /// mode (for example when it is not bound to a connected MIDI port).
         /// </summary>
         [HttpPost("/api/[controller]/controlsurface/test/start")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         public async Task<EmptyResponse> StartControlSurfaceTest([FromBody] TestStartRequest request)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -538,11 +538,11 @@ namespace JalneTec.RalriTia.Controllers
         /// Leaves test mode for the surface.
         /// </summary>
         [HttpPost("/api/[controller]/controlsurface/test/stop")]
-        [RequiresPermission(UserPermissions.ManageControlSurfaces)]
+        [RequiresPermission(UserPermissions.EditControlSurfaces)]
         public async Task<EmptyResponse> StopControlSurfaceTest([FromBody] TestStartRequest request)
         {
             User user = await ValidateUser(false);
-            if (!user.HasPermission(UserPermissions.ManageControlSurfaces))
+            if (!user.HasPermission(UserPermissions.EditControlSurfaces))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -563,7 +563,7 @@ namespace JalneTec.RalriTia.Controllers
         [AnyAuthenticatedUser]
         public async Task<EmptyResponse> TriggerControlSurfaceAssignment([FromBody] TriggerAssignmentRequest request)
         {
-            // Only authentication is required here, not ManageControlSurfaces, so any signed-in
+            // Only authentication is required here, not EditControlSurfaces, so any signed-in
             // user can fire an assignment. The returned user is not used.
             await ValidateUser(false);
             BusinessObject.ControlSurface surface = await storageManager.GetControlSurface(request.ControlSurfaceId);

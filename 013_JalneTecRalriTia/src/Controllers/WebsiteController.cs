@@ -119,17 +119,17 @@ namespace JalneTec.RalriTia.Controllers
             "dmx.log(\"Hello from \" + ctx.trigger.source + \" at \" + ctx.now.iso);";
 
         [HttpGet("/api/[controller]/ambient/presets")]
-        [RequiresPermission(UserPermissions.Ambience)]
+        [RequiresPermission(UserPermissions.ManageAmbientPresets)]
         public async Task<ListResponse> ListAmbientPresets()
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Ambience))
+            if (!user.HasPermission(UserPermissions.ManageAmbientPresets))
                 throw new UnauthorizedAccessException();
 
-            // When the user lacks ShowPreset, the flag asks storage to limit the listing. Only
+            // When the user lacks AccessOnlyAdminItems, the flag asks storage to limit the listing. Only
             // ambient presets are then returned.
-            var query = await storageManager.ListPresets(!user.HasPermission(UserPermissions.ShowPreset));
+            var query = await storageManager.ListPresets(!user.HasPermission(UserPermissions.AccessOnlyAdminItems));
             var presets = query.Where(x => x.IsAmbient)
                 .Select(x => Transform.SearchPresetToWeb(x))
                 .ToList();
@@ -137,26 +137,26 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/ambient/status")]
-        [RequiresPermission(UserPermissions.Ambience)]
+        [RequiresPermission(UserPermissions.ManageAmbientPresets)]
         [NoUserActivity]
         public async Task<ItemResponse> GetAmbientStatus()
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Ambience))
+            if (!user.HasPermission(UserPermissions.ManageAmbientPresets))
                 throw new UnauthorizedAccessException();
 
             return new ItemResponse(fixtureManager.GetActiveAmbientPresetCodes());
         }
 
         [HttpPut("/api/[controller]/ambient/activate/{id}")]
-        [RequiresPermission(UserPermissions.Ambience)]
+        [RequiresPermission(UserPermissions.ManageAmbientPresets)]
         public async Task<EmptyResponse> ActivateAmbientPreset(
             [FromRoute] int id)
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Ambience))
+            if (!user.HasPermission(UserPermissions.ManageAmbientPresets))
                 throw new UnauthorizedAccessException();
 
             var preset = await storageManager.GetPreset(id);
@@ -176,13 +176,13 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/ambient/deactivate/{id}")]
-        [RequiresPermission(UserPermissions.Ambience)]
+        [RequiresPermission(UserPermissions.ManageAmbientPresets)]
         public async Task<EmptyResponse> DeactivateAmbientPreset(
             [FromRoute] int id)
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Ambience))
+            if (!user.HasPermission(UserPermissions.ManageAmbientPresets))
                 throw new UnauthorizedAccessException();
 
             var preset = await storageManager.GetPreset(id);
@@ -193,13 +193,13 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPut("/api/[controller]/ambient/clear")]
-        [RequiresPermission(UserPermissions.Ambience)]
+        [RequiresPermission(UserPermissions.ManageAmbientPresets)]
         [UserActivity("Ambient Presets", "Clear All")]
         public async Task<EmptyResponse> ClearAllAmbient()
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Ambience))
+            if (!user.HasPermission(UserPermissions.ManageAmbientPresets))
                 throw new UnauthorizedAccessException();
 
             fixtureManager.ClearAmbientState(Milliseconds.FromMS(storageManager.DefaultFadeDurationMS), null);
@@ -214,12 +214,12 @@ namespace JalneTec.RalriTia.Controllers
         /// Lists the API keys.
         /// </summary>
         [HttpGet("/api/[controller]/api-keys/list")]
-        [RequiresPermission(UserPermissions.Admin)]
+        [RequiresPermission(UserPermissions.UserManagement)]
         public async Task<ListResponse> ListApiKeys()
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Admin))
+            if (!user.HasPermission(UserPermissions.UserManagement))
                 throw new UnauthorizedAccessException();
 
             var items = (await storageManager.ListApiKeys())
@@ -230,11 +230,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         /// <summary>
-        /// Issues a new key. Partner and SelfServer keys accept Admin or
-        /// ApiPerms on the caller; every other type requires Admin.
+        /// Issues a new key. Partner and SelfServer keys accept UserManagement or
+        /// ChangeSystemSettings on the caller; every other type requires UserManagement.
         /// </summary>
         [HttpPost("/api/[controller]/api-keys")]
-        [RequiresPermission(UserPermissions.Admin, UserPermissions.ApiPerms)]
+        [RequiresPermission(UserPermissions.UserManagement, UserPermissions.ChangeSystemSettings)]
         public async Task<IActionResult> CreateApiKey(
             [FromBody] CreateApiKeyRequest request)
         {
@@ -245,7 +245,7 @@ namespace JalneTec.RalriTia.Controllers
             EnsureCanCreateApiKey(user, request.Type);
 
             // This parse repeats the one inside EnsureCanCreateApiKey. An unknown type therefore
-            // already needs Admin there, so a caller holding only ApiPerms gets an access failure
+            // already needs UserManagement there, so a caller holding only ChangeSystemSettings gets an access failure
             // rather than this 400 reply.
             if (!Enum.TryParse<ApiTypes>(request.Type, ignoreCase: true, out var apiType))
                 return Ok(new ErrorResponse(400, $"Unknown API key type '{request.Type}'."));
@@ -267,15 +267,15 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         /// <summary>
-        /// Revokes a key. The Admin group only.
+        /// Revokes a key. UserManagement only.
         /// </summary>
         [HttpDelete("/api/[controller]/api-keys/{apiId}")]
-        [RequiresPermission(UserPermissions.Admin)]
+        [RequiresPermission(UserPermissions.UserManagement)]
         public async Task<EmptyResponse> DeleteApiKey(int apiId)
         {
             var user = await ValidateUser(false);
 
-            if (!user.HasPermission(UserPermissions.Admin))
+            if (!user.HasPermission(UserPermissions.UserManagement))
                 throw new UnauthorizedAccessException();
 
             await storageManager.DeleteApi(apiId);
@@ -287,22 +287,22 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         // Throws UnauthorizedAccessException when the user lacks the permission needed for the
-        // given type. A type that does not parse falls through to the Admin rule.
+        // given type. A type that does not parse falls through to the UserManagement rule.
         private static void EnsureCanCreateApiKey(User user, string type)
         {
-            // Partner / SelfServer accept the Admin or the ApiPerms bit.
+            // Partner / SelfServer accept UserManagement or ChangeSystemSettings.
             if (Enum.TryParse<ApiTypes>(type, ignoreCase: true, out var parsed)
                 && (parsed == ApiTypes.Partner || parsed == ApiTypes.SelfServer))
             {
-                // Either Admin or ApiPerms is enough for these two types.
-                if (!user.HasPermission(UserPermissions.Admin) &&
-                    !user.HasPermission(UserPermissions.ApiPerms))
+                // Either UserManagement or ChangeSystemSettings is enough for these two types.
+                if (!user.HasPermission(UserPermissions.UserManagement) &&
+                    !user.HasPermission(UserPermissions.ChangeSystemSettings))
                     throw new UnauthorizedAccessException();
                 return;
             }
 
-            // Every other type requires Admin.
-            if (!user.HasPermission(UserPermissions.Admin))
+            // Every other type requires UserManagement.
+            if (!user.HasPermission(UserPermissions.UserManagement))
                 throw new UnauthorizedAccessException();
         }
 
