@@ -53,7 +53,7 @@ public static class LocalSession
     ];
 
     /// <summary>Whether this principal carries the <see cref="ClaimType"/> claim.</summary>
-    public static bool IsLocalOnly(ClaimsPrincipal principal) =>
+    public static bool IsLocalOnly(this ClaimsPrincipal principal) =>
         principal.HasClaim(c => c.Type == ClaimType);
 
     /// <summary>

@@ -58,6 +58,16 @@ public sealed class PermissionAuthorizationFilter : IAsyncAuthorizationFilter
             return;
         }
 
+        // A licensed feature is served only while the unit's licence includes it; anonymous
+        // actions are no exception, and without a config manager to ask the action is refused.
+        var license = action.MethodInfo.GetCustomAttribute<RequiresLicenseAttribute>() ?? action.ControllerTypeInfo.GetCustomAttribute<RequiresLicenseAttribute>();
+        if (license != null && (configManager == null || !configManager.IsLicensed(license.Feature)))
+        {
+            log.LogDebug("{Controller}.{Action} refused: the licence does not include {Feature}", action.ControllerName, action.ActionName, license.Feature);
+            context.Result = new ObjectResult(new ErrorResponse(new LicenseNotIncludedException()));
+            return;
+        }
+
         // Anonymous access declared anywhere on the endpoint wins.
         if (context.ActionDescriptor.EndpointMetadata.OfType<IAllowAnonymous>().Any())
         {
