@@ -1271,7 +1271,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        public ValueTuple<bool, object, DateTime?> GetInputTriggerState(int inputTriggerId)
+        public (bool triggered, object data, DateTime? lastTriggered) GetInputTriggerState(int inputTriggerId)
         {
             lock (triggerData)
             {

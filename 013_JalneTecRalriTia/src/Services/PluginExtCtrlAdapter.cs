@@ -34,7 +34,7 @@ internal sealed class PluginExtCtrlAdapter : IExtCtrlManager, IPluginControlValu
         this.registry = registry;
     }
 
-    public IObservable<(string Key, ExtCtrlControlData Value)> ControlDataUpdated => controlDataUpdated.AsObservable();
+    public IObservable<(string ControlId, ExtCtrlControlData Data)> ControlDataUpdated => controlDataUpdated.AsObservable();
 
     public string FalseValue => SafeRead(() => backend.FalseValue, "0");
     public string TrueValue => SafeRead(() => backend.TrueValue, "1");
