@@ -25,7 +25,7 @@ public interface IControlSurfaceManager : IAsyncDisposable
     void ApplyContinuousActionValue(ContinuousAction action, double normalized, string origin);
     void ApplyContinuousColor(IReadOnlyList<(ContinuousAction Action, double Normalized)> channels, string origin);
     double ReadContinuousTargetNormalized(ContinuousAction action);
-    IReadOnlyList<ContinuousAssignmentSnapshot> GetContinuousSnapshots(int controlSurfaceId, ControlSurface? storedSurface = null);
+    IReadOnlyList<ContinuousAssignmentSnapshot> GetContinuousSnapshots(int controlSurfaceId, BusinessObject.ControlSurface? storedSurface = null);
 
     Task BroadcastSurfaceUpdated(int controlSurfaceId);
     Task BroadcastButtonPressed(int controlSurfaceId, int assignmentId, string? label, int? bankIndex);

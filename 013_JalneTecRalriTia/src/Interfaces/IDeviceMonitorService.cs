@@ -17,5 +17,5 @@ public interface IDeviceMonitorService
     Task CheckDeviceAsync(int monitoredDeviceId, CancellationToken cancellationToken = default);
     Task ForceScanAsync(CancellationToken cancellationToken = default);
     Task EvaluateAttributesAsync(string deviceKey, CancellationToken cancellationToken = default);
-    Task EvaluateAttributesAsync(string deviceKey, WebModel.DeviceDetailsModel model, CancellationToken cancellationToken = default);
+    Task EvaluateAttributesAsync(string deviceKey, JalneTec.RalriTia.WebModel.DeviceDetailsModel model, CancellationToken cancellationToken = default);
 }
