@@ -468,6 +468,48 @@ public partial class ControlSurfaceManager
     }
 
     /// <summary>
+    /// Applies a raw 0-127 value to a continuous assignment from outside its MIDI/OSC input
+    /// (Stream Deck encoders, the web UI), straight to the target, and publishes it as the
+    /// assignment's value. False when the assignment is not found or has no continuous action.
+    /// </summary>
+    public async Task<bool> ApplyContinuousValue(int controlSurfaceId, int assignmentId, byte value)
+    {
+        var action = await this.FindContinuousAction(controlSurfaceId, assignmentId);
+        return action is not null && this.ApplyExternalContinuousValue(controlSurfaceId, assignmentId, action, value);
+    }
+
+    /// <summary>
+    /// Moves a continuous assignment by a relative encoder step from its target's current raw
+    /// value, kept within 0-127.
+    /// </summary>
+    public async Task<bool> ApplyContinuousDelta(int controlSurfaceId, int assignmentId, int delta)
+    {
+        var action = await this.FindContinuousAction(controlSurfaceId, assignmentId);
+        return action is not null
+            && this.ApplyExternalContinuousValue(controlSurfaceId, assignmentId, action, (byte)Math.Clamp(this.ReadTargetAsRaw(action) + delta, 0, 127));
+    }
+
+    private bool ApplyExternalContinuousValue(int controlSurfaceId, int assignmentId, ContinuousAction action, byte value)
+    {
+        this.ApplyContinuousAction(action, value, ControlValueOrigins.Surface(controlSurfaceId));
+        this.continuousValueSubject.OnNext((controlSurfaceId, assignmentId, value, null, false, value));
+        return true;
+    }
+
+    // The assignment of an active surface, else of the stored one.
+    private async Task<ContinuousAction?> FindContinuousAction(int controlSurfaceId, int assignmentId)
+    {
+        IReadOnlyList<ControlSurfaceAssignment>? assignments = null;
+        lock (this.lockObject)
+        {
+            if (this.activeSurfaces.TryGetValue(controlSurfaceId, out var surface))
+                assignments = surface.AllAssignments;
+        }
+        assignments ??= (await this.storageManager.GetControlSurface(controlSurfaceId))?.Assignments?.ToList();
+        return assignments?.FirstOrDefault(a => a.ControlSurfaceAssignmentId == assignmentId)?.ContinuousAction;
+    }
+
+    /// <summary>
     /// Applies several colour channels (red / green / blue, each normalised 0-1) that share
     /// one target code, coalesced into a single modifier write per fixture.
     /// </summary>
