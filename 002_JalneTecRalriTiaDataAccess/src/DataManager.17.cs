@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataModel;
+using FixtureInstance = JalneTec.RalriTia.BusinessObject.FixtureInstance;
 using Microsoft.EntityFrameworkCore;
 
 namespace JalneTec.RalriTia.DataAccess
@@ -55,12 +56,12 @@ namespace JalneTec.RalriTia.DataAccess
         /// Получить список экземпляров темизированных настроек, которые недавно были изменены и ждут резервного копирования.
         /// </summary>
         /// <returns>Возвращает список темизированных настроек.</returns>
-        public async System.Threading.Tasks.Task<IList<(string Type, GenericValueSetting Value)>> GetUnsavedGenericValueSettingsAsync()
+        public async System.Threading.Tasks.Task<IList<(string TypeLabel, GenericValueSetting Setting)>> ListPendingBackupSettings()
         {
             // GetDbContext(false) differs from the parameterless call used by the fixture queries.
             using (var db = GetDbContext(false))
             {
-                var result = new List<(string Type, GenericValueSetting Value)>();
+                var result = new List<(string TypeLabel, GenericValueSetting Setting)>();
 
                 // Custom menu settings are read in id order, so they come first in the result and
                 // keep a stable order between calls.

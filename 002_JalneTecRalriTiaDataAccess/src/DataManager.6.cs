@@ -11,10 +11,9 @@ using Microsoft.Data.Sqlite;
 
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.AuditModels;
+using DataEntity = JalneTec.RalriTia.BusinessObject.AuditModels.DataEntity;
 using Data = JalneTec.RalriTia.DataModel;
-using JalneTec.WelvaLio.Contract.BusinessObject;
 
-using UsefulDotNet;
 
 namespace JalneTec.RalriTia.DataAccess
 {

@@ -1,8 +1,6 @@
 using Common;
 using JalneTec.RalriTia.BusinessObject;
-using JalneTec.RalriTia.BusinessObjects;
 using JalneTec.RalriTia.Common;
-using JalneTec.RalriTia.Connection;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Services;
 using JalneTec.RalriTia.WebModel;
@@ -31,10 +29,6 @@ using Velopack;
 
 namespace JalneTec.RalriTia.Controllers
 {
-    [ApiController]
-    [Authorize]
-    [Route("api/[controller]/[action]")]
-    [TypeFilter(typeof(AuditInfoFilter), Arguments = [ AuditSources.Website ] )]
     public partial class WebsiteController : ControllerBase
     {
         /// <summary>
