@@ -43,5 +43,9 @@ namespace JalneTec.RalriTia.BusinessObject
         /// <summary>Disabled users and users without a role hold no permission.</summary>
         public bool HasPermission(UserPermissions permission)
             => Enabled && Role?.Permissions?.Contains(permission) == true;
+
+        /// <summary>True when the user holds at least one of the permissions.</summary>
+        public bool HasAnyPermissions(params UserPermissions[] permissions)
+            => permissions.Any(HasPermission);
     }
 }
