@@ -27,7 +27,7 @@ namespace JalneTec.RalriTia.Controllers
     public partial class WebsiteController : ControllerBase
     {
         [HttpPost("/api/[controller]/signet/offboard")]
-        [RequiresPermission(UserPermissions.FactoryReset)]
+        [RequiresPermission(UserPermissions.ChangeOutputSettings)]
         [UserActivity("Sig-Net", "Offboard")]
         public async Task<ActionResult<EmptyResponse>> OffboardSigNet()
         {
@@ -55,7 +55,7 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/defaults")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<EmptyResponse> SaveSoundDefaults([FromBody] SoundDefaultsModel model)
         {
             storageManager.DefaultSoundLoop = model.SoundLoop;
@@ -68,11 +68,11 @@ namespace JalneTec.RalriTia.Controllers
 
         [HttpPost("/api/[controller]/sound/import")]
         [DisableFormValueModelBinding]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<ItemResponse> ImportSounds()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -141,9 +141,9 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<ListResponse> ListSounds()
         {
             var user = await ValidateUser();
-            // Offline sounds are listed only for users with ViewWorkOffline; the flag passed is
+            // Offline sounds are listed only for users with AccessOnlyAdminItems; the flag passed is
             // the negation of that permission.
-            var sounds = await storageManager.ListSounds(!user.HasPermission(UserPermissions.ViewWorkOffline));
+            var sounds = await storageManager.ListSounds(!user.HasPermission(UserPermissions.AccessOnlyAdminItems));
 
             return new ListResponse(sounds.Select(x => Transform.SearchSoundToWeb(x)).ToList(), sounds.Count);
         }
@@ -173,11 +173,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/{id}")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<SaveResponse<int>> SaveSound([FromRoute] int id, [FromBody] SoundModel model)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -193,11 +193,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/sound/{id}/clone")]
-        [RequiresPermission(UserPermissions.CreateOrChangeSounds)]
+        [RequiresPermission(UserPermissions.EditSound)]
         public async Task<SaveResponse<int>> CloneSound([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateOrChangeSounds))
+            if (!user.HasPermission(UserPermissions.EditSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -206,11 +206,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpDelete("/api/[controller]/sound/{id}")]
-        [RequiresPermission(UserPermissions.DeleteSounds)]
+        [RequiresPermission(UserPermissions.DeleteSound)]
         public async Task<EmptyResponse> DeleteSound([FromRoute] int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.DeleteSounds))
+            if (!user.HasPermission(UserPermissions.DeleteSound))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -321,11 +321,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/sound/{id}/backup")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetSoundBackup([FromRoute]int id)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -343,11 +343,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpGet("/api/[controller]/sound/backup")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         public async Task<IActionResult> GetAllSoundBackup()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -388,12 +388,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/reinitports")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [UserActivity(null, "Re-initialize Ports")]
         public async Task<EmptyResponse> ReInitPorts()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -408,11 +408,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/cleanupfiles")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> CleanupFiles()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -430,11 +430,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/reboot")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> Reboot(bool force = false)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -444,11 +444,11 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/restart")]
-        [RequiresPermission(UserPermissions.AddOrChangeSystemConfiguration)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         public async Task<EmptyResponse> Restart(bool force = false)
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.AddOrChangeSystemConfiguration))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -458,12 +458,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/factoryreset")]
-        [RequiresPermission(UserPermissions.FactoryReset)]
+        [RequiresPermission(UserPermissions.DeviceOperations)]
         [UserActivity(null, "Factory Reset")]
         public async Task<EmptyResponse> FactoryReset()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.FactoryReset))
+            if (!user.HasPermission(UserPermissions.DeviceOperations))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -483,12 +483,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/backup/cloud")]
-        [RequiresPermission(UserPermissions.CreateBackupCloud)]
+        [RequiresPermission(UserPermissions.CreateCloudBackup)]
         [UserActivity("Cloud Backup", "Create")]
         public async Task<EmptyResponse> BackupToCloud()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.CreateBackupCloud))
+            if (!user.HasPermission(UserPermissions.CreateCloudBackup))
             {
                 throw new UnauthorizedAccessException();
             }
@@ -504,12 +504,12 @@ namespace JalneTec.RalriTia.Controllers
         }
 
         [HttpPost("/api/[controller]/backup/device")]
-        [RequiresPermission(UserPermissions.Backups)]
+        [RequiresPermission(UserPermissions.CreateLocalBackup)]
         [UserActivity("Device Backup", "Create")]
         public async Task<EmptyResponse> BackupToDevice()
         {
             var user = await ValidateUser();
-            if (!user.HasPermission(UserPermissions.Backups))
+            if (!user.HasPermission(UserPermissions.CreateLocalBackup))
             {
                 throw new UnauthorizedAccessException();
             }
