@@ -229,9 +229,9 @@ namespace JalneTec.RalriTia.Controllers
             var files = System.IO.Directory.GetFiles(Path.Combine(Path.GetTempPath(), "RalriTiaLogs"), "RalriTia-*.log");
             foreach (var file in files)
             {
-                // Substring(11) skips the 11-character "RalriTia-" prefix. "RalriTia-yyyyMMdd"
+                // Substring(9) skips the 9-character "RalriTia-" prefix. "RalriTia-yyyyMMdd"
                 // becomes "yyyyMMdd". Only the file dated today is returned.
-                if(DateTime.TryParseExact(Path.GetFileNameWithoutExtension(file).Substring(11), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out var fileDate))
+                if(DateTime.TryParseExact(Path.GetFileNameWithoutExtension(file).Substring(9), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out var fileDate))
                 {
                     if(fileDate == DateTime.Today)
                     {
