@@ -69,26 +69,7 @@ public class Program
         IHost host = null;
         try
         {
-            host = Host.CreateDefaultBuilder(args)
-                .UseContentRoot(AppContext.BaseDirectory)
-                .UseSerilog()
-                .ConfigureServices(RegisterServices)
-                .ConfigureWebHostDefaults(web => web
-                    .UseStartup<WebStartup>()
-                    .ConfigureKestrel((context, options) =>
-                    {
-                        var certificate = ConfigManager.LoadOrCreateSystemCertificate();
-                        if (certificate != null)
-                            options.ConfigureHttpsDefaults(https => https.ServerCertificate = certificate);
-                        if (!string.IsNullOrEmpty(context.Configuration[WebHostDefaults.ServerUrlsKey]))
-                            return;
-
-                        var (httpPort, httpsPort) = ConfigManager.GetConfiguredWebServerPorts();
-                        options.Listen(IPAddress.Loopback, httpPort);
-                        if (certificate != null)
-                            options.Listen(IPAddress.Loopback, httpsPort, listen => listen.UseHttps(certificate));
-                    }))
-                .Build();
+            host = CreateHostBuilder(args).Build();
 
             lifetime = host.Services.GetRequiredService<HeadlessLifetime>();
             lifetime.SetRunningState(ILifetimeControl.RunningStates.Starting);
@@ -115,6 +96,31 @@ public class Program
             host?.Dispose();
         }
     }
+
+    /// <summary>
+    /// The host: the services of the unit, Serilog for the framework's logs, and the web server with
+    /// WebStartup, listening where the urls setting says or on the configured ports of 127.0.0.1.
+    /// </summary>
+    public static IHostBuilder CreateHostBuilder(string[] args) =>
+        Host.CreateDefaultBuilder(args)
+            .UseContentRoot(AppContext.BaseDirectory)
+            .UseSerilog()
+            .ConfigureServices(RegisterServices)
+            .ConfigureWebHostDefaults(web => web
+                .UseStartup<WebStartup>()
+                .ConfigureKestrel((context, options) =>
+                {
+                    var certificate = ConfigManager.LoadOrCreateSystemCertificate();
+                    if (certificate != null)
+                        options.ConfigureHttpsDefaults(https => https.ServerCertificate = certificate);
+                    if (!string.IsNullOrEmpty(context.Configuration[WebHostDefaults.ServerUrlsKey]))
+                        return;
+
+                    var (httpPort, httpsPort) = ConfigManager.GetConfiguredWebServerPorts();
+                    options.Listen(IPAddress.Loopback, httpPort);
+                    if (certificate != null)
+                        options.Listen(IPAddress.Loopback, httpsPort, listen => listen.UseHttps(certificate));
+                }));
 
     /// <summary>
     /// Every service of the unit: each interface to the class that implements it, the classes
