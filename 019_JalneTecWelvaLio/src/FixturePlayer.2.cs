@@ -63,7 +63,7 @@ public class FixturePlayer : DimmerController, IPlayer
             basicStager.SetQueueDepth(FillDepth, FullDepth);
         }
         stager.DataOperator.Subscribe(
-            dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.timestampMS, dataOp.op));
+            dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.position, dataOp.operation));
         // Any status other than Playing is forwarded to the sync item, so it learns of pauses,
         // stops and the initial state.
         playbackActive.Where(x => x != PlayerStatuses.Playing).Subscribe(x =>
@@ -75,7 +75,10 @@ public class FixturePlayer : DimmerController, IPlayer
     }
 
     public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
-    public IObservable<(Milliseconds timestampMS, TriggerDataOperations op, object value)> DataOperator => stager.DataOperator;
+
+    /// <summary>Merge priority of the fixture data against other sources; null merges as the default.</summary>
+    public byte? MergePriority { get; set; }
+    public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;
 
     public void PausePlayback()
     {
@@ -159,9 +162,9 @@ public class FixturePlayer : DimmerController, IPlayer
                             // Cosmos without a controlled-channel mask are staged unmasked with no
                             // merge priority, claiming the whole universe.
                             bool[]? mask = localChannelMasks.GetValueOrDefault(buffer.Key);
-                            stager.StageData(playTimestampMS, buffer.Key, buffer.Value, FrameDataOperations.None,
+                            stager.StageData(playTimestampMS, buffer.Key, buffer.Value, FrameDataOperations.Normal,
                                              null,
-                                             SyncModes.Exclusive,
+                                             SyncModes.Timestamp,
                                              null, 0, null,
                                              mask == null ? null : MergePriority,
                                              mask);
@@ -445,7 +448,7 @@ public class FixturePlayer : DimmerController, IPlayer
         stager.CancelFader(key);
     }
 
-    public IDictionary<int, (IMemoryOwner<byte> memory, bool[]? mask)>? ApplyDimmer(
+    public IDictionary<int, (IMemoryOwner<byte>, bool[]?)>? ApplyDimmer(
         IDictionary<int, ReadOnlyMemory<byte>> playerData)
     {
         return null;

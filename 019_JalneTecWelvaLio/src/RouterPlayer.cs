@@ -32,15 +32,17 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 		// A depth of one keeps routed input close to real time, with at most one queued frame.
 		stager.SetQueueDepth(1, 1);
 		stager.Disabled = false;
-		stager.DataOperator.Subscribe(dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.masterClockMSOffset, dataOp.op));
+		stager.DataOperator.Subscribe(dataOp => syncItemHelper.TriggerSyncItem(log, SyncItem, dataOp.position, dataOp.operation));
 	}
 
 	internal StreamStager Stager => stager;
 	internal StreamRouter.Source Source => source;
 	internal bool Drained => stager.SendQueueLength == 0;
+	/// <summary>Set once all its data has expired; the router removes it when drained.</summary>
+	internal bool Retiring { get; private set; }
 	public string Id => $"Router:{source.Key}";
 	public IObservableWithValue<PlayerStatuses> PlaybackActive => playbackActive.AsObservableWithValue();
-	public IObservable<(Milliseconds masterClockMSOffset, TriggerDataOperations op, object sender)> DataOperator => stager.DataOperator;
+	public IObservable<(Milliseconds, TriggerDataOperations, object)> DataOperator => stager.DataOperator;
 	public Milliseconds? DurationMS => null;
 
 	// ---- Per-tick fill ----
@@ -91,7 +93,7 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 							{
 								var blackout = memoryPool.Rent(512);
 								blackout.Memory.Span.Clear();
-								stager.StageData(playTimestampMS, slot.CosmosId, blackout, FrameDataOperations.Copy, null, SyncModes.None, null, 0, null, slot.Priority, null);
+								stager.StageData(playTimestampMS, slot.CosmosId, blackout, FrameDataOperations.Copy, null, SyncModes.Manual, null, 0, null, slot.Priority, null);
 								slot.BlackoutStaged = true;
 								anyStaged = true;
 								anyLiveData = true;
@@ -157,7 +159,7 @@ public class RouterPlayer : DimmerController, IPlayer, IDisposable
 
 	// ---- IStager ----
 
-	public IDictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)> ApplyDimmer(IDictionary<int, ReadOnlyMemory<byte>> playerData)
+	public IDictionary<int, (IMemoryOwner<byte>, bool[])> ApplyDimmer(IDictionary<int, ReadOnlyMemory<byte>> playerData)
 	{
 		var result = new Dictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)>();
 		foreach (var kvp in playerData)

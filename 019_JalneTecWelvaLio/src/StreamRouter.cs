@@ -193,14 +193,14 @@ public partial class StreamRouter : IDisposable
 			if (!sources.TryGetValue(key, out source))
 				return;
 
-			if (frame.PortType == StreamPortTypes.artnet)
+			if (frame.PortType == StreamPortTypes.ArtNet)
 				Volatile.Write(ref source.LastArtSyncTicks, now);
 
 			// Each slot is locked because the worker may be swapping its buffers in
 			// CommitPendingIfOverdue at the same time.
-			foreach (var slot in source.Slots.Values)
-				lock (slot)
-					slot.CommitPending(frame.SyncAddress, now);
+			foreach (var pendingSlot in source.Slots.Values)
+				lock (pendingSlot)
+					pendingSlot.CommitPending(frame.SyncAddress, now);
 
 			WakeIfNeeded(source);
 			return;
@@ -238,9 +238,9 @@ public partial class StreamRouter : IDisposable
 			slot = source.Slots.GetOrAdd(frame.CosmosId, id => new Slot(id));
 		}
 
-		// Only sACN and cosmosEm carry a priority of their own; every other protocol always gets
+		// Only sACN and Sig-Net carry a priority of their own; every other protocol always gets
 		// InputPriority.
-		byte priority = !OverrideInputPriority && frame.PortType is StreamPortTypes.sacn or StreamPortTypes.cosmosEm 
+		byte priority = !OverrideInputPriority && frame.PortType is StreamPortTypes.sACN or StreamPortTypes.SigNet 
 			? frame.Priority 
 			: InputPriority;
 
@@ -248,7 +248,7 @@ public partial class StreamRouter : IDisposable
 		// that sent an Art-Net sync within ArtSyncActiveMS, because Art-Net data has no sync
 		// address field of its own.
 		bool gatedByArtSync = 
-			frame.SyncAddress != 0 || (frame.PortType == StreamPortTypes.artnet && source.ArtSyncActive(now));
+			frame.SyncAddress != 0 || (frame.PortType == StreamPortTypes.ArtNet && source.ArtSyncActive(now));
 
 		lock (slot)
 		{
@@ -427,13 +427,13 @@ public partial class StreamRouter : IDisposable
 			if (parkedNow)
 			{
 				// Park: run dry the in-flight chain
-				player.Fill(now, settings, releaseOnly: true);
+				player.Fill(now, settings, releaseAll: true);
 				continue;
 			}
 
 			// Fill is repeated while the stager signals free buffer space and Fill reports
 			// progress, so one wake can catch up several frames.
-			while (player.Stager.FillBuffer.WaitOne(0) && player.Fill(now, settings, releaseOnly: false))
+			while (player.Stager.FillBuffer.WaitOne(0) && player.Fill(now, settings, releaseAll: false))
 			{
 			}
 
@@ -766,7 +766,7 @@ public partial class StreamRouter : IDisposable
 			// Frames with an sACN source id are keyed by that id alone and always labelled sacn,
 			// whatever port delivered them.
 			if (frame.AcnSourceId is not null && frame.AcnSourceId != Guid.Empty)
-				return new SourceKey(frame.AcnSourceId.Value, StreamPortTypes.sacn, 0);
+				return new SourceKey(frame.AcnSourceId.Value, StreamPortTypes.sACN, 0);
 
 			uint address = 0;
 			if (frame.Source is not null)
