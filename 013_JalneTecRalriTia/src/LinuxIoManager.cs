@@ -430,7 +430,7 @@ namespace JalneTec.RalriTia
             log.LogDebug("Set blink = {Value}", value);
         }
 
-        public Task SetHardwareTags(IEnumerable<(string tag, string outputId, string name)> outputs)
+        public Task SetHardwareTags(IEnumerable<(string Name, string First, string Model)> outputs)
         {
             return Task.CompletedTask;
         }
@@ -527,7 +527,7 @@ namespace JalneTec.RalriTia
             });
         }
 
-        protected override (long Idle, long Total)? GetSystemCpuTimes()
+        protected override (long BusyTicks, long TotalTicks)? GetSystemCpuTimes()
         {
             try
             {
@@ -716,12 +716,12 @@ namespace JalneTec.RalriTia
         {
         }
 
-        public (int? fanPwm, int? fanRpm, bool? isOverridden) ReadFanData()
+        public (int? Rpm, int? Pwm, bool? Online) ReadFanData()
         {
             return (null, null, null);
         }
 
-        public Task<(string? local, string? system)> GetChronyStatus()
+        public Task<(string? Source, string? RefId)> GetChronyStatus()
         {
             return Task.FromResult<(string? local, string? system)>((null, null));
         }

@@ -183,7 +183,7 @@ namespace JalneTec.RalriTia.Controllers
             // from JSON or the reader come back through the awaited task.
             return await Task.Run(async () =>
             {
-                var importOptions = JsonConvert.DeserializeObject<FixturePatchImportOptions>(options);
+                var importOptions = JsonConvert.DeserializeObject<FixturePatchImportOptionsModel>(options);
                 // A JSON literal "null" deserializes to null and is rejected the same way as
                 // absent options.
                 if (importOptions == null)

@@ -376,7 +376,7 @@ namespace JalneTec.RalriTia.Interfaces
         /// control row. Used by the fixture-status snapshot so consumers don't have to re-walk
         /// <c>FixtureState</c> to recover which instance a given control row corresponds to.
         /// </summary>
-        IList<(FixtureInstance fixture, FixtureControlData data)> GetAllFixtureControlDataWithInstances();
+        IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances();
 
         /// <summary>Resolve preset entries to a destination fixture state via the shared ref-walk.</summary>
         Task<FixtureState?> ResolveEntriesAsync(List<PresetEntry>? entries);

@@ -12,7 +12,7 @@ public interface IMessageServer
     /// <summary>
     /// Observable stream of server state updates with timestamp and current state.
     /// </summary>
-    IObservable<(string, CurrentServerState)> ServerStateUpdated { get; }
+    IObservable<(string InstanceId, CurrentServerState State)> ServerStateUpdated { get; }
 
     /// <summary>
     /// Forces a backup of settings to the cloud.

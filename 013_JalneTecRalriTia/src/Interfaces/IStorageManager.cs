@@ -846,7 +846,7 @@ public interface IStorageManager {
     /// <summary>
     /// Returns either a cue or an error string. Check both, since either may be null.
     /// </summary>
-    Task<(Cue? cue, string? error)> SaveRecorderCue();
+    Task<(Cue? Cue, string? Filename)> SaveRecorderCue();
     /// <summary>
     /// dmxData maps an int key to raw bytes. Name, external id and channel bounds are optional.
     /// </summary>

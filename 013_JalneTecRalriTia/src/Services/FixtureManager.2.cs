@@ -9,7 +9,6 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Interfaces;
 using static System.Environment;
-using static Common.Utilities;
 
 namespace JalneTec.RalriTia.Services
 {
@@ -563,7 +562,7 @@ namespace JalneTec.RalriTia.Services
             return null;
         }
 
-        public IList<(int FixtureInstanceId, FixtureControlData Data)> GetAllFixtureControlData()
+        public IList<(int fixtureInstanceId, FixtureControlData data)> GetAllFixtureControlData()
         {
             lock (lockObject)
             {
@@ -582,7 +581,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        public IList<(FixtureInstance Fixture, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
+        public IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
         {
             lock (lockObject)
             {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static JalneTec.WelvaLio.Contract.WelvaLioContract;
 
 namespace JalneTec.RalriTia.Services
 {

@@ -16,7 +16,7 @@ namespace JalneTec.RalriTia.Services
         /// then swapped under the lock, and only after that are channel masks and player output
         /// updated.
         /// </summary>
-        public async Task RefreshFixtures()
+        public async Task UpdateFixtures()
         {
             this.log.LogDebug("RefreshFixtures - {0}", this.showManager.ActiveShowId);
             var currentFixtures = await this.storageManager.ListFixtureInstances();

@@ -121,7 +121,7 @@ namespace JalneTec.RalriTia.Services
         public Task<FixtureInstance?> GetFixtureInstance(int fixtureInstanceId) => serverOperations.GetFixtureInstance(fixtureInstanceId);
         public Task<string> CreateBackup(BackupDestinationTypes destinationType) => serverOperations.CreateBackup(destinationType);
         public Task<BackupInfoFiles> CreateBackupStream(BackupDestinationTypes destinationType) => serverOperations.CreateBackupStream(destinationType);
-        public Task<(long size, long total, int files)> EstimateBackup() => serverOperations.EstimateBackup();
+        public Task<(long estimate, long size, int count)> EstimateBackup() => serverOperations.EstimateBackup();
         public Task<string> CreateDatabaseSnapshot(string destinationFolder) => serverOperations.CreateDatabaseSnapshot(destinationFolder);
         public Task<string> CreatePresetBackup(int? presetId) => serverOperations.CreatePresetBackup(presetId);
         public Task<string> CreateCueBackup(int? cueId) => serverOperations.CreateCueBackup(cueId);

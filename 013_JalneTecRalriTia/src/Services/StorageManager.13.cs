@@ -687,7 +687,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         /// <param name="deleteBefore"></param>
         /// <returns>Files and length deleted</returns>
-        public (int Deleted, long Total) DeleteOldDeletedFiles(DateTime deleteBefore)
+        public (int count, long totalSize) DeleteOldDeletedFiles(DateTime deleteBefore)
         {
             log.LogInformation("Delete old deleted files prior to {DeleteBefore:d}", deleteBefore);
 

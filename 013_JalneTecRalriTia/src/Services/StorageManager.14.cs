@@ -275,6 +275,18 @@ namespace JalneTec.RalriTia.Services
             return (slotIds.Select(id => new OutputMonitorCosmosSlot { CosmosId = id }).ToList(), outputsByCosmosId);
         }
 
+        public string? ActivateChannelTester(string connectionId)
+        {
+            // Each activation gets a new token and replaces any earlier tester session, so only
+            // the newest tab owns the tester; the replaced session releases its override.
+            var session = new ChannelTesterSession(new ChannelOverrideTarget(portOperationManager), outputManager.GetOutputData,
+                Guid.NewGuid().ToString("n"), connectionId);
+            Interlocked.Exchange(ref channelTester, session)?.Release();
+            log.LogInformation("Channel tester started");
+
+            return session.Token;
+        }
+
         public void ReleaseChannelTester(string token)
         {
             // The field is read once so the token check and the release act on the same session
@@ -315,7 +327,7 @@ namespace JalneTec.RalriTia.Services
         /// Set Cosmos Ids to levels for the owning tab (NULL = released).
         /// False if the token isn't active.
         /// </summary>
-        public bool SetChannelTesterLevels(string token, IReadOnlyList<(int CosmosId, byte? Value)> levels)
+        public bool SetChannelTesterLevels(string token, IReadOnlyList<(int channel, byte? level)> levels)
         {
             var session = channelTester;
             if (session?.Token != token)
@@ -441,7 +453,7 @@ public MusicModeSavedState SavedMusicModeState => savedMusicModeState;
         /// Add the starter effects and music shows that don't already exist
         /// (matched by code). Nothing existing is modified.
         /// </summary>
-        public async Task<(IList<string> Created, IList<string> Skipped)> CreateStarterMusicShows()
+        public async Task<(IList<string> created, IList<string> skipped)> CreateStarterMusicShows()
         {
             var created = new List<string>();
             var skipped = new List<string>();

@@ -7,6 +7,7 @@ using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using JalneTec.WelvaLio.FileIO;
+using JalneTec.WelvaLio.Process;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
 
@@ -63,6 +64,34 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
         // Edges are derived from a fresh read of mappings and outputs plus this device's own
         // addresses on every call.
         return InputRoutingGraph.BuildEdges(inputMappings, outputs, outputManager.ListOwnAddresses());
+    }
+
+    /// <summary>
+    /// The routing edges that lie on a loop of two or more hops: the slot an edge lands on routes on
+    /// back to the slot it left. A direct out-and-back on one slot is no loop, as in InputMappingValidation.
+    /// </summary>
+    public async Task<IReadOnlyList<InputRoutingGraph.Edge>> GetInputRoutingLoops()
+    {
+        var edges = await BuildInputRoutingEdges();
+        var byFrom = edges.ToLookup(x => x.FromCosmosId);
+
+        bool Reaches(int from, int to)
+        {
+            var seen = new HashSet<int> { from };
+            var pending = new Stack<int>(seen);
+            while (pending.Count > 0)
+            {
+                var current = pending.Pop();
+                if (current == to)
+                    return true;
+                foreach (var next in byFrom[current])
+                    if (seen.Add(next.ToCosmosId))
+                        pending.Push(next.ToCosmosId);
+            }
+            return false;
+        }
+
+        return edges.Where(x => !x.IsDirect && Reaches(x.ToCosmosId, x.FromCosmosId)).ToList();
     }
 
 

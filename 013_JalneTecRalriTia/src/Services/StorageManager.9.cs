@@ -36,7 +36,7 @@ namespace JalneTec.RalriTia.Services
             return liveIds;
         }
 
-        public async Task<(IReadOnlyList<int> Ids, int Changed)> SetFixtureInstancesEnabled(IReadOnlyCollection<int> fixtureInstanceIds, bool enabled)
+        public async Task<(IReadOnlyList<int> updatedIds, int updated)> SetFixtureInstancesEnabled(IReadOnlyCollection<int> fixtureInstanceIds, bool enabled)
         {
             var requested = fixtureInstanceIds.ToHashSet();
             var all = await serverOperations.ListFixtureInstances();

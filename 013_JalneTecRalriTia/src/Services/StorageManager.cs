@@ -407,7 +407,7 @@ namespace JalneTec.RalriTia.Services
             subjectInputTriggerDebugData.OnNext((type, data, DateTime.UtcNow));
         }
 
-        public IObservableWithValue<(TriggerTypes type, object data, DateTime? time)> InputTriggerDebugData => Haukcode.Reactive.Linq.Observable.AsObservableWithValue(subjectInputTriggerDebugData);
+        public IObservableWithValue<(TriggerTypes type, object data, DateTime? localTime)> InputTriggerDebugData => Haukcode.Reactive.Linq.Observable.AsObservableWithValue(subjectInputTriggerDebugData);
 
         public string VncPassword
         {
