@@ -196,10 +196,10 @@ namespace JalneTec.RalriTia.WebModel
         /// becomes "outputrate".
         /// </summary>
         public static SettingModel Create<T, TProp>(string label, T target, Expression<Func<T, TProp>> propExpression, int? minValue = null, int? maxValue = null, int? minLength = null, int? maxLength = null, IEnumerable<InputOptionModel<string>>? options = null,
-            string? tooltip = null, Action modified = null, string? linkUrl = null, string? linkText = null)
+            string? help = null, Action onChange = null, string? linkUrl = null, string? linkText = null)
         {
             var labelForPrefs = label.Replace(" ", "").ToLower();
-            return Create(labelForPrefs, label, target, propExpression, minValue, maxValue, minLength, maxLength, options, tooltip, modified, linkUrl, linkText);
+            return Create(labelForPrefs, label, target, propExpression, minValue, maxValue, minLength, maxLength, options, help, onChange, linkUrl, linkText);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace JalneTec.RalriTia.WebModel
         /// throws NotImplementedException.
         /// </summary>
         public static SettingModel Create<T, TProp>(string key, string label, T target, Expression<Func<T, TProp>> propExpression, int? minValue = null, int? maxValue = null, int? minLength = null, int? maxLength = null, IEnumerable<InputOptionModel<string>>? options = null,
-            string? tooltip = null, Action modified = null, string? linkUrl = null, string? linkText = null)
+            string? help = null, Action onChange = null, string? linkUrl = null, string? linkText = null)
         {
             var sm = new SettingModel
             {
@@ -217,8 +217,8 @@ namespace JalneTec.RalriTia.WebModel
                 MaxValue = maxValue,
                 MinLength = minLength,
                 MaxLength = maxLength,
-                modified = modified,
-                Tooltip = tooltip,
+                modified = onChange,
+                Tooltip = help,
                 LinkUrl = linkUrl,
                 LinkText = linkText
             };

@@ -1,4 +1,5 @@
 using System;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

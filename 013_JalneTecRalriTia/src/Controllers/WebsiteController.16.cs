@@ -1,4 +1,5 @@
 using System;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.BusinessObject;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Authorization;
 using JalneTec.RalriTia.Extensions;

@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.BusinessLogic;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.WebModel;
 using Microsoft.AspNetCore.Authorization;

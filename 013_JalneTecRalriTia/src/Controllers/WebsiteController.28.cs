@@ -1,3 +1,4 @@
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 using System;
+using Transform = JalneTec.RalriTia.WebModel.Transform;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

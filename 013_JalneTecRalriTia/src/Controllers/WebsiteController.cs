@@ -1,4 +1,5 @@
 using System;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using System.IO;
 using System.Globalization;
 using System.Linq;

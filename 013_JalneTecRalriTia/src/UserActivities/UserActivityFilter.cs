@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.BusinessObject;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Services;
 using JalneTec.RalriTia.WebModel;
