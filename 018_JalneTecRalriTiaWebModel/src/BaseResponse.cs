@@ -158,6 +158,14 @@ namespace JalneTec.RalriTia.WebModel
   /// </summary>
   public class SaveResponse<T> : BaseResponse
   {
+    /// <summary>
+    /// Starts with an empty warning list, so a response can be built with Warnings = { ... }.
+    /// </summary>
+    public SaveResponse()
+    {
+      Warnings = new List<string>();
+    }
+
     public SaveResponse(T id, string code = null, string createdLastModifiedText = null)
     {
       Id = id;

@@ -99,7 +99,7 @@ namespace JalneTec.RalriTia.Controllers
         [RequiresPermission(UserPermissions.EditOutput)]
         public async Task<ActionResult<CreateOutputFromDeviceResponse>> CreateOutputFromDevice([FromBody] CreateOutputFromDeviceModel model)
         {
-            User user = await ValidateUser(emptyUserIsValid: false);
+            User user = await ValidateUser(guestIsOk: false);
             // This repeats the permission check on the user resolved here, on top of the
             // attribute.
             if (!user.HasPermission(UserPermissions.EditOutput))
@@ -336,7 +336,7 @@ namespace JalneTec.RalriTia.Controllers
         [NoUserActivity]
         public async Task<IActionResult> CreatePanelSignInHandOver()
         {
-            User user = await ValidateUser(emptyUserIsValid: false);
+            User user = await ValidateUser(guestIsOk: false);
             // The session is built from this caller's identity and local-only flag. The code
             // stands in for that session until the HTTPS listener redeems it.
             string code = PanelSignInHandOvers.Issue(CreateSession(user, LocalSession.IsLocalOnly(User)));

@@ -1,4 +1,5 @@
 using Common;
+using Consts = JalneTec.RalriTia.Common.Consts;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Common;
 using JalneTec.RalriTia.Extensions;

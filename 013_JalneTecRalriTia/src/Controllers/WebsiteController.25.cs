@@ -467,7 +467,7 @@ namespace JalneTec.RalriTia.Controllers
                 $"{configManager!.DeviceName} / {ApplicationPaths.MachineName} on {ioManager!.HardwareModel}"));
             list.Add(new ListItem("HARDWAREID", "Hardware ID", configManager!.CurrentHardwareId));
             list.Add(new ListItem("APPVERSION", "App Version",
-                configManager!.GetCurrentVersion(withFriendlyName: true, culture: configManager!.CurrentHostConfig.CultureInfo)));
+                configManager!.GetCurrentVersion(includeReleaseDate: true, cultureInfo: configManager!.CurrentHostConfig.CultureInfo)));
             if (PlatformEnvironment.Current.Deployment == DeploymentEnvironment.Snap)
             {
                 // Snap installs are kept up to date by the Snap Store.

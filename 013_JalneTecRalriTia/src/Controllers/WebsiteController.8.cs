@@ -311,9 +311,7 @@ public partial class WebsiteController
         if (Enum.TryParse<EffectGenerator.GeneratorType>(model.Generator, true, out var variant))
         {
             var generator = fixtureManager.CreateEffectGenerator(variant, model.Parameters, model.Colors, model.PaletteCode);
-            // clearSingleShot is false here and in every other effect call in this controller, so
-            // no call made from this controller clears single-shot effects.
-            fixtureManager.SetGlobalEffect(generator, model.EffectId, clearSingleShot: false);
+            fixtureManager.SetGlobalEffect(generator, model.EffectId);
         }
 
         return new EmptyResponse();
@@ -332,12 +330,12 @@ public partial class WebsiteController
             // The null-forgiving operator only silences the compiler. An unknown effectId still
             // reaches CreateEffectGenerator with whatever GetEffect returned.
             var generator = fixtureManager.CreateEffectGenerator(storedEffect!);
-            fixtureManager.SetGlobalEffect(generator, effectId.Value, clearSingleShot: false);
+            fixtureManager.SetGlobalEffect(generator, effectId.Value);
         }
         else
         {
             // Passing a null generator with id 0 stops the global effect.
-            fixtureManager.SetGlobalEffect(null, 0, clearSingleShot: false);
+            fixtureManager.SetGlobalEffect(null, 0);
         }
 
         return new EmptyResponse();
@@ -369,7 +367,7 @@ public partial class WebsiteController
         if (Enum.TryParse<EffectGenerator.GeneratorType>(model.Generator, true, out var variant))
         {
             var generator = fixtureManager.CreateEffectGenerator(variant, model.Parameters, model.Colors, model.PaletteCode);
-            fixtureManager.SetZoneEffect(zoneId, generator, model.EffectId, clearSingleShot: false);
+            fixtureManager.SetZoneEffect(zoneId, generator, model.EffectId);
         }
 
         return new EmptyResponse();
@@ -388,12 +386,12 @@ public partial class WebsiteController
             // As with the global endpoint, a missing stored effect is passed on to
             // CreateEffectGenerator without being checked.
             var generator = fixtureManager.CreateEffectGenerator(storedEffect!);
-            fixtureManager.SetZoneEffect(zoneId, generator, effectId.Value, clearSingleShot: false);
+            fixtureManager.SetZoneEffect(zoneId, generator, effectId.Value);
         }
         else
         {
             // A null generator with id 0 stops the effect for this zone only.
-            fixtureManager.SetZoneEffect(zoneId, null, 0, clearSingleShot: false);
+            fixtureManager.SetZoneEffect(zoneId, null, 0);
         }
 
         return new EmptyResponse();
@@ -433,12 +431,12 @@ public partial class WebsiteController
                 // Reuse the running generator if there is one, otherwise build a new one
                 var generator = fixtureManager.GetRunningEffectGenerator(storedEffect.EffectId) ?? fixtureManager.CreateEffectGenerator(storedEffect);
                 // Fixtures are addressed by the instance's Code, not by its numeric id.
-                fixtureManager.SetFixtureEffect(new Haukcode.dmxLib.FixtureIdentifier<string>(instance.Code), generator, storedEffect.EffectId, clearSingleShot: false);
+                fixtureManager.SetFixtureEffect(new[] { instance.Code }, generator, storedEffect.EffectId);
             }
         }
         else
         {
-            fixtureManager.SetFixtureEffect(new Haukcode.dmxLib.FixtureIdentifier<string>(instance.Code), null, 0, clearSingleShot: false);
+            fixtureManager.SetFixtureEffect(new[] { instance.Code }, null, 0);
         }
 
         return new EmptyResponse();

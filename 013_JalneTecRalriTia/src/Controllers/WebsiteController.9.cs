@@ -272,8 +272,8 @@ namespace JalneTec.RalriTia.Controllers
                     x.Instance.Code,
                     x.Instance.Name,
                     x.Instance.Enabled,
-                    x.Model.Personality.CanBeDimmed,
-                    x.Model.Personality.HasColor)),
+                    x.Data.Personality.CanBeDimmed,
+                    x.Data.Personality.HasColor)),
                 await storageManager.ListControlValues(),
                 await storageManager.ListZones(),
                 await playbackFaderController.GetTargetsAsync());

@@ -210,7 +210,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
     /// connected and the remote's name. Null when the surface isn't active or
     /// has no RTP-MIDI session.
     /// </summary>
-    public (bool, string)? GetRtpMidiStatus(int controlSurfaceId)
+    public (bool Connected, string RemoteName)? GetRtpMidiStatus(int controlSurfaceId)
     {
         // The surface table is shared with rescans and session callbacks, so it is read under the
         // lock.
