@@ -10,14 +10,8 @@ using JalneTec.RalriTia.Authorization;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Common;
-using JalneTec.RalriTia.Controllers.Base;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
-using RalriTia;
-using BusinessLogic.Logging;
-using DataAccess.RepositoriesImplementation;
-using JalneTec.RalriTia.Helpers.ControlSurface;
-using JalneTec.RalriTia.Models.FixtureFile;
 using Haukcode.Network;
 using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.UserActivities;
@@ -32,7 +26,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
-using UsefulDotNet;
 
 namespace JalneTec.RalriTia.Controllers
 {
