@@ -64,42 +64,75 @@ public class OutputPipelineTests : IDisposable
             ? (p[14] | (p[15] << 8), p[18..])
             : null;
 
+    private sealed class Rig : IDisposable
+    {
+        public readonly OutputManager OutputManager = new(NullLogger<OutputManager>.Instance);
+        public readonly AcnStream Acn;
+        public readonly ArtNetStream ArtNet;
+        public readonly PortOperationManager PortOperationManager;
+        private readonly HighAccuracyTimer outputTimer = new("OUTPUT", Milliseconds.FromMS(25));
+        private readonly HighAccuracyTimer scheduleTimer = new("SCHEDULE", Milliseconds.FromMS(25));
+
+        public Rig(int acnPort, int artNetPort)
+        {
+            var loggerFactory = NullLoggerFactory.Instance;
+            Acn = new AcnStream(loggerFactory, Guid.NewGuid(), "pipeline test", IPAddress.Loopback, 100, new byte[6], 1, acnPort);
+            ArtNet = new ArtNetStream(loggerFactory, IPAddress.Loopback, IPAddress.Parse("255.0.0.0"), "test", "pipeline test", new byte[6], 1, artNetPort);
+            OutputManager.SetOutput(Acn);
+            OutputManager.SetOutput(ArtNet);
+            // Cosmos 1 goes out as sACN universe 7 and as Art-Net universe 3 (Port-Address 2).
+            Assert.True(OutputManager.AddMapping(1, StreamPortTypes.sACN, Acn.PortId, Acn.DeviceId, IPAddress.Loopback, 7, 0, null, 0, "127.0.0.1"));
+            Assert.True(OutputManager.AddMapping(1, StreamPortTypes.ArtNet, ArtNet.PortId, ArtNet.DeviceId, IPAddress.Loopback, 3, 0, null, 0, "127.0.0.1"));
+            PortOperationManager = new PortOperationManager(loggerFactory, OutputManager, new NullAudioManager(loggerFactory),
+                [outputTimer, scheduleTimer], new MasterClock());
+        }
+
+        public void Dispose()
+        {
+            PortOperationManager.Dispose();
+            OutputManager.DisposeAllOutputs();
+            outputTimer.Dispose();
+            scheduleTimer.Dispose();
+        }
+    }
+
     [Fact]
     public async Task PlayedCuesAreMergedAndSentAsSacnAndArtNet()
     {
-        var loggerFactory = NullLoggerFactory.Instance;
         using var acnListener = Listen(AcnPort);
         using var artNetListener = Listen(ArtNetPort);
+        using var rig = new Rig(AcnPort, ArtNetPort);
 
-        var outputManager = new OutputManager(NullLogger<OutputManager>.Instance);
-        var acn = new AcnStream(loggerFactory, Guid.NewGuid(), "pipeline test", IPAddress.Loopback, 100, new byte[6], 1, AcnPort);
-        var artNet = new ArtNetStream(loggerFactory, IPAddress.Loopback, IPAddress.Parse("255.0.0.0"), "test", "pipeline test", new byte[6], 1, ArtNetPort);
-        outputManager.SetOutput(acn);
-        outputManager.SetOutput(artNet);
-        // Cosmos 1 goes out as sACN universe 7 and as Art-Net universe 3 (Port-Address 2).
-        Assert.True(outputManager.AddMapping(1, StreamPortTypes.sACN, acn.PortId, acn.DeviceId, IPAddress.Loopback, 7, 0, null, 0, "127.0.0.1"));
-        Assert.True(outputManager.AddMapping(1, StreamPortTypes.ArtNet, artNet.PortId, artNet.DeviceId, IPAddress.Loopback, 3, 0, null, 0, "127.0.0.1"));
+        // Two cues on one universe merge at equal priority (additively by default), and the
+        // channel override takes its channel over on top of both.
+        await rig.PortOperationManager.PlayCue(WriteCue("a.json", [10, 20, 30, 0]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
+        await rig.PortOperationManager.PlayCue(WriteCue("b.json", [5, 50, 0, 0]), null, null, 1, 2, "B", "cue b", CueTypes.DmxSnapshot, false, 1.0);
+        rig.PortOperationManager.SetChannelOverride("test", 1, 3, 99);
 
-        using var outputTimer = new HighAccuracyTimer("OUTPUT", Milliseconds.FromMS(25));
-        using var scheduleTimer = new HighAccuracyTimer("SCHEDULE", Milliseconds.FromMS(25));
-        var portOperationManager = new PortOperationManager(loggerFactory, outputManager, new NullAudioManager(loggerFactory),
-            [outputTimer, scheduleTimer], new MasterClock());
-        try
+        byte[] expected = [15, 70, 99, 0];
+        Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, expected));
+        Assert.Equal(2, await ReceiveUniverse(artNetListener, ParseArtNet, expected));
+    }
+
+    [Fact]
+    public async Task CapturedCuePlaysItsFramesOut()
+    {
+        var capture = Path.Combine(folder, "capture.pcap");
+        using (var writer = new JalneTec.WelvaLio.FileIO.PCapAcnFileWriter(capture, Guid.NewGuid(), "recorder"))
         {
-            // Two cues on one universe merge at equal priority (additively by default), and the
-            // channel override takes its channel over on top of both.
-            await portOperationManager.PlayCue(WriteCue("a.json", [10, 20, 30, 0]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
-            await portOperationManager.PlayCue(WriteCue("b.json", [5, 50, 0, 0]), null, null, 1, 2, "B", "cue b", CueTypes.DmxSnapshot, false, 1.0);
-            portOperationManager.SetChannelOverride("test", 1, 3, 99);
+            for (var i = 0; i < 20; i++)
+            {
+                writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, [(byte)(i * 10), 7], 1));
+                writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
+            }
+        }
+        using var acnListener = Listen(AcnPort + 10);
+        using var artNetListener = Listen(ArtNetPort + 10);
+        using var rig = new Rig(AcnPort + 10, ArtNetPort + 10);
 
-            byte[] expected = [15, 70, 99, 0];
-            Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, expected));
-            Assert.Equal(2, await ReceiveUniverse(artNetListener, ParseArtNet, expected));
-        }
-        finally
-        {
-            portOperationManager.Dispose();
-            outputManager.DisposeAllOutputs();
-        }
+        await rig.PortOperationManager.PlayCue(capture, Milliseconds.FromMS(25), null, 1, 3, "C", "capture", CueTypes.Capture, false, 1.0);
+
+        // The last frame of the capture, once the cue has played through to it.
+        Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [190, 7]));
     }
 }
