@@ -135,4 +135,23 @@ public class OutputPipelineTests : IDisposable
         // The last frame of the capture, once the cue has played through to it.
         Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [190, 7]));
     }
+
+    [Fact]
+    public async Task ReceivedSacnIsRoutedToArtNet()
+    {
+        using var artNetListener = Listen(ArtNetPort + 20);
+        using var rig = new Rig(AcnPort + 20, ArtNetPort + 20);
+        rig.OutputManager.SetInputUniverses(new Dictionary<StreamPortTypes, IReadOnlyCollection<int>> { [StreamPortTypes.sACN] = [4] });
+        rig.PortOperationManager.StartRouting(new Dictionary<StreamPortTypes, IDictionary<int, int>> { [StreamPortTypes.sACN] = new Dictionary<int, int> { [4] = 1 } });
+
+        // A console sends universe 4; it plays on cosmos 1, which goes out as Art-Net universe 3.
+        using var console = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        var receive = ReceiveUniverse(artNetListener, ParseArtNet, [42, 43]);
+        for (byte i = 1; !receive.IsCompleted && i < 200; i++)
+        {
+            await console.SendAsync(RecordTests.AcnPacket(4, i, [42, 43]), new IPEndPoint(IPAddress.Loopback, AcnPort + 20));
+            await Task.Delay(25);
+        }
+        Assert.Equal(2, await receive);
+    }
 }

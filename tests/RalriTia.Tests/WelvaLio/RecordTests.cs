@@ -18,7 +18,7 @@ public class RecordTests : IDisposable
     public void Dispose() => Directory.Delete(folder, true);
 
     /// <summary>An E1.31 data packet as a console sends it.</summary>
-    private static byte[] AcnPacket(ushort universe, byte sequence, byte[] slots)
+    internal static byte[] AcnPacket(ushort universe, byte sequence, byte[] slots)
     {
         var p = new byte[126 + slots.Length];
         BinaryPrimitives.WriteUInt16BigEndian(p, 0x0010);
