@@ -154,4 +154,28 @@ public class OutputPipelineTests : IDisposable
         }
         Assert.Equal(2, await receive);
     }
+
+    [Fact]
+    public async Task TimelinePlaysItsCueAndRunsItsPreset()
+    {
+        using var acnListener = Listen(AcnPort + 30);
+        using var artNetListener = Listen(ArtNetPort + 30);
+        using var rig = new Rig(AcnPort + 30, ArtNetPort + 30);
+        var cue = WriteCue("snapshot.json", [77, 88]);
+        var presetStarted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        var timeline = new Timeline(9, "show", "SHOW") { DurationMS = Milliseconds.FromMS(5000) };
+        timeline.AddEvent(0, new TimelineEventSnapshotCue("look", async () =>
+            (StaticPlayer)await rig.PortOperationManager.LoadPlayer(cue, null, null, 5, CueTypes.DmxSnapshot)));
+        timeline.AddEvent(100, new TimelineEventPreset("preset", () =>
+        {
+            presetStarted.TrySetResult(true);
+            return Task.CompletedTask;
+        }, _ => { }), track: 1);
+
+        Assert.NotNull(await rig.PortOperationManager.PlayTimeline(9, "SHOW", "show", timeline, 1));
+
+        Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [77, 88]));
+        Assert.True(await presetStarted.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
 }
