@@ -85,6 +85,8 @@ namespace JalneTec.RalriTia.BusinessLogic
         public void RefreshScheduler(IEnumerable<Schedule> schedules)
         {
             this.schedules = schedules.ToDictionary(x => x.ScheduleId);
+            foreach (var schedule in this.schedules.Values)
+                schedule.SunTimeProvider = sunTimeProvider;
         }
 
         public async Task StopAllRunningSchedules()
