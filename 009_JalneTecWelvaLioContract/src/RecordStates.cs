@@ -19,6 +19,12 @@ namespace JalneTec.WelvaLio.Contract
 
         Saving,
         
-        TriggerFinished
+        TriggerFinished,
+        Off,
+        EnterReady,
+        PreviewReady,
+        PreviewActive,
+        RecordingFinished,
+        ConvertingRecording
     }
 }

@@ -264,7 +264,7 @@ public class StreamStager : IStreamStager, IDisposable
             var startAtString = startTimestampMS.HasValue ? startTimestampMS.Value + (masterClockOffset ?? lastUsedMasterClockMS ?? default) + localClockOffset : (Milliseconds?)null;
 
             var start = startAtString?.ToString("N0") ?? "ASAP";
-            var fader = new Fader(key, duration, startAtString, action, startValue, endValue, preAction, postAction);
+            var fader = new Fader(key, duration, startAtString, [new FaderData(startValue, endValue, action)], preAction, postAction);
             faders.Add(fader.FadeId, fader);
             log.LogDebug("Adding fade {FadeId} with key {FadeKey}, start at {StartTimestampMS} (cur {TimestampMS}), duration {FadeDuration} ({StartValue:P0} - {EndValue:P0})", fader.FadeId, fader.FadeKey, start, lastUsedMasterClockMS, duration, startValue, endValue);
 
@@ -303,7 +303,7 @@ public class StreamStager : IStreamStager, IDisposable
         {
             InternalCancelFader(key);
 
-            var linkedFader = new LinkedFader(key, action, startValue, endValue, preAction, postAction);
+            var linkedFader = new LinkedFader(key, [new FaderData(startValue, endValue, action)], preAction, postAction);
             parentFader.AddLinkedFader(linkedFader);
             linkedFaders.Add(linkedFader.FadeId, linkedFader);
 
@@ -411,13 +411,13 @@ public class StreamStager : IStreamStager, IDisposable
         return newData;
     }
 
-    public void StageData(Milliseconds timestampMS, int cosmosId, IMemoryOwner<byte>? dmxData, FrameDataOperations operation, DmxDebugData? debugData, SyncModes syncMode = SyncModes.Optional, byte? priority = null, int loopCount = 0, int? zoneId = null, byte? mergePriority = null, bool[]? channelMask = null)
+    public void StageData(Milliseconds timestampMS, int cosmosId, IMemoryOwner<byte>? dmxData, FrameDataOperations operation, DmxDebugData? debugData, SyncModes syncMode = SyncModes.Timestamp, byte? priority = null, int loopCount = 0, int? zoneId = null, byte? mergePriority = null, bool[]? channelMask = null)
     {
         lock (lockObject)
         {
             switch (syncMode)
             {
-                case SyncModes.ForceUnsynced:
+                case SyncModes.RepeatUniverseId:
                     // Staging a universe a second time in ForceUnsynced mode closes the current
                     // frame first, so no data is overwritten within a frame.
                     if (stageData.ContainsKey(cosmosId))
@@ -425,7 +425,7 @@ public class StreamStager : IStreamStager, IDisposable
                         QueueStagedData();
                     }
                     break;
-                case SyncModes.Optional:
+                case SyncModes.Timestamp:
                     if (stageTimestampMS != Milliseconds.Invalid)
                     {
                         // In Optional mode, a timestamp more than a third of a period away from
@@ -1179,7 +1179,7 @@ public class StreamStager : IStreamStager, IDisposable
                 var (faderStarted, completedFader) = fader.Process(timestampMS, isLastFrame);
                 if (faderStarted)
                 {
-                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeStarted, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
+                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeStart, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
                 }
 
                 if (fader.HasStarted && fader.HasPendingPreAction)
@@ -1197,7 +1197,7 @@ public class StreamStager : IStreamStager, IDisposable
 
                     fader.Completed = true;
                     log.LogDebug("Completed fade {FadeId} - {FadeKey}", fader.FadeId, fader.FadeKey);
-                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeCompleted, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
+                    TriggerDataOperator(timestampMS, TriggerDataOperations.FadeEnd, new FadeData { Id = fader.FadeId, Key = fader.FadeKey });
                 }
             }
 
