@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.Logging;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 
 namespace JalneTec.RalriTia.Authorization;
 
@@ -304,7 +305,7 @@ public sealed class PermissionAuthorizationFilter : IAsyncAuthorizationFilter
             return;
         }
 
-        var evt = UserActivityFilter.Create(context.HttpContext, naming.Value.Activity, naming.Value.Operation, ActivityOutcomes.Denied);
+        var evt = UserActivityFilter.Create(context.HttpContext, naming.Value.entity, naming.Value.verb, ActivityOutcomes.Denied);
         // When a user was resolved, their name replaces the one taken from the request.
         activityLog.Write(evt with
         {

@@ -66,8 +66,8 @@ namespace JalneTec.RalriTia.Controllers
 
                 var colorZoneIds = HttpContext.RequestServices.GetRequiredService<IFixtureControlSource>()
                     .GetAllFixtureControlDataWithInstances()
-                    .Where(x => x.fixtureInstance.Enabled && x.fixtureInstance.ZoneId.HasValue && x.data?.Personality?.HasColor == true)
-                    .Select(x => x.fixtureInstance.ZoneId.Value)
+                    .Where(x => x.Instance.Enabled && x.Instance.ZoneId.HasValue && x.Data?.Personality?.HasColor == true)
+                    .Select(x => x.Instance.ZoneId.Value)
                     .ToHashSet();
 
                 // The lowest-id zone with an enabled colour fixture is preferred; otherwise the

@@ -10,6 +10,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// </summary>
 public interface IAudioTriggerManager
 {
+    IObservable<AudioTriggerEvent> Triggers { get; }
     IObservable<AudioAnalysisFrame> Frames { get; }
     IObservable<bool> RecordDevicesChanged { get; }
 

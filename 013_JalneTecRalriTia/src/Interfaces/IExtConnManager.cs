@@ -17,6 +17,8 @@ public interface IExtConnManager
     /// <summary>Runs an output event; returns the text of the outcome.</summary>
     Task<string> ActivateOutputEvent(OutputEvent outputEvent, OutputEventOperation operation = OutputEventOperation.FireAndForget);
     (bool triggered, object data, DateTime? lastTriggered) GetInputTriggerState(int inputTriggerId);
+    /// <summary>Fires the enabled Plugin-type input trigger with that code; false when none exists.</summary>
+    Task<bool> FirePluginTrigger(string pluginCode, string triggerCode);
     IList<InputTriggerLiveState> GetInputTriggerStates();
     bool GetDigitalOutputLevel(int port, int? satelliteUnitApiId = null);
     bool GetDmxChannelLevel(int outputEventId);

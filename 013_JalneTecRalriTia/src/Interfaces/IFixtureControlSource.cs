@@ -7,6 +7,6 @@ namespace JalneTec.RalriTia.Interfaces;
 /// </summary>
 public interface IFixtureControlSource
 {
-    IList<(FixtureInstance FixtureInstance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances();
+    IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances();
     FixtureControlData? GetFixtureControlData(int fixtureInstanceId);
 }

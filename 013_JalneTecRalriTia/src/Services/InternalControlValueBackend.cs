@@ -17,7 +17,7 @@ public class InternalControlValueBackend : IExtCtrlManager
     private readonly object lockObject = new();
     private readonly Subject<(string Key, ExtCtrlControlData Value)> controlDataUpdated = new();
 
-    public IObservable<(string Key, ExtCtrlControlData Value)> ControlDataUpdated => controlDataUpdated.AsObservable();
+    public IObservable<(string ControlId, ExtCtrlControlData Data)> ControlDataUpdated => controlDataUpdated.AsObservable();
 
     public string FalseValue => "0";
 

@@ -53,7 +53,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
 
         public IObservable<Unit> Changed => changed.AsObservable();
 
-        public IList<(FixtureInstance instance, FixtureControlData data)> GetAllFixtureControlDataWithInstances()
+        public IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
         {
             lock (lockObject)
             {

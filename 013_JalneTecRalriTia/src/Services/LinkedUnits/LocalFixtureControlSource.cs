@@ -20,7 +20,7 @@ public sealed class LocalFixtureControlSource : IFixtureControlSource
         this.fixtureManager = fixtureManager;
     }
 
-    public IList<(FixtureInstance FixtureInstance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
+    public IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
     {
         return fixtureManager.GetAllFixtureControlDataWithInstances();
     }
