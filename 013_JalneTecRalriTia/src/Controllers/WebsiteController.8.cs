@@ -6,7 +6,6 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.UserActivities;
 using JalneTec.RalriTia.WebModel;
 
-using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
