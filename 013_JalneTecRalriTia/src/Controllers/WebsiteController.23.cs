@@ -99,7 +99,7 @@ namespace JalneTec.RalriTia.Controllers
         /// Pass refresh=true to re-scan.
         /// </summary>
         [HttpGet("/api/[controller]/linkedunits/discover")]
-        [RequiresPermission(UserPermissions.EditScript)]
+        [RequiresPermission(UserPermissions.EditLinkedUnits)]
         [NoUserActivity]
         public async Task<ListResponse> DiscoverMainUnits(bool refresh = false)
         {
