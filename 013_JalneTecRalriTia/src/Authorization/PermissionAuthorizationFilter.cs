@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.Logging;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 
 namespace JalneTec.RalriTia.Authorization;
 
@@ -55,6 +56,16 @@ public sealed class PermissionAuthorizationFilter : IAsyncAuthorizationFilter
             // The satellite restriction is checked before anonymous access, so even
             // [AllowAnonymous] endpoints outside the device set are refused on a satellite.
             context.Result = new ObjectResult(new ErrorResponse(new NotSupportedException(SatelliteUnitApi.RefusedText(configManager.MainUnitWebUrl))));
+            return;
+        }
+
+        // A licensed feature is served only while the unit's licence includes it; anonymous
+        // actions are no exception, and without a config manager to ask the action is refused.
+        var license = action.MethodInfo.GetCustomAttribute<RequiresLicenseAttribute>() ?? action.ControllerTypeInfo.GetCustomAttribute<RequiresLicenseAttribute>();
+        if (license != null && (configManager == null || !configManager.IsLicensed(license.Feature)))
+        {
+            log.LogDebug("{Controller}.{Action} refused: the licence does not include {Feature}", action.ControllerName, action.ActionName, license.Feature);
+            context.Result = new ObjectResult(new ErrorResponse(new LicenseNotIncludedException()));
             return;
         }
 
@@ -294,7 +305,7 @@ public sealed class PermissionAuthorizationFilter : IAsyncAuthorizationFilter
             return;
         }
 
-        var evt = UserActivityFilter.Create(context.HttpContext, naming.Value.Activity, naming.Value.Operation, ActivityOutcomes.Denied);
+        var evt = UserActivityFilter.Create(context.HttpContext, naming.Value.entity, naming.Value.verb, ActivityOutcomes.Denied);
         // When a user was resolved, their name replaces the one taken from the request.
         activityLog.Write(evt with
         {
