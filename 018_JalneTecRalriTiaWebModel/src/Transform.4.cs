@@ -16,7 +16,7 @@ namespace JalneTec.RalriTia.WebModel
     {
         #region Transformation Methods
 
-        public static MonitoredDeviceModel MonitoredDeviceToWeb(MonitoredDeviceInfo source, MonitoredDeviceModel target = null)
+        public static MonitoredDeviceModel MonitoredDeviceToWeb(this MonitoredDeviceInfo source, MonitoredDeviceModel target = null)
         {
             if (target == null)
             {
@@ -431,7 +431,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static PeripheralDeviceModel PeripheralDeviceToWeb(PeripheralDevice source)
+        public static PeripheralDeviceModel PeripheralDeviceToWeb(this PeripheralDevice source)
         {
             PeripheralDeviceModel target = new PeripheralDeviceModel();
 

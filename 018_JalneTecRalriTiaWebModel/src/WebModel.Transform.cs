@@ -444,7 +444,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static SearchEffectModel SearchEffectToWeb(Effect source, SearchEffectModel target = null)
+        public static SearchEffectModel SearchEffectToWeb(this Effect source, SearchEffectModel target = null)
         {
             if (target == null) target = new SearchEffectModel();
 
@@ -568,7 +568,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static SearchRoleModel SearchRoleToWeb(Role source, SearchRoleModel target = null)
+        public static SearchRoleModel SearchRoleToWeb(this Role source, SearchRoleModel target = null)
         {
             if (target == null) target = new SearchRoleModel();
 
@@ -624,7 +624,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static SearchTimelineModel SearchTimelineToWeb(Timeline source, SearchTimelineModel target = null)
+        public static SearchTimelineModel SearchTimelineToWeb(this Timeline source, SearchTimelineModel target = null)
         {
             if (target == null) target = new SearchTimelineModel();
 
@@ -638,7 +638,7 @@ namespace JalneTec.RalriTia.WebModel
             return target;
         }
 
-        public static SearchUserModel SearchUserToWeb(User source, SearchUserModel target = null)
+        public static SearchUserModel SearchUserToWeb(this User source, SearchUserModel target = null)
         {
             if (target == null) target = new SearchUserModel();
 

@@ -88,7 +88,7 @@ namespace JalneTec.RalriTia.Controllers
             List<PortTypeModel> result = outputManager.ListPortTypes().Where(x => !SigNetFeature.IsHiddenFromConfiguration(x.Key, configManager.CurrentHostConfig)).Select(x => new PortTypeModel
             {
                 MaxUniverseCount = 1000,
-                MaxUniverseId = x.Key.GetMaxUniverseId(),
+                MaxUniverseId = StreamPortOutput.GetMaxUniverseId(x.Key),
                 OutputType = x.Key.ToString().ToUpper(),
                 SupportsUniverseId = outputManager.SupportsUniverseId(x.Key).GetValueOrDefault()
             }).ToList();
@@ -202,7 +202,7 @@ namespace JalneTec.RalriTia.Controllers
         {
             // Anonymous callers are let through here. Visibility is then decided by the panel
             // itself through IsVisibleTo.
-            User user = await ValidateUser(emptyUserIsValid: true);
+            User user = await ValidateUser(guestIsOk: true);
             // An empty code or a code that fails validation is never looked up in storage.
             Panel? panel = string.IsNullOrEmpty(code) || !PanelDocumentValidator.IsValidCode(code)
                 ? null

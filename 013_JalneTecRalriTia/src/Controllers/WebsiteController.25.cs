@@ -339,7 +339,7 @@ namespace JalneTec.RalriTia.Controllers
                 try
                 {
                     hasCustomMenu = await storageManager!.HasAnyCustomMenus();
-                    var presets = await storageManager!.ListPresets(false, null, excludeCueOnly: false);
+                    var presets = await storageManager!.ListPresets(false, null);
                     hasAmbientPresets = presets.Any(x => x.IsAmbient);
                     hasFavorites = await storageManager!.HasAnyFavorites();
                     var controlSurfaces = await storageManager!.ListControlSurfaces();

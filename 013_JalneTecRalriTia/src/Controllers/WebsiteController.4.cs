@@ -115,10 +115,10 @@ namespace JalneTec.RalriTia.Controllers
 			// Saving loads the existing record and overwrites it from the model, so IsSaved is set
 			// to true here after the transform, in case the model carries a different value.
 			var controlValue = await storageManager.GetControlValue(id);
-			WebModel.Transform.ControlValue(model, controlValue, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+			WebModel.Transform.ControlValue(model, controlValue);
 			controlValue.IsSaved = true;
 			var retVal = await storageManager.SaveControlValue(controlValue);
-			return new WebModel.SaveResponse<int>(retVal, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+			return new WebModel.SaveResponse(retVal, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
 		}
 
 		[HttpDelete("/api/[controller]/controlvalue/{id}")]
@@ -326,7 +326,7 @@ namespace JalneTec.RalriTia.Controllers
 			var cue = await storageManager.GetCue(id);
 			WebModel.Transform.Cue(model, cue);
 			var newCueId = await storageManager.SaveCue(cue);
-			return new WebModel.SaveResponse<int>(newCueId, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+			return new WebModel.SaveResponse(newCueId, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
 		}
 
 		/// <summary>
@@ -341,7 +341,7 @@ namespace JalneTec.RalriTia.Controllers
 			if (!user.HasPermission(UserPermissions.EditCue))
 				throw new UnauthorizedAccessException();
 			var newCueId = await storageManager.CloneCue(id);
-			return new WebModel.SaveResponse<int>(newCueId, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+			return new WebModel.SaveResponse(newCueId, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
 		}
 
 		/// <summary>
@@ -388,7 +388,7 @@ namespace JalneTec.RalriTia.Controllers
 			// false and the cue is started at posMS instead. posMS comes from the query string,
 			// not the route.
 			var jumpData = portOperationManager.JumpToPosition(PlayingDataTypes.Cue, id, new Milliseconds(posMS));
-			if (jumpData.result == false) //MPA-353
+			if (jumpData.success == false) //MPA-353
 				await storageManager.PlayCue(id, null, null, null, 0, false, new Milliseconds(posMS), null);
 			// Playback state changed outside storage, so web clients are told to refresh after
 			// every transport command.

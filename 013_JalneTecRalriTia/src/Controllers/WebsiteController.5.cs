@@ -259,7 +259,7 @@ namespace JalneTec.RalriTia.Controllers
 				.ToList();
 
 			var webCustomMenus = data
-				.Select(x => Transform.CustomMenuToWeb(x, existing: null))
+				.Select(x => Transform.CustomMenuToWeb(x, target: null))
 				.ToList();
 
 			// The three passes below each walk the full item tree, sub-menus included, and each

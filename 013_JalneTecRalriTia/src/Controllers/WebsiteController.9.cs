@@ -61,7 +61,7 @@ namespace JalneTec.RalriTia.Controllers
 
             // Effects that affect more than intensity emit an R,G,B triple per frame instead of
             // a single intensity.
-            var producesColor = EffectGenerator.GetAffects(genType) != EffectGenerator.EffectAffects.Intensity;
+            var producesColor = EffectGenerator.GetAffects(genType) != EffectGenerator.EffectAffects.IntensityOnly;
 
             // Multi-fixture effects also capture a row of output per fixture.
             var fixtureRowCount = IsMultiFixturePreview(genType) ? 8 : 0;
@@ -389,7 +389,7 @@ namespace JalneTec.RalriTia.Controllers
                         ResolveNetworksFile(fseqDir, fseqOptions),
                         fseqOptions,
                         filename,
-                        fileImport: true,
+                        deleteSourceFile: true,
                         cancellationToken: HttpContext.RequestAborted);
                     info = $"Cue imported - {fseqCue.Code}";
                     break;

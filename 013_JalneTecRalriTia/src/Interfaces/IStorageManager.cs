@@ -733,9 +733,9 @@ public interface IStorageManager {
     /// <summary>
     /// The id is nullable. Null is accepted distinctly from any specific id.
     /// </summary>
-    Task<string> CreatePresetBackup(int? presetId);
-    Task<string> CreateCueBackup(int? cueId);
-    Task<string> CreateSoundBackup(int? soundId);
+    Task<string> CreatePresetBackup(int? presetId = null);
+    Task<string> CreateCueBackup(int? cueId = null);
+    Task<string> CreateSoundBackup(int? soundId = null);
 
     /// <summary>
     /// Files are addressed by folder enum, subfolder and file name. MoveUserFile changes only the
@@ -840,7 +840,7 @@ public interface IStorageManager {
     /// </summary>
     Task<string?> ActivateWebRecorder(string connectionId);
     bool IsWebRecorderActive(string token);
-    void ReleaseWebRecorder(string token);
+    void ReleaseWebRecorder(string? token = null);
     void UpdateWebRecorderConnectionId(string token, string connectionId);
     void TouchWebRecorderToken(string token);
     /// <summary>
