@@ -512,7 +512,7 @@ namespace JalneTec.RalriTia
             return Task.FromResult(new DeviceStatus
             {
                 HostName = ApplicationPaths.MachineName,
-                SysCpuUsage = cpu.System,
+                SysCpuUsage = cpu.Sys,
                 AppCpuUsage = cpu.App,
                 SysMemoryUsageMB = mem.UsageMB,
                 SysMemoryTotalMB = mem.TotalMB,

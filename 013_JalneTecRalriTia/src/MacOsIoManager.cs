@@ -722,7 +722,7 @@ public class MacOsIoManager : BaseIoManager, IIoManager, IDisposable
 			CpuTemperature = ReadCpuTemperature(),
 			BoardTemperature = ReadBoardTemperature(),
 			SysCpuUsage = 0,
-			AppCpuUsage = GetCpuUsage().appUsage,
+			AppCpuUsage = GetCpuUsage().App,
 			SysMemoryUsageMB = memoryUsage.usageMB,
 			SysMemoryTotalMB = memoryUsage.totalMB,
 			AppMemoryUsageMB = GetAppMemoryUsageMB(),

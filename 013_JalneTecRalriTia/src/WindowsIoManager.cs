@@ -104,7 +104,7 @@ public class WindowsIoManager : BaseIoManager, IIoManager
         });
     }
 
-    public Haukcode.Reactive.Linq.IObservableWithValue<bool> RotaryPush => rotaryPushSubject.AsObservableWithValue();
+    public Haukcode.Reactive.Linq.IObservableWithValue<bool> RotaryPush => Haukcode.Reactive.Linq.Observable.AsObservableWithValue(rotaryPushSubject);
 
     public IObservable<bool> RotaryPress => rotaryPressSubject.AsObservable();
 

@@ -271,7 +271,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         private async Task<List<string>> GetPluginMappingWarnings(FixtureInstance fixture)
         {
-            var personality = await storageManager.GetPersonalityForFixture(fixture.FixtureProfileId, fixture.Personality);
+            var personality = (await storageManager.GetFixtureProfile(fixture.FixtureProfileId))?.GetPersonality(fixture.Personality);
             // An unknown personality gives no channel count, so plugin warnings are skipped rather
             // than guessed.
             if (personality == null)
@@ -280,7 +280,7 @@ namespace JalneTec.RalriTia.Controllers
             }
 
             var outputs = await storageManager.ListOutputs();
-            var protocols = PluginOutputRegistry.Instance.HostedProtocols;
+            var protocols = pluginOutputRegistry.ListProtocols().ToDictionary(x => x.Descriptor.Id, StringComparer.OrdinalIgnoreCase);
             return PluginMappingWarnings(fixture, personality, outputs, protocols);
         }
 

@@ -123,7 +123,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     // The using block closes the stream before the importer opens the file, so the
                     // importer sees the fully written content.
-                    using (FileStream fs = File.Create(tempFileName))
+                    using (FileStream fs = System.IO.File.Create(tempFileName))
                     {
                         await uploaded.CopyToAsync(fs);
                         await fs.FlushAsync();
@@ -146,9 +146,9 @@ namespace JalneTec.RalriTia.Controllers
                     // import result or the exception already in flight.
                     try
                     {
-                        if (File.Exists(tempFileName))
+                        if (System.IO.File.Exists(tempFileName))
                         {
-                            File.Delete(tempFileName);
+                            System.IO.File.Delete(tempFileName);
                         }
                     }
                     catch

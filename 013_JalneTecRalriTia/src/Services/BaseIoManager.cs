@@ -376,7 +376,7 @@ namespace JalneTec.RalriTia.Services
         {
             // The token decrements on dispose; the display may sleep again only when the last
             // outstanding token is disposed and the count reaches zero.
-            var token = new ActionOnDispose(() =>
+            var token = System.Reactive.Disposables.Disposable.Create(() =>
             {
                 int value = Interlocked.Decrement(ref disableDisplaySleepCounter);
                 log.LogDebug("Dec Disable Display Sleep counter = {DisableDisplaySleepCounter}", value);
