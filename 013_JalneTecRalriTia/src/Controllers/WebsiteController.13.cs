@@ -208,7 +208,7 @@ namespace JalneTec.RalriTia.Controllers
             FixtureProfile profile = await this.storageManager.GetFixtureProfile(id);
 
             // Warnings are moved out of the document and returned as adjustments.
-            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, includeEditorChannels: true);
+            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, forEditor: true);
             // Warnings are moved out of the document so the editor can show them as adjustments.
             // The document the client later saves back then carries no warnings.
             List<string> adjustments = document.Warnings ?? new List<string>();
@@ -313,6 +313,27 @@ namespace JalneTec.RalriTia.Controllers
                 Profile = updated.FixtureProfileToLibrary(counts.GetValueOrDefault(updated.FixtureProfileId)),
                 Validation = validation
             });
+        }
+
+        // Checks an edit against the stored profile, fixtures, profiles and presets; the stored
+        // profile (null for a new one) is returned with the result.
+        private async Task<(FixtureProfileValidationModel Validation, FixtureProfile? Existing)> AnalyzeFixtureProfileEdit(FixtureProfileSaveRequest request, int fixtureProfileId)
+        {
+            if (request?.Document is null)
+            {
+                throw new UserFacingException("The profile document is missing.");
+            }
+
+            FixtureProfile? existing = fixtureProfileId > 0 ? await this.storageManager.GetFixtureProfile(fixtureProfileId) : null;
+            var context = new FixtureProfileImpactAnalyzer.Context
+            {
+                Existing = existing,
+                Fixtures = (await this.storageManager.ListFixtureInstances()).ToList(),
+                Profiles = (await this.storageManager.ListFixtureProfiles()).ToDictionary(p => p.FixtureProfileId),
+                Presets = (await this.storageManager.ListPresets(false, null, true)).ToList()
+            };
+
+            return (FixtureProfileImpactAnalyzer.Analyze(request.Document, GetModeRenames(request), context), existing);
         }
 
         private static List<FixtureProfileModeRename> GetModeRenames(FixtureProfileSaveRequest request)

@@ -438,7 +438,7 @@ namespace JalneTec.RalriTia.Controllers
 
             if (!string.IsNullOrEmpty(hc.ShowName)) { list.Add(new ListItem("SHOWNAME", "Show Name", hc.ShowName)); }
 
-            var webStatusModel = await GetWebStatusModel();
+            var webStatusModel = await GetStatusModel();
             var settings = new GetInfoResponse(list, list.Count, webStatusModel);
             settings.UserLoggedIn = authenticatedUser != null;
 
@@ -503,7 +503,7 @@ namespace JalneTec.RalriTia.Controllers
             list.Add(new ListItem("_TimelineCount", "", (await storageManager!.GetTimelineCount()).ToString()));
             list.Add(new ListItem("_FixtureCount", "", (await storageManager!.GetFixtureCount()).ToString()));
 
-            var webStatusModel = await GetWebStatusModel();
+            var webStatusModel = await GetStatusModel();
             list.Add(new ListItem("_ISBALENA", "", PlatformEnvironment.Current.IsBalena.ToString()));
             // The claim link is offered only for Balena appliances that are not yet associated
             // with an account.

@@ -371,7 +371,7 @@ namespace JalneTec.RalriTia.Controllers
                         await CreateDemoDataPalette(item.Type, item.Code);
                         break;
                     case "PANEL":
-                        await CreateDemoDataPanel(item.Code, authenticatedUser);
+                        await ImportDemoPanel(authenticatedUser, item.Code);
                         break;
                     default:
                         throw new NotImplementedException();
