@@ -64,7 +64,7 @@ namespace JalneTec.RalriTia.Controllers
             // constructor.
             var actionRegistry = HttpContext.RequestServices.GetRequiredService<PluginActionRegistry>();
             var extMgr = HttpContext.RequestServices.GetRequiredService<IExtConnManager>();
-            var results = outputEvents.Select(x => JalneTec.RalriTia.WebModel.Search.OutputEventToWeb(x, actionRegistry, extMgr)).ToList();
+            var results = outputEvents.Select(x => Transform.SearchOutputEventToWeb(x)).ToList();
             return new ListResponse(results, results.Count);
         }
 
