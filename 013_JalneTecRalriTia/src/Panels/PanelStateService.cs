@@ -150,7 +150,7 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         var status = portOperationManager.OperationStatus.Value;
         // When routing to the main unit, a preset's active flag comes straight from the operation
         // status rather than from the local trigger rules.
-        if (configManager.RoutesToMainUnit && action.Type == TriggerActionTypes.PlayPreset && !string.IsNullOrEmpty(action.PlayCode))
+        if (configManager.RoutesToMainUnit && action.Type == TriggerActionTypes.Preset && !string.IsNullOrEmpty(action.PlayCode))
         {
             return status.IsPresetActive(action.PlayCode);
         }
@@ -495,22 +495,22 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
     private async Task<PanelCatalog> ReadCatalogAsync(Runtime runtime)
     {
         var bindings = runtime.Bindings.Values;
-        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.PlayPreset or TriggerActionTypes.TogglePreset ||
+        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.Preset ||
             (x.Widget.Type == "browser" && !string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
-        var wantsCues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.PlayCue ||
+        var wantsCues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.Cue ||
             (x.Widget.Type == "browser" && string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
-        var wantsSchedules = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.PlaySchedule || x.Widget.Type == "schedule");
-        var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.SetControlValue ||
+        var wantsSchedules = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ScheduleToggle || x.Widget.Type == "schedule");
+        var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ControlValue ||
             !string.IsNullOrEmpty(x.State?.ControlValue));
         var wantsZones = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneDimmer or ContinuousActionTarget.ZoneColorTemperature
-            or ContinuousActionTarget.ZoneRgbRed or ContinuousActionTarget.ZoneRgbGreen or ContinuousActionTarget.ZoneRgbBlue);
+            or ContinuousActionTarget.ZoneRed or ContinuousActionTarget.ZoneGreen or ContinuousActionTarget.ZoneBlue);
         var wantsFixtures = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureDimmer or ContinuousActionTarget.FixtureRed
             or ContinuousActionTarget.FixtureGreen or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.FixtureColorTemperature);
         var wantsColorTemperature = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneColorTemperature
             or ContinuousActionTarget.FixtureColorTemperature);
         var wantsRgb = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureRed or ContinuousActionTarget.FixtureGreen
-            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRgbRed or ContinuousActionTarget.ZoneRgbGreen
-            or ContinuousActionTarget.ZoneRgbBlue);
+            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRed or ContinuousActionTarget.ZoneGreen
+            or ContinuousActionTarget.ZoneBlue);
 
         // Zones are read once and shared by the zone code list and by the colour temperature and
         // colour sets.

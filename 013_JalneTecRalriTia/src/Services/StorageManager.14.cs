@@ -425,18 +425,18 @@ public MusicModeSavedState SavedMusicModeState => savedMusicModeState;
         /// <summary>Music-mode MIDI feedback state for a MusicMode* action (null otherwise).</summary>
         public bool? GetMusicActionState(TriggerActionBase action)
         {
-            // ToggleMusicMode is active when Music Mode is on and the action's play code is blank
+            // MusicMode is active when Music Mode is on and the action's play code is blank
             // or equals the live show code, ignoring case and surrounding spaces; other action
             // types give null.
             return action.Type switch
             {
-                TriggerActionTypes.ToggleMusicMode =>
+                TriggerActionTypes.MusicMode =>
                     serviceProvider.GetService<IMusicModeManager>() is { IsOn: true } musicMode
                         ? string.IsNullOrWhiteSpace(action.PlayCode)
                             || string.Equals(action.PlayCode.Trim(), musicMode.ShowCode, StringComparison.OrdinalIgnoreCase)
                         : false,
-                TriggerActionTypes.ToggleBlinder => BlinderActive,
-                TriggerActionTypes.ToggleStrobeEffect => StrobeActive,
+                TriggerActionTypes.Blinder => BlinderActive,
+                TriggerActionTypes.Strobe => StrobeActive,
                 _ => null
             };
         }
