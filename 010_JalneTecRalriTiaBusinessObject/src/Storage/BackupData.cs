@@ -22,6 +22,10 @@ public class BackupData
         public string Name { get; set; }
         public string Folder { get; set; }
         public string Description { get; set; }
+        /// <summary>Links a metadata entry with its content entry in the backup.</summary>
+        public string ContentHash { get; set; }
+        /// <summary>The content file in the backup that belongs to this metadata entry, when known.</summary>
+        public string ContentFileName { get; set; }
 
         public SubItem()
         {
@@ -32,6 +36,7 @@ public class BackupData
             Name = Path.GetFileName(file.File);
             Folder = file.Folder;
             Description = file.Description;
+            ContentHash = file.ContentHash;
         }
     }
 }

@@ -550,7 +550,7 @@ namespace JalneTec.RalriTia.Services
                     Name = "Cue " + currentTime.ToString("T", CultureInfo.DefaultThreadCurrentUICulture),
                     Code = await GetNextCueCode(),
                     Bytes = 0,
-                    CueType = CueTypes.Dynamic,
+                    CueType = CueTypes.Capture,
                     UsedCosmosIds = new List<int>(),
                 };
                 await SaveCue(newCue);
@@ -583,7 +583,7 @@ namespace JalneTec.RalriTia.Services
                 Name = name ?? "Snapshot " + currentTime.ToString("T", CultureInfo.DefaultThreadCurrentUICulture),
                 Code = externalId ?? await GetNextCueCode(),
                 Bytes = new FileInfo(tempFilename).Length,
-                CueType = CueTypes.Snapshot,
+                CueType = CueTypes.DmxSnapshot,
                 UsedCosmosIds = dmxData.Keys.ToList(),
                 ExternalId = externalId,
                 ChannelStart = channelStart,

@@ -66,7 +66,7 @@ namespace JalneTec.RalriTia.Services
             var cue = await GetCue(cueId);
             // Only dynamic cues are test-played; the check runs before BeginTestPlayback so a
             // rejected cue leaves no test session open.
-            if (cue.CueType != CueTypes.Dynamic)
+            if (cue.CueType != CueTypes.Capture)
             {
                 throw new UserFacingException("Test play is only available for dynamic cues.");
             }
