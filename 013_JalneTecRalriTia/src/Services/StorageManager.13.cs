@@ -432,7 +432,7 @@ namespace JalneTec.RalriTia.Services
             // Enter leaves the scheduler running.
             var instance = recordManager.Enter(
                 false,
-                FileOutputOptions.Replace,
+                FileOutputOptions.None,
                 configManager.CurrentHostConfig.AcnSourceId,
                 ConfigManager.AcnSourceName,
                 () => SchedulerBlocked = false);
