@@ -109,19 +109,24 @@ public partial class WebsiteController : ControllerBase
             .Where(x => x.Enabled && x.StartCosmosId >= 1 && !x.ZoneId.HasValue)
             .ToList();
 
-        var sources = router.GetStatus().Select(status => {
-            var output = outputs.FirstOrDefault(output => output.OutputId == status.DestPortId);
-            return new RoutingSourceModel()
+        var sources = router.GetStatus().Select(status => new RoutingSourceModel()
+        {
+            Key = status.Key,
+            PortType = status.PortType.ToString(),
+            Address = status.Address?.ToString(),
+            Name = status.Name,
+            Staging = status.Staging,
+            Universes = status.Universes.Select(universe => new RoutingUniverseModel()
             {
-                PortType = status.PortType.ToString(),
-                Streaming = status.Streaming,
-                Universes = status.Universes,
-                Priority = status.Priority,
-                LossDetected = status.LossDetected,
-                LostMS = status.Streaming ? 0 : (int)status.TimeSinceSignalMS,
-                DestPortId = status.DestPortId,
-                OutputName = output?.Description ?? $"Output {status.DestPortId}",
-            };
+                UniverseId = universe.UniverseId,
+                UniverseText = DataFormatting.GetUniverseDisplay(universe.UniverseId, status.PortType),
+                CosmosId = universe.CosmosId,
+                Priority = universe.Priority,
+                FramesPerSecond = universe.FramesPerSecond,
+                AgeMS = universe.AgeMS,
+                Live = universe.Live,
+                Outputs = new List<RoutingOutputModel>(),
+            }).ToList(),
         }).ToList();
 
         return new RoutingStatusResponse()

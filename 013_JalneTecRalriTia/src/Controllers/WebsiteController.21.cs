@@ -51,9 +51,10 @@ namespace JalneTec.RalriTia.Controllers
             if (!authenticatedUser.HasPermission(UserPermissions.ChangePluginSettings))
                 throw new UnauthorizedAccessException();
 
-            // The returned count is used only for the log line, and the response echoes just the
-            // plugin code.
-            var changedSettings = await configManager.UpdatePluginSettingsAsync(code, values);
+            // The count of posted settings is used only for the log line, and the response echoes
+            // just the plugin code.
+            await SavePluginSettings(code, values);
+            var changedSettings = values.Count;
             log.LogInformation("User {User} updated {Count} settings for plugin {PluginCode}", authenticatedUser.Name, changedSettings, code);
             return new ItemResponse(new { code });
         }
@@ -266,18 +267,17 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<SaveResponse<bool>> SetRdmIdentify([FromRoute] string key, [FromBody] RdmIdentifyModel model, CancellationToken cancellationToken)
         {
             // Only NotSupportedException becomes a failed result; any other exception from the
-            // fixture manager propagates.
+            // identify call propagates.
             try
             {
-                await fixtureManager.SetRdmIdentify(key, model.Identify, cancellationToken);
-                return new SaveResponse<bool>(true, model.Identify, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+                return await SetDeviceRdmIdentify(model, key, cancellationToken);
             }
             catch (NotSupportedException ex)
             {
                 // RDM on a fixture that doesn't support it (or its universe has no RDM transceiver) — not
                 // an exceptional error.
                 log.LogInformation("RDM identify unavailable for fixture '{Key}' — {Message}", key, ex.Message);
-                return new SaveResponse<bool>(false, ex.Message, configManager.CurrentHostConfig.DisplayTimeZoneInfo);
+                return new SaveResponse<bool> { Success = false, Warnings = { ex.Message } };
             }
         }
 

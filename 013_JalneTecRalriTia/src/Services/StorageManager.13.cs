@@ -531,10 +531,10 @@ namespace JalneTec.RalriTia.Services
 
         public async Task<(Cue? Cue, string? Filename)> SaveRecorderCue()
         {
-            // A cue is only produced while monitoring or waiting for input; in any other state
+            // A cue is only produced while recording or once the recording finished; in any other state
             // nothing is finished or saved.
-            if (recordManager.CurrentState.Value != RecordStates.Monitoring &&
-                recordManager.CurrentState.Value != RecordStates.WaitForInput)
+            if (recordManager.CurrentState.Value != RecordStates.Recording &&
+                recordManager.CurrentState.Value != RecordStates.RecordingFinished)
             {
                 return (null, null);
             }

@@ -34,7 +34,7 @@ namespace JalneTec.RalriTia.Services
 
             // Test playback shares the record manager with Preview and recording, so it is refused
             // unless the recorder is fully stopped.
-            if (recordManager.CurrentState.Value != RecordStates.Stopped)
+            if (recordManager.CurrentState.Value != RecordStates.EnterReady)
             {
                 throw new UserFacingException("Stop Preview or recording before playing the saved cue.");
             }
