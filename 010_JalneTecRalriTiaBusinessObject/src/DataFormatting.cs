@@ -87,7 +87,7 @@ namespace JalneTec.RalriTia.BusinessObject
         /// Net:SubNet:Universe form in hex; every other protocol shows the
         /// plain 1-based integer.
         /// </summary>
-        public static string GetUniverseDisplay(int input, StreamPortTypes portType)
+        public static string GetUniverseDisplay(this int input, StreamPortTypes portType)
         {
             if (portType == StreamPortTypes.ArtNet)
             {

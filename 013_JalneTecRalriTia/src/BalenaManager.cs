@@ -2300,7 +2300,7 @@ namespace JalneTec.RalriTia
 
             bool createdProfile = false;
             bool replacedPassphrase = false;
-            IDevice? createdProfilePath = null;
+            IConnection? createdProfilePath = null;
             try
             {
                 if (existingProfile != null)

@@ -570,7 +570,7 @@ public class MacOsIoManager : BaseIoManager, IIoManager, IDisposable
 		log.LogDebug("Set blink = {Value} (not supported on macOS)", value);
 	}
 
-	public Task SetHardwareTags(IEnumerable<(string uuid, string label, string type)> outputs)
+	public Task SetHardwareTags(IEnumerable<(string Name, string First, string Model)> outputs)
 	{
 		return Task.CompletedTask;
 	}
@@ -706,7 +706,7 @@ public class MacOsIoManager : BaseIoManager, IIoManager, IDisposable
 		log.LogInformation("External display setup not supported on macOS");
 	}
 
-	public (int? fanSpeed, int? fanDuty, bool? fanAlarm) ReadFanData()
+	public (int? Rpm, int? Pwm, bool? Online) ReadFanData()
 	{
 		return (null, null, null);
 	}
@@ -722,7 +722,7 @@ public class MacOsIoManager : BaseIoManager, IIoManager, IDisposable
 			CpuTemperature = ReadCpuTemperature(),
 			BoardTemperature = ReadBoardTemperature(),
 			SysCpuUsage = 0,
-			AppCpuUsage = GetCpuUsage().appUsage,
+			AppCpuUsage = GetCpuUsage().App,
 			SysMemoryUsageMB = memoryUsage.usageMB,
 			SysMemoryTotalMB = memoryUsage.totalMB,
 			AppMemoryUsageMB = GetAppMemoryUsageMB(),
@@ -872,7 +872,7 @@ public class MacOsIoManager : BaseIoManager, IIoManager, IDisposable
 	{
 	}
 
-	public Task<(string? ServerName, string? Ipv4Address)> GetChronyStatus()
+	public Task<(string? Source, string? RefId)> GetChronyStatus()
 	{
 		return Task.FromResult<(string?, string?)>((null, null));
 	}

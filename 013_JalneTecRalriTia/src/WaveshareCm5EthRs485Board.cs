@@ -117,7 +117,7 @@ public sealed class WaveshareCm5EthRs485Board : IBoardDigitalIo, IDisposable
     public bool GetDigitalInput(int port)
         => port == 1 && input1 != null && input1.IsPressed;
 
-    public IObservable<(int port, bool value)> DigitalInputChanged => inputChanged.AsObservable();
+    public IObservable<(int Port, bool Value)> DigitalInputChanged => inputChanged.AsObservable();
 
     public void SetDigitalOutput(int port, bool value)
     {

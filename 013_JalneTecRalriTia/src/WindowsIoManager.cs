@@ -104,7 +104,7 @@ public class WindowsIoManager : BaseIoManager, IIoManager
         });
     }
 
-    public Haukcode.Reactive.Linq.IObservableWithValue<bool> RotaryPush => rotaryPushSubject.AsObservableWithValue();
+    public Haukcode.Reactive.Linq.IObservableWithValue<bool> RotaryPush => Haukcode.Reactive.Linq.Observable.AsObservableWithValue(rotaryPushSubject);
 
     public IObservable<bool> RotaryPress => rotaryPressSubject.AsObservable();
 
@@ -389,7 +389,7 @@ public class WindowsIoManager : BaseIoManager, IIoManager
         log.LogDebug("Set blink = {Value}", value);
     }
 
-    public Task SetHardwareTags(IEnumerable<(string ObjectType, string ObjectId, string Tags)> outputs)
+    public Task SetHardwareTags(IEnumerable<(string Name, string First, string Model)> outputs)
     {
         return Task.CompletedTask;
     }
@@ -520,12 +520,12 @@ public class WindowsIoManager : BaseIoManager, IIoManager
     {
     }
 
-    public (int? speedRpm, int? speedPercent, bool? automatic) ReadFanData()
+    public (int? Rpm, int? Pwm, bool? Online) ReadFanData()
     {
         return (null, null, null);
     }
 
-    public Task<(string? chronyStatus, string? syncStatus)> GetChronyStatus()
+    public Task<(string? Source, string? RefId)> GetChronyStatus()
     {
         return Task.FromResult<(string? chronyStatus, string? syncStatus)>((null, null));
     }

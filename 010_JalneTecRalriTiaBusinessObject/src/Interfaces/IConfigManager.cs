@@ -233,7 +233,7 @@ namespace JalneTec.RalriTia.BusinessObject.Interfaces
         /// <summary>
         /// Short version of the current software version.
         /// </summary>
-        string GetCurrentVersion(bool includeReleaseDate, CultureInfo? cultureInfo = null);
+        string GetCurrentVersion(bool includeReleaseDate = false, CultureInfo? cultureInfo = null);
 
         /// <summary>
         /// Updates the license by contacting the JalneTec server.

@@ -22,6 +22,8 @@ public class BackupData
         public string Name { get; set; }
         public string Folder { get; set; }
         public string Description { get; set; }
+        public string? ContentFileName { get; set; }
+        public string? ContentHash { get; set; }
 
         public SubItem()
         {
@@ -32,6 +34,7 @@ public class BackupData
             Name = Path.GetFileName(file.File);
             Folder = file.Folder;
             Description = file.Description;
+            ContentHash = file.ContentHash;
         }
     }
 }

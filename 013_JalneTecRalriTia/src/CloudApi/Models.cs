@@ -36,8 +36,8 @@ public class AuditEntryModel
 {
     public int AuditId { get; set; }
     public DateTimeOffset OccurredAt { get; set; }
-    public AuditTypes Type { get; set; }
-    public AuditSources Source { get; set; }
+    public string? Type { get; set; }
+    public string? Source { get; set; }
     public int? UserId { get; set; }
     public string? UserName { get; set; }
     public string? Details { get; set; }

@@ -9,7 +9,7 @@ namespace JalneTec.RalriTia.Extensions
         /// <summary>
         /// Gives "FullName, AssemblyName" without version or culture, or null for a null type.
         /// </summary>
-        public static string GetTypeName(Type type)
+        public static string GetTypeName(this Type type)
         {
             if (type == null) return null;
             return $"{type.FullName}, {type.Assembly.GetName().Name}";

@@ -55,7 +55,7 @@ namespace JalneTec.RalriTia.Extensions
                 }
 
                 // this will stop it from bubbling up and being logged again
-                context.Result = new ObjectResult(new ErrorResponse(context.Exception));
+                context.Result = new ObjectResult(new WebModel.ErrorResponse(context.Exception));
                 // Marks the exception handled so the framework neither rethrows it nor logs it
                 // again.
                 context.ExceptionHandled = true;

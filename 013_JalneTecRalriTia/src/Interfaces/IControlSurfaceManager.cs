@@ -9,7 +9,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// </summary>
 public interface IControlSurfaceManager : IAsyncDisposable
 {
-    IObservable<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged { get; }
+    IObservable<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged { get; }
 
     void EnableScanning();
     Task ScanDevices();
@@ -40,7 +40,7 @@ public interface IControlSurfaceManager : IAsyncDisposable
     bool StartTest(int controlSurfaceId);
     void StopTest(int controlSurfaceId);
 
-    (bool, string)? GetRtpMidiStatus(int controlSurfaceId);
+    (bool Connected, string RemoteName)? GetRtpMidiStatus(int controlSurfaceId);
     (bool Connected, string RemoteName)? GetNetworkMidi2Status(int controlSurfaceId);
     bool IsKeyDigitalConnected(int controlSurfaceId);
     bool IsStreamDeckConnected(int controlSurfaceId);

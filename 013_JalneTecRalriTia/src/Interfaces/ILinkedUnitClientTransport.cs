@@ -94,6 +94,6 @@ namespace JalneTec.RalriTia.Interfaces
         /// <summary>
         /// Show-panel commands from the main unit. Empty unless a transport provides them.
         /// </summary>
-        System.IObservable<JalneTec.RalriTia.Services.LinkedUnits.LinkedUnitShowPanel> ShowPanelRequested => Observable.Empty<JalneTec.RalriTia.Services.LinkedUnits.LinkedUnitShowPanel>();
+        System.IObservable<JalneTec.RalriTia.Services.LinkedUnits.LinkedUnitShowPanel> ShowPanelRequested => System.Reactive.Linq.Observable.Empty<JalneTec.RalriTia.Services.LinkedUnits.LinkedUnitShowPanel>();
     }
 }

@@ -433,7 +433,7 @@ namespace JalneTec.RalriTia.Interfaces
         Task<BackupInfoFiles?> CreateBackupStream(BackupDestinationTypes destination);
 
         /// <summary>Pre-backup size estimate (total bytes + file count) for the progress UI.</summary>
-        Task<(long TotalBytes, long FileCount, int Percent)> EstimateBackup();
+        Task<(long RawSize, long EstimatedCompressedSize, int EstimatedSeconds)> EstimateBackup();
 
         /// <summary>Back up the whole database to the cloud.</summary>
         Task<string> CloudBackup();

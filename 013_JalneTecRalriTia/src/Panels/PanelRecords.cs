@@ -7,4 +7,4 @@ public abstract record PanelCommand;
 /// <summary>
 /// Release marks the release half of a press, not a second trigger.
 /// </summary>
-public sealed record PanelTriggerCommand(TriggerActionBase Action, bool Release = false) : PanelCommand;
+public sealed record PanelTriggerCommand(TriggerActionBase Action, bool Reversed = false) : PanelCommand;

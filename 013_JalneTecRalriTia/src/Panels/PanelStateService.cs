@@ -190,7 +190,7 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
     /// Whether the preset or cue is playing and, when its run has a known period,
     /// how far through that period it is (0–1).
     /// </summary>
-    public (bool On, double? ProgressNormalized) Playback(PlayingDataTypes type, string code)
+    public (bool Playing, double? Elapsed) Playback(PlayingDataTypes type, string code)
     {
         var playing = portOperationManager.OperationStatus.Value.Playing.Values
             .FirstOrDefault(x => x.Type == type && string.Equals(x.Code, code, StringComparison.OrdinalIgnoreCase));
@@ -414,10 +414,10 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         {
             switch (command)
             {
-                case PanelTriggerCommand { Release: false } trigger:
+                case PanelTriggerCommand { Reversed: false } trigger:
                     await storageManager.ProcessTriggerAction(trigger.Action, origin);
                     break;
-                case PanelTriggerCommand { Release: true } trigger:
+                case PanelTriggerCommand { Reversed: true } trigger:
                     await storageManager.ProcessTriggerRelease(trigger.Action, origin);
                     break;
                 case PanelControlValueCommand value:

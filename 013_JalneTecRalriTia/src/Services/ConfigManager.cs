@@ -220,7 +220,7 @@ namespace JalneTec.RalriTia.Services
 
         public string? ReleaseDistribution { get; set; }
 
-        public string GetCurrentVersion(bool includeReleaseDate, CultureInfo? cultureInfo = null)
+        public string GetCurrentVersion(bool includeReleaseDate = false, CultureInfo? cultureInfo = null)
         {
             if (cultureInfo == null)
                 cultureInfo = CultureInfo.DefaultThreadCurrentUICulture;

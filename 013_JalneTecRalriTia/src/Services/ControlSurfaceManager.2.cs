@@ -319,11 +319,11 @@ namespace JalneTec.RalriTia.Services
             // through fixtureManager directly. FindFixtureInstance branches the same way.
             if (configManager.RunsAsSatellite)
             {
-                storageManager.UpdateFixtureControl(fixtureInstanceId, modifier, origin: "ControlSurface", preserveMode: preserveMode);
+                storageManager.UpdateFixtureControl(fixtureInstanceId, modifier, source: "ControlSurface", preserveMode: preserveMode);
             }
             else
             {
-                fixtureManager.UpdateFixtureModifier(fixtureInstanceId, modifier, origin: "ControlSurface", preserveMode: preserveMode);
+                fixtureManager.UpdateFixtureModifier(fixtureInstanceId, modifier, source: "ControlSurface", preserveMode: preserveMode);
             }
         }
 

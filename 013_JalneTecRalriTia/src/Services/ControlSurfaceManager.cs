@@ -20,7 +20,7 @@ namespace JalneTec.RalriTia.Services;
 
 public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDisposable
 {
-    public IObservable<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged
+    public IObservable<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged
         => continuousValueChangedSubject.AsObservable();
 
     public const string TestEventSignalRName = "ControlSurfaceTestEvent";
@@ -42,7 +42,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
     private readonly Subject<(int ControlSurfaceId, int AssignmentId, byte Value, byte? PhysicalValue, bool TakeoverActive, byte SoftwareValue)>
         continuousValueSubject = new();
 
-    private readonly Subject<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)>
+    private readonly Subject<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)>
         continuousValueChangedSubject = new();
 
     private readonly ILogger log;

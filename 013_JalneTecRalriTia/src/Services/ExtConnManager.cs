@@ -397,7 +397,7 @@ namespace JalneTec.RalriTia.Services
                         case TriggerTypes.TCP:
                             if (!tcpListeners.TryGetValue(trigger.Port, out var tcpListener) && trigger.Port > 0)
                             {
-                                tcpListener = new(loggerFactory.CreateLogger<TcpListener>(), trigger.Port, receivedDebugCallback: v =>
+                                tcpListener = new(loggerFactory.CreateLogger<TcpListener>(), trigger.Port, payloadDebugLogger: v =>
                                 {
                                     storageManager.Value.ReportInputTriggerDebugData(TriggerTypes.TCP, v);
                                 });

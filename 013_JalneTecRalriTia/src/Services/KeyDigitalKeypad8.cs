@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Reactive.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;
@@ -39,6 +40,45 @@ public class KeyDigitalKeypad8 : TcpConnector, IDisposable
     private const int HoldBlinkPhaseMS = 250;
 
     public int ControlSurfaceId { get; init; }
+
+    public KeyDigitalKeypad8(ILogger<KeyDigitalKeypad8> logger, ControlSurface surface, IStorageManager storageManager, IConfigManager configManager, PortOperationManager portOperationManager, int receiveTimeoutSeconds)
+        : base(logger, surface.NetworkAddress, surface.NetworkPort!.Value, receiveTimeoutSeconds)
+    {
+        this.log = logger;
+        this.storageManager = storageManager;
+        this.configManager = configManager;
+        this.ControlSurfaceId = surface.ControlSurfaceId;
+        this.holdTracker = new HoldToConfirmTracker<int>(() => configManager.CurrentHostConfig.HoldToConfirmMS);
+        foreach (var assignment in surface.Assignments)
+            this.slots[assignment.SlotIndex] = assignment;
+
+        this.subscription = portOperationManager.OperationStatus.Subscribe(UpdateLeds);
+        this.muteSubscription = storageManager.CurrentServerState.MasterMuteObservable
+            .Merge(storageManager.CurrentServerState.BlackoutObservable)
+            .Subscribe(_ => UpdateLeds(portOperationManager.OperationStatus.Value));
+        this.pingOrSendTimer = new Timer(PingOrSendCallback, null, 1000, 1000);
+    }
+
+    /// <summary>
+    /// Each button's LED shows its assignment's indicator colour for the active or inactive state.
+    /// </summary>
+    private void UpdateLeds(OperationStatus status)
+    {
+        foreach (var (slot, assignment) in slots)
+        {
+            if (slot is < 0 or > 7 || assignment.Action is null)
+                continue;
+            var action = assignment.Action;
+            bool active = action.Type switch
+            {
+                TriggerActionTypes.Mute => storageManager.CurrentServerState.MasterMute,
+                TriggerActionTypes.Blackout => storageManager.CurrentServerState.Blackout,
+                TriggerActionTypes.Preset => status.IsPresetActive(action.PlayCode),
+                _ => status.Playing.Values.Any(p => string.Equals(p.Code, action.PlayCode, StringComparison.Ordinal)),
+            };
+            SetLedState(slot + 1, ParseLedState(active ? assignment.Appearance?.IndicatorColorActive : assignment.Appearance?.IndicatorColorInactive));
+        }
+    }
 
     public bool IsDeviceConnected => tcpClient?.Connected ?? false;
 
@@ -149,7 +189,7 @@ public class KeyDigitalKeypad8 : TcpConnector, IDisposable
     /// </summary>
     public void SendOrQueueData(int key, string pattern)
     {
-        var bytes = TriggerInstance.GetPayloadBytes(pattern, convertHexValues: false);
+        var bytes = TriggerInstance.GetPayloadBytes(pattern, hex: false);
 
         lock (lockObject)
         {
@@ -260,7 +300,7 @@ public class KeyDigitalKeypad8 : TcpConnector, IDisposable
                 {
                     if (currentSendState == States.Connected)
                         SetNewState(States.CommandSent, nameof(PingOrSendCallback));
-                    var bytes = TriggerInstance.GetPayloadBytes("KWPING\r", convertHexValues: false);
+                    var bytes = TriggerInstance.GetPayloadBytes("KWPING\r", hex: false);
                     lock (lockObject)
                     {
                         SendData(bytes);

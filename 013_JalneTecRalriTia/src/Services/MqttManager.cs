@@ -37,7 +37,7 @@ public class MqttManager : IAsyncDisposable, IMqttSender, IMqttManager
         log = logger;
     }
 
-    public Haukcode.Reactive.Linq.IObservableWithValue<bool> ConnectionChanged => connectionChangedSubject.AsObservableWithValue();
+    public Haukcode.Reactive.Linq.IObservableWithValue<bool> ConnectionChanged => Haukcode.Reactive.Linq.Observable.AsObservableWithValue(connectionChangedSubject);
 
     // Mosquittoのパスワードファイルを更新する
     public void UpdateMosquittoPassword(string username, string password)

@@ -41,7 +41,7 @@ public class PingDeviceChecker : IDeviceChecker
                     : new DeviceCheckResult(false, $"Ping failed: {IPStatus.TimedOut}");
             }
 
-            using var ping = new Ping();
+            using var ping = new System.Net.NetworkInformation.Ping();
             var reply = await ping.SendPingAsync(device.IPAddress, TimeSpan.FromSeconds(5),
                 cancellationToken: cancellationToken);
             return reply.Status == IPStatus.Success

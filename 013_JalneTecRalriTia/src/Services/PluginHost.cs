@@ -714,7 +714,7 @@ namespace JalneTec.RalriTia.Services
             public Task PublishAsync(string topic, string payload, bool retain, MqttQos qos, CancellationToken cancellationToken = default)
             {
                 host.usesMqtt = true;
-                return host.MqttManager.Publish(topic, payload, retain, qos);
+                return host.MqttManager.Publish(topic, payload, retain, (MQTTnet.Protocol.MqttQualityOfServiceLevel)qos);
             }
 
             public IDisposable Subscribe(string topicFilter, Func<MqttMessage, CancellationToken, Task> handler)
@@ -896,20 +896,20 @@ namespace JalneTec.RalriTia.Services
                 {
                     Type = TriggerActionTypes.PlayPreset,
                     PlayCode = presetCode
-                }, PlaybackEntryTypes.INTEGRATION, null, null);
+                }, Models.ControlValueOrigins.Integration, null, null);
 
             public Task PlayCueAsync(string cueCode, CancellationToken cancellationToken = default)
                 => host.StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
                     Type = TriggerActionTypes.PlayCue,
                     PlayCode = cueCode
-                }, PlaybackEntryTypes.INTEGRATION, null, null);
+                }, Models.ControlValueOrigins.Integration, null, null);
 
             public Task StopAsync(CancellationToken cancellationToken = default)
                 => host.StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
                     Type = TriggerActionTypes.Stop
-                }, PlaybackEntryTypes.INTEGRATION, null, null);
+                }, Models.ControlValueOrigins.Integration, null, null);
 
             public IDisposable OnCueStarted(Func<CuePlaybackEvent, CancellationToken, Task> handler)
                 => AddHandler(host.cueStartedHandlers, handler);

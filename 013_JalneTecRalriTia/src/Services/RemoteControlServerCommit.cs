@@ -12,7 +12,7 @@ public static class RemoteControlServerCommit
 {
 	/// <summary>
 	/// <para>
-	/// Applies <paramref name="hostConfig"/>.<see cref="HostConfig.RemoteControlServer"/>
+	/// Applies <paramref name="hostConfig"/>.<see cref="HostConfig.MainUnitAddress"/>
 	/// (the connect target the caller has already set to the desired value).
 	/// </para>
 	/// <list type="bullet">
@@ -30,7 +30,7 @@ public static class RemoteControlServerCommit
 	public static async Task<AuthenticationStatuses> Run(HostConfig hostConfig, string? previousServer,
 		Func<Task<AuthenticationStatuses>> connect, Action save, Func<Task> reconnectPrevious)
 	{
-		if (!hostConfig.IsRemote)
+		if (!hostConfig.IsSatellite)
 		{
 			save();
 			return AuthenticationStatuses.Authenticated;
@@ -67,9 +67,9 @@ public static class RemoteControlServerCommit
 	private static async Task Revert(HostConfig hostConfig, string? previousServer, Action save,
 		Func<Task> reconnectPrevious)
 	{
-		hostConfig.RemoteControlServer = previousServer;
+		hostConfig.MainUnitAddress = previousServer;
 		save();
-		if (hostConfig.IsRemote)
+		if (hostConfig.IsSatellite)
 		{
 			try
 			{

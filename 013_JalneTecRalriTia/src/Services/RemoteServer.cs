@@ -152,9 +152,9 @@ internal sealed class RemoteServer : IAsyncDisposable
 		{
 			if (messageObject is AuthenticateRequest authenticateRequest)
 			{
-				var api = await dataManager.AuthenticateRemoteControl(authenticateRequest.HostName, authenticateRequest.ClientKey);
+				var api = await dataManager.AuthenticateSatelliteUnit(authenticateRequest.HostName, authenticateRequest.ClientKey);
 				await dataManager.SetApiLastConnect(api.ApiId);
-				if (!api.RemoteControl || !api.Approved)
+				if (!api.IsSatelliteUnit || !api.Approved)
 					await SendData(instanceId, messageId, new AuthenticateResponse { Pending = true, ApiKey = null });
 				else
 				{

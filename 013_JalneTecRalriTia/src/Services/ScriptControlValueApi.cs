@@ -54,7 +54,7 @@ public class ScriptControlValueApi
             ControlValueOperation.Set,
             state,
             "SCRIPT",
-            fadeDurationMs: fadeMs <= 0 ? null : fadeMs));
+            fadeMs: fadeMs <= 0 ? null : fadeMs));
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ public class ScriptControlValueApi
     public void up(string code, JsValue amount = null)
     {
         parent.Await(parent.ControlValueManager.ProcessOperation(
-            code, ControlValueOperation.Increment, null, "SCRIPT", amount: AmountOf(amount)));
+            code, ControlValueOperation.Increment, null, "SCRIPT", stepAmount: AmountOf(amount)));
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class ScriptControlValueApi
     public void down(string code, JsValue amount = null)
     {
         parent.Await(parent.ControlValueManager.ProcessOperation(
-            code, ControlValueOperation.Decrement, null, "SCRIPT", amount: AmountOf(amount)));
+            code, ControlValueOperation.Decrement, null, "SCRIPT", stepAmount: AmountOf(amount)));
     }
 
     // null and undefined mean "not given", the same as not passing the argument.

@@ -331,6 +331,44 @@ namespace JalneTec.RalriTia.Services
         }
 
         /// <summary>
+        /// One run in a sandboxed engine with the <c>dmx</c> API and the <c>ctx</c> context. The
+        /// outcome, error and end time are written to the run's status.
+        /// </summary>
+        private void RunScript(Script script, ScriptInvocation invocation, RunEntry entry, CancellationTokenSource cts)
+        {
+            var timeout = GetTimeout(script);
+            bool success = false;
+            string? error = null;
+            try
+            {
+                var engine = CreateEngine(timeout, cts.Token);
+                engine.SetValue("dmx", new ScriptApi(serviceProvider, line => AddLogLine(entry, script.Code, line),
+                    DateTime.UtcNow + timeout, cts.Token, script.ScriptId));
+                engine.SetValue("ctx", BuildContext(invocation));
+                engine.Execute(script.Source);
+                success = true;
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                log.LogWarning("Script {ScriptCode} failed: {Error}", script.Code, ex.Message);
+            }
+            finally
+            {
+                lock (lockObject)
+                {
+                    entry.Status.IsRunning = false;
+                    entry.Status.LastRunEndedUtc = DateTimeOffset.UtcNow;
+                    entry.Status.LastRunSuccess = success;
+                    entry.Status.LastError = error;
+                    if (entry.Cts == cts)
+                        entry.Cts = null;
+                }
+                cts.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Runs the cached transform script over one channel value.
         /// Returns null when there is no transform script, it returns nothing usable, or it
         /// throws — all of which mean "pass the original value through unchanged".

@@ -136,7 +136,7 @@ public class StreamDeckServer : IAsyncDisposable
 		allAssignments = surface.Assignments.ToList();
 		allSections = surface.Sections.OrderBy(s => s.Ordinal).ToList();
 
-		var settings = StreamDeckSettings.FromJson(surface.Settings);
+		var settings = GetSettingsFromString(log, surface.Settings);
 		this.brightness = settings.Brightness;
 		this.sleepTimeoutS = settings.SleepTimeoutS;
 

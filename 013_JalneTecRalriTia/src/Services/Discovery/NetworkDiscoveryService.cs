@@ -184,7 +184,7 @@ public sealed class NetworkDiscoveryService : IHostedService, IDisposable {
             // receive socket is not used for either (see SsdpResponder).
             var localAddresses = Haukcode.Network.Utils.GetCommonInterfaces(ipv4: true)
                 .Where(x => x.ipv4Node != null)
-                .Select(x => (x.ipv4Node!, x.ipv4Mask))
+                .Select(x => (ipv4Node: x.ipv4Node!, x.ipv4Mask))
                 .ToList();
 
             if (localAddresses.Count == 0) {
@@ -253,19 +253,19 @@ public sealed class NetworkDiscoveryService : IHostedService, IDisposable {
         var linkedUnits = linkedUnitRoleProvider.Current;
 
         return new DiscoveryInfo(
-            productName: configManager.ProductName,
-            nickname: nickname,
-            serial: hardwareId,
-            hostLabel: hostLabel,
-            model: HostKind.Model,
-            firmwareVersion: configManager.GetCurrentVersion(includeOsVersion: false),
-            haRole: role,
-            uuid: StableUuid(PlatformEnvironment.GetDeviceUUID(), configManager.CurrentHardwareId),
-            httpPort: webServerInfo.HttpPort.GetValueOrDefault(8000),
-            httpsPort: webServerInfo.HttpsPort,
-            linkedUnitsRole: linkedUnits.Role,
-            linkedUnitsMainUuid: linkedUnits.MainUnitUuid,
-            linkedUnitsMainName: linkedUnits.MainUnitName);
+            ProductName: configManager.ProductName,
+            FriendlyName: nickname,
+            Serial: hardwareId,
+            HostLabel: hostLabel,
+            Model: HostKind.Model,
+            FirmwareVersion: configManager.GetCurrentVersion(false),
+            HaRole: role,
+            Uuid: StableUuid(PlatformEnvironment.GetDeviceUUID(), configManager.CurrentHardwareId),
+            HttpPort: webServerInfo.HttpPort.GetValueOrDefault(8000),
+            HttpsPort: webServerInfo.HttpsPort,
+            LinkedUnitRole: linkedUnits.Role,
+            MainUnitUuid: linkedUnits.MainUnitUuid,
+            MainUnitName: linkedUnits.MainUnitName);
     }
 
     /// <summary>
@@ -277,7 +277,7 @@ public sealed class NetworkDiscoveryService : IHostedService, IDisposable {
         // Read once from the Hardware ID of device 1 and kept for the
         // lifetime of the service.
         try {
-            var (status, key) = ConfigManager.GetHardwareId();
+            var (status, key, _) = ConfigManager.GetHardwareId();
             if (key.TryGetValue(1, out var deviceId))
                 unitId = DiscoveryHostName.UnitId(deviceId.HardwareId);
         } catch (Exception ex) {

@@ -392,7 +392,7 @@ public sealed class ServerOperationsClient : IServerOperations
    /// of long, long and int in that order, and the names TotalItems, TotalSizeBytes and
    /// WarningThresholdMinutes are not matched by name.
    /// </summary>
-   public Task<(long TotalItems, long TotalSizeBytes, int WarningThresholdMinutes)> EstimateBackup() => this.transport.Invoke<(long TotalItems, long TotalSizeBytes, int WarningThresholdMinutes)>(new ServerOperationEnvelope("EstimateBackup"));
+   public Task<(long RawSize, long EstimatedCompressedSize, int EstimatedSeconds)> EstimateBackup() => this.transport.Invoke<(long RawSize, long EstimatedCompressedSize, int EstimatedSeconds)>(new ServerOperationEnvelope("EstimateBackup"));
    /// <summary>
    /// The nullable string result may be null, so callers must check it.
    /// </summary>

@@ -384,7 +384,7 @@ public sealed class ServerOperationsRouter : JalneTec.RalriTia.Interfaces.IServe
     /// The tuple is forwarded intact, so its element names and order must stay in step with the
     /// interface.
     /// </summary>
-    public System.Threading.Tasks.Task<(long totalSize, long totalSizeWSounds, int takenTime)> EstimateBackup() => Target.EstimateBackup();
+    public System.Threading.Tasks.Task<(long RawSize, long EstimatedCompressedSize, int EstimatedSeconds)> EstimateBackup() => Target.EstimateBackup();
     public System.Threading.Tasks.Task<string> CloudBackup() => Target.CloudBackup();
     /// <summary>
     /// A null destination folder is forwarded as null for the target to resolve.

@@ -157,7 +157,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                 // The previous run is cancelled and awaited before the fields it writes are reset.
                 await StopAsync();
 
-                address = RalriTia.BusinessObject.LinkedUnitAddress.Parse(serverAddress);
+                address = RalriTia.BusinessObject.LinkedUnitAddress.Parse(serverAddress, 0);
                 verdict = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 AuthenticationStatus = RalriTia.BusinessObject.AuthenticationStatuses.None;
                 apiKey = null;

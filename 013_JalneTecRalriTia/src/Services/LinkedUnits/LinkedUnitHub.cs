@@ -201,7 +201,7 @@ public sealed class LinkedUnitPlaybackStatus
         {
             if (!target.Playing.ContainsKey((p.Type, p.InternalId)))
             {
-                target.StartPlaying(p.Type, p.InternalId, p.Code, p.Name, hasLightOutput: p.HasLightOutput, hasSoundOutput: p.HasSoundOutput, child: p.Child, instanceId: p.InstanceId);
+                target.StartPlaying(p.Type, p.InternalId, p.Code, p.Name, durationMS: null, hasLightOutput: p.HasLightOutput, hasSoundOutput: p.HasSoundOutput, child: p.Child, instanceId: p.InstanceId);
             }
         }
         // Preset codes and scalars are set last, after the playing rows already match the

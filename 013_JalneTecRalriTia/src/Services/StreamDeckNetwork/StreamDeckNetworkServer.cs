@@ -86,7 +86,7 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
 
         allAssignments = surface.Assignments.ToList();
         allSections = surface.Sections.OrderBy(s => s.Ordinal).ToList();
-        var surfaceSettings = StreamDeckSettings.FromJson(surface.Settings);
+        var surfaceSettings = StreamDeckServer.GetSettingsFromString(log, surface.Settings);
         this.brightness = surfaceSettings.Brightness;
         this.sleepTimeoutS = surfaceSettings.SleepTimeoutS;
 
@@ -337,7 +337,7 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
 
         // Sampling at 100 ms collapses bursts of value changes into at most one LCD render per
         // interval.
-        disposables.Add(lcdRepaintRequests.Sample(TimeSpan.FromMilliseconds(100)).Subscribe(_ => _ = Task.Run(RenderLcdAsync)));
+        disposables.Add(lcdRepaintRequests.Sample(TimeSpan.FromMilliseconds(100)).Subscribe(_ => Task.Run(RenderLcdAsync)));
 
         device.Start();
         lastActivity.Start();
@@ -544,7 +544,7 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
 
         ApplyOperationStatus(portOperationManager.OperationStatus.Value);
 
-        var surfaceSettings = StreamDeckSettings.FromJson(surface.Settings);
+        var surfaceSettings = StreamDeckServer.GetSettingsFromString(log, surface.Settings);
         var brightnessChanged = surfaceSettings.Brightness != brightness;
         brightness = surfaceSettings.Brightness;
         sleepTimeoutS = surfaceSettings.SleepTimeoutS;
