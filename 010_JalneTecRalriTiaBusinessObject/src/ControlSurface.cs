@@ -15,6 +15,8 @@ namespace JalneTec.RalriTia.BusinessObject
         public ControlSurfaceDeviceModel DeviceModel { get; set; }
         public string Model { get; set; }
         public string SerialNumber { get; set; }
+        /// <summary>The USB device instance of a Stream Deck that is attached over USB rather than reached over the network.</summary>
+        public string? UsbDeviceInstance { get; set; }
         /// <summary>Transport-specific settings as JSON.</summary>
         public string Settings { get; set; }
         public string NetworkAddress { get; set; }

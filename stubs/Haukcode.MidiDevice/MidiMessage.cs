@@ -12,5 +12,9 @@ public sealed record ControlChangeMessage(byte Channel, byte ControlNumber, byte
 
 public sealed record ProgramChangeMessage(byte Channel, byte ProgramNumber) : MidiMessage;
 
+public sealed record ChannelPressureMessage(byte Channel, byte Pressure) : MidiMessage;
+
+public sealed record PolyKeyPressureMessage(byte Channel, byte NoteNumber, byte Pressure) : MidiMessage;
+
 /// <summary>A system-exclusive message; Data holds its bytes without the closing F7.</summary>
 public sealed record SysExMessage(byte[] Data) : MidiMessage;

@@ -78,7 +78,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 			// slot's color forced to white (on) or black (off).
 			if (surface.SysExPassthrough && surface.AkaiProgramCache != null)
 			{
-				this.SendAkaiProgramWrite(surface, activeBank, activeLookup, force: false, holdFlashSlot: assignment.SlotIndex, holdFlashColor: on ? System.Drawing.Color.White : System.Drawing.Color.Black);
+				this.SendAkaiProgramWrite(surface, activeBank, activeLookup, overrideOnSlot: assignment.SlotIndex, overrideOnColor: on ? System.Drawing.Color.White : System.Drawing.Color.Black);
 			}
 
 			// The visible-LED path also runs for cached surfaces.
@@ -114,9 +114,9 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 
 		try
 		{
-			// Cached passthrough surfaces skip inactive slots, so the resend does not overwrite
-			// the cached program colors for slots that are not lit.
-			this.SendFullSurfaceLedFeedback(surface, this.GetActiveBankIndex(surface), cachedSurfaceSkipInactive: surface.SysExPassthrough && surface.AkaiProgramCache != null);
+			// Cached passthrough surfaces skip the program write, so the resend does not overwrite
+			// the cached program colors.
+			this.SendFullSurfaceLedFeedback(surface, this.GetActiveBankIndex(surface), programRefresh: !(surface.SysExPassthrough && surface.AkaiProgramCache != null));
 		}
 		catch
 		{
@@ -187,6 +187,38 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 	}
 
 	/// <summary>
+	/// Lights a pressed slot for <see cref="PressFlashDuration"/>, then repaints the slot with its
+	/// configured feedback.
+	/// </summary>
+	private async Task FlashPressAsync(ActiveSurface surface, BusinessObject.ControlSurfaceAssignment assignment)
+	{
+		if (assignment.SlotIndex < 0 || assignment.SlotIndex >= 8)
+		{
+			return;
+		}
+
+		lock (lockObject)
+		{
+			surface.PressFlashSlots.Add(assignment.SlotIndex);
+		}
+
+		try
+		{
+			this.SendFullSurfaceLedFeedback(surface, this.GetActiveBankIndex(surface), programRefresh: false);
+			await Task.Delay(PressFlashDuration);
+		}
+		finally
+		{
+			lock (lockObject)
+			{
+				surface.PressFlashSlots.Remove(assignment.SlotIndex);
+			}
+
+			this.SendFullSurfaceLedFeedback(surface, this.GetActiveBankIndex(surface), programRefresh: false);
+		}
+	}
+
+	/// <summary>
 	/// Sets the active bank index for the given control surface and broadcasts a SignalR event.
 	/// </summary>
 	/// <param name="controlSurfaceId">Control surface identifier.</param>
@@ -238,10 +270,10 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 								ledSurface.TakeoverStates[assignment.ControlSurfaceAssignmentId] = state;
 							}
 
-							// startTakeoverNow arms takeover immediately, so a knob whose physical
-							// position differs from the new bank's software value cannot jump the
-							// target until it catches up.
-							SeedResult result = Seed(state, currentRaw, startTakeoverNow: true);
+							// Seeding arms takeover and keeps the last physical position, so a knob
+							// whose physical position differs from the new bank's software value
+							// cannot jump the target until it catches up.
+							SeedResult result = Seed(state, currentRaw, resetPhysicalPosition: false);
 							seedResults.Add((assignment.ControlSurfaceAssignmentId, result));
 						}
 					}
@@ -679,8 +711,8 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 				}
 			}
 
-			await this.StopRtpMidiSessionAsync(surface);
-			await this.StopNetworkMidi2SessionAsync(surface);
+			await this.RefreshRtpMidiSessionAsync(surface);
+			await this.RefreshNetworkMidi2SessionAsync(surface);
 		}
 
 		// Dispose all StreamDeck servers in parallel.

@@ -32,9 +32,9 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             // Ports whose names mark them as this satellite's own are left out of both lists, so
             // no surface can bind to them.
             var allInputs = Haukcode.MidiDevice.MidiDeviceManager.GetInputDevices()
-                .Where(d => !IsSatelliteLocalName(d.Name)).ToList();
+                .Where(d => !IsIgnoredMidiPortName(d.Name)).ToList();
             var allOutputs = Haukcode.MidiDevice.MidiDeviceManager.GetOutputDevices()
-                .Where(d => !IsSatelliteLocalName(d.Name)).ToList();
+                .Where(d => !IsIgnoredMidiPortName(d.Name)).ToList();
 
             foreach (var dev in allInputs)
             {
@@ -92,11 +92,11 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                     // Stop the rtpMIDI/NetworkMIDI2 sessions of surfaces that are not preserved.
                     if (previous.RtpSession != null || previous.RtpSessionCts != null)
                     {
-                        StopRtpMidiSessionAsync(previous);
+                        RefreshRtpMidiSessionAsync(previous);
                     }
                     if (previous.NetworkMidi2Session != null || previous.NetworkMidi2SessionCts != null)
                     {
-                        StopNetworkMidi2SessionAsync(previous);
+                        RefreshNetworkMidi2SessionAsync(previous);
                     }
                 }
             }
@@ -135,7 +135,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 
                     // Seeding runs after the carried-over states are copied, so it starts from the
                     // previous values.
-                    SeedTakeoverStatesForSurface(active, recalculateCurrentBank: false);
+                    SeedTakeoverStatesForSurface(active);
                 }
             }
 
@@ -164,13 +164,13 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 // right SysEx format is used from the very first LED update.
                 if (activeSurface.LedProtocol == ControlSurfaceLedProtocol.Akai && activeSurface.Output != null && activeSurface.AkaiProgramCache == null)
                 {
-                    await QueryAkaiProgramAsync(activeSurface);
+                    await QueryAkaiProgram1BlobAsync(activeSurface);
                 }
 
                 int activeBankIndex = GetActiveBankIndex(activeSurface);
-                // forceResend pushes every LED even when the state looks unchanged, because the
-                // hardware state is unknown after the ports were reopened.
-                SendFullSurfaceLedFeedback(activeSurface, activeBankIndex, forceResend: true);
+                // The full repaint pushes every LED, because the hardware state is unknown after
+                // the ports were reopened.
+                SendFullSurfaceLedFeedback(activeSurface, activeBankIndex);
             }
 
             // ---- Restore Test Mode ----
@@ -196,7 +196,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 {
                     // The broadcast is fire-and-forget, so a slow broadcast does not hold up the
                     // scan.
-                    _ = BroadcastConnectionStateAsync(surface.ControlSurfaceId, connected: nowActive, lastKnownState: null);
+                    _ = BroadcastConnectionStateAsync(surface.ControlSurfaceId, connected: nowActive, remoteName: null);
                 }
             }
         }

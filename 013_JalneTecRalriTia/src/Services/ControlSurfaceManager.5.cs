@@ -220,20 +220,20 @@ namespace JalneTec.RalriTia.Services
             ActiveSurface surface;
             lock (lockObject)
             {
-                // An unknown surface or a learn already pending both return a completed result
-                // with the first field false, without waiting.
+                // An unknown surface or a learn already pending both return a completed null
+                // result, without waiting.
                 if (!activeSurfaces.TryGetValue(controlSurfaceId, out surface))
-                    return Task.FromResult(new MidiLearnResult(false, null, null, null, null));
+                    return Task.FromResult<MidiLearnResult>(null!);
 
-                if (surface.PendingLearnRequest != null)
-                    return Task.FromResult(new MidiLearnResult(false, null, null, null, null));
+                if (surface.PendingLearn != null)
+                    return Task.FromResult<MidiLearnResult>(null!);
 
                 // RunContinuationsAsynchronously keeps awaiting code from running inline inside
                 // the lock-holding MIDI or timer callbacks that complete this source.
                 tcs = new TaskCompletionSource<MidiLearnResult>(TaskCreationOptions.RunContinuationsAsynchronously);
                 // Forcibly enable learn target so OnMidiMessage diverts to capture instead of dispatch.
                 surface.LearnInProgress = true;
-                surface.PendingLearnRequest = tcs;
+                surface.PendingLearn = tcs;
 
                 // CancellationToken may be default; Register is a no-op against a
                 // default-constructed token whose CanBeCanceled == false.
@@ -243,15 +243,14 @@ namespace JalneTec.RalriTia.Services
                     {
                         // The identity check keeps a late cancel from clearing a newer learn
                         // request that replaced this one.
-                        if (surface.PendingLearnRequest == tcs)
+                        if (surface.PendingLearn == tcs)
                         {
-                            surface.PendingLearnRequest = null;
+                            surface.PendingLearn = null;
                             surface.LearnInProgress = false;
                         }
                     }
                     // Cancellation completes the task as canceled, unlike the timeout path, which
-                    // completes it with a result whose first field is true and whose other fields
-                    // are null.
+                    // completes it with a null result.
                     tcs.TrySetCanceled(cancellationToken);
                 });
             }
@@ -262,14 +261,14 @@ namespace JalneTec.RalriTia.Services
             {
                 lock (lockObject)
                 {
-                    if (surface.PendingLearnRequest == tcs)
+                    if (surface.PendingLearn == tcs)
                     {
-                        surface.PendingLearnRequest = null;
+                        surface.PendingLearn = null;
                         surface.LearnInProgress = false;
                     }
                 }
                 registration.Unregister();
-                tcs.TrySetResult(new MidiLearnResult(true, null, null, null, null));
+                tcs.TrySetResult(null!);
             });
 
             // Always detach the registration after the captured event resolves.
@@ -343,7 +342,7 @@ namespace JalneTec.RalriTia.Services
                 // programRefresh false is passed for both LED and OSC, unlike a bank change, which
                 // repaints with the default of true.
                 SendFullSurfaceLedFeedback(surface, activeBankIndex, programRefresh: false);
-                SendOscTriggerFeedback(surface, activeBankIndex, programRefresh: false);
+                SendOscTriggerFeedback(surface, activeBankIndex, force: false);
             }
         }
 

@@ -104,7 +104,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                     stillCurrent = activeSurfaces.TryGetValue(active.ControlSurfaceId, out var current) && ReferenceEquals(current, active);
                 if (!stillCurrent) return;
 
-                SeedTakeoverStatesForSurface(active, sendTakeover: true);
+                SeedTakeoverStatesForSurface(active);
                 // Repaint the surface for the active bank on connect.
                 var openingBank = GetActiveBankIndex(active);
                 _ = QueryCacheAndRepaintAsync(active, openingBank);
@@ -215,7 +215,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         {
             activeSurfaces[surface.ControlSurfaceId] = active;
         }
-        SeedTakeoverStatesForSurface(active, sendTakeover: false);
+        SeedTakeoverStatesForSurface(active);
     }
 
     // -------------------------------------------------------------------------
@@ -388,21 +388,21 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             case 0x80:
                 {
                     var addr = new MidiAddress(channel, MidiMessageType.Note, number);
-                    if (ShouldRouteRelease(surface, addr)) _ = Task.Run(() => HandleOscAddressReleaseInternal(surface, addr));
+                    if (ShouldRouteRelease(surface, addr)) _ = Task.Run(() => DispatchReleaseAsync(surface, addr));
                 }
                 return;
             case 0x90:
                 if (value == 0)
                 {
                     var addr = new MidiAddress(channel, MidiMessageType.Note, number);
-                    if (ShouldRouteRelease(surface, addr)) _ = Task.Run(() => HandleOscAddressReleaseInternal(surface, addr));
+                    if (ShouldRouteRelease(surface, addr)) _ = Task.Run(() => DispatchReleaseAsync(surface, addr));
                 }
                 else
                 {
                     if (TryCaptureLearn(surface, MidiMessageType.Note, channel, number, value)) return;
                     var addr = new MidiAddress(channel, MidiMessageType.Note, number);
                     if (surface.TestMode) CaptureTestEvent(surface, MidiMessageType.Note, channel, number, value, addr);
-                    else _ = Task.Run(() => HandleOscAddressInternal(surface, addr));
+                    else _ = Task.Run(() => DispatchAsync(surface, addr, value));
                 }
                 return;
             case 0xA0:
@@ -416,7 +416,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                     if (TryCaptureLearn(surface, MidiMessageType.ControlChange, channel, number, value)) return;
                     var addr = new MidiAddress(channel, MidiMessageType.ControlChange, number);
                     if (surface.TestMode) CaptureTestEvent(surface, MidiMessageType.ControlChange, channel, number, value, addr);
-                    else _ = Task.Run(() => HandleOscAddressInternal(surface, addr));
+                    else _ = Task.Run(() => DispatchAsync(surface, addr, value));
                     return;
                 }
             case 0xC0:
@@ -424,7 +424,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                     if (TryCaptureLearn(surface, MidiMessageType.ProgramChange, channel, number, 127)) return;
                     var addr = new MidiAddress(channel, MidiMessageType.ProgramChange, number);
                     if (surface.TestMode) CaptureTestEvent(surface, MidiMessageType.ProgramChange, channel, number, 127, addr);
-                    else _ = Task.Run(() => HandleOscAddressInternal(surface, addr));
+                    else _ = Task.Run(() => DispatchAsync(surface, addr, 127));
                     return;
                 }
         }

@@ -318,6 +318,16 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         return true;
     }
 
+    /// <summary>
+    /// The learn key of an OSC client: its source IP, or "*" when it accepts any sender.
+    /// </summary>
+    private string GetOscClientIp(int oscClientId)
+    {
+        var client = storageManager.GetOscClient(oscClientId).GetAwaiter().GetResult()
+            ?? throw new ArgumentException($"OSC client {oscClientId} does not exist.", nameof(oscClientId));
+        return client.AnySource || string.IsNullOrWhiteSpace(client.SourceIp) ? "*" : client.SourceIp;
+    }
+
     public async Task<OscLearnResult?> LearnOscNext(int oscClientId, TimeSpan timeout, CancellationToken cancellationToken)
     {
         // Continuations run asynchronously so completing the learn from the receive path does not

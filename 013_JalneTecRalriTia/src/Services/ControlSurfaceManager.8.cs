@@ -459,9 +459,8 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                     stillActive = activeSurfaces.TryGetValue(active.ControlSurfaceId, out var still)
                                  && ReferenceEquals(still, active);
                 if (!stillActive) return;
-                // On reconnect, seeding fires change notifications. The initial seed at startup
-                // does not.
-                SeedTakeoverStatesForSurface(active, fireOnChange: true);
+                // On reconnect, seeding publishes the seeded values.
+                SeedTakeoverStatesForSurface(active);
                 var activeBank = GetActiveBankIndex(active);
                 _ = QueryCacheAndRepaintAsync(active, activeBank);
             }
@@ -597,8 +596,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         // before this line fails the registration check and skips the repaint.
         lock (lockObject) { activeSurfaces[surface.ControlSurfaceId] = active; }
 
-        // Initial takeover-state seed from the engine's current values,
-        // without firing change notifications.
-        SeedTakeoverStatesForSurface(active, fireOnChange: false);
+        // Initial takeover-state seed from the engine's current values.
+        SeedTakeoverStatesForSurface(active);
     }
 }

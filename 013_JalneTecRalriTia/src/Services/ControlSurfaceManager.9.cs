@@ -140,7 +140,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         foreach (var active in opened)
         {
             if (active.LedProtocol == ControlSurfaceLedProtocol.AkaiFire && active.Output != null && active.AkaiProgramCache == null)
-                await QueryAkaiProgramAsync(active);
+                await QueryAkaiProgram1BlobAsync(active);
 
             SendFullSurfaceLedFeedback(active, GetActiveBankIndex(active), true);
         }
@@ -274,6 +274,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         // Learn state — held while a page is waiting for MIDI input. Only one
         // learn per surface at a time; a second learn request cancels the first.
         public TaskCompletionSource<MidiLearnResult>? PendingLearn { get; set; }
+        public bool LearnInProgress { get; set; }
         public bool TestMode { get; set; }
 
         /// <summary>

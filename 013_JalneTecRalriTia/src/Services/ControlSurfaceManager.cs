@@ -437,7 +437,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             && surface.LedProtocol == ControlSurfaceLedProtocol.AkaiSysEx
             && surface.AkaiProgramCache == null)
         {
-            await QueryAkaiProgramAsync(surface);
+            await QueryAkaiProgram1BlobAsync(surface);
         }
 
         SendFullSurfaceLedFeedback(surface, bankIndex, true);

@@ -103,7 +103,7 @@ public partial class ControlSurfaceManager
                     // Releases are filtered by ShouldRouteRelease and bypass learn capture and
                     // test mode, unlike presses.
                     if (!ShouldRouteRelease(surface, addrOff)) break;
-                    Task.Run(() => HandleMidiNoteRelease(surface, addrOff));
+                    Task.Run(() => DispatchReleaseAsync(surface, addrOff));
                     break;
                 }
                 case 0x90:  // NoteOn: status + note + velocity (velocity==0 → NoteOff)
@@ -118,7 +118,7 @@ public partial class ControlSurfaceManager
                     {
                         var addrOff = new MidiAddress(channel, MidiMessageType.Note, note);
                         if (!ShouldRouteRelease(surface, addrOff)) break;
-                        Task.Run(() => HandleMidiNoteRelease(surface, addrOff));
+                        Task.Run(() => DispatchReleaseAsync(surface, addrOff));
                         break;
                     }
                     // A learn capture consumes the event, so it is neither recorded as a test
@@ -128,7 +128,7 @@ public partial class ControlSurfaceManager
                     if (surface.TestMode)
                         CaptureTestEvent(surface, MidiMessageType.Note, channel, note, velocity, addr);
                     else
-                        Task.Run(() => HandleMidiNotePress(surface, addr));
+                        Task.Run(() => DispatchAsync(surface, addr, velocity));
                     break;
                 }
                 case 0xB0:  // CC: status + cc + value
@@ -142,7 +142,7 @@ public partial class ControlSurfaceManager
                     if (surface.TestMode)
                         CaptureTestEvent(surface, MidiMessageType.CC, channel, cc, value, addrCc);
                     else
-                        Task.Run(() => HandleMidiCCChange(surface, addrCc, value));
+                        Task.Run(() => DispatchAsync(surface, addrCc, value));
                     break;
                 }
                 case 0xC0:  // Program Change: status + program
@@ -157,7 +157,7 @@ public partial class ControlSurfaceManager
                     if (surface.TestMode)
                         CaptureTestEvent(surface, MidiMessageType.ProgramChange, channel, program, 127, addrPc);
                     else
-                        Task.Run(() => HandleMidiNotePress(surface, addrPc));
+                        Task.Run(() => DispatchAsync(surface, addrPc, 127));
                     break;
                 }
                 case 0xA0:  // Polyphonic pressure: status + note + pressure
