@@ -104,6 +104,10 @@ namespace JalneTec.RalriTia.BusinessObject
         ShowCode,
         ShowName,
         TriggerAction,
+        /// <summary>
+        /// Mutes or unmutes all outputs (cue, sound, timeline and event presses are dropped while muted)
+        /// </summary>
+        OutputMute,
     }
 
     /// <summary>

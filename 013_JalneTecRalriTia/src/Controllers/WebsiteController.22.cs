@@ -328,7 +328,7 @@ namespace JalneTec.RalriTia.Controllers
             // Id 0 returns an unsaved template with the next code, Play action, start today at
             // 08:00 and all seven days. Nothing is stored until it is saved.
             if (id == 0)//new
-                schedule = new Schedule() { Code = await storageManager.GetNextScheduleCode(), Name = "New Schedule", IsSaved = false, Action = new TriggerActionBase() { Type = TriggerActionTypes.Play, PlayCode = string.Empty }, StartDate = DateOnly.FromDateTime(DateTime.Today), StartTime = TimeSpan.Parse("08:00:00"), Days = new HashSet<DayOfWeek>(Enum.GetValues<DayOfWeek>()) };
+                schedule = new Schedule() { Code = await storageManager.GetNextScheduleCode(), Name = "New Schedule", IsSaved = false, Action = new TriggerActionBase() { Type = TriggerActionTypes.Cue, PlayCode = string.Empty }, StartDate = DateOnly.FromDateTime(DateTime.Today), StartTime = TimeSpan.Parse("08:00:00"), Days = new HashSet<DayOfWeek>(Enum.GetValues<DayOfWeek>()) };
             else
                 schedule = await storageManager.GetSchedule(id);
             return new ItemResponse(Transform.ScheduleToWeb(configManager.CurrentHostConfig.DisplayTimeZoneInfo, schedule));

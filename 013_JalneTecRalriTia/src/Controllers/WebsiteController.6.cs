@@ -177,31 +177,31 @@ public partial class WebsiteController : ControllerBase
         var code = action.PlayCode;
         switch (action.Type)
         {
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.StartSchedule:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ScheduleToggle:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetScheduleByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Schedule '{code}' not found");
                 }
                 break;
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyCue:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Cue:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetCueByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Cue '{code}' not found");
                 }
                 break;
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyPreset:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Preset:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetPresetByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Preset '{code}' not found");
                 }
                 break;
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.PlaySound:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Sound:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetSoundByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Sound '{code}' not found");
                 }
                 break;
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.PlayShow:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Timeline:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetTimelineByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Timeline '{code}' not found");
@@ -209,7 +209,7 @@ public partial class WebsiteController : ControllerBase
                 break;
             // Ambient presets are looked up in the same store as ordinary presets; only the error
             // message differs.
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyAmbientPreset:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.AmbientPreset:
                 if (string.IsNullOrEmpty(code) || await storageManager.GetPresetByCode(code) == null)
                 {
                     throw new KeyNotFoundException($"Ambient preset '{code}' not found");
@@ -217,7 +217,7 @@ public partial class WebsiteController : ControllerBase
                 break;
             // Output events have no store to check against, so only the presence of a code is
             // enforced.
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.RaiseEvent:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.OutputEvent:
                 if (string.IsNullOrEmpty(code))
                 {
                     throw new KeyNotFoundException("Output event code is missing");
@@ -234,42 +234,42 @@ public partial class WebsiteController : ControllerBase
     {
         switch (action.Type)
         {
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyCue:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Cue:
                 return $"Playing cue {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyPreset:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Preset:
                 return $"Playing preset {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.PlaySound:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Sound:
                 return $"Playing sound {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.PlayShow:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Timeline:
                 return $"Playing timeline {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.StartSchedule:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ScheduleToggle:
                 return $"Toggled schedule {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.ApplyAmbientPreset:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.AmbientPreset:
                 return $"Applied ambient preset {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.RaiseEvent:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.OutputEvent:
                 return $"Fired output event {action.PlayCode}";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.StopAll:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.StopPlayback:
                 return "Stopped";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.BlackoutToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Blackout:
                 return "Blackout";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.MusicModeToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.MusicMode:
                 // Off wins over a code, a code wins over On, and a missing target state means a
                 // plain toggle.
                 return action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.Off ? "Music Mode off"
                      : !string.IsNullOrWhiteSpace(action.PlayCode) ? $"Music Mode: {action.PlayCode}"
                      : action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.On ? "Music Mode on"
                      : "Toggled Music Mode";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.BlinderToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Blinder:
                 return "Blinder";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.StrobeToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Strobe:
                 return "Strobe";
             case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.FadeOut:
                 return "Faded out";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.MuteToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.Mute:
                 return action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.On
                     ? "Muted audio" : action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.Off
                         ? "Unmuted audio" : "Toggled mute";
-            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.PortOutputToggle:
+            case JalneTec.RalriTia.BusinessObject.TriggerActionTypes.OutputToggle:
                 return action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.On ? "Output on"
                     : action.TargetState == JalneTec.RalriTia.BusinessObject.ToggleTargetState.Off
                         ? "Output off" : "Toggled output";

@@ -59,20 +59,20 @@ case "cueTransport" when trigger is not null && (part == "pause" || part == "sto
 if (!current.Active) return []; // nothing is running
 // Pause and stop reuse the play trigger forced to tap mode, so a running cue is toggled off rather
 // than held.
-return [new PanelTriggerCommand(PanelWidgetBinding.WithMode(trigger, TriggerActionMode.Tap), Reversed: false)];
+return [new PanelTriggerCommand(PanelWidgetBinding.WithMode(trigger, TriggerActionMode.Normal), Reversed: false)];
 case "browser":
 var cues = string.Equals(binding.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase);
 // A browser lists cues or presets; an item the catalog lacks does nothing.
 if (cues)
 {
 if (!catalog.HasCue(part)) return [];
-return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.Cue, PlayCode = part, Mode = TriggerActionMode.Tap }, Reversed: false)];
+return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.Cue, PlayCode = part, Mode = TriggerActionMode.Normal }, Reversed: false)];
 }
 if (!catalog.HasPreset(part)) return [];
-return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.Preset, PlayCode = part, Mode = TriggerActionMode.Tap }, Reversed: false)];
+return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.Preset, PlayCode = part, Mode = TriggerActionMode.Normal }, Reversed: false)];
 case "schedule":
 if (catalog.Schedule(part) is null) return [];
-return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.Schedule, PlayCode = part }, Reversed: false)];
+return [new PanelTriggerCommand(new TriggerActionBase { Type = TriggerActionTypes.ScheduleToggle, PlayCode = part }, Reversed: false)];
 case "segmented":
 // The segmented options come from the state's control value first, else from a control-value
 // trigger; with neither, no part can be set.

@@ -36,7 +36,7 @@ public static class PanelStateRules
         var live = state?.ControlValue is { Length: > 0 } controlValue ? inputs.ControlValue(controlValue) : null;
         // The code used to read a control-value choice: the state's own control value wins,
         // otherwise a State-type tap's play code, else null.
-        var cuePlay = state?.ControlValue is { Length: > 0 } ? state.ControlValue : binding.Tap is { Type: TriggerActionTypes.State } tap ? tap.PlayCode : null;
+        var cuePlay = state?.ControlValue is { Length: > 0 } ? state.ControlValue : binding.Tap is { Type: TriggerActionTypes.ControlValue } tap ? tap.PlayCode : null;
 
         // Precedence for the active flag: control-value match, then an entity that maps to a
         // runtime action, then a named entity, then the tap action; only the first that applies is
@@ -98,8 +98,8 @@ public static class PanelStateRules
                 {
                     TriggerActionTypes.Preset or TriggerActionTypes.AmbientPreset => catalog.HasPreset(tapRef.PlayCode),
                     TriggerActionTypes.Cue => catalog.HasCue(tapRef.PlayCode),
-                    TriggerActionTypes.Schedule => catalog.Schedule(tapRef.PlayCode) is not null,
-                    TriggerActionTypes.State => catalog.ControlValues.ContainsKey(tapRef.PlayCode),
+                    TriggerActionTypes.ScheduleToggle => catalog.Schedule(tapRef.PlayCode) is not null,
+                    TriggerActionTypes.ControlValue => catalog.ControlValues.ContainsKey(tapRef.PlayCode),
                     _ => true
                 };
             }
@@ -195,7 +195,7 @@ public static class PanelStateRules
 
             case "schedule":
                 items = catalog.Schedules.OrderBy(x => x.StartTime).Select(x => new PanelStateItem(
-                    x.Code, x.Name, inputs.IsActionActive(new() { Type = TriggerActionTypes.Schedule, PlayCode = x.Code }),
+                    x.Code, x.Name, inputs.IsActionActive(new() { Type = TriggerActionTypes.ScheduleToggle, PlayCode = x.Code }),
                     x.StartTimeMode == ScheduleTimeModes.Relative
                         ? x.StartTime.ToString("hh\\:mm", System.Globalization.CultureInfo.InvariantCulture)
                         : x.StartTimeMode.ToString())).ToList();
@@ -240,7 +240,7 @@ public static class PanelStateRules
             "SOUND" => TriggerActionTypes.Sound,
             "TIMELINE" => TriggerActionTypes.Timeline,
             "AMBIENTPRESET" => TriggerActionTypes.AmbientPreset,
-            "SCHEDULE" => TriggerActionTypes.Schedule,
+            "SCHEDULE" => TriggerActionTypes.ScheduleToggle,
             _ => null
         };
         return type.HasValue ? new() { Type = type.Value, PlayCode = state.Code } : null;

@@ -150,7 +150,7 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         var status = portOperationManager.OperationStatus.Value;
         // When routing to the main unit, a preset's active flag comes straight from the operation
         // status rather than from the local trigger rules.
-        if (configManager.RoutesToMainUnit && action.Type == TriggerActionTypes.PlayPreset && !string.IsNullOrEmpty(action.PlayCode))
+        if (configManager.RoutesToMainUnit && action.Type == TriggerActionTypes.Preset && !string.IsNullOrEmpty(action.PlayCode))
         {
             return status.IsPresetActive(action.PlayCode);
         }
@@ -495,12 +495,12 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
     private async Task<PanelCatalog> ReadCatalogAsync(Runtime runtime)
     {
         var bindings = runtime.Bindings.Values;
-        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.PlayPreset or TriggerActionTypes.TogglePreset ||
+        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.Preset or TriggerActionTypes.AmbientPreset ||
             (x.Widget.Type == "browser" && !string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
-        var wantsCues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.PlayCue ||
+        var wantsCues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.Cue ||
             (x.Widget.Type == "browser" && string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
-        var wantsSchedules = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.PlaySchedule || x.Widget.Type == "schedule");
-        var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.SetControlValue ||
+        var wantsSchedules = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ScheduleToggle || x.Widget.Type == "schedule");
+        var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ControlValue ||
             !string.IsNullOrEmpty(x.State?.ControlValue));
         var wantsZones = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneDimmer or ContinuousActionTarget.ZoneColorTemperature
             or ContinuousActionTarget.ZoneRgbRed or ContinuousActionTarget.ZoneRgbGreen or ContinuousActionTarget.ZoneRgbBlue);

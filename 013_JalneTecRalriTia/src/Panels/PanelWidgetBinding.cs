@@ -147,7 +147,7 @@ public sealed class PanelWidgetBinding
         try
         {
             var action = JsonConvert.DeserializeObject<TriggerActionBase>(json.GetRawText(), Settings);
-            return action is not null && action.Type != TriggerActionTypes.Unknown ? action : null;
+            return action is not null && action.Type != TriggerActionTypes.None ? action : null;
         }
         catch (JsonException) { return null; }
     }

@@ -316,7 +316,7 @@ namespace JalneTec.RalriTia.Services
 
             // Bank change buttons are lit from the bank index alone, so they need no storage,
             // fixture or port state.
-            if (action.Type == TriggerActionTypes.ControlSurfaceBankChange)
+            if (action.Type == TriggerActionTypes.SwitchControlSurfaceBank)
             {
                 return action.TargetBankIndex == activeBankIndex;
             }

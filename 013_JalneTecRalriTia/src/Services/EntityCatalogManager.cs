@@ -639,7 +639,7 @@ namespace JalneTec.RalriTia.Services
             {
                 await StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
-                    Type = TriggerActionTypes.Ambient,
+                    Type = TriggerActionTypes.AmbientPreset,
                     PlayCode = code
                 }, "INTEGRATION");
             }
@@ -877,7 +877,7 @@ namespace JalneTec.RalriTia.Services
                 }
                 case "stop":
                     if (command.Type == PluginEntityCommandType.OneShot)
-                        await StorageManager.ProcessTriggerAction(new TriggerActionBase { Type = TriggerActionTypes.Stop }, "INTEGRATION");
+                        await StorageManager.ProcessTriggerAction(new TriggerActionBase { Type = TriggerActionTypes.StopPlayback }, "INTEGRATION");
                     else
                         LogCommandMismatch(entityCode, command);
                     break;

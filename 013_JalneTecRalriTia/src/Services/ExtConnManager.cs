@@ -455,7 +455,7 @@ namespace JalneTec.RalriTia.Services
                             if (trigger.SatelliteUnitApiId is not null && configManager.Value?.RunsAsSatellite != true)
                                 break;
                             // A momentary Control Value action is fed as a one-shot edge.
-                            var edgeOneShot = trigger.Action is { Type: TriggerActionTypes.ContinuousAction } &&
+                            var edgeOneShot = trigger.Action is { Type: TriggerActionTypes.ControlValue } &&
                                 trigger.Action.ControlValueOperation == ControlValueOperation.Momentary;
                             outputManager.AddTriggerDigitalInput(instance, trigger.UniverseId, trigger.Threshold, edgeOneShot);
                             // A local digital input port is event-driven, not polled: register the

@@ -133,7 +133,7 @@ public static class ExtCtrlUpgrader
                 ControlValue cv = GetOrAdd(pageKnob.ControlId, pageKnob.ControlId, ControlValueKinds.Toggle);
                 parent.KnobAction = new TriggerActionBase
                 {
-                    Type = TriggerActionTypes.ControlValueToggle,
+                    Type = TriggerActionTypes.ControlValue,
                     PlayCode = cv.Code,
                     ControlValueOperation = ControlValueOperation.Toggle
                 };
@@ -217,7 +217,7 @@ public static class ExtCtrlUpgrader
                             Confirm = control.Confirm ? true : null,
                             Action = new TriggerActionBase
                             {
-                                Type = TriggerActionTypes.ControlValueToggle,
+                                Type = TriggerActionTypes.ControlValue,
                                 PlayCode = cv.Code,
                                 ControlValueOperation = ControlValueOperation.Toggle
                             }
@@ -235,7 +235,7 @@ public static class ExtCtrlUpgrader
                     Confirm = control.Confirm ? true : null,
                     Action = new TriggerActionBase
                     {
-                        Type = TriggerActionTypes.ControlValueToggle,
+                        Type = TriggerActionTypes.ControlValue,
                         PlayCode = cv.Code,
                         ControlValueOperation = ControlValueOperation.Set,
                         ControlValueSetValue = menuText

@@ -894,21 +894,21 @@ namespace JalneTec.RalriTia.Services
             public Task PlayPresetAsync(string presetCode, CancellationToken cancellationToken = default)
                 => host.StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
-                    Type = TriggerActionTypes.PlayPreset,
+                    Type = TriggerActionTypes.Preset,
                     PlayCode = presetCode
                 }, PlaybackEntryTypes.INTEGRATION, null, null);
 
             public Task PlayCueAsync(string cueCode, CancellationToken cancellationToken = default)
                 => host.StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
-                    Type = TriggerActionTypes.PlayCue,
+                    Type = TriggerActionTypes.Cue,
                     PlayCode = cueCode
                 }, PlaybackEntryTypes.INTEGRATION, null, null);
 
             public Task StopAsync(CancellationToken cancellationToken = default)
                 => host.StorageManager.ProcessTriggerAction(new TriggerActionBase
                 {
-                    Type = TriggerActionTypes.Stop
+                    Type = TriggerActionTypes.StopPlayback
                 }, PlaybackEntryTypes.INTEGRATION, null, null);
 
             public IDisposable OnCueStarted(Func<CuePlaybackEvent, CancellationToken, Task> handler)

@@ -75,13 +75,13 @@ public class ScriptApi
         // pass through.
         Dispatch(new TriggerActionBase()
         {
-            Type = TriggerActionTypes.PlayCue,
+            Type = TriggerActionTypes.Cue,
             PlayCode = code,
             FadeInDurationMS = GetInt(options, "fadeIn", 0),
             FadeOutDurationMS = GetInt(options, "fadeOut", 0),
             Loop = GetInt(options, "loop", 1),
             DimmerScale = Math.Clamp(GetNumber(options, "dimmer", 1), 0, 1),
-            Mode = GetBool(options, "toggle", false) ? TriggerActionMode.Toggle : TriggerActionMode.Play
+            Mode = GetBool(options, "toggle", false) ? TriggerActionMode.Toggle : TriggerActionMode.Normal
         });
     }
 
@@ -94,13 +94,13 @@ public class ScriptApi
         // Same defaults as playCue, with volume in place of dimmer and clamped to 0..1.
         Dispatch(new TriggerActionBase()
         {
-            Type = TriggerActionTypes.PlaySound,
+            Type = TriggerActionTypes.Sound,
             PlayCode = code,
             FadeInDurationMS = GetInt(options, "fadeIn", 0),
             FadeOutDurationMS = GetInt(options, "fadeOut", 0),
             Loop = GetInt(options, "loop", 1),
             Volume = Math.Clamp(GetNumber(options, "volume", 1), 0, 1),
-            Mode = GetBool(options, "toggle", false) ? TriggerActionMode.Toggle : TriggerActionMode.Play
+            Mode = GetBool(options, "toggle", false) ? TriggerActionMode.Toggle : TriggerActionMode.Normal
         });
     }
 
@@ -110,7 +110,7 @@ public class ScriptApi
         // Loop is left null when not given, unlike playCue and playSound which default to 1.
         Dispatch(new TriggerActionBase()
         {
-            Type = TriggerActionTypes.PlayTimeline,
+            Type = TriggerActionTypes.Timeline,
             PlayCode = code,
             Loop = GetIntOrNull(options, "loop"),
             FadeInDurationMS = GetInt(options, "fadeIn", 0),
@@ -126,7 +126,7 @@ public class ScriptApi
         // Negative durations are raised to 0, which snaps.
         Dispatch(new TriggerActionBase()
         {
-            Type = TriggerActionTypes.FadePreset,
+            Type = TriggerActionTypes.Preset,
             PlayCode = code,
             FadeInDurationMS = Math.Max(0, durationMs)
         });
@@ -135,7 +135,7 @@ public class ScriptApi
     /// <summary>Stops all playback.</summary>
     public void stopPlayback()
     {
-        Dispatch(new TriggerActionBase() { Type = TriggerActionTypes.StopAll });
+        Dispatch(new TriggerActionBase() { Type = TriggerActionTypes.StopPlayback });
     }
 
     /// <summary>Fades all playback out. durationMs 0 = use the global setting.</summary>

@@ -28,7 +28,7 @@ public class ScriptScheduleApi
         // directly.
         parent.Dispatch(new TriggerActionBase()
         {
-            Type = TriggerActionTypes.ToggleSchedule,
+            Type = TriggerActionTypes.ScheduleToggle,
             PlayCode = code
         });
     }

@@ -418,13 +418,13 @@ public MusicModeSavedState SavedMusicModeState => savedMusicModeState;
             // types give null.
             return action.Type switch
             {
-                TriggerActionTypes.ToggleMusicMode =>
+                TriggerActionTypes.MusicMode =>
                     serviceProvider.GetService<IMusicModeManager>() is { IsOn: true } musicMode
                         ? string.IsNullOrWhiteSpace(action.PlayCode)
                             || string.Equals(action.PlayCode.Trim(), musicMode.ShowCode, StringComparison.OrdinalIgnoreCase)
                         : false,
-                TriggerActionTypes.ToggleBlinder => BlinderActive,
-                TriggerActionTypes.ToggleStrobeEffect => StrobeActive,
+                TriggerActionTypes.Blinder => BlinderActive,
+                TriggerActionTypes.Strobe => StrobeActive,
                 _ => null
             };
         }

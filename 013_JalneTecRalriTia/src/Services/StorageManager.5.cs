@@ -25,8 +25,8 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
         // While outputs are muted, cue, sound, timeline and event presses are dropped, except an
         // event OFF, so a running event can still be switched off during the mute.
-        if (OutputMute && action.Type is TriggerActionTypes.CUE or TriggerActionTypes.SOUND or TriggerActionTypes.TIMELINE or TriggerActionTypes.EVENT &&
-            !(action.Type == TriggerActionTypes.EVENT && action.OutputEventOperation == OutputEventOperation.OFF))
+        if (OutputMute && action.Type is TriggerActionTypes.Cue or TriggerActionTypes.Sound or TriggerActionTypes.Timeline or TriggerActionTypes.OutputEvent &&
+            !(action.Type == TriggerActionTypes.OutputEvent && action.OutputEventOperation == OutputEventOperation.OFF))
         {
             log.LogDebug(
                 "Ignoring {ActionType} {PlayCode}: output is off",
@@ -37,8 +37,8 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
         // Without the lighting license only actions that need no lighting pass: NONE, events,
         // surface bank changes, control values and scripts. Everything else returns here before
         // the per-tier check below.
-        if (!configManager.ShowsLighting && action.Type is not (TriggerActionTypes.NONE or
-            TriggerActionTypes.EVENT or TriggerActionTypes.SWITCH_CONTROL_SURFACE_BANK or TriggerActionTypes.NEXT_CONTROL_SURFACE_BANK or TriggerActionTypes.CONTROL_VALUE or TriggerActionTypes.SCRIPT))
+        if (!configManager.ShowsLighting && action.Type is not (TriggerActionTypes.None or
+            TriggerActionTypes.OutputEvent or TriggerActionTypes.SwitchControlSurfaceBank or TriggerActionTypes.NextControlSurfaceBank or TriggerActionTypes.ControlValue or TriggerActionTypes.Script))
         {
             log.LogDebug("Ignoring {ActionType} {PlayCode}: no lighting license", action.Type, action.PlayCode);
             return;
@@ -56,34 +56,34 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
         switch (action.Type)
         {
-            case TriggerActionTypes.CUE:
+            case TriggerActionTypes.Cue:
                 Cue? cue = await serverOperations.GetCueByCode(action.PlayCode);
                 if (cue != null)
                 {
-                    await PlayCue(cue.CueId, action.Loop, actionFadeIn, actionFadeOut, isGlobalModifier: action.Mode == TriggerActionMode.TOGGLE);
+                    await PlayCue(cue.CueId, action.Loop, actionFadeIn, actionFadeOut, isGlobalModifier: action.Mode == TriggerActionMode.Toggle);
                 }
                 else
                     log.LogWarning("Cue with code {CueCode} doesn't exist", action.PlayCode);
                 break;
-            case TriggerActionTypes.PRESET:
+            case TriggerActionTypes.Preset:
                 Preset? preset = await serverOperations.GetPresetByCode(action.PlayCode);
                 if (preset != null)
                 {
-                    await FadeToPreset(preset.PresetId, actionFadeIn, overlay: action.Mode == TriggerActionMode.TOGGLE, overlayAlpha: 1);
+                    await FadeToPreset(preset.PresetId, actionFadeIn, overlay: action.Mode == TriggerActionMode.Toggle, overlayAlpha: 1);
                 }
                 else
                     log.LogWarning("Preset with code {PresetCode} doesn't exist", action.PlayCode);
                 break;
-            case TriggerActionTypes.SOUND:
+            case TriggerActionTypes.Sound:
                 Sound? sn = await serverOperations.GetSoundByCode(action.PlayCode);
                 if (sn != null)
                 {
-                    await PlaySound(sn.SoundId, action.Loop, actionFadeIn, actionFadeOut, overlay: action.Mode == TriggerActionMode.TOGGLE);
+                    await PlaySound(sn.SoundId, action.Loop, actionFadeIn, actionFadeOut, overlay: action.Mode == TriggerActionMode.Toggle);
                 }
                 else
                     log.LogWarning("Sound with code {SoundCode} doesn't exist", action.PlayCode);
                 break;
-            case TriggerActionTypes.TIMELINE:
+            case TriggerActionTypes.Timeline:
                 Timeline? timeline = await serverOperations.GetTimelineByCode(action.PlayCode);
                 if (timeline != null)
                 {
@@ -103,15 +103,15 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 else
                     log.LogWarning("Timeline with code {TimelineCode} doesn't exist", action.PlayCode);
                 break;
-            case TriggerActionTypes.CLEAR:
+            case TriggerActionTypes.FadeOut:
                 //clear all         
                 await FadeOutSound(actionFadeOut);
                 await FadeOutCue(actionFadeOut);
                 break;    
-            case TriggerActionTypes.STOP:
+            case TriggerActionTypes.StopPlayback:
                 await StopAll();
                 break;
-            case TriggerActionTypes.BLACKOUT:
+            case TriggerActionTypes.Blackout:
                 Blackout = action.TargetState switch
                 {
                     ToggleTargetState.On => true,
@@ -119,7 +119,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     _ => !Blackout
                 };
                 break;
-            case TriggerActionTypes.MUSIC_MODE:
+            case TriggerActionTypes.MusicMode:
                 {
                     var mm = serviceProvider.GetRequiredService<IMusicModeManager>();
                     // MusicModePress decides from the current on state and show code whether this
@@ -132,7 +132,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                         await mm.TurnOffAsync();
                     break;
                 }
-            case TriggerActionTypes.BLINDER:
+            case TriggerActionTypes.Blinder:
                 {
                     var mm = serviceProvider.GetRequiredService<IMusicModeManager>();
                     // StartOnPress is given the current blinder state, so one press either starts
@@ -143,7 +143,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                         await mm.StopBlinderAsync(action.FadeOutDurationMS);
                     break;
                 }
-            case TriggerActionTypes.STROBE:
+            case TriggerActionTypes.Strobe:
                 {
                     var mm = serviceProvider.GetRequiredService<IMusicModeManager>();
                     if (MomentaryActionRules.StartOnPress(action, StrobeActive))
@@ -152,7 +152,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                         mm.StopStrobe();
                     break;
                 }
-            case TriggerActionTypes.SCHEDULE:
+            case TriggerActionTypes.ScheduleToggle:
                 {
                     var schedule = await GetScheduleByCode(action.PlayCode);
                     if (schedule is null)
@@ -166,7 +166,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     await SaveSchedule(schedule);
                     break;
                 }
-            case TriggerActionTypes.MASTER_MUTE:
+            case TriggerActionTypes.Mute:
                 MasterMute = action.TargetState switch
                 {
                     ToggleTargetState.On => true,
@@ -174,7 +174,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     _ => !MasterMute
                 };
                 break;
-            case TriggerActionTypes.OUTPUT_MUTE:                                
+            case TriggerActionTypes.OutputMute:                                
                 // The mapping is inverted compared with blackout and master mute: the target state
                 // On sets OutputMute to false, so On means outputs are live. Any other target
                 // state flips the current value.
@@ -185,7 +185,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     _ => !OutputMute
                 };
                 break;
-            case TriggerActionTypes.EVENT:
+            case TriggerActionTypes.OutputEvent:
                 // A satellite forwards the event by code to the main instance and does no local
                 // lookup. Only a non-satellite resolves the event and drives its own external
                 // connections.
@@ -205,7 +205,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     }
                 }
                 break;            
-            case TriggerActionTypes.AMBIENT:
+            case TriggerActionTypes.AmbientPreset:
                 {
                     Preset? ambientPreset = await serverOperations.GetPresetByCode(action.PlayCode);
                     if (ambientPreset != null && ambientPreset.IsAmbient)
@@ -213,7 +213,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                         // In toggle mode, pressing an ambient preset that is already active clears
                         // only that preset's ambient state. In any other case, or when it is
                         // inactive, its entries are resolved and applied.
-                        if (action.Mode == TriggerActionMode.TOGGLE && fixtureManager.GetActiveAmbientPresetCodes().Contains(ambientPreset.Code))
+                        if (action.Mode == TriggerActionMode.Toggle && fixtureManager.GetActiveAmbientPresetCodes().Contains(ambientPreset.Code))
                         {
                             fixtureManager.ClearAmbientState(actionFadeIn, ambientPreset.Code);
                         }
@@ -229,7 +229,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                         log.LogWarning("Preset with code {PresetCode} is not marked as ambient", action.PlayCode);
                     break;
                 }
-            case TriggerActionTypes.SWITCH_CONTROL_SURFACE_BANK:
+            case TriggerActionTypes.SwitchControlSurfaceBank:
             {
                 // An explicit target surface wins. Otherwise the surface that sent the trigger is
                 // used, so an action pressed on a surface with no target acts on that same
@@ -245,7 +245,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 await csm.SetActiveBank(surfaceId.Value, action.TargetBankIndex.Value);
                 break;
             }
-            case TriggerActionTypes.NEXT_CONTROL_SURFACE_BANK:
+            case TriggerActionTypes.NextControlSurfaceBank:
             {
                 int? surfaceId = action.TargetControlSurfaceId ?? callerSurfaceId;
                 if (surfaceId is null)
@@ -258,12 +258,12 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 await csm.AdvanceToNextBank(surfaceId.Value);
                 break;
             }
-            case TriggerActionTypes.TAP_TEMPO:
+            case TriggerActionTypes.TapTempo:
             {
                 metronomeManager.Tap();
                 break;
             }
-            case TriggerActionTypes.CONTROL_VALUE:
+            case TriggerActionTypes.ControlValue:
             {
                 var cvm = serviceProvider.GetRequiredService<IControlValueManager>();
                 await cvm.ProcessOperation(
@@ -274,14 +274,14 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     stepAmount: action.ControlValueStepAmount);
                 break;
             }
-            case TriggerActionTypes.SCRIPT:
+            case TriggerActionTypes.Script:
             {
                 var sm = serviceProvider.GetRequiredService<IScriptManager>();
                 await sm.QueueRunByCode(action.PlayCode!,
                     scriptContext ?? new ScriptInvocation { Source = "TRIGGER" });
                 break;
             }
-            case TriggerActionTypes.FIRE_EFFECT:
+            case TriggerActionTypes.EffectStep:
             {
                 // An empty code or "*" fires one step on every effect, passed as a null effect id.
                 // A named code fires one step on that effect only.
@@ -325,21 +325,21 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
     /// </summary>
     public async Task ProcessTriggerRelease(TriggerActionBase action, string? origin = null)
     {
-        if (action.Type == TriggerActionTypes.BLINDER && MomentaryActionRules.StopOnRelease(action))
+        if (action.Type == TriggerActionTypes.Blinder && MomentaryActionRules.StopOnRelease(action))
         {
             var mmBlinder = serviceProvider.GetRequiredService<IMusicModeManager>();
             await mmBlinder.StopBlinderAsync(action.FadeOutDurationMS);
             return;
         }
 
-        if (action.Type == TriggerActionTypes.STROBE && MomentaryActionRules.StopOnRelease(action))
+        if (action.Type == TriggerActionTypes.Strobe && MomentaryActionRules.StopOnRelease(action))
         {
             var mmStrobe = serviceProvider.GetRequiredService<IMusicModeManager>();
             mmStrobe.StopStrobe();
             return;
         }
 
-        if (action.Mode == TriggerActionMode.HOLD && action.Type == TriggerActionTypes.PRESET)
+        if (action.Mode == TriggerActionMode.Flash && action.Type == TriggerActionTypes.Preset)
         {
             var preset = await serverOperations.GetPresetByCode(action.PlayCode);
             if (preset != null)
@@ -351,7 +351,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             return;
         }        
 
-        if (action.Type == TriggerActionTypes.CONTROL_VALUE
+        if (action.Type == TriggerActionTypes.ControlValue
             && action.ControlValueOperation == ControlValueOperation.SET_OVERLAY
             && !string.IsNullOrEmpty(action.PlayCode))
         {
@@ -364,7 +364,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
         // For an ONOFF event the press turns the event on and the release sends OFF, using the
         // same satellite or local path as the press.
-        if (action.Type == TriggerActionTypes.EVENT && action.OutputEventOperation == OutputEventOperation.ONOFF && !string.IsNullOrEmpty(action.PlayCode))
+        if (action.Type == TriggerActionTypes.OutputEvent && action.OutputEventOperation == OutputEventOperation.ONOFF && !string.IsNullOrEmpty(action.PlayCode))
         {
             if (configManager.RunsAsSatellite)
             {
@@ -381,7 +381,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             return;
         }
 
-        if (action.Mode == TriggerActionMode.HOLD && action.Type == TriggerActionTypes.CUE)
+        if (action.Mode == TriggerActionMode.Flash && action.Type == TriggerActionTypes.Cue)
         {
             Cue? cue = await serverOperations.GetCueByCode(action.PlayCode);
             if (cue != null)
@@ -391,7 +391,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             return;
         }
 
-        if (action.Mode == TriggerActionMode.HOLD && action.Type == TriggerActionTypes.SOUND)
+        if (action.Mode == TriggerActionMode.Flash && action.Type == TriggerActionTypes.Sound)
         {
             Sound? sn = await serverOperations.GetSoundByCode(action.PlayCode);
             if (sn != null)
@@ -401,7 +401,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
         // Timeline holds are released for ONOFF mode, not HOLD mode, unlike cues, sounds and
         // presets.
-        if (action.Mode == TriggerActionMode.ONOFF && action.Type == TriggerActionTypes.TIMELINE)
+        if (action.Mode == TriggerActionMode.Momentary && action.Type == TriggerActionTypes.Timeline)
         {
             Timeline? timeline = await serverOperations.GetTimelineByCode(action.PlayCode);
             if (timeline != null)

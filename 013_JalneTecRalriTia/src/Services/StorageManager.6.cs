@@ -420,7 +420,7 @@ namespace JalneTec.RalriTia.Services
                         log.LogWarning("Unable to find sound code {PlayCode} for schedule {ScheduleId}", action.PlayCode, schedule.ScheduleId);
                     break;
 
-                case TriggerActionTypes.Ambient:
+                case TriggerActionTypes.AmbientPreset:
                     var ambientPreset = await GetPresetByCode(action.PlayCode);
                     if (ambientPreset != null && ambientPreset.IsAmbient)
                     {
@@ -431,7 +431,7 @@ namespace JalneTec.RalriTia.Services
                         log.LogWarning("Unable to find ambient preset code {PlayCode} for schedule {ScheduleId}", action.PlayCode, schedule.ScheduleId);
                     break;
 
-                case TriggerActionTypes.ToggleMusicMode:
+                case TriggerActionTypes.MusicMode:
                     await this.ProcessTriggerAction(action, "SCHEDULE");
                     break;
 
@@ -493,13 +493,13 @@ namespace JalneTec.RalriTia.Services
                             timelinePlayer?.Stop();
                         break;
 
-                    case TriggerActionTypes.Ambient:
+                    case TriggerActionTypes.AmbientPreset:
                         // Ambient always fades. Without a configured fade-out it uses
                         // DefaultFadeDurationMS.
                         fixtureManager.ClearAmbientState(hasFadeOut ? fadeOut : Milliseconds.FromMS(DefaultFadeDurationMS), action.PlayCode);
                         break;
 
-                    case TriggerActionTypes.ToggleMusicMode:
+                    case TriggerActionTypes.MusicMode:
                         // Music mode is only turned off for an Off target, and only when no show
                         // code is given or the code matches the current show. This stops one
                         // schedule ending a show started elsewhere.

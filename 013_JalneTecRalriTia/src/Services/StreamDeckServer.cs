@@ -1540,7 +1540,7 @@ public class StreamDeckServer : IAsyncDisposable
 			bool active = false;
 			if (action != null)
 			{
-				if (action.Type == TriggerActionTypes.Playback && s.IsPlaying(PlayingDataTypes.Playback, action.PlayCode))
+				if (action.Type == TriggerActionTypes.Cue && s.IsPlaying(PlayingDataTypes.Cue, action.PlayCode))
 				{
 					active = true;
 				}
@@ -1556,18 +1556,18 @@ public class StreamDeckServer : IAsyncDisposable
 					active = true;
 				}
 
-				if (action.Type == TriggerActionTypes.Group && s.IsPlaying(PlayingDataTypes.Group, action.PlayCode))
+				if (action.Type == TriggerActionTypes.Sound && s.IsPlaying(PlayingDataTypes.Sound, action.PlayCode))
 				{
 					active = true;
 				}
 
-				if (action.Type == TriggerActionTypes.Sequence && s.IsPlaying(PlayingDataTypes.Sequence, action.PlayCode))
+				if (action.Type == TriggerActionTypes.Timeline && s.IsPlaying(PlayingDataTypes.Timeline, action.PlayCode))
 				{
 					active = true;
 				}
 
 				// Stop All and All Off light up when nothing is playing.
-				if ((action.Type == TriggerActionTypes.StopAll || action.Type == TriggerActionTypes.AllOff) && !s.IsAnyPlaying)
+				if ((action.Type == TriggerActionTypes.StopPlayback || action.Type == TriggerActionTypes.FadeOut) && !s.IsAnyPlaying)
 				{
 					active = true;
 				}
@@ -1581,7 +1581,7 @@ public class StreamDeckServer : IAsyncDisposable
 				{
 					active = storageManager.CurrentServerState.MasterMute;
 				}
-				if (action.Type == TriggerActionTypes.StageMute)
+				if (action.Type == TriggerActionTypes.OutputMute)
 				{
 					active = storageManager.CurrentServerState.OutputMute;
 				}
@@ -1597,7 +1597,7 @@ public class StreamDeckServer : IAsyncDisposable
 					active = musicState.Value;
 				}
 
-				if (action.Type == TriggerActionTypes.SetControlValue)
+				if (action.Type == TriggerActionTypes.ControlValue)
 				{
 					statuses ??= StreamDeckControlValueFaces.StatusesByCode(controlValueManager);
 					active = StreamDeckControlValueFaces.IsActive(
@@ -1693,7 +1693,7 @@ public class StreamDeckServer : IAsyncDisposable
 		}
 		foreach ((int slotIndex, ControlSurfaceAssignment a) in value)
 		{
-			if (a.Action?.Type == TriggerActionTypes.StageMute)
+			if (a.Action?.Type == TriggerActionTypes.OutputMute)
 			{
 				SetButtonState(slotIndex, mute);
 			}

@@ -39,8 +39,8 @@ internal sealed class SurfaceFlashHandle : IDisposable
     public bool AfterTouchDimmer => fixtureManager != null && Action.AfterTouchDimmer == true;
 
     public static bool UsesPresetPath(TriggerActionBase action)
-        => action.Mode == TriggerActionMode.Touch
-        && action.Type == TriggerActionTypes.PlayPreset;
+        => action.Mode == TriggerActionMode.Flash
+        && action.Type == TriggerActionTypes.Preset;
 
     public static SurfaceFlashHandle ForPreset(IFixtureManager fixtureManager, TriggerActionBase action)
         => new(action, fixtureManager, release: null);

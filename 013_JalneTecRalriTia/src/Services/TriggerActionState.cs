@@ -37,7 +37,7 @@ public static class TriggerActionState
 
         // Stop actions count as active when nothing plays, so their face lights once playback has
         // stopped.
-        if (action.Type is TriggerActionTypes.StopAudioMedia or TriggerActionTypes.StopMusicTrack)
+        if (action.Type is TriggerActionTypes.StopPlayback or TriggerActionTypes.FadeOut)
         {
             return !status.IsAnyPlaying;
         }
@@ -54,9 +54,9 @@ public static class TriggerActionState
             TriggerActionTypes.Timeline => status.IsPlaying(PlayingDataTypes.Timeline, action.PlayCode),
             TriggerActionTypes.Preset => fixtureManager.IsPresetActive(action.PlayCode),
             TriggerActionTypes.AmbientPreset => status.IsAmbientPresetActive(action.PlayCode),
-            TriggerActionTypes.AudioMedia => status.IsPlaying(PlayingDataTypes.AudioMedia, action.PlayCode),
-            TriggerActionTypes.MusicTrack => status.IsPlaying(PlayingDataTypes.MusicTrack, action.PlayCode),
-            TriggerActionTypes.Schedule => status.IsScheduleEnabled(action.PlayCode) == true,
+            TriggerActionTypes.Sound => status.IsPlaying(PlayingDataTypes.Sound, action.PlayCode),
+            TriggerActionTypes.Cue => status.IsPlaying(PlayingDataTypes.Cue, action.PlayCode),
+            TriggerActionTypes.ScheduleToggle => status.IsScheduleEnabled(action.PlayCode) == true,
             TriggerActionTypes.ControlValue when controlValueManager != null
                 => StreamDeckControlValueFaces.IsActive(action,
                     StreamDeckControlValueFaces.FindStatus(controlValueManager, action.PlayCode)),

@@ -21,7 +21,7 @@ public static class StreamDeckControlValueFaces
 
         // A blank or whitespace PlayCode counts as not playing a value. A code that is returned is
         // trimmed so lookups by code line up.
-        return action is { Type: TriggerActionTypes.PlayControlValue }
+        return action is { Type: TriggerActionTypes.ControlValue }
             && !string.IsNullOrWhiteSpace(action.PlayCode)
             ? action.PlayCode.Trim()
             : null;

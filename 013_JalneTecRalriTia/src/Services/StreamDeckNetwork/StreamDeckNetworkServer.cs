@@ -117,7 +117,7 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
         {
             if (!bankSlots.TryGetValue(activeBank, out var slots)) return;
             foreach (var (slotIndex, assignment) in slots)
-                if (assignment.Action?.Type == TriggerActionTypes.MasterMute)
+                if (assignment.Action?.Type == TriggerActionTypes.Mute)
                     SetButtonState(slotIndex, mute);
         }));
         disposables.Add(storageManager.CurrentServerState.BlackoutObservable.Subscribe(blackout =>
@@ -602,24 +602,24 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
                     state = true;
                 if(action.Type == TriggerActionTypes.AmbientPreset && s.IsAmbientPresetActive(action.PlayCode))
                     state = true;
-                if (action.Type == TriggerActionTypes.Queue && s.IsPlaying(PlayingDataTypes.Queue, action.PlayCode))
+                if (action.Type == TriggerActionTypes.Timeline && s.IsPlaying(PlayingDataTypes.Timeline, action.PlayCode))
                     state = true;
-                if (action.Type == TriggerActionTypes.Layback && s.IsPlaying(PlayingDataTypes.Layback, action.PlayCode))
+                if (action.Type == TriggerActionTypes.Sound && s.IsPlaying(PlayingDataTypes.Sound, action.PlayCode))
                     state = true;
 
                 // Global toggles (no params): lit while nothing is playing.
-                if (action.Type == TriggerActionTypes.AllSourcesToggle
-                    || action.Type == TriggerActionTypes.AllQueuesToggle)
+                if (action.Type == TriggerActionTypes.StopPlayback
+                    || action.Type == TriggerActionTypes.FadeOut)
                 {
                     if (!s.IsAnyPlaying) state = true;
                 }
                 // Lit while the schedule for this play code is enabled.
-                if (action.Type == TriggerActionTypes.CueEnabled
+                if (action.Type == TriggerActionTypes.ScheduleToggle
                     && s.IsScheduleEnabled(action.PlayCode) == true) state = true;
 
                 // The mute and blackout states overwrite any earlier match and reflect the current
                 // server value.
-                if (action.Type == TriggerActionTypes.MasterMute)
+                if (action.Type == TriggerActionTypes.Mute)
                     state = storageManager.CurrentServerState.MasterMute;
 
                 if (action.Type == TriggerActionTypes.OutputMute)
