@@ -2053,12 +2053,12 @@ namespace JalneTec.RalriTia
             // ResolveKeyManagement; SAE together with PSK counts as Personal.
             if (combined.HasFlag(NmApSecurityFlags.KeyMgmtSae) && !combined.HasFlag(NmApSecurityFlags.KeyMgmtPsk))
             {
-                return WifiSecurity.TransitionWpa3;
+                return WifiSecurity.Wpa3Sae;
             }
 
             if (combined.HasFlag(NmApSecurityFlags.KeyMgmtPsk))
             {
-                return WifiSecurity.Personal;
+                return WifiSecurity.WpaPsk;
             }
 
             // Open only when no key management flag is set and the privacy bit is clear.
@@ -2069,7 +2069,7 @@ namespace JalneTec.RalriTia
 
             // Protected network NetworkManager reports no cipher detail for:
             // treated as a passphrase network
-            return WifiSecurity.Personal;
+            return WifiSecurity.WpaPsk;
         }
 
         public override async Task<IList<WifiNetworkInfo>> ScanWifiNetworks(string? adapterId, bool forceRescan)
@@ -2421,7 +2421,7 @@ namespace JalneTec.RalriTia
                         (NmApSecurityFlags)await accessPoint.GetRsnFlagsAsync());
                     // Only the first access point with a matching SSID decides; "sae" is used only
                     // for an SAE-only network, else "wpa-psk".
-                    if (security == WifiSecurity.TransitionWpa3)
+                    if (security == WifiSecurity.Wpa3Sae)
                     {
                         return wpa3KeyManagement;
                     }

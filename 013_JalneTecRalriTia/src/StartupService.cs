@@ -599,7 +599,7 @@ namespace JalneTec.RalriTia
                         configManager.EvaluateLicenseNag();
                         outputManager.DemoLicense = configManager.HasDemoLicense;
 
-                        var outputs = outputManager.GetOutputs(StreamPortTypes.JalneTecUsb);
+                        var outputs = outputManager.GetOutputs(StreamPortTypes.DmxSerial);
                         await ioManager.SetHardwareTags(outputs.Select(x => (x.PortId, x.Manufacturer, x.Model)));
 
                     }

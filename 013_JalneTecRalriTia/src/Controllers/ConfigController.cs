@@ -86,7 +86,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<IList<SearchOutputModel>> ListOutputs()
         {
             var ret = (await storageManager.ListOutputs())
-                .Select(x => Transform.SearchOutputToWeb(x, OutputStatuses.Idle))
+                .Select(x => Transform.SearchOutputToWeb(x, OutputStatuses.Operational))
                 .ToList();
             return ret;
         }

@@ -98,7 +98,7 @@ namespace JalneTec.RalriTia.Controllers
                         Bytes = 0,
                         Name = file.FileName,
                         Code = await storageManager.GetNextCueCode(),
-                        CueType = CueTypes.File,
+                        CueType = CueTypes.Capture,
                     };
 
                     await storageManager.SaveCue(newCue);

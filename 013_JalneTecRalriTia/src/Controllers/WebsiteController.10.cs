@@ -61,7 +61,7 @@ public partial class WebsiteController : ControllerBase
         // The type name is matched case-insensitively with dashes removed, so "single-cue" and
         // "SingleCue" resolve to the same folder. Any value that does not parse falls back to Cues
         // instead of failing.
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
         // Only the last path segment of the filename is kept, so directory parts sent by the
         // client are dropped before combining.
         var name = Path.GetFileName(filename);
@@ -86,7 +86,7 @@ public partial class WebsiteController : ControllerBase
         if (!user.HasPermission(UserPermissions.RestoreLocalBackup))
             throw new UnauthorizedAccessException();
 
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
         filename = Path.GetFileName(filename);
 
         var fullUserFilePath = await storageManager.GetUserFilePath(returnFolder, subFolder, filename);
@@ -101,11 +101,11 @@ public partial class WebsiteController : ControllerBase
     {
         var user = await ValidateUser(false);
 
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
 
         // Cloud restores need only RestoreCloudBackup and return before the RestoreLocalBackup check below. Local restores need
         // RestoreLocalBackup.
-        if (returnFolder == UserFolders.Cloud || returnFolder == UserFolders.CloudUpdates)
+        if (returnFolder == UserFolders.CloudBackup || returnFolder == UserFolders.CustomCloudBackup)
         {
             if (!user.HasPermission(UserPermissions.RestoreCloudBackup))
                 throw new UnauthorizedAccessException();
@@ -119,7 +119,7 @@ public partial class WebsiteController : ControllerBase
             storageManager.ExecuteBackgroundJob(JalneTec.RalriTia.Models.JobTypes.CloudRestore, null, async ct =>
             {
                 using var cloudManager = JalneTec.RalriTia.Managers.CloudManager.CreateForJob(deviceSerial, log);
-                return await storageManager.RestoreDeviceBackup(cloudManager, returnFolder == UserFolders.CloudUpdates, filename, cloudCompletedResult, ct);
+                return await storageManager.RestoreDeviceBackup(cloudManager, returnFolder == UserFolders.CustomCloudBackup, filename, cloudCompletedResult, ct);
             });
             return new EmptyResponse { Info = "Background download job started" };
         }
@@ -180,7 +180,7 @@ public partial class WebsiteController : ControllerBase
         if (!(await ValidateUser(false)).HasPermission(UserPermissions.RestoreLocalBackup))
             throw new UnauthorizedAccessException();
 
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
         filename = Path.GetFileName(filename);
         var fullUserFilePath = await storageManager.GetUserFilePath(returnFolder, subFolder, filename);
         var info = await storageManager.GetBackupRestoreInfo(fullUserFilePath);
@@ -223,7 +223,7 @@ public partial class WebsiteController : ControllerBase
         if (!(await ValidateUser(false)).HasPermission(UserPermissions.FileExplorerRename))
             throw new UnauthorizedAccessException();
 
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
         filename = Path.GetFileName(filename);
         newFilename = Path.GetFileName(newFilename);
         // The old and the new name are both checked, so a rename can neither remove nor create a
@@ -243,10 +243,10 @@ public partial class WebsiteController : ControllerBase
         if (!(await ValidateUser(false)).HasPermission(UserPermissions.FileExplorerMove))
             throw new UnauthorizedAccessException();
 
-        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Cues;
+        var returnFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders userFolder) ? userFolder : UserFolders.Transfer;
         var newUserFolder = Enum.TryParse(newType.Replace("-", ""), true, out UserFolders destinationFolder)
             ? destinationFolder
-            : UserFolders.Cues;
+            : UserFolders.Transfer;
         filename = Path.GetFileName(filename);
         CheckAllowed(returnFolder, subFolder, filename);
         // The destination is checked with the same subfolder, because the move keeps the subfolder
@@ -264,11 +264,11 @@ public partial class WebsiteController : ControllerBase
     public async Task<EmptyResponse> UploadFiles(string type, string subFolder)
     {
         var user = await ValidateUser(false);
-        var userFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders uf) ? uf : UserFolders.Cues;
+        var userFolder = Enum.TryParse(type.Replace("-", ""), true, out UserFolders uf) ? uf : UserFolders.Transfer;
 
         // FileExplorerUpload allows uploads to any folder. FileExplorerUploadTransfer alone allows uploads only to the Users folder.
         var allowed = false;
-        if (userFolder == UserFolders.Users && user.HasPermission(UserPermissions.FileExplorerUploadTransfer))
+        if (userFolder == UserFolders.Transfer && user.HasPermission(UserPermissions.FileExplorerUploadTransfer))
             allowed = true;
         if (user.HasPermission(UserPermissions.FileExplorerUpload))
             allowed = true;
@@ -347,7 +347,7 @@ public partial class WebsiteController : ControllerBase
     {
         if (configManager.CurrentHostConfig.WhiteLabelLocked)
         {
-            if (userFolder == UserFolders.Layout && subFolder == null)
+            if (userFolder == UserFolders.Images && subFolder == null)
             {
                 if (Path.GetFileNameWithoutExtension(fileName).Equals("web-logo", StringComparison.OrdinalIgnoreCase)
                     || Path.GetFileNameWithoutExtension(fileName).Equals("home-logo", StringComparison.OrdinalIgnoreCase))

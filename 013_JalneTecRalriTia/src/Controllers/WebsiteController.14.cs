@@ -417,7 +417,7 @@ public partial class WebsiteController : ControllerBase
                 Address = "/trigger",
                 UniverseId = 1,
                 Threshold = 1,
-                DmxTriggerMode = DmxTriggerModes.Toggle,
+                DmxTriggerMode = DmxTriggerModes.AboveThreshold,
             };
         }
         else

@@ -477,7 +477,7 @@ namespace JalneTec.RalriTia.Controllers
                     MaxUniverseId = WelvaLio.Contract.StreamPortOutput.GetMaxUniverseId(x.Value.PortType),
                     OutputType = x.Value.PortType != WelvaLio.Contract.StreamPortTypes.Plugin ? x.Value.PortType.ToString().ToUpper() : x.Value.PortId.ToUpper(),
                     SupportsUniverseId = outputManager.SupportsUniverseId(x.Key),
-                    IsVirtual = x.Value.PortType == WelvaLio.Contract.StreamPortTypes.RallaraLightingPreview || x.Value.PortType == WelvaLio.Contract.StreamPortTypes.Plugin
+                    IsVirtual = x.Value.PortType == WelvaLio.Contract.StreamPortTypes.Virtual || x.Value.PortType == WelvaLio.Contract.StreamPortTypes.Plugin
                 }).ToList();
             return new WebModel.ListResponse(avails, avails.Count);
         }

@@ -121,7 +121,7 @@ namespace JalneTec.RalriTia.Controllers
             if (!configManager.RunsAsSatellite && configManager.HasLightingLicense && user.HasPermission(UserPermissions.ChangeOutputSettings))
             {
                 var settingModels = new List<SettingModel>();
-                mainList.Add(new SettingHeaderModel() { Header = "Protocol", Section = SettingHeaderModel.Sections.Lighting, Settings = settingModels });
+                mainList.Add(new SettingHeaderModel() { Header = "Protocol", Section = SettingHeaderModel.Sections.Protocol, Settings = settingModels });
                 settingModels.Add(SettingModel.Create(
                     "Output Frequency", outputConfig, x => x.OutputFrequencyInt, 10, 60));
                 settingModels.Add(SettingModel.Create(
@@ -129,7 +129,7 @@ namespace JalneTec.RalriTia.Controllers
 
                 // Passthru is offered only when at least one serial output supports it; with no
                 // serial outputs, or none that support it, the setting is absent.
-                if (outputManager.GetOutputs(StreamPortTypes.Serial).OfType<IHasPassthru>().Any(x => x.SupportsPassthru))
+                if (outputManager.GetOutputs(StreamPortTypes.DmxSerial).OfType<IHasPassthru>().Any(x => x.SupportsPassthru))
                 {
                     settingModels.Add(SettingModel.Create(
                         "Passthru Function", outputConfig, x => x.SerialPassthruFunction,
@@ -186,7 +186,7 @@ namespace JalneTec.RalriTia.Controllers
             if (user.HasPermission(UserPermissions.ChangeSystemSettings))
             {
                 var settingModels = new List<SettingModel>();
-                mainList.Add(new SettingHeaderModel() { Header = "MQTT", Section = SettingHeaderModel.Sections.MQTT, Settings = settingModels });
+                mainList.Add(new SettingHeaderModel() { Header = "MQTT", Section = SettingHeaderModel.Sections.Mqtt, Settings = settingModels });
                 settingModels.Add(SettingModel.Create(
                     "Enable External MQTT", hostConfig, x => x.ExternalMqttEnabled,
                     help: PlatformEnvironment.Current.IsBalena
@@ -382,7 +382,7 @@ namespace JalneTec.RalriTia.Controllers
             if (user.HasPermission(UserPermissions.ChangePreferenceSettings))
             {
                 var settingModels = new List<SettingModel>();
-                mainList.Add(new SettingHeaderModel() { Header = "Touchscreen", Section = SettingHeaderModel.Sections.Touchscreen, Settings = settingModels });
+                mainList.Add(new SettingHeaderModel() { Header = "Touchscreen", Section = SettingHeaderModel.Sections.Preferences, Settings = settingModels });
                 if (PlatformEnvironment.Current.Deployment == DeploymentEnvironment.Property)
                 {
                     settingModels.Add(SettingModel.Create(

@@ -454,7 +454,7 @@ namespace JalneTec.RalriTia.Controllers
                 UsedCosmosIds = metadata.UsedCosmosIds?.ToList() ?? [],
                 PeriodMS = new JalneTec.WelvaLio.Contract.Milliseconds(metadata.PeriodMS.GetValueOrDefault()),
                 ContentHash = metadata.ContentHash,
-                CueType = JalneTec.WelvaLio.Contract.CueTypes.DMX
+                CueType = JalneTec.WelvaLio.Contract.CueTypes.Capture
             };
 
             var captureFile = string.Empty;

@@ -286,7 +286,7 @@ namespace JalneTec.RalriTia.Controllers
 		{
 			foreach (var ev in timeline.Events)
 			{
-				ev.AudioRouting = ev.Type == TimelineEventTypes.PlayAudio
+				ev.AudioRouting = ev.Type == TimelineEventTypes.Sound
 					? Services.AudioRoutingResolver.Normalize(ev.AudioRouting)
 					: null;
 			}

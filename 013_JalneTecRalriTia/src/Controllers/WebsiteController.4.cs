@@ -255,7 +255,7 @@ namespace JalneTec.RalriTia.Controllers
 			if (cue.SoundId.HasValue)
 				boundSound = await storageManager.GetSound(cue.SoundId.Value);
 			// Flag compressed cue files for the editor.
-			var isCompressed = cue.CueType == CueTypes.FilePlayback
+			var isCompressed = cue.CueType == CueTypes.Capture
 				&& Cue.IsCompressedCueFileName(storageManager.GetCueFullFileName(cue.CueId, cue.CueType));
 			return WebModel.Transform.CueToWeb(configManager.CurrentHostConfig.DisplayTimeZoneInfo, cue,
 				null, boundSound, isCompressed);

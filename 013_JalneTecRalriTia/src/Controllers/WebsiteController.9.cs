@@ -61,7 +61,7 @@ namespace JalneTec.RalriTia.Controllers
 
             // Effects that affect more than intensity emit an R,G,B triple per frame instead of
             // a single intensity.
-            var producesColor = EffectGenerator.GetAffects(genType) != EffectGenerator.EffectAffects.Intensity;
+            var producesColor = EffectGenerator.GetAffects(genType) != EffectGenerator.EffectAffects.IntensityOnly;
 
             // Multi-fixture effects also capture a row of output per fixture.
             var fixtureRowCount = IsMultiFixturePreview(genType) ? 8 : 0;
@@ -84,7 +84,7 @@ namespace JalneTec.RalriTia.Controllers
                 chaserBeatEvents = new double[frameCount];
                 intensityFrames = GenerateAudioFrames(generator, colorFrames, frameCount, chaserBeatEvents, ref source, ref output);
             }
-            else if (genType == EffectGenerator.GeneratorType.SoundSpectrum)
+            else if (genType == EffectGenerator.GeneratorType.Pulse)
             {
                 var mode = parms.TryGetValue("mode", out var m) ? (int)m : 1;
                 if (mode == 2 || mode == 3)
@@ -141,10 +141,10 @@ namespace JalneTec.RalriTia.Controllers
 
         // Effects spread across several fixtures, previewed one row per fixture.
         private static bool IsMultiFixturePreview(EffectGenerator.GeneratorType generator) =>
-            generator == EffectGenerator.GeneratorType.PieGoRound
-            || generator == EffectGenerator.GeneratorType.MirrorBox
-            || generator == EffectGenerator.GeneratorType.Belt
-            || generator == EffectGenerator.GeneratorType.FlashOnlyOne;
+            generator == EffectGenerator.GeneratorType.Chaser
+            || generator == EffectGenerator.GeneratorType.Rainbow
+            || generator == EffectGenerator.GeneratorType.Sinus
+            || generator == EffectGenerator.GeneratorType.Wash;
 
         // How many bars the selected colours need before a chaser has played everything it has.
         private static int GetChaserPreviewBars(EffectGenerator generator)
@@ -152,8 +152,8 @@ namespace JalneTec.RalriTia.Controllers
             if (generator is BusinessObject.Effects.ChaserEffect c)
                 return c.SyncMode switch
                 {
-                    BusinessObject.Effects.ChaserEffect.ChaserSyncMode.Beat => c.ColorCount,
-                    BusinessObject.Effects.ChaserEffect.ChaserSyncMode.Bar4 => c.ColorCount / Gcd(c.ColorCount, 4),
+                    BusinessObject.Effects.ChaserEffect.ChaserSyncMode.StepOnDownbeat => c.ColorCount,
+                    BusinessObject.Effects.ChaserEffect.ChaserSyncMode.StepOnAllBeats => c.ColorCount / Gcd(c.ColorCount, 4),
                     _ => 1
                 };
             return 1;
@@ -175,15 +175,15 @@ namespace JalneTec.RalriTia.Controllers
 
             switch (generator)
             {
-                case EffectGenerator.GeneratorType.SoundSpectrum:
+                case EffectGenerator.GeneratorType.Spectrum:
                     return parameters.TryGetValue("mode", out var m) && (int)m == 2 ? 4 : 2;
 
-                case EffectGenerator.GeneratorType.Walk:
-                case EffectGenerator.GeneratorType.discoStrobeEnhV2:
+                case EffectGenerator.GeneratorType.Breathing:
+                case EffectGenerator.GeneratorType.OnsetFlash:
                 case EffectGenerator.GeneratorType.Pulse:
-                case EffectGenerator.GeneratorType.Mask:
-                case EffectGenerator.GeneratorType.BeatStrobe:
-                case EffectGenerator.GeneratorType.RedGoesCrazy:
+                case EffectGenerator.GeneratorType.Twinkle:
+                case EffectGenerator.GeneratorType.Strobe:
+                case EffectGenerator.GeneratorType.SoundReactive:
                     return 4;
 
                 case EffectGenerator.GeneratorType.Chaser:
@@ -191,10 +191,10 @@ namespace JalneTec.RalriTia.Controllers
                         return 4;
                     return Math.Min(cycleTicks, 10);
 
-                case EffectGenerator.GeneratorType.Fade:
+                case EffectGenerator.GeneratorType.RampUpDown:
                     return Math.Min(cycleTicks, 10);
 
-                case EffectGenerator.GeneratorType.FlashOnlyOne:
+                case EffectGenerator.GeneratorType.Wash:
                     var hold = parameters.TryGetValue("holdTime", out var h) ? h : 30;
                     var trans = parameters.TryGetValue("transition", out var t) ? t : 2;
                     return Math.Clamp(hold + trans + 4, 10, 40);
@@ -305,7 +305,7 @@ namespace JalneTec.RalriTia.Controllers
                 folderType = UserFolders.Unknown;
 
             IList<UserFile> lst;
-            if (folderType == UserFolders.CloudBackups || folderType == UserFolders.CloudProtectionPlans)
+            if (folderType == UserFolders.CloudBackup || folderType == UserFolders.CustomCloudBackup)
                 lst = await backupManager.ListCloudBackups(deviceSerial);
             else
                 lst = await storageManager.ListUserFiles(folderType, subFolder ?? string.Empty);

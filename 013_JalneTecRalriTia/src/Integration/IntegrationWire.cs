@@ -216,7 +216,7 @@ public static class IntegrationWire
     /// becomes IDLE.
     /// </summary>
     public static string RecorderName(RecordStates state)
-        => state == RecordStates.Recorded ? "ACTIVE" : state.ToString().ToUpperInvariant();
+        => state == RecordStates.PreviewActive ? "ACTIVE" : state.ToString().ToUpperInvariant();
 
     /// <summary>
     /// Builds the playback options (loop count and fades) from an execute request.

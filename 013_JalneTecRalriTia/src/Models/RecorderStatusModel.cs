@@ -34,7 +34,7 @@ public class RecorderStatusModel
                     brightnessIndicator = brightness.ToString("x")[0];
                 }
 
-                string testMode = kvp.Value.SubscribeMode.HasFlag(RawDmxData.SubscribeModes.TestMode) ? "T" : string.Empty;
+                string testMode = kvp.Value.SubscribeMode.HasFlag(RawDmxData.SubscribeModes.Preview) ? "T" : string.Empty;
                 return kvp.Value.AddressType switch
                 {
                     IPAddressType.Unicast => $"{kvp.Key:x}{brightnessIndicator}U{testMode}",

@@ -150,9 +150,9 @@ public static class PanelStateRules
                     TriggerActionTypes.Cue => PlayingDataTypes.Cue,
                     TriggerActionTypes.Timeline => PlayingDataTypes.Timeline,
                     TriggerActionTypes.Sound => PlayingDataTypes.Sound,
-                    _ => PlayingDataTypes.None
+                    _ => PlayingDataTypes.Unknown
                 };
-                if (kind != PlayingDataTypes.None && !string.IsNullOrEmpty(playback?.PlayCode))
+                if (kind != PlayingDataTypes.Unknown && !string.IsNullOrEmpty(playback?.PlayCode))
                 {
                     var playCode = playback.PlayCode;
                     var (playing, position) = inputs.Playback(kind, playCode);

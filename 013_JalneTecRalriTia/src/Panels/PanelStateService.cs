@@ -503,14 +503,14 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ControlValue ||
             !string.IsNullOrEmpty(x.State?.ControlValue));
         var wantsZones = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneDimmer or ContinuousActionTarget.ZoneColorTemperature
-            or ContinuousActionTarget.ZoneRgbRed or ContinuousActionTarget.ZoneRgbGreen or ContinuousActionTarget.ZoneRgbBlue);
+            or ContinuousActionTarget.ZoneRGBRed or ContinuousActionTarget.ZoneRGBGreen or ContinuousActionTarget.ZoneRGBBlue);
         var wantsFixtures = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureDimmer or ContinuousActionTarget.FixtureRed
             or ContinuousActionTarget.FixtureGreen or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.FixtureColorTemperature);
         var wantsColorTemperature = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneColorTemperature
             or ContinuousActionTarget.FixtureColorTemperature);
         var wantsRgb = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureRed or ContinuousActionTarget.FixtureGreen
-            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRgbRed or ContinuousActionTarget.ZoneRgbGreen
-            or ContinuousActionTarget.ZoneRgbBlue);
+            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRGBRed or ContinuousActionTarget.ZoneRGBGreen
+            or ContinuousActionTarget.ZoneRGBBlue);
 
         // Zones are read once and shared by the zone code list and by the colour temperature and
         // colour sets.

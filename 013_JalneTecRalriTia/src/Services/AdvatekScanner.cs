@@ -303,7 +303,7 @@ namespace JalneTec.RalriTia.Services
             {
                 MacAddress = macAddress,
                 Connection = PeripheralDeviceConnections.Ethernet,
-                Status = PeripheralDeviceStatuses.DISCONNECTED,
+                Status = PeripheralDeviceStatuses.Disconnected,
                 ProductName = discovery.ProdFamilyName,
                 ModelName = discovery.ProdName,
                 LongName = !string.IsNullOrEmpty(discovery.Nickname) ? discovery.Nickname : discovery.ProdName,

@@ -79,8 +79,8 @@ public class BalenaUpdateLockService : IHostedService
 
     private static bool ShouldHold(RecordStates state)
     {
-        return state == RecordStates.Waiting
-            || state == RecordStates.Delaying
+        return state == RecordStates.PreviewActive
+            || state == RecordStates.ConvertingRecording
             || state == RecordStates.Recording;
     }
 

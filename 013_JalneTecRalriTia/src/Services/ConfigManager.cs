@@ -623,14 +623,14 @@ namespace JalneTec.RalriTia.Services
 
             switch (outputConfig.SerialPassthruFunction)
             {
-                case OutputConfig.SerialPassthruFunctions.Off:
-                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.Off;
+                case OutputConfig.SerialPassthruFunctions.None:
+                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.None;
                     break;
-                case OutputConfig.SerialPassthruFunctions.DmxInput:
-                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.DmxInput;
+                case OutputConfig.SerialPassthruFunctions.FromAToB:
+                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.FromAToB;
                     break;
-                case OutputConfig.SerialPassthruFunctions.DmxMerged:
-                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.DmxMerged;
+                case OutputConfig.SerialPassthruFunctions.FromBToA:
+                    outputManager.SerialPassthruFunction = JalneTec.WelvaLio.Contract.SerialPassthruFunctions.FromBToA;
                     break;
             }
 
@@ -717,10 +717,10 @@ namespace JalneTec.RalriTia.Services
             if (bindIpAddress is null || startedAsSatellite || !HasLightingLicense)
                 return false;
 
-            return !outputManager.IsOutputTypeOperational(StreamPortTypes.Sacn)
+            return !outputManager.IsOutputTypeOperational(StreamPortTypes.sACN)
                 || !outputManager.IsOutputTypeOperational(StreamPortTypes.ArtNet)
                 || !outputManager.IsOutputTypeOperational(StreamPortTypes.KiNet)
-                || !outputManager.IsOutputTypeOperational(StreamPortTypes.Tpm2Net);
+                || !outputManager.IsOutputTypeOperational(StreamPortTypes.TPM2net);
         }
 
         private static string GetBindAddressFingerprint((IPAddress? Address, IPAddress? SubnetMask, byte[]? MacAddress) bindAddress)
@@ -2108,7 +2108,7 @@ namespace JalneTec.RalriTia.Services
             var continuing = new HashSet<string>(StringComparer.Ordinal);
             var gone = new HashSet<string>(StringComparer.Ordinal);
 
-            foreach (var output in outputManager.ListOutputs().Where(x => x.PortType == StreamPortTypes.Serial))
+            foreach (var output in outputManager.ListOutputs().Where(x => x.PortType == StreamPortTypes.DmxSerial))
             {
                 var stream = outputManager.GetOutput(output.OutputInstanceId);
                 if (stream == null)

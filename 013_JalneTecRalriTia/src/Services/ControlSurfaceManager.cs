@@ -187,9 +187,9 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
     private static bool IsFixtureStateTarget(ContinuousAction action) => action.Target switch
     {
         ContinuousActionTarget.DIMMER or
-        ContinuousActionTarget.COLOR_RED or
-        ContinuousActionTarget.COLOR_GREEN or
-        ContinuousActionTarget.COLOR_BLUE or
+        ContinuousActionTarget.ColorRed or
+        ContinuousActionTarget.ColorGreen or
+        ContinuousActionTarget.ColorBlue or
         ContinuousActionTarget.COLOR_WHITE or
         ContinuousActionTarget.COLOR_AMBER or
         ContinuousActionTarget.COLOR_UV or
@@ -210,7 +210,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             return;
 
         ReconcileContinuousAssignments(action =>
-            action.Target == ContinuousActionTarget.CONTROL_VALUE &&
+            action.Target == ContinuousActionTarget.ControlValue &&
             string.Equals(action.TargetCode, status.Code, StringComparison.OrdinalIgnoreCase));
     }
 

@@ -126,7 +126,7 @@ public sealed class DeviceStatusBuilder
 	private static string GetRecorderStateString(RecordStates state)
 	{
 		// A paused recording is reported as "ACTIVE", so consumers see no separate paused state.
-		if (state == RecordStates.Paused)
+		if (state == RecordStates.PreviewActive)
 			return "ACTIVE";
 		// Every other state is the enum name in upper case, so renaming an enum member changes the
 		// reported string.

@@ -329,7 +329,7 @@ public class DmxStatisticsService(
             status = state.ToString().ToUpperInvariant();
             // Only these three states raise a warning. The status text is reported for every port
             // that has an OutputId.
-            if (state is OutputStatuses.Unscheduled or OutputStatuses.Error or OutputStatuses.ErrorOutputFull)
+            if (state is OutputStatuses.NotMatched or OutputStatuses.NoInput or OutputStatuses.Duplicate)
                ReportError(SectionOutput, $"Output {name} is {state.ToString().ToLowerInvariant()}");
          }
          output.Ports.Add(new OutputPortStatisticsModel
@@ -354,7 +354,7 @@ public class DmxStatisticsService(
             // A universe whose output is unknown or not yet loaded shows an empty name instead of
             // null.
             var outputName = universe.OutputId is { } oid && outputsById.TryGetValue(oid, out var stored) ? stored.Name : "";
-            var subPort = universe.PortType == StreamPortTypes.WelvaLioPort;
+            var subPort = universe.PortType == StreamPortTypes.DmxSerial;
             output.Universes.Add(new OutputUniverseStatisticsModel
             {
                PortType = universe.PortType.ToString().ToUpperInvariant(),

@@ -197,7 +197,7 @@ namespace JalneTec.RalriTia.Services
             var key = new TcpEndpoint(NormalizeAddress(address), port);
             if (!tcpClients.TryGetValue(key, out var client))
             {
-                client = new(new TcpConnector(loggerFactory.CreateLogger<TcpConnector>(), address, port, 3, v => storageManager.Value.ReportInputTriggerDebugData(TriggerTypes.TCPClient, v)));
+                client = new(new TcpConnector(loggerFactory.CreateLogger<TcpConnector>(), address, port, 3, v => storageManager.Value.ReportInputTriggerDebugData(TriggerTypes.TcpClient, v)));
                 tcpClients[key] = client;
             }
             client.AddReference(owner);
@@ -425,7 +425,7 @@ namespace JalneTec.RalriTia.Services
                                 tcpListener.AddTrigger(trigger.StopPayload, instance, false);
                             break;
 
-                        case TriggerTypes.TCPClient:
+                        case TriggerTypes.TcpClient:
                             if (string.IsNullOrWhiteSpace(trigger.Address))
                             {
                                 log.LogWarning("Input trigger '{Name}' ({Id}) is a TCP client but has no host address; not started.", trigger.Name, trigger.InputTriggerId);
@@ -441,14 +441,14 @@ namespace JalneTec.RalriTia.Services
                                 tcpClient.AddTrigger(trigger.StopPayload, instance, false);
                             break;
 
-                        case TriggerTypes.DmxInput:
+                        case TriggerTypes.ArtNet:
                             outputManager.AddTrigger(StreamPortTypes.ArtNet, instance, trigger.UniverseId, trigger.Channel, trigger.Threshold, trigger.DmxTriggerMode);
                             break;
-                        case TriggerTypes.SacnInput:
-                            outputManager.AddTrigger(StreamPortTypes.SACNSource, instance, trigger.UniverseId, trigger.Channel, trigger.Threshold, trigger.DmxTriggerMode);
+                        case TriggerTypes.sACN:
+                            outputManager.AddTrigger(StreamPortTypes.sACN, instance, trigger.UniverseId, trigger.Channel, trigger.Threshold, trigger.DmxTriggerMode);
                             break;
-                        case TriggerTypes.EnttecDmxUsbPro:
-                            outputManager.AddTrigger(StreamPortTypes.DMXInputEnttecDmxUSBPro, instance, trigger.UniverseId, trigger.Channel, trigger.Threshold, trigger.DmxTriggerMode);
+                        case TriggerTypes.DmxSerial:
+                            outputManager.AddTrigger(StreamPortTypes.DmxSerial, instance, trigger.UniverseId, trigger.Channel, trigger.Threshold, trigger.DmxTriggerMode);
                             break;
                         case TriggerTypes.DigitalInput:
                             // A digital input on a Satellite Unit is wired by that unit itself, not here.
@@ -464,7 +464,7 @@ namespace JalneTec.RalriTia.Services
                                 boardInputs.AddTrigger(instance, trigger.UniverseId, trigger.Threshold, edgeOneShot);
                             break;
 
-                        case TriggerTypes.Mqtt:
+                        case TriggerTypes.MQTT:
                             if (string.IsNullOrWhiteSpace(trigger.Address)) break;
                             if (trigger.Mode == TriggerModes.Value)
                                 await mqttManager.AddValueTrigger(trigger.Address.ToLower().Trim(), instance);
@@ -513,7 +513,7 @@ namespace JalneTec.RalriTia.Services
                             await ArmControlValueTrigger(trigger, instance, detector, address, inheritingControlValue);
                             break;
 
-                        case TriggerTypes.PluginTrigger:
+                        case TriggerTypes.Plugin:
                             if (string.IsNullOrWhiteSpace(trigger.Code)) break;
                             lock (pluginTriggers)
                             {
@@ -527,11 +527,11 @@ namespace JalneTec.RalriTia.Services
                             }
                             break;
 
-                        case TriggerTypes.MusicSignal:
+                        case TriggerTypes.Music:
                             musicTriggers.Value.Add(trigger, instance);
                             break;
 
-                        case TriggerTypes.HTTP_Dynamic:
+                        case TriggerTypes.HTTP:
                             if (string.IsNullOrWhiteSpace(trigger.Address)) break;
                             if (trigger.Mode == TriggerModes.Value)
                                 DynamicUrlTriggerMiddleware.AddValueTrigger(trigger.Address.ToLower().Trim(), instance);
@@ -825,7 +825,7 @@ namespace JalneTec.RalriTia.Services
             string error = null;
             switch (outputEvent.Type)
             {
-                case OutputEventTypes.Mqtt:
+                case OutputEventTypes.MQTT:
                     await mqttManager.Publish(outputEvent.Address, outputEvent.Payload);
                     break;
                 case OutputEventTypes.DmxChannel:
@@ -879,7 +879,7 @@ namespace JalneTec.RalriTia.Services
                     if (error != null)
                         log.LogWarning("TCP output event {OutputEventName}: {Error}", outputEvent.Name, error);
                     break;
-                case OutputEventTypes.Osc:
+                case OutputEventTypes.OSC:
                     {
                         if (string.IsNullOrWhiteSpace(outputEvent.Address))
                         {
@@ -929,7 +929,7 @@ namespace JalneTec.RalriTia.Services
                         }
                         break;
                     }
-                case OutputEventTypes.Http:
+                case OutputEventTypes.HTTP:
                     {
                         var url = BuildHttpOutputEventUrl(outputEvent);
                         if (url == null)

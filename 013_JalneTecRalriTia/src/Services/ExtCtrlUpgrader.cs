@@ -151,7 +151,7 @@ public static class ExtCtrlUpgrader
     {
         switch (control.ControlType)
         {
-            case ControlTypes.Slider:
+            case ControlTypes.Level:
             {
                 ControlValue cv = getOrAdd(control.ControlId, control.Name, ControlValueKinds.Level);
                 if (!string.IsNullOrWhiteSpace(control.LevelMuteControlId))
@@ -175,9 +175,9 @@ public static class ExtCtrlUpgrader
                 };
             }
 
-            case ControlTypes.Knob:
+            case ControlTypes.Selector:
             case ControlTypes.Button:
-            case ControlTypes.Toggle:
+            case ControlTypes.ToggleButton:
             {
                 bool isSelector = control.SelectorValue.HasValue;
                 ControlValue cv = getOrAdd(control.ControlId, control.Name,

@@ -380,7 +380,7 @@ namespace JalneTec.RalriTia.Services
                             var functions = GetFixtureFunctions(fixtureId);
                             // Intensity is added before filtering so the dimmer fades even when it
                             // is not among the fixture's functions.
-                            functions.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                            functions.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                             FilterFadeableFixtureFunctions(functions);
                             var fixtureFaders = modifier.GetFaderData(target, functions);
                             // Each fader entry is copied into a new FaderData.
@@ -444,7 +444,7 @@ namespace JalneTec.RalriTia.Services
                     // all-default values.
                     var target = musicDrivers.TryGetValue(fixtureId, out var delta) ? delta.Target : ambientDrivers.TryGetValue(fixtureId, out var ambient) ? ComposeModifierFromDriver(ambient) : fadeToZero;
                     var functions = GetFixtureFunctions(fixtureId);
-                    functions.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                    functions.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                     FilterFadeableFixtureFunctions(functions);
                     var fixtureFaders = modifier.GetFaderData(target, functions);
                     allFaders.AddRange(fixtureFaders.Select(x => new FaderData(x.Current, x.Target, x.Action)));

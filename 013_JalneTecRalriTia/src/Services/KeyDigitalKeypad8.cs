@@ -284,7 +284,7 @@ public class KeyDigitalKeypad8 : TcpConnector, IDisposable
             this.sendQueue.Clear();
 
             // Only move to Connected from the initial state.
-            if (currentSendState == States.None)
+            if (currentSendState == States.Disconnected)
                 SetNewState(States.Connected, nameof(Connected));
         }
     }

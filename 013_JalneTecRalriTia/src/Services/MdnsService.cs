@@ -79,7 +79,7 @@ public class MdnsService : IDisposable
             log.LogWarning(ex, "Failed to advertise {ServiceType} as {InstanceName} on port {Port}: {Message}", serviceType, instanceName, port, ex.Message);
             // The target stays recorded after this failure too, so a later
             // RetryPendingAdvertisements tries it again.
-            configManager.AddConfigIssue(new ConfigIssue(issueCode, issueName, $"Failed to start {issueName}: {ex.Message}", IssueSeverities.ERROR));
+            configManager.AddConfigIssue(new ConfigIssue(issueCode, issueName, $"Failed to start {issueName}: {ex.Message}", IssueSeverities.Error));
             return null;
         }
     }

@@ -419,7 +419,7 @@ namespace JalneTec.RalriTia.Services
                     {
                         // Type G cues are hashed over the whole file; other cue types use the
                         // content hash from CueContent.
-                        cue.ContentHash = cue.CueType == CueTypes.G
+                        cue.ContentHash = cue.CueType == CueTypes.DmxSnapshot
                             ? FileUtility.CalculateSHA256FromFile(fileName)
                             : CueContent.CalculateContentHash(fileName);
                         await dataManager.SaveCue(cue);

@@ -93,7 +93,7 @@ namespace JalneTec.RalriTia.Services
             }
 
             if (isPausedForCue)
-                portOperationManager.Resume(PlayingDataTypes.CueData, cueId);
+                portOperationManager.Resume(PlayingDataTypes.Cue, cueId);
             else
                 log.LogDebug("Already playing cue {CueId}", cueId);
 

@@ -313,7 +313,7 @@ public class PluginOutputRegistry
     {
         var outputManager = OutputManager;
         var stream = outputManager.ListOutputs().FirstOrDefault(x =>
-            x.PortType == StreamPortTypes.GSS &&
+            x.PortType == StreamPortTypes.Plugin &&
             string.Equals(x.PortId, portTypeName, StringComparison.OrdinalIgnoreCase));
         if (stream is null)
         {
@@ -337,14 +337,14 @@ public class PluginOutputRegistry
         {
             return;
         }
-        if (outputs.Any(x => x.PortType == StreamPortTypes.GSS &&
+        if (outputs.Any(x => x.PortType == StreamPortTypes.Plugin &&
                              string.Equals(x.PortId, portTypeName, StringComparison.OrdinalIgnoreCase)))
         {
             return;
         }
 
         var loggerFactory = serviceProvider.GetRequiredService<ILoggerFactory>();
-        outputManager.SetOutput(new VirtualStream(loggerFactory, StreamPortTypes.GSS, portTypeName));
+        outputManager.SetOutput(new VirtualStream(loggerFactory, StreamPortTypes.Plugin, portTypeName));
     }
 
     /// <summary>

@@ -157,7 +157,7 @@ public class ScriptApi
         OutputEventOperation mode = (operation ?? String.Empty).Trim().ToLowerInvariant() switch
         {
             "on" or "seton" or "set_on" => OutputEventOperation.On,
-            "off" or "setoff" or "set_off" => OutputEventOperation.Off,
+            "off" or "setoff" or "set_off" => OutputEventOperation.OFF,
             _ => OutputEventOperation.OnOff
         };
         Dispatch(new TriggerActionBase()

@@ -196,7 +196,7 @@ namespace JalneTec.RalriTia.Services
             var current = new Dictionary<int, string>();
             foreach (var playingData in status.Playing.Values)
             {
-                if (playingData.Type == PlayingDataTypes.CUE && !playingData.Child)
+                if (playingData.Type == PlayingDataTypes.Cue && !playingData.Child)
                     current[playingData.InternalId] = playingData.Code;
             }
 

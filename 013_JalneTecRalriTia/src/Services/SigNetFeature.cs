@@ -21,6 +21,6 @@ namespace JalneTec.RalriTia.Services
         /// currently disabled.
         /// </summary>
         public static bool IsHiddenFromConfiguration(StreamPortTypes portType, HostConfig hostConfig) =>
-            portType == StreamPortTypes.SIGNET && !IsEnabled(hostConfig);
+            portType == StreamPortTypes.SigNet && !IsEnabled(hostConfig);
     }
 }

@@ -184,7 +184,7 @@ namespace JalneTec.RalriTia.Services
                 // The JSON is read by its bare name because extraction flattens the entry path.
                 var txt = await File.ReadAllTextAsync(Path.Combine(backupTempFolder, fileName));
                 var clxDto = JsonConvert.DeserializeObject<CueVersion1>(txt, jsonSettings);
-                var cueFile = Cue.GetCueFileName(clxDto!.CueId, CueTypes.Captured);
+                var cueFile = Cue.GetCueFileName(clxDto!.CueId, CueTypes.Capture);
                 entryName = cueFile;
                 if (!string.IsNullOrEmpty(folder))
                 {

@@ -118,7 +118,7 @@ namespace JalneTec.RalriTia.Services
             CueProcessTypes cueProcessType, object? requestObject = null)
         {
             // stop the cue if it is currently playing
-            if (portOperationManager.OperationStatus.Value.IsPlaying(PlayingDataTypes.File, cue.CueId))
+            if (portOperationManager.OperationStatus.Value.IsPlaying(PlayingDataTypes.Cue, cue.CueId))
                 portOperationManager.StopFilePlayer(false);
 
             string filename = GetCueFullFileName(cue.CueId, cue.CueType);
@@ -146,7 +146,7 @@ namespace JalneTec.RalriTia.Services
             }
 
             string tempRecorderFilename = "";
-            if (cue.CueType == CueTypes.Dynamic)
+            if (cue.CueType == CueTypes.Capture)
             {
                 // dynamic cues are DMX streams
                 IFileReader? fileReader = FileFormatProber.ProbeAndOpenFile(filename);
@@ -178,8 +178,8 @@ namespace JalneTec.RalriTia.Services
                     // throws here, after the analysis has already run.
                     FileOutputOptions options = fileReader.FileFormat switch
                     {
-                        FileFormats.RecorderFile => FileOutputOptions.RecorderFile100,
-                        FileFormats.CosmosCapture => FileOutputOptions.CosmosCapture,
+                        FileFormats.PCapAcn => FileOutputOptions.PCapAcn,
+                        FileFormats.PCapArtNet => FileOutputOptions.PCapArtNet,
                         _ => throw new ArgumentException("Unsupported file format"),
                     };
 
@@ -344,7 +344,7 @@ namespace JalneTec.RalriTia.Services
                 return context.ResultObject;
             }
             // Sound cues sound files
-            else if (cue.CueType == CueTypes.Sound)
+            else if (cue.CueType == CueTypes.DmxSnapshot)
             {
                 // sound cues are JSON DMX
                 string text = await File.ReadAllTextAsync(filename);
@@ -432,7 +432,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         private async Task<object?> ChangeCueContentForm(Cue cue, string filename, bool compress)
         {
-            if (cue.CueType != CueTypes.Dynamic)
+            if (cue.CueType != CueTypes.Capture)
                 throw new InvalidOperationException("Only dynamic cues (captures) can change their storage form");
 
             if (!File.Exists(filename))
@@ -523,7 +523,7 @@ namespace JalneTec.RalriTia.Services
             IReadOnlyList<CueSlotRemapRule> rules = CueSlotRemap.Parse(mappingText);
 
             // only capture formats the in place remapper supports are remapped here
-            if (cue.CueType == CueTypes.Dynamic && !CaptureUniverseRemapper.IsSupported(filename))
+            if (cue.CueType == CueTypes.Capture && !CaptureUniverseRemapper.IsSupported(filename))
                 return false;
 
             // a second remap of the same cue while one is running would have its temp file thrown away
@@ -540,7 +540,7 @@ namespace JalneTec.RalriTia.Services
                 // the file may not be overwritten while it is loaded or playing
                 ThrowIfCueFileInUse(filename);
 
-                if (cue.CueType == CueTypes.Sound)
+                if (cue.CueType == CueTypes.DmxSnapshot)
                 {
                     var text = await File.ReadAllTextAsync(filename);
                     var dmxData = JsonConvert.DeserializeObject<Dictionary<int, byte[]>>(text);

@@ -234,11 +234,11 @@ namespace JalneTec.RalriTia.Services
         {
             switch (userFolder)
             {
-                case UserFolders.PanelImages:
+                case UserFolders.Images:
                     return this.configManager.CurrentHostConfig.ImageFolder;
-                case UserFolders.TransferArea:
+                case UserFolders.Transfer:
                     return this.configManager.CurrentHostConfig.TransferFolder;
-                case UserFolders.DatabaseBackup:
+                case UserFolders.LocalBackup:
                     return this.configManager.CurrentHostConfig.BackupFolder;
                 default:
                     throw new ArgumentException();
@@ -284,7 +284,7 @@ namespace JalneTec.RalriTia.Services
             {
                 var filename = file.Substring(folder.Length + 1);
                 // automatic database backups are kept out of the backup folder listing
-                if (userFolder == UserFolders.DatabaseBackup
+                if (userFolder == UserFolders.LocalBackup
                     && filename.StartsWith("AutoDbBackup-", StringComparison.OrdinalIgnoreCase))
                     continue;
                 var actions = new List<FileActions>();

@@ -432,7 +432,7 @@ namespace JalneTec.RalriTia.Services
             // Enter leaves the scheduler running.
             var instance = recordManager.Enter(
                 false,
-                FileOutputOptions.Replace,
+                FileOutputOptions.PCapAcn,
                 configManager.CurrentHostConfig.AcnSourceId,
                 ConfigManager.AcnSourceName,
                 () => SchedulerBlocked = false);
@@ -533,8 +533,8 @@ namespace JalneTec.RalriTia.Services
         {
             // A cue is only produced while monitoring or waiting for input; in any other state
             // nothing is finished or saved.
-            if (recordManager.CurrentState.Value != RecordStates.Monitoring &&
-                recordManager.CurrentState.Value != RecordStates.WaitForInput)
+            if (recordManager.CurrentState.Value != RecordStates.Recording &&
+                recordManager.CurrentState.Value != RecordStates.RecordingFinished)
             {
                 return (null, null);
             }
@@ -550,7 +550,7 @@ namespace JalneTec.RalriTia.Services
                     Name = "Cue " + currentTime.ToString("T", CultureInfo.DefaultThreadCurrentUICulture),
                     Code = await GetNextCueCode(),
                     Bytes = 0,
-                    CueType = CueTypes.Dynamic,
+                    CueType = CueTypes.Capture,
                     UsedCosmosIds = new List<int>(),
                 };
                 await SaveCue(newCue);
@@ -583,7 +583,7 @@ namespace JalneTec.RalriTia.Services
                 Name = name ?? "Snapshot " + currentTime.ToString("T", CultureInfo.DefaultThreadCurrentUICulture),
                 Code = externalId ?? await GetNextCueCode(),
                 Bytes = new FileInfo(tempFilename).Length,
-                CueType = CueTypes.Snapshot,
+                CueType = CueTypes.DmxSnapshot,
                 UsedCosmosIds = dmxData.Keys.ToList(),
                 ExternalId = externalId,
                 ChannelStart = channelStart,

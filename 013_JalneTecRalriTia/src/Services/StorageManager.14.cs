@@ -34,7 +34,7 @@ namespace JalneTec.RalriTia.Services
 
             // Test playback shares the record manager with Preview and recording, so it is refused
             // unless the recorder is fully stopped.
-            if (recordManager.CurrentState.Value != RecordStates.Stopped)
+            if (recordManager.CurrentState.Value != RecordStates.EnterReady)
             {
                 throw new UserFacingException("Stop Preview or recording before playing the saved cue.");
             }
@@ -66,7 +66,7 @@ namespace JalneTec.RalriTia.Services
             var cue = await GetCue(cueId);
             // Only dynamic cues are test-played; the check runs before BeginTestPlayback so a
             // rejected cue leaves no test session open.
-            if (cue.CueType != CueTypes.Dynamic)
+            if (cue.CueType != CueTypes.Capture)
             {
                 throw new UserFacingException("Test play is only available for dynamic cues.");
             }

@@ -36,7 +36,7 @@ namespace JalneTec.RalriTia.Services
                         var rm = recordManager;
                         var recorderClock = rm.RecorderClock;
                         // Auto-select: find best universe to monitor (first active one)
-                        if (rm.CurrentState.Value == RecordStates.RECORDING)
+                        if (rm.CurrentState.Value == RecordStates.Recording)
                         {
                             if (webRecorder.MonitorUniverseId == null)
                             {
@@ -58,7 +58,7 @@ namespace JalneTec.RalriTia.Services
                         {
                             State = rm.CurrentState.Value.ToString().ToUpper(),
                             TimestampMS = recorderClock?.InternalValue,
-                            RecorderClockText = rm.CurrentState.Value == RecordStates.PLAYING
+                            RecorderClockText = rm.CurrentState.Value == RecordStates.Recording
                                 ? (recorderClock == null ? "Waiting for data" : "Duration: " + recorderClock.Value.TimeSpan.ToString(@"h\:mm\:ss\.fff"))
                                 : string.Empty,
                             SequenceErrors = rm.SequenceErrors,
@@ -71,12 +71,12 @@ namespace JalneTec.RalriTia.Services
                             IsTestPlaying = rm.TestPlaybackActive.Value && !rm.TestPlaybackPaused.Value,
                             IsTestPaused = rm.TestPlaybackPaused.Value
                         };
-                        if (rm.CurrentState.Value == RecordStates.RECORDING)
+                        if (rm.CurrentState.Value == RecordStates.Recording)
                         {
                             model.PopulateUniverseData(rm.ActiveUniverseData);
                         }
 
-                        if (webRecorder.MonitorUniverseId != null && rm.CurrentState.Value == RecordStates.RECORDING)
+                        if (webRecorder.MonitorUniverseId != null && rm.CurrentState.Value == RecordStates.Recording)
                         {
                             // -1 is the sentinel for "follow the input trigger". It is never a key
                             // in ActiveUniverseData, so it is handled on its own path.
@@ -123,14 +123,14 @@ namespace JalneTec.RalriTia.Services
                         // && binds tighter than ||, so this reads as (READY and older than 15 min)
                         // or older than 60 min in any state. Test playback calls Touch above,
                         // which keeps the session from reaching these limits.
-                        if (rm.CurrentState.Value == RecordStates.READY && webRecorder.Age.TotalMinutes > 15 || webRecorder.Age.TotalMinutes > 60)
+                        if (rm.CurrentState.Value == RecordStates.EnterReady && webRecorder.Age.TotalMinutes > 15 || webRecorder.Age.TotalMinutes > 60)
                         {
                             log.LogInformation("Timeout web recorder for token {WebRecorderToken}",
                                 webRecorder.Token);
                             ReleaseWebRecorder(webRecorder.Token);
                             // The model was built before the release, so State is overwritten to
                             // tell the client that its session has ended in this same send.
-                            model.State = RecordStates.IDLE.ToString().ToUpper();
+                            model.State = RecordStates.Idle.ToString().ToUpper();
                         }
 
                         await hubContext.Clients.Client(webRecorder.ConnectionId).SendAsync("RecorderStatus", model);

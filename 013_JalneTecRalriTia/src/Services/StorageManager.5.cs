@@ -364,7 +364,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
         // For an ONOFF event the press turns the event on and the release sends OFF, using the
         // same satellite or local path as the press.
-        if (action.Type == TriggerActionTypes.OutputEvent && action.OutputEventOperation == OutputEventOperation.ONOFF && !string.IsNullOrEmpty(action.PlayCode))
+        if (action.Type == TriggerActionTypes.OutputEvent && action.OutputEventOperation == OutputEventOperation.OnOff && !string.IsNullOrEmpty(action.PlayCode))
         {
             if (configManager.RunsAsSatellite)
             {
@@ -425,7 +425,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
         }
 
         log.LogInformation("Migrating legacy sACN send priority {SendPriority} to per-output settings", cfg.SendPriority);
-        foreach (Output output in outputs.Where(x => x.OutputType == StreamPortTypes.SACN))
+        foreach (Output output in outputs.Where(x => x.OutputType == StreamPortTypes.sACN))
         {
             output.SendPriority = Math.Min(cfg.SendPriority, (byte)200);
             await serverOperations.SaveOutput(output);

@@ -120,7 +120,7 @@ namespace JalneTec.RalriTia.Services
 
             // Computed from all outputs, including invalid ones and even while muted, since it
             // reflects configuration rather than what is mapped.
-            configManager.SetNetworkOutputsConfigured(outputs.Any(x => x.Enabled && x.OutputType != StreamPortTypes.SERIAL));
+            configManager.SetNetworkOutputsConfigured(outputs.Any(x => x.Enabled && x.OutputType != StreamPortTypes.DmxSerial));
         }
 
         private void UpdateOutputManagerCore(IEnumerable<Output> outputs)
@@ -132,7 +132,7 @@ namespace JalneTec.RalriTia.Services
             // Remembered up front, including serial devices with invalid settings, so a physical serial
             // output is never treated as virtual even while its settings are being fixed.
             outputManager.SetConfiguredSerialDevices(outputs
-                .Where(output => output.OutputType == StreamPortTypes.SERIAL)
+                .Where(output => output.OutputType == StreamPortTypes.DmxSerial)
                 .Select(output => output.DeviceId));
 
             // No playback output at all while muted: the whole mapping is left empty rather than
@@ -229,7 +229,7 @@ namespace JalneTec.RalriTia.Services
                                 configManager.CurrentHostConfig.PlaybackZoneId(output.ZoneId),
                                 output.SendSync,
                                 // Only network outputs carry a priority.
-                                output.OutputType is StreamPortTypes.ARTNET or StreamPortTypes.E131 ? output.SendPriority : null,
+                                output.OutputType is StreamPortTypes.ArtNet or StreamPortTypes.sACN ? output.SendPriority : null,
                                 output.PluginProtocol,
                                 output.Options);
 

@@ -252,7 +252,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         private void RemoveOtherCueContentForm(int cueId, CueTypes cueType, bool compressed)
         {   // A cue keeps only the copy of its content matching its storage setting
-            if (cueType != CueTypes.Recorded)
+            if (cueType != CueTypes.Capture)
             {   // Only recorded cues switch form
                 return;
             }
@@ -350,8 +350,8 @@ namespace JalneTec.RalriTia.Services
             }
             // Only snapshot and recorded cues have content to build a profile from. Other cue
             // types return null before the lock is taken.
-            if (cue.CueType != CueTypes.Snapshot &&
-                cue.CueType != CueTypes.Recorded)
+            if (cue.CueType != CueTypes.DmxSnapshot &&
+                cue.CueType != CueTypes.Capture)
             {   // No cue content frames to derive an intensity profile from
                 return null;
             }
@@ -367,7 +367,7 @@ namespace JalneTec.RalriTia.Services
                 {   // Generated in parallel ...
                     return waveformFilename;
                 }
-                if (cue.CueType == CueTypes.Snapshot)
+                if (cue.CueType == CueTypes.DmxSnapshot)
                 {   // A snapshot holds one static channel value set - its look is constant
                     // A snapshot holds static values, so its profile is built without reading any
                     // frames.
@@ -656,7 +656,7 @@ namespace JalneTec.RalriTia.Services
         public async Task SaveCueContent(Cue cue, string tempFilename, bool checkContentHash = true, bool moveContentFile = false, bool fromRecorder = false)
         {
             log.LogDebug("Saving cue content from file {File}", tempFilename);
-            if (cue.CueType == CueTypes.Recorded)
+            if (cue.CueType == CueTypes.Capture)
             {   // Cue
                 string? knownContentHash = null;
                 // Only recorded content can arrive compressed. Snapshots are copied as given.
@@ -749,7 +749,7 @@ namespace JalneTec.RalriTia.Services
                 // pre-generation scan can fill it in later.
                 WriteCueWaveformPeaks(cue.CueId, profileBuilder.Build());
             }
-            else if (cue.CueType == CueTypes.Snapshot)
+            else if (cue.CueType == CueTypes.DmxSnapshot)
             {   // Save snapshot to snapshot cue file
                 var filename = Path.Combine(CueFolder, Cue.GetCueFileName(cue.CueId, cue.CueType));
                 // Save source file

@@ -132,7 +132,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
         };
 
         // The output is always written as compressed here, whatever the form of the input.
-        var dataWriter = OutputProcessor.CreateDataWriter(FileOutputOptions.Compressed, outFilename,
+        var dataWriter = OutputProcessor.CreateDataWriter(FileOutputOptions.PCapAcn, outFilename,
             configManager.CurrentHostConfig.AcnSourceId, configManager.FullAcnSourceName);
         context.FirstSyncTimestampMS = analyzer.FirstSyncTimestampMS;
         context.HasSyncFrames = analyzer.SyncFrameDetected;

@@ -69,7 +69,7 @@ namespace JalneTec.RalriTia.Services
         /// Starts with a placeholder entry whose time is null, so subscribers get a value before
         /// any trigger has fired.
         /// </summary>
-        private readonly ISubjectWithValue<(TriggerTypes type, object data, DateTime? time)> subjectInputTriggerDebugData = new SubjectWithValue<(TriggerTypes type, object data, DateTime? time)>((TriggerTypes.ScheduleFired, null, null));
+        private readonly ISubjectWithValue<(TriggerTypes type, object data, DateTime? time)> subjectInputTriggerDebugData = new SubjectWithValue<(TriggerTypes type, object data, DateTime? time)>((TriggerTypes.Unknown, null, null));
         private bool schedulesStarted;
         private readonly IDictionary<string, Zone> zoneCache;
         private readonly IDictionary<string, FixtureInstance> fixtureInstanceCache;

@@ -483,7 +483,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
 
                     break;
 
-                case PlayerStatuses.Pausing:
+                case PlayerStatuses.Paused_By_User:
                     // A pause the chase requested is consumed once; any other Pausing event is
                     // taken as the user pausing.
                     if (session.ExpectEnginePause)
@@ -493,8 +493,8 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
                     break;
 
                 case PlayerStatuses.Stopped:
-                case PlayerStatuses.AllStopped:
-                case PlayerStatuses.Terminated:
+                case PlayerStatuses.Completed:
+                case PlayerStatuses.Cancelled:
                     // Stops of the armed instance, or of an instance other than the tracked one,
                     // say nothing about this timeline's playback and are ignored.
                     if (session.ArmedInstanceId == value.InstanceId)
