@@ -361,7 +361,7 @@ namespace JalneTec.RalriTia.Services
 
             // While output is muted, media actions are ignored entirely, and the returned end
             // action does nothing. Preset, Ambient, Script and toggles still run.
-            if (OutputMute && action.Type is TriggerActionTypes.Cue or TriggerActionTypes.Sound or TriggerActionTypes.Timeline or TriggerActionTypes.Video)
+            if (OutputMute && action.Type is TriggerActionTypes.Cue or TriggerActionTypes.Sound or TriggerActionTypes.Timeline or TriggerActionTypes.OutputEvent)
             {
                 log.LogDebug("Ignoring schedule {ScheduleId} ({ActionType} {PlayCode}): output is off", schedule.ScheduleId, action.Type, action.PlayCode);
                 // Every path returns a callable end action, so the caller never has to check for
@@ -435,8 +435,8 @@ namespace JalneTec.RalriTia.Services
                     await this.ProcessTriggerAction(action, "SCHEDULE");
                     break;
 
-                case TriggerActionTypes.TookPicture:
-                case TriggerActionTypes.ToggleCameraCapture:
+                case TriggerActionTypes.Blackout:
+                case TriggerActionTypes.Mute:
                     await this.ProcessTriggerAction(action, "SCHEDULE");
                     break;
 
