@@ -173,7 +173,7 @@ public partial class WebsiteController
     /// Save an effect (create if id is 0, update otherwise).
     /// </summary>
     [HttpPost("/api/[controller]/effect/{id:int}")]
-    [RequiresPermission(UserPermissions.ManageSettings | UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> SaveEffect([FromRoute] int id, [FromBody] EffectModel model)
     {
         Effect effect;
@@ -201,7 +201,7 @@ public partial class WebsiteController
     /// Clone an existing effect.
     /// </summary>
     [HttpPost("/api/[controller]/effect/{id:int}/clone")]
-    [RequiresPermission(UserPermissions.ManageSettings | UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.EditEffect)]
     public async Task<SaveResponse<int>> CloneEffect([FromRoute] int id)
     {
         var cloneId = await storageManager.CloneEffect(id);
@@ -212,7 +212,7 @@ public partial class WebsiteController
     /// Delete an effect.
     /// </summary>
     [HttpDelete("/api/[controller]/effect/{id:int}")]
-    [RequiresPermission(UserPermissions.ManageStructure)]
+    [RequiresPermission(UserPermissions.DeleteEffect)]
     public async Task<EmptyResponse> DeleteEffect([FromRoute] int id)
     {
         await storageManager.DeleteEffect(id);
