@@ -120,7 +120,7 @@ namespace JalneTec.RalriTia.Services
 
             // Computed from all outputs, including invalid ones and even while muted, since it
             // reflects configuration rather than what is mapped.
-            configManager.SetNetworkOutputsConfigured(outputs.Any(x => x.Enabled && x.OutputType != StreamPortTypes.SERIAL));
+            configManager.SetNetworkOutputsConfigured(outputs.Any(x => x.Enabled && x.OutputType != StreamPortTypes.DmxSerial));
         }
 
         private void UpdateOutputManagerCore(IEnumerable<Output> outputs)
@@ -132,7 +132,7 @@ namespace JalneTec.RalriTia.Services
             // Remembered up front, including serial devices with invalid settings, so a physical serial
             // output is never treated as virtual even while its settings are being fixed.
             outputManager.SetConfiguredSerialDevices(outputs
-                .Where(output => output.OutputType == StreamPortTypes.SERIAL)
+                .Where(output => output.OutputType == StreamPortTypes.DmxSerial)
                 .Select(output => output.DeviceId));
 
             // No playback output at all while muted: the whole mapping is left empty rather than
@@ -229,7 +229,7 @@ namespace JalneTec.RalriTia.Services
                                 configManager.CurrentHostConfig.PlaybackZoneId(output.ZoneId),
                                 output.SendSync,
                                 // Only network outputs carry a priority.
-                                output.OutputType is StreamPortTypes.ARTNET or StreamPortTypes.E131 ? output.SendPriority : null,
+                                output.OutputType is StreamPortTypes.ArtNet or StreamPortTypes.sACN ? output.SendPriority : null,
                                 output.PluginProtocol,
                                 output.Options);
 
@@ -361,7 +361,7 @@ namespace JalneTec.RalriTia.Services
 
             // While output is muted, media actions are ignored entirely, and the returned end
             // action does nothing. Preset, Ambient, Script and toggles still run.
-            if (OutputMute && action.Type is TriggerActionTypes.Cue or TriggerActionTypes.Sound or TriggerActionTypes.Timeline or TriggerActionTypes.Video)
+            if (OutputMute && action.Type is TriggerActionTypes.Cue or TriggerActionTypes.Sound or TriggerActionTypes.Timeline or TriggerActionTypes.OutputEvent)
             {
                 log.LogDebug("Ignoring schedule {ScheduleId} ({ActionType} {PlayCode}): output is off", schedule.ScheduleId, action.Type, action.PlayCode);
                 // Every path returns a callable end action, so the caller never has to check for
@@ -420,7 +420,7 @@ namespace JalneTec.RalriTia.Services
                         log.LogWarning("Unable to find sound code {PlayCode} for schedule {ScheduleId}", action.PlayCode, schedule.ScheduleId);
                     break;
 
-                case TriggerActionTypes.Ambient:
+                case TriggerActionTypes.AmbientPreset:
                     var ambientPreset = await GetPresetByCode(action.PlayCode);
                     if (ambientPreset != null && ambientPreset.IsAmbient)
                     {
@@ -431,12 +431,12 @@ namespace JalneTec.RalriTia.Services
                         log.LogWarning("Unable to find ambient preset code {PlayCode} for schedule {ScheduleId}", action.PlayCode, schedule.ScheduleId);
                     break;
 
-                case TriggerActionTypes.ToggleMusicMode:
+                case TriggerActionTypes.MusicMode:
                     await this.ProcessTriggerAction(action, "SCHEDULE");
                     break;
 
-                case TriggerActionTypes.TookPicture:
-                case TriggerActionTypes.ToggleCameraCapture:
+                case TriggerActionTypes.Blackout:
+                case TriggerActionTypes.Mute:
                     await this.ProcessTriggerAction(action, "SCHEDULE");
                     break;
 
@@ -493,13 +493,13 @@ namespace JalneTec.RalriTia.Services
                             timelinePlayer?.Stop();
                         break;
 
-                    case TriggerActionTypes.Ambient:
+                    case TriggerActionTypes.AmbientPreset:
                         // Ambient always fades. Without a configured fade-out it uses
                         // DefaultFadeDurationMS.
                         fixtureManager.ClearAmbientState(hasFadeOut ? fadeOut : Milliseconds.FromMS(DefaultFadeDurationMS), action.PlayCode);
                         break;
 
-                    case TriggerActionTypes.ToggleMusicMode:
+                    case TriggerActionTypes.MusicMode:
                         // Music mode is only turned off for an Off target, and only when no show
                         // code is given or the code matches the current show. This stops one
                         // schedule ending a show started elsewhere.
