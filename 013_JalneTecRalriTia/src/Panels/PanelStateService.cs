@@ -545,7 +545,7 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
 
             if (wantsColorTemperature)
             {
-                (ctZones, ctFixtures) = Bound(x => FixtureColorTemperature.MethodFor(x) != FixtureColorTemperature.Method.None);
+                (ctZones, ctFixtures) = Bound(x => FixtureColorTemperature.MethodFor(x) != ColorTemperatureMethod.None);
             }
             if (wantsRgb)
             {
