@@ -123,7 +123,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     // The using block closes the stream before the importer opens the file, so the
                     // importer sees the fully written content.
-                    using (FileStream fs = File.Create(tempFileName))
+                    using (FileStream fs = System.IO.File.Create(tempFileName))
                     {
                         await uploaded.CopyToAsync(fs);
                         await fs.FlushAsync();
@@ -146,9 +146,9 @@ namespace JalneTec.RalriTia.Controllers
                     // import result or the exception already in flight.
                     try
                     {
-                        if (File.Exists(tempFileName))
+                        if (System.IO.File.Exists(tempFileName))
                         {
-                            File.Delete(tempFileName);
+                            System.IO.File.Delete(tempFileName);
                         }
                     }
                     catch
@@ -208,7 +208,7 @@ namespace JalneTec.RalriTia.Controllers
             FixtureProfile profile = await this.storageManager.GetFixtureProfile(id);
 
             // Warnings are moved out of the document and returned as adjustments.
-            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, includeEditorChannels: true);
+            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, forEditor: true);
             // Warnings are moved out of the document so the editor can show them as adjustments.
             // The document the client later saves back then carries no warnings.
             List<string> adjustments = document.Warnings ?? new List<string>();
@@ -315,6 +315,27 @@ namespace JalneTec.RalriTia.Controllers
             });
         }
 
+        // Checks an edit against the stored profile, fixtures, profiles and presets; the stored
+        // profile (null for a new one) is returned with the result.
+        private async Task<(FixtureProfileValidationModel Validation, FixtureProfile? Existing)> AnalyzeFixtureProfileEdit(FixtureProfileSaveRequest request, int fixtureProfileId)
+        {
+            if (request?.Document is null)
+            {
+                throw new UserFacingException("The profile document is missing.");
+            }
+
+            FixtureProfile? existing = fixtureProfileId > 0 ? await this.storageManager.GetFixtureProfile(fixtureProfileId) : null;
+            var context = new FixtureProfileImpactAnalyzer.Context
+            {
+                Existing = existing,
+                Fixtures = (await this.storageManager.ListFixtureInstances()).ToList(),
+                Profiles = (await this.storageManager.ListFixtureProfiles()).ToDictionary(p => p.FixtureProfileId),
+                Presets = (await this.storageManager.ListPresets(false, null, true)).ToList()
+            };
+
+            return (FixtureProfileImpactAnalyzer.Analyze(request.Document, GetModeRenames(request), context), existing);
+        }
+
         private static List<FixtureProfileModeRename> GetModeRenames(FixtureProfileSaveRequest request)
         {
             // Null entries and renames whose names are unchanged are dropped. The target name is
@@ -363,7 +384,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            int newId = await this.storageManager.CloneFixture(id);
+            var newId = await this.storageManager.CloneFixture(id);
 
             return new SaveResponse(newId, this.configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }

@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.Authorization;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using JalneTec.RalriTia.BusinessLogic;
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
@@ -63,7 +64,7 @@ namespace JalneTec.RalriTia.Controllers
             // constructor.
             var actionRegistry = HttpContext.RequestServices.GetRequiredService<PluginActionRegistry>();
             var extMgr = HttpContext.RequestServices.GetRequiredService<IExtConnManager>();
-            var results = outputEvents.Select(x => JalneTec.RalriTia.WebModel.Search.OutputEventToWeb(x, actionRegistry, extMgr)).ToList();
+            var results = outputEvents.Select(x => Transform.SearchOutputEventToWeb(x)).ToList();
             return new ListResponse(results, results.Count);
         }
 
