@@ -181,7 +181,7 @@ namespace JalneTec.RalriTia.Services
             var shows = await StorageManager.ListMusicShows();
 
             // The audio source count is only meaningful when it reads what the ear hears
-            int audioInputs = audioTriggerManager.Source == AudioAnalysisSources.Playback
+            int audioInputs = audioTriggerManager.Source == AudioAnalysisSources.RecordInput
                 ? audioTriggerManager.GetInputDeviceChoices().Count(d => !string.Equals(d.Id, "AUTO", StringComparison.OrdinalIgnoreCase))
                 : 0;
 
