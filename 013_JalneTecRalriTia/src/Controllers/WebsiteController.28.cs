@@ -12,6 +12,7 @@ using JalneTec.RalriTia.UserActivities;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using Humanizer;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;

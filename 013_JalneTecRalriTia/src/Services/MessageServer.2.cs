@@ -6,6 +6,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Services.LinkedUnits;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,6 +16,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
 

@@ -4,25 +4,15 @@ using JalneTec.RalriTia.ConfigSnapshot;
 using JalneTec.RalriTia.Extensions;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
-using JalneTec.RalriTia.Models.Mappers;
-using JalneTec.RalriTia.Models.Mappers.ToBusinessObject;
-using JalneTec.RalriTia.Models.Mappers.ToDB;
-using JalneTec.RalriTia.Plugins;
-using JalneTec.RalriTia.Shared;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Microsoft.FSharp.Core;
-using MoreLinq;
-using Serilog;
-using UnitsNet;
-using static JalneTec.RalriTia.Shared.LogHelper;
 namespace JalneTec.RalriTia.Services;
 
 public partial class MessageServer : IMessageServer, IServerOperations, ILocalOperations
 {
-    public async Task<WelvaLio.Timeline> CreateTimelineFromObject(BusinessObject.Timeline input, TimelinePlayOptions? options = null)
+    public async Task<WelvaLio.Timeline> BuildTimelineInstance(BusinessObject.Timeline input, TimelinePlayOptions? options = null)
     {
         var timeline = new WelvaLio.Timeline(input.TimelineId, input.Name, input.Code);
         timeline.DurationMS = new Milliseconds(input.DurationMS);
@@ -49,21 +39,19 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
             timeline.FadeOutDuration = new Milliseconds(fadeOutMs);
         }
 
-        // Track assignment is computed once over all events before the loop, so every
-        // engineTracks[ev] lookup below refers to this same assignment; an event missing from it
-        // would throw at AddEvent.
-        var engineTracks = input.Events.AssignEngineTracks();
+        // Cue and sound events keep their lane number as engine track; the engine ends an event
+        // where the next one of its kind on the same track begins.
         if (input.TimecodeChaseMode != TimecodeChaseMode.Off)
             serviceProvider.GetService<ITimecodeChaseService>()?.PrepareTimeline(input);
 
-        // Pre-register the PlayCodes that HOLD_TO_RELEASE events use as their
+        // Pre-register the PlayCodes that Hold events use as their
         // release trigger with the hold coordinator.
-        if (input.Events.Any(x => x.Type == TimelineEventTypes.HOLD_TO_RELEASE))
+        if (input.Events.Any(x => x.Type == TimelineEventTypes.Hold))
         {
             // Only non-blank PlayCodes are registered, matching the hold arm below, which treats a
             // blank PlayCode as having no release trigger.
             var heldCodes = input.Events
-                .Where(x => x.Type == TimelineEventTypes.HOLD_TO_RELEASE && !string.IsNullOrWhiteSpace(x.PlayCode))
+                .Where(x => x.Type == TimelineEventTypes.Hold && !string.IsNullOrWhiteSpace(x.PlayCode))
                 .Select(x => x.PlayCode!)
                 .ToList();
             // Registration runs before any event is built or played, so a release trigger fired as
@@ -76,7 +64,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
         {
             switch (ev.Type)
             {
-                case TimelineEventTypes.SOUND:
+                case TimelineEventTypes.Sound:
                 {
                     var sound = await dataManager.GetSoundByCode(ev.PlayCode);
                     // A missing sound only logs and skips this event; the rest of the timeline is
@@ -93,11 +81,12 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         log,
                         sound,
                         ev.AudioRouting,
-                        LicenseTiers.IsLicensed(configManager, LicensedFeature.MultiAudioPort));
+                        LicenseTiers.IsLicensed(configManager, LicensedFeature.SpatialRouting));
 
                     var newEvent = new TimelineEventSound(
                         $"Int_{ev.TimelineEventId}",
-                        (effectiveCrossfade) => audioManager.CreatePlayer(fullSoundFileName, ev.Loop, 1.0, soundRouting, ev.Bounce, ev.FadeMode, Microsoft.FSharp.Core.FSharpOption<Milliseconds>.Some(effectiveCrossfade ?? Milliseconds.FromMS(300))),
+                        (maxDuration) => Task.FromResult<ISoundPlayer?>(audioManager.LoadSound(fullSoundFileName, sound.SoundId, sound.Code, sound.Name, 1.0, Milliseconds.Zero, sound.Volume, Speakers.Default, null,
+                            Milliseconds.FromMS(ev.InPointMS ?? sound.InPointMS), Milliseconds.FromMS(ev.OutPointMS ?? sound.OutPointMS), maxDuration, false, soundRouting)),
                         ev.Loop);
 
                     if (ev.FadeOutDurationMS > 0)
@@ -117,7 +106,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     // and the crossfade to use when stopping conflicting players.
                     newEvent.ApplyExclusion = (player, crossfade) => audioManager.StopConflictingPlayers(player, crossfade);
 
-                    timeline.AddEvent(ev.TimestampMS, newEvent, engineTracks[ev]);
+                    timeline.AddEvent(ev.TimestampMS, newEvent, ev.TrackId);
 
                     // Notify the dimmer event about its configured dimmer level
                     newEvent.EventDimmer.OnNext(ev.Dimmer);
@@ -125,7 +114,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     timeline.HasSoundEvents = true;
                     break;
                 }
-                case TimelineEventTypes.CUE:
+                case TimelineEventTypes.Cue:
                 {
                     var cue = await dataManager.GetCueByCode(ev.PlayCode);
                     if (cue == null)
@@ -135,12 +124,12 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     }
 
                     var fullCueFileName = GetCueFullFileName(cue.CueId, cue.CueType);
-                    double? maxDuration = null;
+                    Milliseconds? maxDuration = null;
                     // Only a positive duration limits cue playback; null or zero leaves the cue
                     // unbounded.
                     if (ev.DurationMS is { } evDuration and > 0)
                     {
-                        maxDuration = evDuration;
+                        maxDuration = Milliseconds.FromMS(evDuration);
                     }
                     // The event's layer overrides the cue's own layer; when the event sets none,
                     // the cue's layer is used.
@@ -149,12 +138,20 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     // when the cue sits on a layer other than 0; a cue on layer 0 with no event
                     // override never stops other players.
                     var useExclusion = ev.PlaybackLayer is not null || cue.PlaybackLayer != 0;
+                    async Task<ICuePlayer> LoadCuePlayer(CueTypes cueType)
+                    {
+                        var player = await portOperationManager.LoadPlayer(fullCueFileName, cue.PeriodMS, maxDuration, cue.CueId, cueType, cue.Bounce, 0,
+                            Milliseconds.FromMS(cue.InPointMS), Milliseconds.FromMS(cue.OutPointMS));
+                        player.ZoneId = configManager.CurrentHostConfig.PlaybackZoneId(cue.ZoneId);
+                        player.PlaybackLayer = effectiveLayer;
+                        return player;
+                    }
                     DimmableTimelineEvent newEvent;
-                    if (cue.CueType == CueTypes.CAPTUREPLAYBACK)
+                    if (cue.CueType is CueTypes.Capture or CueTypes.Manual)
                     {
                         var captureEvent = new TimelineEventCaptureCue(
                             $"Int_{ev.TimelineEventId}",
-                            () => fileManager.GetFilePlayerPoolAndInsertIfNotExist(fullCueFileName, ev.Loop, cue.Bounce, maxDuration, effectiveLayer),
+                            async () => (FilePlayer)await LoadCuePlayer(CueTypes.Capture),
                             ev.Loop,
                             cue.Bounce);
                         if (useExclusion)
@@ -164,11 +161,11 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         }
                         newEvent = captureEvent;
                     }
-                    else if (cue.CueType == CueTypes.SNAPSHOT)
+                    else if (cue.CueType == CueTypes.DmxSnapshot)
                     {
                         var snapshotEvent = new TimelineEventSnapshotCue(
                             $"Int_{ev.TimelineEventId}",
-                            () => fileManager.GetStaticPlayerAndInsertIfNotExist(fullCueFileName, maxDuration, effectiveLayer));
+                            async () => (StaticPlayer)await LoadCuePlayer(CueTypes.DmxSnapshot));
                         if (useExclusion)
                         {
                             snapshotEvent.ApplyExclusion = (player, faderIn, fade) =>
@@ -192,7 +189,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         newEvent.FadeInDuration = Milliseconds.FromMS(ev.FadeInDurationMS);
                     }
 
-                    timeline.AddEvent(ev.TimestampMS, newEvent, engineTracks[ev]);
+                    timeline.AddEvent(ev.TimestampMS, newEvent, ev.TrackId);
 
                     // Notify the dimmer event about its configured dimmer level
                     newEvent.EventDimmer.OnNext(ev.Dimmer);
@@ -200,7 +197,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     timeline.HasLightEvents = true;
                     break;
                 }
-                case TimelineEventTypes.PRESET:
+                case TimelineEventTypes.Preset:
                 {
                     // The null-forgiving operator only silences the compiler; the lookup still
                     // receives whatever PlayCode holds.
@@ -211,15 +208,15 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         break;
                     }
 
-                    // The fade-in is kept even when zero, because the backup callback always
+                    // The fade-in is kept even when zero, because the start callback always
                     // receives it, unlike FadeInDuration below which is set only when positive.
                     var presetFadeIn = Milliseconds.FromMS(ev.FadeInDurationMS);
                     var capturedPreset = preset;
 
                     var newEvent = new TimelineEventPreset(
                         $"Int_{ev.TimelineEventId}_{ev.PlayCode}",
-                        () => timelinePresetManager.CreateFilePlayerFor(capturedPreset, ev.FadeInDurationMS, new FSharpOption<DateTime>(DateTime.Now)),
-                        (overrideFadeOut) => timelinePresetManager.BackupSnapshot(capturedPreset, overrideFadeOut ?? ev.FadeOutDurationMS, presetFadeIn));
+                        () => FadeToPreset(capturedPreset.PresetId, presetFadeIn, false, null, null),
+                        (overrideFadeOut) => fixtureManager.StopPreset(capturedPreset.Code, overrideFadeOut ?? Milliseconds.FromMS(ev.FadeOutDurationMS)));
                     if (ev.DurationMS is { } duration and > 0)
                     {
                         newEvent.MaxDurationMS = Milliseconds.FromMS(duration);
@@ -233,7 +230,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         newEvent.FadeOutDuration = Milliseconds.FromMS(ev.FadeOutDurationMS);
                     }
 
-                    timeline.AddEvent(ev.TimestampMS, newEvent, engineTracks[ev]);
+                    timeline.AddEvent(ev.TimestampMS, newEvent, ev.TrackId);
 
                     // Notify the dimmer event about its configured dimmer level
                     newEvent.EventDimmer.OnNext(ev.Dimmer);
@@ -241,7 +238,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     timeline.HasLightEvents = true;
                     break;
                 }
-                case TimelineEventTypes.OUTPUT:
+                case TimelineEventTypes.OutputEvent:
                 {
                     var outputEvent = await dataManager.GetOutputEventByCode(ev.PlayCode);
                     if (outputEvent == null)
@@ -250,22 +247,21 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                         break;
                     }
 
-                    // TOGGLE is turned into ON because a timeline replays the same way every time;
+                    // TOGGLE is turned into On because a timeline replays the same way every time;
                     // a toggle would depend on whatever state the output was in before playback.
-                    OutputEventOperation oeOperation = ev.OutputEventOperation == OutputEventOperation.TOGGLE ? OutputEventOperation.ON : ev.OutputEventOperation;
+                    OutputEventOperation oeOperation = ev.OutputEventOperation == OutputEventOperation.TOGGLE ? OutputEventOperation.On : ev.OutputEventOperation;
 
                     var newEvent = new TimelineEventCustom(
                         $"Int_{ev.TimelineEventId}",
-                        () => portOperationManager.OutputEvent(DataAccessToBusinessObject.GetOutputEventFromDBModel(outputEvent), oeOperation, true));
+                        () => extConnManager.ActivateOutputEvent(outputEvent, oeOperation));
 
-                    // Output, script and hold events go on ev.TrackId as stored rather than the
-                    // track from AssignEngineTracks, so they never share in the track assignment
-                    // made for sound, cue, preset and control-value events.
+                    // Output, script and hold events have no preload, so their stored track bounds
+                    // no other event.
                     timeline.AddEvent(ev.TimestampMS, newEvent, ev.TrackId);
 
                     break;
                 }
-                case TimelineEventTypes.CONTROL_VALUE:
+                case TimelineEventTypes.ControlValue:
                 {
                     if (string.IsNullOrEmpty(ev.PlayCode))
                     {
@@ -281,62 +277,16 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
 
                     // All inputs are copied into locals so the callback, which runs at play time,
                     // does not reach back into the stored event.
-                    async Task CvExecute()
-                    {
-                        // Each plugin gets a fresh context; a plugin that sets FinalHaltExecution
-                        // ends the plugin loop only, and the value change below still runs.
-                        var lifecyclePlugins = pluginsManager.ControlValuePlugOps();
-                        foreach (var plug in lifecyclePlugins)
-                        {
-                            var context = new ControlValueOperationContext
-                            {
-                                OperationPoint = ControlValueExecutionPoints.ControlValuePreRun,
-                                ControlValueCode = cvCode,
-                            };
-                            // A failing plugin is logged and the next one still runs; cancellation
-                            // is let through so a stopped timeline ends the callback.
-                            try { await plug.ControlValuePreRun(context); }
-                            catch (Exception ex) when (ex is not OperationCanceledException)
-                            {
-                                log.LogError(ex, "CV plugin {Plugin} PreRun failed for code {Code}", plug.PluginId, cvCode);
-                            }
-                            if (context.FinalHaltExecution) break;
-                        }
-
-                        // Read the current value, apply the operation, then write.
-                        var val = protocols.ReadControlValueValue(cvCode);
-                        if (cvOperation == ControlValueOperation.Increment)
-                        {
-                            val += cvStepAmount;
-                        }
-                        else if (cvOperation == ControlValueOperation.Decrement)
-                        {
-                            val -= cvStepAmount;
-                        }
-                        else if (cvOperation == ControlValueOperation.Step)
-                        {
-                            // Step is handed to the protocol layer as a whole and returns early,
-                            // skipping the write below.
-                            protocols.ExecuteControlValueStep(cvCode, cvFadeMs, cvStepAmount);
-                            return;
-                        }
-                        else
-                        {
-                            // Any operation other than the three above writes the stored set
-                            // value.
-                            val = cvSetValue;
-                        }
-
-                        protocols.WriteControlValueValue(cvCode, val, cvFadeMs);
-                    }
+                    Task CvExecute() => serviceProvider.GetRequiredService<IControlValueManager>()
+                        .ProcessOperation(cvCode, cvOperation, cvSetValue, ControlValueOrigins.Timeline, cvFadeMs, cvStepAmount);
 
                     var cvEvent = new TimelineEventCustom($"Cv_{ev.TimelineEventId}", CvExecute);
 
-                    timeline.AddEvent(ev.TimestampMS, cvEvent, engineTracks[ev]);
+                    timeline.AddEvent(ev.TimestampMS, cvEvent, ev.TrackId);
 
                     break;
                 }
-                case TimelineEventTypes.SCRIPT:
+                case TimelineEventTypes.Script:
                 {
                     if (string.IsNullOrEmpty(ev.PlayCode))
                     {
@@ -352,7 +302,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     {
                         try
                         {
-                            await protocols.ExecuteScript(timelineScriptCode);
+                            await serviceProvider.GetRequiredService<IScriptManager>().QueueRunByCode(timelineScriptCode, new ScriptInvocation { Source = "TIMELINE" });
                         }
                         catch (Exception ex) when (ex is not OperationCanceledException)
                         {
@@ -366,7 +316,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
 
                     break;
                 }
-                case TimelineEventTypes.HOLD_TO_RELEASE:
+                case TimelineEventTypes.Hold:
                 {
                     // PlayCode doubles as the release-trigger code; an empty
                     // PlayCode means there is no release trigger.
@@ -383,23 +333,23 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     {
                         // Register the hold with the coordinator.
                         var coordinator = serviceProvider.GetRequiredService<ITimelineHoldCoordinator>();
-                        // The hold is queued only when the event fires during playback; building
+                        // The hold is engaged only when the event fires during playback; building
                         // the timeline does not hold anything.
-                        coordinator.QueueHold(holdTimelineId, ev.TimelineEventId, ev.PlayCode, holdConfig);
+                        coordinator.EngageHold(holdTimelineId, holdConfig);
                     });
 
                     timeline.AddEvent(ev.TimestampMS, holdEvent, ev.TrackId);
                     break;
                 }
-                // Timecode marks create no event; they are only read by the chase service above.
-                case TimelineEventTypes.TIMECODE_MARK:
+                // Comments create no event; they are only shown in the editor.
+                case TimelineEventTypes.Comment:
                     break;
-                // The default arm sits before the UNKNOWN arm, but C# matches case labels by
-                // value, not position, so UNKNOWN still logs and skips while any other unlisted
+                // The default arm sits before the Unknown arm, but C# matches case labels by
+                // value, not position, so Unknown still logs and skips while any other unlisted
                 // type throws and aborts the whole timeline build.
                 default:
                     throw new NotImplementedException($"Unhandled event type {ev.Type}");
-                case TimelineEventTypes.UNKNOWN:
+                case TimelineEventTypes.Unknown:
                     log.LogWarning("Skipping unknown timeline event type {RawType} in timeline {TimelineId}", ev.RawType, input.TimelineId);
                     break;
             }

@@ -19,7 +19,7 @@ namespace JalneTec.RalriTia.Services
         /// off, resumed, refused by the port manager or skipped because the cue was already
         /// playing.
         /// </summary>
-        public async Task<int?> PlayCue(int cueId, bool isToggle, int channelOffset, Milliseconds? fadeOut, int loop, Milliseconds? fadeIn, Milliseconds? startPos, double? faderLevel)
+        public async Task<int?> PlayCue(int cueId, int loop, Milliseconds? fadeIn, Milliseconds? fadeOut, int channelOffset, Milliseconds? startPos, bool isToggle, double? faderLevel)
         {
             if (configManager.CurrentOutputConfig.OutputMute)
             {

@@ -4,6 +4,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using JalneTec.WelvaLio.FileIO;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -96,7 +97,7 @@ namespace JalneTec.RalriTia.Services
         /// Returns the timeline instance that is playing, or null when nothing was started. Null
         /// covers four cases: a zero duration, no events, no licence, or a chase refusal.
         /// </summary>
-        private async Task<Timeline?> InternalPlayTimeline(Timeline timeline, TimelinePlayOptions options)
+        private async Task<WelvaLio.Timeline?> InternalPlayTimeline(Timeline timeline, TimelinePlayOptions options)
         {   // internal function to play a timeline (on this server, using built timeline instance) - see PlayTimeline above
             if (timeline.DurationMS <= 0 || timeline.Events.Count == 0)
             {   // Timeline not playable
@@ -146,7 +147,7 @@ namespace JalneTec.RalriTia.Services
             }
             // The instance is built only after all refusal checks have passed, so a refused play
             // builds nothing.
-            Timeline timelineInstance = await messageServer.BuildTimelineInstance(timeline, options);
+            WelvaLio.Timeline timelineInstance = await messageServer.BuildTimelineInstance(timeline, options);
             await portOperationManager.PlayTimeline(timeline.TimelineId, timeline.Code, timeline.Name, timelineInstance, playLoop, startPos);
 
             return timelineInstance;
