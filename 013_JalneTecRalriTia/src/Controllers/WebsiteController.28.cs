@@ -13,6 +13,7 @@ using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
+using TimelineEvent = JalneTec.RalriTia.BusinessObject.TimelineEvent;
 using Humanizer;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
@@ -43,7 +44,7 @@ namespace JalneTec.RalriTia.Controllers
 			// Users without AccessOnlyAdminItems get the list filtered by passing true; holders of
 			// that permission see every timeline.
 			var timelines = await storageManager.ListTimelines(!hasControlPermissions);
-			return new ListResponse(timelines.Select(x => x.SearchTimelineToWeb()).ToList(), timelines.Count);
+			return new ListResponse(timelines.Select(x => Transform.SearchTimelineToWeb(x)).ToList(), timelines.Count);
 		}
 
 		[HttpGet("/api/[controller]/timeline/{id}")]
@@ -280,14 +281,14 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		/// <summary>
-		/// Keeps the rule that only PlayAudio events carry audio routing; every other type is
+		/// Keeps the rule that only Sound events carry audio routing; every other type is
 		/// stored with null.
 		/// </summary>
 		private static void NormalizeEventAudioRouting(Timeline timeline)
 		{
 			foreach (var ev in timeline.Events)
 			{
-				ev.AudioRouting = ev.Type == TimelineEventTypes.PlayAudio
+				ev.AudioRouting = ev.Type == TimelineEventTypes.Sound
 					? Services.AudioRoutingResolver.Normalize(ev.AudioRouting)
 					: null;
 			}

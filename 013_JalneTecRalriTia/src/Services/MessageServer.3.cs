@@ -35,8 +35,8 @@ namespace JalneTec.RalriTia.Services
             {
                 if (!generators.TryGetValue(entry.EffectCode, out var resolved))
                 {
-                    var effect = await dataManager.GetEffectByCode(entry.EffectCode);
-                    resolved = effect != null ? (effect, fixtureManager.CreateEffectGenerator(effect)) : null;
+                    var found = await dataManager.GetEffectByCode(entry.EffectCode);
+                    resolved = found != null ? (found, fixtureManager.CreateEffectGenerator(found)) : null;
                     generators[entry.EffectCode] = resolved;
                 }
                 if (resolved == null)
@@ -53,7 +53,7 @@ namespace JalneTec.RalriTia.Services
                     case PresetScopeType.Fixture:
                         if (entry.ScopeCode != null)
                         {
-                            fixtureManager.SetFixtureEffect(entry.ScopeCode, generator, effect.EffectId, preset.Code);
+                            fixtureManager.SetFixtureEffect([entry.ScopeCode], generator, effect.EffectId, preset.Code);
                         }
                         break;
                     case PresetScopeType.Zone:
@@ -195,7 +195,7 @@ namespace JalneTec.RalriTia.Services
             // The playing check must use the same output and layer the cue would have been started
             // on, or a cue that is playing would be reported as not playing.
             var preferredOutput = configManager.CurrentHostConfig.PlaybackZoneId(cue.ZoneId);
-            if (!portOperationManager.IsCuePlaying(cueId, preferredOutput: preferredOutput, layer: cue.PlaybackLayer))
+            if (!portOperationManager.IsCuePlaying(cueId, 0, preferredOutput, cue.PlaybackLayer))
             {
                 log.LogDebug("Flash release: cue {CueId} is not playing", cueId);
                 return;
@@ -417,9 +417,9 @@ namespace JalneTec.RalriTia.Services
                     // check.
                     if (File.Exists(fileName))
                     {
-                        // Type G cues are hashed over the whole file; other cue types use the
+                        // Snapshot cues are hashed over the whole file; other cue types use the
                         // content hash from CueContent.
-                        cue.ContentHash = cue.CueType == CueTypes.G
+                        cue.ContentHash = cue.CueType == CueTypes.DmxSnapshot
                             ? FileUtility.CalculateSHA256FromFile(fileName)
                             : CueContent.CalculateContentHash(fileName);
                         await dataManager.SaveCue(cue);

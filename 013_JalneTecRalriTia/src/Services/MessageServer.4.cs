@@ -5,6 +5,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using FixtureInstance = JalneTec.RalriTia.BusinessObject.FixtureInstance;
 using Microsoft.Extensions.Logging;
 using System;
 using System.IO;
@@ -351,9 +352,9 @@ namespace JalneTec.RalriTia.Services
         {
             Expression<Func<DataModel.Cue, bool>> adminFilter = excludeOnlyAdminItems ? c => !c.OnlyAdmin : null;
             var list = await dataManager.ListCues(searchPattern, adminFilter);
-            // Only DotJ cues over 1000 bytes with a missing duration, period or channel list are
+            // Only capture cues over 1000 bytes with a missing duration, period or channel list are
             // reanalysed. This happens on every listing until the values are stored.
-            foreach (var cue in list.Where(x => x.CueType == CueTypes.DotJ && x.Bytes > 1000 && (x.FileDurationMS == Milliseconds.Zero || !x.UsedCosmosIds.Any() || x.PeriodMS == Milliseconds.Zero)))
+            foreach (var cue in list.Where(x => x.CueType == CueTypes.Capture && x.Bytes > 1000 && (x.FileDurationMS == Milliseconds.Zero || !x.UsedCosmosIds.Any() || x.PeriodMS == Milliseconds.Zero)))
             {
                 log.LogWarning("Updating duration on cue {CueId}", cue.CueId);
                 await UpdateCueFromAnalyzer(cue);

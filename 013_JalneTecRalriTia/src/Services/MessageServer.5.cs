@@ -19,6 +19,7 @@ using JalneTec.WelvaLio.Contract;
 using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
+using AuditModels = JalneTec.RalriTia.BusinessObject.AuditModels;
 
 namespace JalneTec.RalriTia.Services;
 
@@ -253,7 +254,7 @@ public partial class MessageServer : IMessageServer
         try
         {
             var watch = Stopwatch.StartNew();
-            var source = await GetConfigSnapshotSource();
+            var source = await BuildConfigSnapshotSource();
             var manifest = ConfigSnapshot.ConfigSnapshotBuilder.Build(source, workFolder, captureId, DateTime.UtcNow);
             ConfigSnapshot.ConfigSnapshotBuilder.CreateZip(workFolder, zipFile);
             var uploadedBytes = await backupManager.UploadConfigSnapshot(zipFile, manifest);
@@ -443,92 +444,5 @@ public partial class MessageServer : IMessageServer
         // GetFixtureProfile call then throws.
         var fixtureProfile = JsonConvert.DeserializeObject<JalneTec.RalriTia.BusinessObject.ExternalFixtureProfile>(content).GetFixtureProfile();
         return dataManager.SaveFixtureProfile(fixtureProfile);
-    }
-
-    /// <summary>
-    /// Reads every configuration table for export; a failing table read is not caught and fails the
-    /// whole export.
-    /// </summary>
-    public async Task<ConfigSnapshotSource> GetConfigSnapshotSource()
-    {
-        var interfaces = await networkInterfaceTable.GetNetworkInterfaces();
-        var outputs = await outputTable.GetOutputs();
-        var inputMappings = await inputMapTable.GetInputMaps();
-        var zones = await zoneTable.GetZones();
-        var fixtureInstances = await fixtureInstanceTable.GetFixtureInstances(queryDefinition: true);
-        var fixtureProfiles = await fixtureProfileTable.GetFixtureProfiles(queryCapabilities: true);
-        var cues = await cueTable.GetCues();
-        var presets = await presetTable.GetPresets(queryParameters: true);
-        var sounds = await soundTable.GetSounds();
-        var timelines = await timelineTable.GetTimelines(queryEvents: true);
-        var scheduleEvents = await scheduleTable.GetSchedules();
-        var inputTriggers = await inputTriggerTable.GetInputTriggers(queryParameters: true);
-        var plugins = await pluginTable.GetInstalledPlugins();
-        var controlSurfaces = await controlSurfaceTable.GetControlSurfaces();
-        var controlValues = await controlValueTable.GetControlValues();
-        var statusLabels = await statusLabelMap.GetAccessibleStatusLabels(TagAccessScope.System);
-        var tags = await tagTable.GetAccessibleTags(TagAccessScope.System);
-
-        var source = new ConfigSnapshotSource
-        {
-            NetworkInterfaces = interfaces.AsIList(),
-            Outputs = outputs.AsIList(),
-            InputMappings = inputMappings.AsIList(),
-            Zones = zones.AsIList(),
-            FixtureInstances = fixtureInstances.AsIList(),
-            FixtureProfiles = fixtureProfiles.AsIList(),
-            Cues = cues.AsIList(),
-            Presets = presets.Select(x => x.ToBusinessObject()).ToList(),
-            Sounds = sounds.AsIList(),
-            Timelines = timelines.Select(x => x.ToBusinessObject()).ToList(),
-            ScheduleEvents = scheduleEvents.AsIList(),
-            InputTriggers = inputTriggers.AsIList(),
-            InstalledPlugins = plugins.Select(i => i.ToBusiessObject()).ToList(),
-            ControlSurfaces = controlSurfaces.AsIList(),
-            ControlValues = controlValues.AsIList(),
-            StatusLabelMappings = statusLabels.AsIList(),
-            Tags = tags.AsIList(),
-        };
-
-        // The three settings blocks below are optional: missing keys are skipped, and a load or
-        // parse error only logs, leaving that part of the export empty.
-        try
-        {
-            var smtpJson = configManager.Load("SmtpSettings");
-            if (!string.IsNullOrEmpty(smtpJson))
-                source.SmtpSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<SmtpSettings>(smtpJson);
-        }
-        catch (Exception ex)
-        {
-            log.LogWarning(ex, "Failed to load SMTP settings for export");
-        }
-
-        try
-        {
-            var remoteTriggerJson = configManager.Load("RemoteTriggerApiState");
-            if (!string.IsNullOrEmpty(remoteTriggerJson))
-            {
-                // Only the token is exported from the stored remote-trigger state; the rest of
-                // that state is dropped.
-                source.DefaultRemoteTriggerToken = UsefulDotNet.JsonPolymorphic.Deserialize<RemoteTriggerApiState>(remoteTriggerJson).Token;
-            }
-        }
-        catch (Exception ex)
-        {
-            log.LogWarning(ex, "Failed to load Remote Trigger API token for export");
-        }
-
-        try
-        {
-            var appSettingsJson = configManager.Load("ConfigEngine");
-            if (!string.IsNullOrEmpty(appSettingsJson))
-                source.AppSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<AppSettings>(appSettingsJson);
-        }
-        catch (Exception ex)
-        {
-            log.LogWarning(ex, "Failed to load app settings for export");
-        }
-
-        return source;
     }
 }

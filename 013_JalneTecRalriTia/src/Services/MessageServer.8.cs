@@ -44,27 +44,26 @@ namespace JalneTec.RalriTia.Services
                 HardwareId = string.IsNullOrEmpty(hardwareId)
                     ? null
                     : hardwareId.Substring(0, Math.Min(12, hardwareId.Length)),
-                AppVersion = configManager.GetCurrentVersion(false, (CultureInfo?)null)
+                AppVersion = configManager.GetCurrentVersion(false, (CultureInfo?)null),
+                Platform = environment.Platform.ToString(),
+                Deployment = environment.Deployment.ToString(),
+                LocalIpAddress = localIpAddress,
+
+                // Each list call is awaited before the next starts, so they never run concurrently.
+                Outputs = await dataManager.ListOutputs(),
+                InputMappings = await dataManager.ListInputMappings(),
+                Zones = await dataManager.ListZones(),
+                FixtureInstances = await dataManager.ListFixtureInstances(),
+                FixtureProfiles = await dataManager.ListFixtureProfiles(),
+                Cues = await dataManager.ListCues(null, null),
+                Presets = await dataManager.ListPresets(null, true),
+                Sounds = await dataManager.ListSounds(null, null),
+                Timelines = await dataManager.ListTimelines(null, null),
+                Schedules = await dataManager.ListSchedules(),
+                InputTriggers = await dataManager.ListInputTriggers(),
+                InstalledPlugins = await dataManager.ListInstalledPlugins(),
+                ControlSurfaces = await dataManager.ListControlSurfaces(),
             };
-
-            source.Platform = environment.Platform.ToString();
-            source.Deployment = environment.Deployment.ToString();
-            source.LocalIpAddress = localIpAddress;
-
-            // Each list call is awaited before the next starts, so they never run concurrently.
-            source.Outputs = await dataManager.ListOutputs();
-            source.InputMappings = await dataManager.ListInputMappings();
-            source.Zones = await dataManager.ListZones();
-            source.FixtureInstances = await dataManager.ListFixtureInstances();
-            source.FixtureProfiles = await dataManager.ListFixtureProfiles();
-            source.Cues = await dataManager.ListCues(null, null);
-            source.Presets = await dataManager.ListPresets(null, true);
-            source.Sounds = await dataManager.ListSounds(null, null);
-            source.Timelines = await dataManager.ListTimelines(null, null);
-            source.Schedules = await dataManager.ListSchedules();
-            source.InputTriggers = await dataManager.ListInputTriggers();
-            source.InstalledPlugins = await dataManager.ListInstalledPlugins();
-            source.ControlSurfaces = await dataManager.ListControlSurfaces();
 
             return source;
         }

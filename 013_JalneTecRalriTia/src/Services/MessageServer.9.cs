@@ -70,7 +70,7 @@ namespace JalneTec.RalriTia.Services
                         // and 0.5 on the cue plays at 0.4.
                         soundPlayer = audioManager.LoadSound(soundTrackFileName, loadSound.SoundId, loadSound.Code, loadSound.Name, 0,
                             Milliseconds.FromMS(cue.SoundOffsetMS), loadSound.Volume * cue.SoundVolume, 0, cue.SoundLoop,
-                            Milliseconds.FromMS(loadSound.InPointMS), Milliseconds.FromMS(loadSound.OutPointMS), restart: cue.RestartSoundAtLoop, routing: routing);
+                            Milliseconds.FromMS(loadSound.InPointMS), Milliseconds.FromMS(loadSound.OutPointMS), restartAtNewInstance: cue.RestartSoundAtLoop, routing: routing);
                     }
                 }
 
@@ -93,7 +93,7 @@ namespace JalneTec.RalriTia.Services
             }
 
             if (isPausedForCue)
-                portOperationManager.Resume(PlayingDataTypes.CueData, cueId);
+                portOperationManager.Resume(PlayingDataTypes.Cue, cueId);
             else
                 log.LogDebug("Already playing cue {CueId}", cueId);
 

@@ -169,8 +169,8 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
         // copy leaves a cue row with no media behind it.
         cue.CueId = saveData.Id;
 
-        // if it's a sound cue, we need to copy the sound file
-        if (cue.CueType == CueTypes.SOUND)
+        // if it's a capture cue, we need to copy the capture file
+        if (cue.CueType is CueTypes.Capture or CueTypes.Manual)
         {
             // get the sound file 
             var fileName = GetCueFullFileName(sourceId, cue.CueType);
@@ -205,7 +205,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
             log.LogInformation("Cloned cue {CueId} to file {Filename} with {Bytes:N0} bytes, code {PlayerCode}", cue.CueId, newFileName, cue.Bytes, cue.Code);
         }
         // if it's a DMX cue we must copy the dmx file
-        else if (cue.CueType == CueTypes.DMX)
+        else if (cue.CueType == CueTypes.DmxSnapshot)
         {
             // Copy the waveform file.
             string wavFilename = Path.Combine(CueFolder, Cue.GetWaveformFileName(sourceId));

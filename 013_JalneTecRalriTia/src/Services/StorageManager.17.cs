@@ -17,7 +17,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
     // Loads a WelvaLio input file and analyzes it in full: the index of
     // contained universes, effective length, computed tick interval, and
     // writes an index file for it to the temp folder.
-    private async Task<(Milliseconds, List<int>, Milliseconds?, string?, Analyzer, string)> CheckInputFileAsync(ILoggerFactory loggerFactory, IFileReader fileReader, string filename)
+    internal static async Task<(Milliseconds, List<int>, Milliseconds?, string?, Analyzer, string)> GetDataFromCue(ILoggerFactory loggerFactory, IFileReader fileReader, string filename)
     {
         using InputReader input = new(loggerFactory.CreateLogger<InputReader>(), fileReader);
         // The index is named after the input file alone, in the temp folder, so two inputs with

@@ -324,7 +324,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
         // The chase service is optional; without it, timelines are not armed here.
         if (chase != null)
         {
-            foreach (var timeline in await ListTimelines())
+            foreach (var timeline in await ListTimelines(false))
             {
                 if (timeline.TimecodeChaseMode != TimecodeChaseMode.None)
                 {

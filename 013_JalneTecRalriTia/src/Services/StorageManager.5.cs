@@ -4,6 +4,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
@@ -98,7 +99,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                     }
 
                     TimelinePlayOptions opts = TimelinePlayOptions.FromAction(action);
-                    await PlayTimeline(timeline.TimelineId, opts: opts);
+                    await PlayTimeline(timeline.TimelineId, options: opts);
                 }
                 else
                     log.LogWarning("Timeline with code {TimelineCode} doesn't exist", action.PlayCode);

@@ -124,7 +124,7 @@ namespace JalneTec.RalriTia.Services
             if (chaseService != null &&
                 timeline.TimecodeChaseMode != TimecodeChaseMode.Off)
             {
-                ChasePlayDecision decision = chaseService.ResolvePlay(timeline);
+                ChasePlayDecision decision = chaseService.ResolvePlay(timeline, null);
                 if (decision.Refused)
                 {
                     log.LogWarning("Scheduled play of timeline {TimelineCode} refused: timecode only and no live timecode in range",

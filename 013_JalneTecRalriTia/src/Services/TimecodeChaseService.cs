@@ -121,7 +121,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
     /// </summary>
     public ChasePlayDecision ResolvePlay(Timeline timeline, Milliseconds? requested)
     {
-        if (timeline.TimecodeChaseMode == TimecodeChaseMode.None)
+        if (timeline.TimecodeChaseMode is TimecodeChaseMode.None or TimecodeChaseMode.Off)
             return new ChasePlayDecision(requested, timeline.Loop, false, false);
 
         PrepareTimeline(timeline);
@@ -157,7 +157,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
 
     public void PrepareTimeline(Timeline timeline)
     {
-        if (timeline.TimecodeChaseMode == TimecodeChaseMode.None)
+        if (timeline.TimecodeChaseMode is TimecodeChaseMode.None or TimecodeChaseMode.Off)
         {
             RemoveTimeline(timeline.TimelineId);
             return;
@@ -471,8 +471,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
             switch (value.Status)
             {
                 case PlayerStatuses.Playing:
-                case PlayerStatuses.Paused:
-                    // Playing or Paused events from the lead-in arm, or from the armed instance
+                    // Playing events from the lead-in arm, or from the armed instance
                     // itself, must not replace the tracked instance or clear the expected-play
                     // flag.
                     if (!session.Arming && session.ArmedInstanceId != value.InstanceId)
@@ -483,8 +482,8 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
 
                     break;
 
-                case PlayerStatuses.Pausing:
-                    // A pause the chase requested is consumed once; any other Pausing event is
+                case PlayerStatuses.Paused:
+                    // A pause the chase requested is consumed once; any other Paused event is
                     // taken as the user pausing.
                     if (session.ExpectEnginePause)
                         session.ExpectEnginePause = false;
@@ -493,8 +492,8 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
                     break;
 
                 case PlayerStatuses.Stopped:
-                case PlayerStatuses.AllStopped:
-                case PlayerStatuses.Terminated:
+                case PlayerStatuses.Completed:
+                case PlayerStatuses.Cancelled:
                     // Stops of the armed instance, or of an instance other than the tracked one,
                     // say nothing about this timeline's playback and are ignored.
                     if (session.ArmedInstanceId == value.InstanceId)

@@ -182,7 +182,7 @@ public sealed class TimecodeClock : ITimecodeClock, IDisposable
             lastReceivedUtc = timeProvider.GetUtcNow();
             isLive = true;
             TrackStream(frame, lastReceivedUtc);
-            stat = TimecodeStatusModel.FromFrame(frame, live: true);
+            stat = TimecodeStatusModel.FromFrame(frame, isLive: true);
 
             // Arm the timer on the first frame, now that there is traffic to
             // watch. It checks every 100 ms and stops itself once nothing has

@@ -20,10 +20,10 @@ public static class TimecodeMath
     /// <summary>Nominal fps for each Art-Net timecode type.</summary>
     public static double Fps(ArtTimeCodeTypes type) => type switch
     {
-        ArtTimeCodeTypes.FILM => 24.0,
-        ArtTimeCodeTypes.EBU => 25.0,
-        ArtTimeCodeTypes.DF => DropFrameFps,
-        ArtTimeCodeTypes.SMPTE => 30.0,
+        ArtTimeCodeTypes.Film => 24.0,
+        ArtTimeCodeTypes.Ebu => 25.0,
+        ArtTimeCodeTypes.DropFrame => DropFrameFps,
+        ArtTimeCodeTypes.Smpte => 30.0,
         _ => 24.0 // falls back to the FILM rate
     };
 
@@ -43,15 +43,15 @@ public static class TimecodeMath
     /// </summary>
     public static double ToMilliseconds(byte hours, byte minutes, byte seconds, byte frames, ArtTimeCodeTypes type)
     {
-        if (type == ArtTimeCodeTypes.DF)
+        if (type == ArtTimeCodeTypes.DropFrame)
             return DropFrameToMilliseconds(hours, minutes, seconds, frames);
 
         // Any type other than EBU and SMPTE, including unknown ones, counts at 24 frame numbers a
         // second.
         int framesPerSecond = type switch
         {
-            ArtTimeCodeTypes.EBU => 25,
-            ArtTimeCodeTypes.SMPTE => 30,
+            ArtTimeCodeTypes.Ebu => 25,
+            ArtTimeCodeTypes.Smpte => 30,
             _ => 24
         };
         // Example: 00:01:00:12 at 25 fps is 60 × 25 + 12 = 1512 frames, which is 60 480 ms.

@@ -225,18 +225,18 @@ public class TimelineHoldCoordinator : ITimelineHoldCoordinator, IDisposable
         {
             // A new instance clears any leftover hold and latched release from the previous run
             // before the loop subscription is moved to it.
-            case PlayerStatuses.Starting:
+            case PlayerStatuses.Running:
                 state.ResetForNewInstance();
                 this.CancelTimeout(timelineId);
                 // TimelineId is stable across restarts of the same definition, but EngineId is unique
                 // per player instance, so only the tracked instance may clear the state when it ends.
                 this.ReplaceInstanceSubscription(timelineId, value.EngineId, state);
                 break;
-            case PlayerStatuses.End:
+            case PlayerStatuses.Completed:
             case PlayerStatuses.Ended:
-            case PlayerStatuses.Error:
-                // Only the tracked instance may reset; an End from an instance already replaced by
-                // a newer Starting is ignored.
+            case PlayerStatuses.Cancelled:
+                // Only the tracked instance may reset; an end from an instance already replaced by
+                // a newer start is ignored.
                 if (this.instanceSubscriptions.TryGetValue(timelineId, out var current)
                     && current.InstanceId == value.EngineId)
                 {
@@ -258,7 +258,7 @@ public class TimelineHoldCoordinator : ITimelineHoldCoordinator, IDisposable
             // The new subscription is made before the old one is dropped; if subscribing throws,
             // the previous subscription and instance id are left in place.
             var loopSubscription = this.portOperationManager.GetTimelineDataOperator(timelineInstanceId)
-                .Where(x => x.Operation == TriggerDataOperations.Looped)
+                .Where(x => x.data == TriggerDataOperations.LoopAround)
                 .Subscribe(_ => state.OnLoopAround());
 
             if (this.instanceSubscriptions.TryRemove(timelineId, out var existing))
