@@ -138,7 +138,7 @@ namespace JalneTec.RalriTia.Controllers
 			// The whole event list is replaced, not merged; an empty list removes every event.
 			timeline.Events = events.Select(e => Transform.TimelineEvent(e)).ToList();
 			// Same normalisation as SaveTimeline, so both save paths store routing only on
-			// PlayAudio events.
+			// Sound events.
 			NormalizeEventAudioRouting(timeline);
 			await storageManager.SaveTimeline(timeline);
 
