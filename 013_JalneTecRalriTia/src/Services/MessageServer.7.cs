@@ -341,8 +341,15 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                     timeline.AddEvent(ev.TimestampMS, holdEvent, ev.TrackId);
                     break;
                 }
-                // Comments create no event; they are only shown in the editor.
+                // An audio end plays nothing: the engine ends the sound before it on its track
+                // where the next sound event there begins.
+                case TimelineEventTypes.EndAudio:
+                    timeline.AddEvent(ev.TimestampMS, new TimelineEventSound($"End_{ev.TimelineEventId}", _ => Task.FromResult<ISoundPlayer?>(null)), ev.TrackId);
+                    break;
+                // Comments create no event; they are only shown in the editor. Cue ends have no
+                // engine event either: a cue event's own duration bounds it.
                 case TimelineEventTypes.Comment:
+                case TimelineEventTypes.EndCues:
                     break;
                 // The default arm sits before the Unknown arm, but C# matches case labels by
                 // value, not position, so Unknown still logs and skips while any other unlisted
