@@ -99,6 +99,17 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
         serverStateUpdatedSubject.OnNext((instanceId, state));
     }
 
+    /// <summary>
+    /// Called by the remote server for a client's request: a pushed server state goes out like a
+    /// satellite's; other operations get no response.
+    /// </summary>
+    internal Task<object?> ProcessRequest(string instanceId, Models.InternalRequest request)
+    {
+        if (request.Operation == "CurrentServerData" && request.Data is CurrentServerState state)
+            ReceiveSatelliteState(instanceId, state);
+        return Task.FromResult<object?>(null);
+    }
+
 
     /// <summary>
     /// Sets the user, source and client address that the data layer attaches to the audits it
