@@ -39,6 +39,21 @@ namespace JalneTec.RalriTia.BusinessObject
         public Dictionary<string, ControlledBy> EffectControlledBy { get; set; }
         public Dictionary<string, string> EffectPresetCodes { get; set; }
         /// <summary>
+        /// Key under which a state that belongs to no preset claims its fixtures (latest takes precedence).
+        /// </summary>
+        [JsonIgnore]
+        public string Code { get; set; }
+        /// <summary>
+        /// A state that leaves the fixtures' latest-takes-precedence ownership as it is.
+        /// </summary>
+        [JsonIgnore]
+        public bool ExcludedFromLtp { get; set; }
+        /// <summary>
+        /// Cancels the building of this state's fade once a newer state supersedes it.
+        /// </summary>
+        [JsonIgnore]
+        public CancellationTokenSource CancellationTokenSource { get; set; } = new();
+        /// <summary>
         /// True if the intensity modifiers or the color modifiers hold only a single global entry.
         /// </summary>
         [JsonIgnore]

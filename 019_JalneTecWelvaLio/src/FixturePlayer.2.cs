@@ -38,6 +38,7 @@ public class FixturePlayer : DimmerController, IPlayer
     private readonly Dictionary<int, byte[]> backgroundData = new();
     private readonly Dictionary<int, bool[]> dmxFadeMasking = new();
     private Dictionary<int, bool[]> channelMasks = new();
+    private readonly Dictionary<(int FixtureId, string FunctionId), (string Key, byte Priority)> ltpOwners = new();
     private readonly SyncItemHelper syncItemHelper = new();
     private readonly ILogger log;
     private readonly IStreamScheduler scheduler;
@@ -446,6 +447,42 @@ public class FixturePlayer : DimmerController, IPlayer
     public void CancelFader(string key)
     {
         stager.CancelFader(key);
+    }
+
+    /// <summary>
+    /// Latest takes precedence: the fader under this key claims the fixtures from whoever held them
+    /// at the same or a lower priority. A key left holding nothing has its fader cancelled.
+    /// </summary>
+    public void AddLtpFader(string key, IEnumerable<int> fixtureIds, byte priority) =>
+        ClaimLtp(key, fixtureIds.Select(id => (id, string.Empty)), priority);
+
+    /// <summary>
+    /// As <see cref="AddLtpFader"/>, for the given other functions of the fixtures only.
+    /// </summary>
+    public void AddOthersLtpFader(string key, IEnumerable<int> fixtureIds, IList<string> functionIds, byte priority) =>
+        ClaimLtp(key, fixtureIds.SelectMany(id => functionIds.Select(f => (id, f))), priority);
+
+    private void ClaimLtp(string key, IEnumerable<(int, string)> slots, byte priority)
+    {
+        var losers = new HashSet<string>();
+        using (lockObject.EnterScope())
+        {
+            foreach (var slot in slots)
+            {
+                if (ltpOwners.TryGetValue(slot, out var owner))
+                {
+                    if (owner.Priority > priority)
+                        continue;
+                    if (owner.Key != key)
+                        losers.Add(owner.Key);
+                }
+                ltpOwners[slot] = (key, priority);
+            }
+            foreach (var owner in ltpOwners.Values)
+                losers.Remove(owner.Key);
+        }
+        foreach (var loser in losers)
+            stager.CancelFader(loser);
     }
 
     public IDictionary<int, (IMemoryOwner<byte>, bool[]?)>? ApplyDimmer(

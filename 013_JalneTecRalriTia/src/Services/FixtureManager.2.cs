@@ -511,7 +511,7 @@ namespace JalneTec.RalriTia.Services
             // Create callback to update channels when playback engine outputs new values
             Action<long, double> playFixtureChannels = (channelBits, dimmer) =>
             {
-                fixturePlayer.PlayFixtureChannels(channelBits, dimmer); 
+                PlayFixtureChannels(channelBits, dimmer);
             };
 
             // Build initial per-category channel masks from the freshly-restored fixture state.

@@ -349,7 +349,7 @@ namespace JalneTec.RalriTia.Services
 
         private static string EffectFadeKey(string presetCode) => "EFFECT:" + presetCode;
 
-        private IFader AddPresetFade(IEnumerable<int> fixtureIds, Milliseconds duration, IList<FaderData> mods, Action postAction, Action<HashSet<int>>? onSuperseded = null)
+        private IFader AddPresetFade(IEnumerable<int> fixtureIds, Milliseconds duration, IList<FaderData> mods, Action onCompleted, Action<HashSet<int>>? onCancelled = null)
         {
             var ids = new HashSet<int>(fixtureIds);
             var superseded = new List<(string Key, PresetFade Fade)>();
@@ -372,7 +372,7 @@ namespace JalneTec.RalriTia.Services
                 // Each preset fade gets a fresh counter-based key, so a superseded fader's
                 // completion callback can never remove the entry of the fade that replaced it.
                 key = $"PRESET:{++this.presetFadeCounter}";
-                this.activePresetFades[key] = new PresetFade(ids, onSuperseded);
+                this.activePresetFades[key] = new PresetFade(ids, onCancelled);
             }
 
             // Cancellation and the OnSuperseded callbacks run outside the lock so callbacks and
@@ -389,7 +389,7 @@ namespace JalneTec.RalriTia.Services
                 {
                     this.activePresetFades.Remove(key);
                 }
-                postAction();
+                onCompleted();
             });
         }
 
@@ -714,7 +714,7 @@ namespace JalneTec.RalriTia.Services
             }
             else
             {
-                var selection = this.ResolveFixtureSelection(destination);
+                var selection = this.ResolveFixtureSelection(destination, effectiveDuration);
                 fixtureInstances = selection.Resolved;
                 effectiveDuration = selection.Duration;
                 zoneFixtureIds = selection.ZoneFixtureIds;
@@ -744,14 +744,14 @@ namespace JalneTec.RalriTia.Services
 
             if (!destination.ExcludedFromLtp)
             {
-                this.portOperationManager.FixturePlayer.AddLtpFader(preset?.PresetCode ?? destination.Code, builder.FaderFixtureIds, DefaultLtpPriority);
+                this.portOperationManager.FixturePlayer.AddLtpFader(preset?.Code ?? destination.Code, builder.FaderFixtureIds, DefaultLtpPriority);
                 // The modifier list is copied before iterating.
-                foreach (var customModifier in destination.CustomModifiers.Values.ToList())
+                foreach (var (customCode, customModifier) in destination.CustomModifiers?.ToList() ?? [])
                 {
                     if (customModifier.Values is Dictionary<string, double> valueDictionary)
                     {
-                        var ltpFixtureIds = this.ExpandZoneFixtures([customModifier.Code]);
-                        this.portOperationManager.FixturePlayer.AddOthersLtpFader(preset?.PresetCode ?? destination.Code, ltpFixtureIds, valueDictionary.Keys.ToList(), DefaultLtpPriority);
+                        var ltpFixtureIds = this.ExpandZoneFixtures([customCode]);
+                        this.portOperationManager.FixturePlayer.AddOthersLtpFader(preset?.Code ?? destination.Code, ltpFixtureIds, valueDictionary.Keys.ToList(), DefaultLtpPriority);
                     }
                 }
             }
@@ -765,7 +765,7 @@ namespace JalneTec.RalriTia.Services
                 this.CancelDirectFadesForFixtures(fixtureInstances);
                 await builder.FadeInFaders();
                 // The preset is recorded as active only after its faders have been faded in.
-                this.SetActivePreset(presetId: preset.PresetId, presetCode: preset.PresetCode, includesAllFixtures: destination.IsGlobal, fixtureInstanceIds: fixtureInstances!, fixtureEffectInstances: effectInstances);
+                this.SetActivePreset(presetId: preset.PresetId, presetCode: preset.Code, includesAllFixtures: destination.IsGlobal, fixtureInstanceIds: fixtureInstances!, fixtureEffectInstances: effectInstances);
             }
             else
             {

@@ -622,23 +622,7 @@ namespace JalneTec.RalriTia.Services
         /// Resolves preset entries into a merged FixtureState without applying to DMX.
         /// Same merge logic as ApplyAsync, expressed as a pure data transformation.
         /// </summary>
-        public async Task<FixtureState> ResolveEntriesAsync(List<PresetEntry> entries)
-        {
-            var state = new FixtureState();
-            foreach (var entry in entries)
-            {
-                state.SetFrom(entry.State);
-                // Later entries override earlier ones. An effect generator is cloned so that the
-                // resolved state never shares a running instance with the preset entry.
-                if (entry.State.EffectId.HasValue && entry.State.EffectId.Value > 0 && entry.State.EffectGenerator != null)
-                {
-                    state.EffectGenerator = entry.State.EffectGenerator.Clone();
-                }
-            }
-            // This method does no real asynchronous work.
-            await Task.CompletedTask;
-            return state;
-        }
+        public Task<FixtureState> ResolveEntriesAsync(List<PresetEntry> entries) => ResolveModifiedValuesOfPreset(entries);
 
         /// <summary>
         /// Applies preset entries to mapped fixture modifiers, with optional fade duration.

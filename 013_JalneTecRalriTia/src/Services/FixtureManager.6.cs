@@ -49,27 +49,27 @@ namespace JalneTec.RalriTia.Services;
                 var codes = new HashSet<string>();
                 foreach (var kvp in intensityPresetCodes)
                 {
-                    // Only a DMX-controlled category counts; a fixture with a null code (DMX with
-                    // no preset) contributes nothing.
-                    if (kvp.Value != null && intensityControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.DMX)
+                    // Only a preset-controlled category counts; a fixture with a null code
+                    // contributes nothing.
+                    if (kvp.Value != null && intensityControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.Preset)
                         codes.Add(kvp.Value);
                 }
 
                 foreach (var kvp in colorPresetCodes)
                 {
-                    if (kvp.Value != null && colorControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.DMX)
+                    if (kvp.Value != null && colorControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.Preset)
                         codes.Add(kvp.Value);
                 }
 
                 foreach (var kvp in customPresetCodes)
                 {
-                    if (kvp.Value != null && customControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.DMX)
+                    if (kvp.Value != null && customControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.Preset)
                         codes.Add(kvp.Value);
                 }
 
                 foreach (var kvp in effectPresetCodes)
                 {
-                    if (kvp.Value != null && effectControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.DMX)
+                    if (kvp.Value != null && effectControlledBy.GetValueOrDefault(kvp.Key) == ControlledBy.Preset)
                         codes.Add(kvp.Value);
                 }
 
