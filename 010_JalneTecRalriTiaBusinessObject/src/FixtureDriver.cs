@@ -37,6 +37,11 @@ namespace JalneTec.RalriTia.BusinessObject
             : EffectModifier.EffectId.HasValue ? ControlledBy.Direct : ControlledBy.None;
 
         /// <summary>
+        /// The preset this driver's look comes from: the intensity's, else the colour's, else the custom values'.
+        /// </summary>
+        public string PresetCode => IntensityModifier.PresetCode ?? ColorModifier.PresetCode ?? CustomModifier.PresetCode;
+
+        /// <summary>
         /// Created once and exposed read-only, so the instance is never replaced.
         /// </summary>
         public LightIntensityModifier IntensityModifier { get; } = new();

@@ -1,5 +1,6 @@
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.Interfaces;
+using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Microsoft.Extensions.Logging;
 
@@ -230,6 +231,154 @@ namespace JalneTec.RalriTia.Services
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether an ambient look may drive the fixture: nothing else holds it, or ambient does.
+        /// </summary>
+        private bool IsAmbientEligible(int fixtureInstanceId)
+        {
+            var controlledBy = modifierControlledBy.GetValueOrDefault(fixtureInstanceId, ControlledBy.None);
+            return controlledBy is ControlledBy.None or ControlledBy.Idle or ControlledBy.Ambient
+                || (controlledBy == ControlledBy.Preset && modifierPresetCodes.GetValueOrDefault(fixtureInstanceId) == null);
+        }
+
+        /// <summary>
+        /// Stores the ambient preset's look as each selected fixture's ambient driver, and hands the
+        /// fixtures that ambient may drive to it.
+        /// </summary>
+        private void ApplyAmbientCore(Preset preset, FixtureState destination)
+        {
+            var selection = ResolveFixtureSelection(destination, Milliseconds.Zero);
+            var targets = BuildFixtureTargetModifiers(selection.Resolved, destination, selection.ZoneFixtureIds, destination.IsGlobal);
+            var fixtureIdToZoneCode = BuildFixtureIdToZoneCodeMap(selection.ZoneFixtureIds);
+            lock (lockObject)
+            {
+                foreach (var (fixtureId, modifier) in targets)
+                {
+                    var (hasIntensity, hasColor, hasCustom) = GetFixtureCategories(fixtureId, destination, fixtureIdToZoneCode);
+                    var driver = new FixtureDriver();
+                    if (hasIntensity)
+                    {
+                        driver.IntensityModifier.PresetId = preset.PresetId;
+                        driver.IntensityModifier.PresetCode = preset.Code;
+                    }
+                    if (hasColor)
+                    {
+                        driver.ColorModifier.PresetId = preset.PresetId;
+                        driver.ColorModifier.PresetCode = preset.Code;
+                    }
+                    if (hasCustom)
+                    {
+                        driver.CustomModifier.PresetId = preset.PresetId;
+                        driver.CustomModifier.PresetCode = preset.Code;
+                    }
+                    driver.IntensityModifier.Intensity = modifier.Intensity;
+                    driver.ColorModifier.Red = modifier.Red;
+                    driver.ColorModifier.Green = modifier.Green;
+                    driver.ColorModifier.Blue = modifier.Blue;
+                    driver.ColorModifier.Amber = modifier.Amber;
+                    driver.ColorModifier.White = modifier.White;
+                    driver.ColorModifier.CoolWhite = modifier.CoolWhite;
+                    driver.ColorModifier.WarmWhite = modifier.WarmWhite;
+                    driver.ColorModifier.UltraViolet = modifier.UltraViolet;
+                    foreach (var kvp in modifier.Others)
+                    {
+                        driver.CustomModifier.SetValue(kvp.Key, kvp.Value);
+                    }
+                    ambientDrivers[fixtureId] = driver;
+
+                    if (IsAmbientEligible(fixtureId))
+                    {
+                        modifierControlledBy[fixtureId] = ControlledBy.Ambient;
+                        modifierPresetCodes[fixtureId] = null;
+                        ApplyAmbientDriverCategories(fixtureId, driver);
+                    }
+                }
+            }
+            log.LogDebug("Stored ambient state for {Count} fixtures from preset {PresetCode}", targets.Count, preset.Code);
+            NotifyActiveAmbientPresetCodes();
+            SignalControlChanged();
+        }
+
+        /// <summary>
+        /// Brings the fixtures that ambient may drive to the state's look: faded over the duration
+        /// (the task ends with the fade), or at once without one.
+        /// </summary>
+        private async Task ApplyFixtureStateAsync(Milliseconds? duration, FixtureState destination)
+        {
+            EnsureFixtureOutputRunning();
+            var selection = ResolveFixtureSelection(destination, duration ?? Milliseconds.Zero);
+            var targets = BuildFixtureTargetModifiers(selection.Resolved, destination, selection.ZoneFixtureIds, destination.IsGlobal);
+            var faders = new List<FaderData>();
+            var ambientIds = new List<int>();
+            lock (lockObject)
+            {
+                foreach (var (fixtureId, target) in targets)
+                {
+                    if (!IsAmbientEligible(fixtureId) || !modifiers.TryGetValue(fixtureId, out var current))
+                    {
+                        continue;
+                    }
+                    ambientIds.Add(fixtureId);
+                    if (duration == null)
+                    {
+                        current.SetFrom(target);
+                        continue;
+                    }
+                    var functions = GetFixtureFunctions(fixtureId);
+                    functions.Add(FixtureFunctions.OPACITY.ToString().ToUpper());
+                    FilterFadeableFixtureFunctions(functions);
+                    faders.AddRange(current.GetFaderData(target, functions).Select(x => new FaderData(x.Start, x.End, x.Setter)));
+                }
+            }
+
+            if (faders.Count > 0 && duration is Milliseconds fade && fade >= Consts.MinimumFadeDuration)
+            {
+                var faded = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+                portOperationManager.FixturePlayer.AddFader("AMBIENT_IN", null, fade, faders, null, () => faded.TrySetResult());
+                await faded.Task;
+            }
+            lock (lockObject)
+            {
+                // Values that were not faded land exactly on the look.
+                foreach (var fixtureId in ambientIds)
+                {
+                    if (IsAmbientEligible(fixtureId) && modifiers.TryGetValue(fixtureId, out var current))
+                    {
+                        current.SetFrom(targets[fixtureId]);
+                    }
+                }
+            }
+            SignalControlChanged();
+        }
+
+        /// <summary>
+        /// After an ambient look is cleared, the fixtures it drove (and that nothing else took since)
+        /// go back to black and to no owner.
+        /// </summary>
+        private void CleanupClearedAmbient(List<int> fixtureInstanceIds, string? presetCode)
+        {
+            lock (lockObject)
+            {
+                foreach (var fixtureId in fixtureInstanceIds)
+                {
+                    if (ambientDrivers.ContainsKey(fixtureId) || !IsAmbientEligible(fixtureId))
+                    {
+                        continue;
+                    }
+                    if (modifiers.TryGetValue(fixtureId, out var modifier))
+                    {
+                        modifier.Reset();
+                    }
+                    modifierControlledBy[fixtureId] = ControlledBy.None;
+                    modifierPresetCodes[fixtureId] = null;
+                    SetAllCategoryControl(fixtureId, ControlledBy.None, presetCode: null);
+                }
+            }
+            log.LogDebug("Ambient {PresetCode} cleared from {Count} fixtures", presetCode ?? "(all)", fixtureInstanceIds.Count);
+            NotifyActiveAmbientPresetCodes();
+            SignalControlChanged();
         }
     }
 }

@@ -211,8 +211,7 @@ namespace JalneTec.RalriTia.Services
                         // Resolve zone fixture ids here, before ApplyFixtureState takes the lock.
                         if (storageManager.GetFixtureInstanceFromCode(key) == null)
                         {
-                            var fixtureIds = await storageManager.GetFixtureIdsForPresetGroup(
-                                PresetGroupType.Zone, key, false);
+                            var fixtureIds = ExpandZoneFixtures([key]);
                             if (fixtureIds.Count > 0)
                             {
                                 zoneFixtureIds ??= new Dictionary<string, List<int>>();

@@ -32,7 +32,7 @@ namespace JalneTec.RalriTia.Services
                             switch (item.Function)
                             {
                                 case FixtureFunctions.VALUE:
-                                    result.Add(FixtureFunctions.COLOR.ToString().ToUpper());
+                                    result.Add(FixtureFunctions.Color.ToString().ToUpper());
                                     break;
 
                                 case FixtureFunctions.SPEED:
@@ -56,7 +56,7 @@ namespace JalneTec.RalriTia.Services
 
                         if (personality.CanBeDimmed)
                         {
-                            result.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                            result.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                         }
                     }
                 }
@@ -164,10 +164,10 @@ namespace JalneTec.RalriTia.Services
             functions.Remove(FixtureFunctions.CB.ToString().ToUpper());
             functions.Remove(FixtureFunctions.PAN_16.ToString().ToUpper());
             functions.Remove(FixtureFunctions.TILT_16.ToString().ToUpper());
-            functions.Remove(FixtureFunctions.PAN.ToString().ToUpper());
-            functions.Remove(FixtureFunctions.TILT.ToString().ToUpper());
-            functions.Remove(FixtureFunctions.ZOOM.ToString().ToUpper());
-            functions.Remove(FixtureFunctions.FOCUS.ToString().ToUpper());
+            functions.Remove(FixtureFunctions.Pan.ToString().ToUpper());
+            functions.Remove(FixtureFunctions.Tilt.ToString().ToUpper());
+            functions.Remove(FixtureFunctions.Zoom.ToString().ToUpper());
+            functions.Remove(FixtureFunctions.Focus.ToString().ToUpper());
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace JalneTec.RalriTia.Services
 
             if (!CanFadeIntensity)
             {
-                functions.Remove(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                functions.Remove(FixtureFunctions.Intensity.ToString().ToUpper());
             }
 
             if (!CanFadeColor)
@@ -451,7 +451,7 @@ namespace JalneTec.RalriTia.Services
                 functions = this.GetFixtureFunctions(fixtureInstanceId);
                 // Intensity is added explicitly so it is faded even when the personality cannot be
                 // dimmed.
-                functions.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                functions.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                 this.FilterFadeableFixtureFunctions(functions);
 
                 var fadeData = currentModifier.GetFaderData(target, functions);
@@ -706,7 +706,7 @@ namespace JalneTec.RalriTia.Services
             List<int>? fixtureInstances = null;
             // Global states use the requested duration; non-global states use the duration
             // returned by the selection.
-            Milliseconds effectiveDuration = new Milliseconds(duration.Value.Value);
+            Milliseconds effectiveDuration = new Milliseconds(duration.Value.InternalValue);
 
             if (destination.IsGlobal)
             {

@@ -380,11 +380,11 @@ namespace JalneTec.RalriTia.Services
                             var functions = GetFixtureFunctions(fixtureId);
                             // Intensity is added before filtering so the dimmer fades even when it
                             // is not among the fixture's functions.
-                            functions.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                            functions.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                             FilterFadeableFixtureFunctions(functions);
                             var fixtureFaders = modifier.GetFaderData(target, functions);
                             // Each fader entry is copied into a new FaderData.
-                            faders.AddRange(fixtureFaders.Select(x => new FaderData(x.Current, x.Target, x.Action)));
+                            faders.AddRange(fixtureFaders.Select(x => new FaderData(x.Start, x.End, x.Setter)));
                         }
                     }
                 }
@@ -444,10 +444,10 @@ namespace JalneTec.RalriTia.Services
                     // all-default values.
                     var target = musicDrivers.TryGetValue(fixtureId, out var delta) ? delta.Target : ambientDrivers.TryGetValue(fixtureId, out var ambient) ? ComposeModifierFromDriver(ambient) : fadeToZero;
                     var functions = GetFixtureFunctions(fixtureId);
-                    functions.Add(FixtureFunctions.INTENSITY.ToString().ToUpper());
+                    functions.Add(FixtureFunctions.Intensity.ToString().ToUpper());
                     FilterFadeableFixtureFunctions(functions);
                     var fixtureFaders = modifier.GetFaderData(target, functions);
-                    allFaders.AddRange(fixtureFaders.Select(x => new FaderData(x.Current, x.Target, x.Action)));
+                    allFaders.AddRange(fixtureFaders.Select(x => new FaderData(x.Start, x.End, x.Setter)));
                 }
             }
 
@@ -491,7 +491,7 @@ namespace JalneTec.RalriTia.Services
             // empty releases at once.
             if (allFaders.Count != 0 && duration >= Consts.MinimumFadeDuration)
             {
-                portOperationManager.FixturePlayer.AddFader("RELEASE", null, duration, allFaders, onCompleted: ReleaseFixtures);
+                portOperationManager.FixturePlayer.AddFader("RELEASE", null, duration, allFaders, postAction: ReleaseFixtures);
                 log.LogDebug("ReleaseAtEnd: fading {Count} fixtures to zero over {Duration}", fixtureIds.Count, duration);
             }
             else
@@ -595,12 +595,12 @@ namespace JalneTec.RalriTia.Services
             if (effect.HasValue)
             {
                 var effectInstance = EffectGenerator.CreateEffect(effect.Value);
-                SetFixtureEffect(allFixtures, effectInstance);
+                SetFixtureEffect(allFixtures, effectInstance, effectId: 0);
             }
             else
             {
                 // Null clears the effect on every enabled fixture.
-                SetFixtureEffect(allFixtures, null);
+                SetFixtureEffect(allFixtures, null, effectId: 0);
             }
         }
 

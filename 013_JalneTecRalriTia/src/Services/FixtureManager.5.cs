@@ -692,7 +692,7 @@ namespace JalneTec.RalriTia.Services
                             // Each fader entry is copied into a new FaderData so the player gets
                             // its own list, built from the modifier's values at the moment the
                             // lock was held.
-                            allFaderData.AddRange(faderData.Select(x => new FaderData(x.FromValue, x.ToValue, x.SetAction)));
+                            allFaderData.AddRange(faderData.Select(x => new FaderData(x.Start, x.End, x.Setter)));
                         }
                     }
                     // The driver is removed for every candidate, including temp-controlled

@@ -284,7 +284,7 @@ namespace JalneTec.RalriTia.Services;
             var functions = GetFixtureFunctions(fixtureInstanceId);
             // Color is added because the fixture's function list may not include it, and color
             // should still crossfade.
-            functions.Add(FixtureFunctions.COLOR.ToString().ToUpper());
+            functions.Add(FixtureFunctions.Color.ToString().ToUpper());
             FilterFadeableFixtureFunctions(functions);
 
             foreach (var (from, to, setter) in current.GetFaderData(target, functions))

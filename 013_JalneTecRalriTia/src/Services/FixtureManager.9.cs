@@ -18,7 +18,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public async Task RefreshFixtures()
         {
-            this.log.LogDebug("RefreshFixtures - {0}", this.showManager.ActiveShowId);
+            this.log.LogDebug("RefreshFixtures");
             var currentFixtures = await this.storageManager.ListFixtureInstances();
             foreach (var fixture in currentFixtures)
             {

@@ -113,7 +113,7 @@ public class ScenePanelService : IScenePanelService
 
 		static void Count(TriggerActionBase? action, Dictionary<string, int> target)
 		{
-			if (action is TriggerActionPlayPreset play && !string.IsNullOrEmpty(play.PlayCode))
+			if (action is { Type: TriggerActionTypes.Preset } play && !string.IsNullOrEmpty(play.PlayCode))
 			{
 				// Each matching action adds one to the count. Two schedules and one trigger that
 				// play "A" give A = 3, and codes differing only in case share one count.
