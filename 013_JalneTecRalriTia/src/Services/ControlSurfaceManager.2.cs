@@ -323,7 +323,7 @@ namespace JalneTec.RalriTia.Services
             }
             else
             {
-                fixtureManager.UpdateFixtureModifier(fixtureInstanceId, modifier, origin: "ControlSurface", preserveMode: preserveMode);
+                fixtureManager.UpdateFixtureModifier(fixtureInstanceId, modifier, source: "ControlSurface", preserveMode: preserveMode);
             }
         }
 
