@@ -27,6 +27,8 @@ namespace JalneTec.RalriTia.Services
                         foreach (var item in personality.GetSingleFunctions())
                         {
                             result.Add(item.Id);
+                            // The upper-case function name is what the fades and filters match.
+                            result.Add(item.Function.ToString().ToUpper());
                             // Some single functions also expose an extra upper-case function name,
                             // so callers can match them by that name as well.
                             switch (item.Function)
