@@ -319,7 +319,7 @@ namespace JalneTec.RalriTia.Services
             // through fixtureManager directly. FindFixtureInstance branches the same way.
             if (configManager.RunsAsSatellite)
             {
-                storageManager.UpdateFixtureControl(fixtureInstanceId, modifier, origin: "ControlSurface", preserveMode: preserveMode);
+                storageManager.UpdateFixtureControl(fixtureInstanceId, modifier, source: "ControlSurface", preserveMode: preserveMode);
             }
             else
             {
