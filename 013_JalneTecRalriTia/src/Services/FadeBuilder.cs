@@ -131,6 +131,11 @@ namespace JalneTec.RalriTia.Services
 
                 void Complete()
                 {
+                    // A preset stopped while it faded keeps its stop.
+                    if (this.preset != null && !manager.IsPresetActive(this.preset.Code))
+                    {
+                        return;
+                    }
                     // Values that were not faded (custom channels, other categories) land exactly
                     // on the destination at the end.
                     manager.ApplyFixtureState(this.destination, false, this.zoneFixtureIds);
