@@ -21,4 +21,6 @@ public class PresetPreviewRequest
 	/// </summary>
 	public double? EffectDimmer { get; set; }
 	public List<PresetEntryModel> Entries { get; set; }
+	/// <summary>The preview's fade; null takes the default fade.</summary>
+	public int? FadeDurationMS { get; set; }
 }

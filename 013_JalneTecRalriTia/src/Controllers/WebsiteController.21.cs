@@ -179,7 +179,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     await storageManager.GetEffectByCode(effectCode);
                 }
-                await storageManager.PreviewPresetNew(request.Entries.Select(x => Transform.PresetEntry(x)).ToList(), request.FadeDurationMS);
+                await storageManager.PreviewPresetNew(Transform.Preset(new PresetModel { Entries = request.Entries }).Entries, request.FadeDurationMS);
             }
             else
             {

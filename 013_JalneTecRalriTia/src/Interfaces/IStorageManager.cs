@@ -597,6 +597,10 @@ public interface IStorageManager {
     /// the scale changes nothing.
     /// </summary>
     Task FadeToPreset(int presetId, Milliseconds? duration = default, bool isToggle = false, double dimmerScale = 1.0, double? sceneDimmer = default);
+    /// <summary>Plays a stored preset for the editor's preview.</summary>
+    Task PreviewPreset(int presetId, int? fadeDurationMS);
+    /// <summary>Fades the fixtures to preset entries not saved yet, for the editor's preview.</summary>
+    Task PreviewPresetNew(List<PresetEntry> entries, int? fadeDurationMS);
 
     /// <summary>
     /// Applies an on-demand dimmer scale (normalized 0..1) to the currently-running Flash Preset pass identified by
