@@ -247,7 +247,7 @@ namespace JalneTec.RalriTia.Controllers
             if (!authenticatedUser.HasPermission(UserPermissions.CreateLocalBackup))
                 throw new UnauthorizedAccessException();
 
-            var tmpFile = await storageManager.CreatePresetBackup();
+            var tmpFile = await storageManager.CreatePresetBackup(null);
             return PhysicalFile(tmpFile, "application/octet-stream", configManager.GetProductFileName() + "-" + Path.GetFileName(tmpFile));
         }
 
