@@ -371,7 +371,7 @@ namespace JalneTec.RalriTia.Controllers
             // The chosen device is saved to the host config only for the Audio source and only
             // when it differs from the saved one, so repeated calls with the same device do not
             // rewrite the config.
-            if (source == AudioAnalysisSources.Audio &&
+            if (source == AudioAnalysisSources.RecordInput &&
                 configManager.CurrentHostConfig.AudioInputDeviceId != req.InputDeviceId)
             {
                 configManager.CurrentHostConfig.AudioInputDeviceId = req.InputDeviceId;
@@ -513,7 +513,7 @@ namespace JalneTec.RalriTia.Controllers
                 return new ErrorResponse(200, "Audio analysis is not available on this unit");
             // Auto gain is only offered for the Audio source, because Playback has no input gain
             // to set.
-            if (audioTrigger.Source != AudioAnalysisSources.Audio)
+            if (audioTrigger.Source != AudioAnalysisSources.RecordInput)
                 return new ErrorResponse(200,
                     "Auto gain is for an audio input; the Playback source has no gain.");
 

@@ -110,20 +110,21 @@ public class EffectPreviewMusicScenario
         var intensity = kick ? kickEnvelope : hat ? hatEnvelope : 0d;
 
         return new AudioAnalysisFrame(
-            Level: level,
-            Intensity: Math.Max(low, high),
-            Low: low,
+            Rms: level,
+            Peak: Math.Max(low, high),
+            Bass: low,
             LowMid: lowMid,
             Mid: mid,
             HighMid: highMid,
-            High: high,
-            VeryHigh: veryHigh,
-            Beat: beat,
-            BeatIntensity: intensity,
-            CaptureTime: default,
-            SilenceSeconds: 0,
-            KickDetected: kick,
-            KickEnvelope: kick ? kickEnvelope : 0d,
-            RatioBoost: 0);
+            Treble: high,
+            Air: veryHigh,
+            OnsetDetected: beat,
+            OnsetStrength: intensity,
+            Timestamp: default,
+            InputPeak: Math.Max(low, high),
+            LowOnsetDetected: kick,
+            LowOnsetStrength: kick ? kickEnvelope : 0d,
+            RawRms: level,
+            Beat: default);
     }
 }

@@ -124,7 +124,7 @@ namespace JalneTec.RalriTia.Services
         /// <summary>The configured analysis source - see Configure().</summary>
         public AudioAnalysisSources Source => source;
 
-        /// <summary>What the <see cref="AudioAnalysisSources.Input"/> analysis captures
+        /// <summary>What the <see cref="AudioAnalysisSources.RecordInput"/> analysis captures
         /// from: "AUTO" (use a connected device), "" (default input) or a specific
         /// device id. Where the default input cannot capture, null, "" and the default
         /// alias are reported as "AUTO".</summary>
@@ -156,7 +156,7 @@ namespace JalneTec.RalriTia.Services
                 var current = state;
                 // The engine can notice a dead capture before SyncEngineLossLocked runs. Reporting
                 // Lost here shows that right away without waiting for the retry tick.
-                if (current == AudioTriggerStates.Listening && audioManager.AnalysisState == AudioAnalysisStates.Lost)
+                if (current == AudioTriggerStates.Listening && audioManager.AnalysisState == AudioAnalysisStates.InputLost)
                 {
                     return AudioTriggerStates.Lost;
                 }
@@ -405,7 +405,7 @@ namespace JalneTec.RalriTia.Services
 
                 // Playback needs no device list. CanRetry returns true for any source other than
                 // Input before it looks at the list.
-                var devices = source != AudioAnalysisSources.Input ? new List<AudioDevice>() : audioManager.GetRecordDevices();
+                var devices = source != AudioAnalysisSources.RecordInput ? new List<AudioDevice>() : audioManager.GetRecordDevices();
                 if (!CanRetry(devices))
                 {
                     // Logs the wait once per stall. TryStartLocked clears waitingLogged, so the
@@ -445,7 +445,7 @@ namespace JalneTec.RalriTia.Services
             try
             {
                 // Playback does not depend on USB devices, so device changes leave it alone.
-                if (source != AudioAnalysisSources.Input)
+                if (source != AudioAnalysisSources.RecordInput)
                 {
                     return;
                 }
@@ -512,7 +512,7 @@ namespace JalneTec.RalriTia.Services
         private void SyncEngineLossLocked()
         {
             if (state == AudioTriggerStates.Listening
-                && audioManager.AnalysisState == AudioAnalysisStates.Lost)
+                && audioManager.AnalysisState == AudioAnalysisStates.InputLost)
             {
                 state = AudioTriggerStates.Lost;
                 // The fallback message applies when the engine reports the loss without an error
@@ -527,7 +527,7 @@ namespace JalneTec.RalriTia.Services
         /// pick; a specific input needs that device to be listed.</summary>
         private bool CanRetry(IList<AudioDevice> devices)
         {
-            if (source != AudioAnalysisSources.Input)
+            if (source != AudioAnalysisSources.RecordInput)
             {
                 return true;
             }
@@ -578,7 +578,7 @@ namespace JalneTec.RalriTia.Services
                     }
                     foreach (var candidate in candidates)
                     {
-                        if (audioManager.StartAnalysis(AudioAnalysisSources.Input, candidate.Id))
+                        if (audioManager.StartAnalysis(AudioAnalysisSources.RecordInput, candidate.Id))
                         {
                             ok = true;
                             started = candidate.Id;
@@ -589,7 +589,7 @@ namespace JalneTec.RalriTia.Services
                 }
                 else
                 {
-                    ok = audioManager.StartAnalysis(AudioAnalysisSources.Input, id);
+                    ok = audioManager.StartAnalysis(AudioAnalysisSources.RecordInput, id);
                     // For a fixed input, the id is recorded as active only if the start succeeds.
                     started = id;
                 }

@@ -50,8 +50,8 @@ namespace JalneTec.RalriTia.Services
         {
             switch (mode)
             {
-                case HostConfig.MusicFeatureModes.Enabled: return false;
-                case HostConfig.MusicFeatureModes.Disabled: return true;
+                case HostConfig.MusicFeatureModes.Show: return false;
+                case HostConfig.MusicFeatureModes.Hide: return true;
                 // Auto and any other mode hide only when all three signs of music use are missing.
                 default: return !hasRecordDevice && !musicModeUsed && !hasMusicShow;
             }
@@ -75,7 +75,7 @@ namespace JalneTec.RalriTia.Services
             this.hubContext = hubContext;
             // The start value is a guess from the setting alone: hidden only when music is forced
             // off. StartAsync replaces it with the full decision through its first refresh.
-            hiddenSubject = new BehaviorSubject<bool>(configManager.CurrentHostConfig.MusicFeature == HostConfig.MusicFeatureModes.Disabled);
+            hiddenSubject = new BehaviorSubject<bool>(configManager.CurrentHostConfig.MusicFeature == HostConfig.MusicFeatureModes.Hide);
         }
 
         public bool Hidden

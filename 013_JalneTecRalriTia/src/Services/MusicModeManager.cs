@@ -181,7 +181,7 @@ namespace JalneTec.RalriTia.Services
             var shows = await StorageManager.ListMusicShows();
 
             // The audio source count is only meaningful when it reads what the ear hears
-            int audioInputs = audioTriggerManager.Source == AudioAnalysisSources.Audio
+            int audioInputs = audioTriggerManager.Source == AudioAnalysisSources.RecordInput
                 ? audioTriggerManager.GetInputDeviceChoices().Count(d => !string.Equals(d.Id, "AUTO", StringComparison.OrdinalIgnoreCase))
                 : 0;
 
@@ -359,7 +359,7 @@ namespace JalneTec.RalriTia.Services
                 : 0;
 
             engine = new MusicModeEngine(show, zones.Keys, groupPalettes, random,
-                resumeIndexes: resume, groupIndex: resumeGroupIndex);
+                resume: resume, groupIndex: resumeGroupIndex);
             active = new ActiveShow(show, zones);
             lastShowCode = show.Code;
             lastShow = show;

@@ -87,8 +87,7 @@ namespace JalneTec.RalriTia.Services
                     // Copied under the lock and then changed, so Listening reflects the live input
                     // state rather than the state stored at the last frame.
                     var state = current;
-                    state.Listening = input == AudioTriggerStates.Started;
-                    return state;
+                    return state with { Listening = input == AudioTriggerStates.Started };
                 }
             }
         }
@@ -248,7 +247,7 @@ namespace JalneTec.RalriTia.Services
                 AudioBeatGrid beat = listening && tracker.State != MusicStates.Silence ? frame.Beat : default;
 
                 var state = tracker.Snapshot(listening);
-                state.Beat = ToBeatGrid(beat);
+                state = state with { Beat = ToBeatGrid(beat) };
                 lock (currentLock)
                     current = state;
 
