@@ -149,7 +149,7 @@ public static partial class Transform
         return target;
     }
 
-    public static FixtureProfileModel FixtureProfileToWeb(BO.FixtureProfile source, FixtureProfileModel? target = null)
+    public static FixtureProfileModel FixtureProfileToWeb(this BO.FixtureProfile source, FixtureProfileModel? target = null)
     {
         target ??= new();
         target.FixtureProfileId = source.FixtureProfileId;
@@ -173,7 +173,7 @@ public static partial class Transform
         return target;
     }
 
-    public static FixtureProfileLibraryModel FixtureProfileToLibrary(BO.FixtureProfile source, int fixtureCount, FixtureProfileLibraryModel? target = null)
+    public static FixtureProfileLibraryModel FixtureProfileToLibrary(this BO.FixtureProfile source, int fixtureCount, FixtureProfileLibraryModel? target = null)
     {
         target ??= new();
         target.FixtureProfileId = source.FixtureProfileId;
@@ -187,7 +187,7 @@ public static partial class Transform
         return target;
     }
 
-    public static FixtureProfileDetailModel FixtureProfileToDetail(BO.FixtureProfile source, IEnumerable<FixtureProfileUsageModel> usedBy, FixtureProfileDetailModel? target = null)
+    public static FixtureProfileDetailModel FixtureProfileToDetail(this BO.FixtureProfile source, IEnumerable<FixtureProfileUsageModel> usedBy, FixtureProfileDetailModel? target = null)
     {
         target ??= new();
         // Materialised once so the count and the list come from the same single enumeration.

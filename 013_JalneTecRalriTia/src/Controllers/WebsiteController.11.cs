@@ -231,7 +231,7 @@ public partial class WebsiteController : ControllerBase
 
             foreach (var func in personality.GetSingleFunctions().Where(x => !hidden.Contains(x.Id)))
             {
-                var model = Transform.FixtureModifierToWeb(func);
+                var model = Transform.FixtureModifierToWeb(func, 0);
                 if (!combinedTypes.ContainsKey(model.Id))
                 {
                     combinedTypes[model.Id] = model;

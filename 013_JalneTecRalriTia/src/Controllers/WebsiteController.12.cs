@@ -271,7 +271,7 @@ namespace JalneTec.RalriTia.Controllers
         /// </summary>
         private async Task<List<string>> GetPluginMappingWarnings(FixtureInstance fixture)
         {
-            var personality = await storageManager.GetPersonalityForFixture(fixture.FixtureProfileId, fixture.Personality);
+            var personality = (await storageManager.GetFixtureProfile(fixture.FixtureProfileId))?.GetPersonality(fixture.Personality);
             // An unknown personality gives no channel count, so plugin warnings are skipped rather
             // than guessed.
             if (personality == null)
@@ -280,7 +280,7 @@ namespace JalneTec.RalriTia.Controllers
             }
 
             var outputs = await storageManager.ListOutputs();
-            var protocols = PluginOutputRegistry.Instance.HostedProtocols;
+            var protocols = pluginOutputRegistry.ListProtocols().ToDictionary(x => x.Descriptor.Id, StringComparer.OrdinalIgnoreCase);
             return PluginMappingWarnings(fixture, personality, outputs, protocols);
         }
 
@@ -414,11 +414,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<SaveResponse<int>> SaveFixtureSettings([FromRoute] int id, [FromBody] FixtureInstanceModel model)
         {
             var user = await ValidateUser();
-            // The moving-head profile is gated by its own permission instead of
-            // EditFixtures. The id is compared case-insensitively.
-            var canManageFixtureTypes = string.Equals(model.FixtureProfileId, FixtureProfile.MovingHeadFixtureProfileId, StringComparison.OrdinalIgnoreCase)
-                ? user.HasPermission(UserPermissions.EditFixtures)
-                : user.HasPermission(UserPermissions.EditFixtures);
+            var canManageFixtureTypes = user.HasPermission(UserPermissions.EditFixtures);
 
             if (id == 0)
             {
@@ -438,16 +434,6 @@ namespace JalneTec.RalriTia.Controllers
             else if ((!canManageFixtureTypes) && (await storageManager.GetFixtureInstance(id)).FixtureProfileId != model.FixtureProfileId)
             {
                 throw new UnauthorizedAccessException();
-            }
-            else if (!canManageFixtureTypes)
-            {
-                // Without type-management rights, the canvas frame values sent by the client are
-                // replaced with the stored ones, so position and size are kept unchanged.
-                var storedFixture = await storageManager.GetFixtureInstance(id);
-                model.CanvasFrameX = storedFixture.CanvasFrameX;
-                model.CanvasFrameY = storedFixture.CanvasFrameY;
-                model.CanvasFrameWidth = storedFixture.CanvasFrameWidth;
-                model.CanvasFrameHeight = storedFixture.CanvasFrameHeight;
             }
 
             // A fresh instance is filled only from the model, so any field the model does not

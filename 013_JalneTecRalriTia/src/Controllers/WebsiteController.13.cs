@@ -123,7 +123,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     // The using block closes the stream before the importer opens the file, so the
                     // importer sees the fully written content.
-                    using (FileStream fs = File.Create(tempFileName))
+                    using (FileStream fs = System.IO.File.Create(tempFileName))
                     {
                         await uploaded.CopyToAsync(fs);
                         await fs.FlushAsync();
@@ -146,9 +146,9 @@ namespace JalneTec.RalriTia.Controllers
                     // import result or the exception already in flight.
                     try
                     {
-                        if (File.Exists(tempFileName))
+                        if (System.IO.File.Exists(tempFileName))
                         {
-                            File.Delete(tempFileName);
+                            System.IO.File.Delete(tempFileName);
                         }
                     }
                     catch
@@ -208,7 +208,7 @@ namespace JalneTec.RalriTia.Controllers
             FixtureProfile profile = await this.storageManager.GetFixtureProfile(id);
 
             // Warnings are moved out of the document and returned as adjustments.
-            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, includeEditorChannels: true);
+            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, forEditor: true);
             // Warnings are moved out of the document so the editor can show them as adjustments.
             // The document the client later saves back then carries no warnings.
             List<string> adjustments = document.Warnings ?? new List<string>();
@@ -239,7 +239,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileEdit(request, request.FixtureProfileId ?? 0);
+            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileSave(request, request.FixtureProfileId ?? 0);
             return new ItemResponse(validation);
         }
 
@@ -281,7 +281,7 @@ namespace JalneTec.RalriTia.Controllers
         // Shared by editing (fixtureProfileId > 0) and uploading a new profile (id 0).
         private async Task<ItemResponse> SaveFixtureProfileDocument(FixtureProfileSaveRequest request, int fixtureProfileId)
         {
-            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileEdit(request, fixtureProfileId);
+            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileSave(request, fixtureProfileId);
             // A failed validation still returns a normal response with Saved = false, so the
             // client can show the errors. Nothing is written in that case.
             if (validation.Errors.Count > 0)
@@ -363,7 +363,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            int newId = await this.storageManager.CloneFixture(id);
+            SaveData newId = await this.storageManager.CloneFixture(id);
 
             return new SaveResponse(newId, this.configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }

@@ -493,6 +493,8 @@ public interface IStorageManager {
     /// </summary>
     Task<SystemStateVersion1?> GetSavedSystemState();
     Task<string> GetNextFixtureInstanceCode();
+    /// <summary>The highest universe used by fixtures of this profile and personality; -1 when there are none.</summary>
+    Task<int> GetLastCosmosId(int fixtureProfileId, string personality);
 
     /// <summary>
     /// Each format-specific importer takes a file name and returns an int.

@@ -17,5 +17,18 @@ namespace JalneTec.RalriTia.Services
             var state = await fixtureManager.ResolveEntriesAsync(entries);
             await FadeToState(Milliseconds.FromMS(fadeDurationMS), state);
         }
+
+        /// <summary>
+        /// The highest universe used by fixtures of this profile and personality; -1 when there are none.
+        /// </summary>
+        public async Task<int> GetLastCosmosId(int fixtureProfileId, string personality)
+        {
+            var instances = await ListFixtureInstances();
+            return instances
+                .Where(f => f.FixtureProfileId == fixtureProfileId && f.Personality == personality)
+                .Select(f => f.CosmosId)
+                .DefaultIfEmpty(-1)
+                .Max();
+        }
     }
 }
