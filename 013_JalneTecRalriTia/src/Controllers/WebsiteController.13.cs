@@ -363,7 +363,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            SaveData newId = await this.storageManager.CloneFixture(id);
+            var newId = await this.storageManager.CloneFixture(id);
 
             return new SaveResponse(newId, this.configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }

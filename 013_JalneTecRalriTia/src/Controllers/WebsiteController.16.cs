@@ -399,9 +399,9 @@ public partial class WebsiteController : ControllerBase
         MusicModeStyleRequest request
     )
     {
-        // Applies the style live with persist: false, so a preview can be changed or dropped
+        // Applies the style live with save: false, so a preview can be changed or dropped
         // without being saved.
-        await musicModeManager.SetStyleAsync(request.ShowCode, request.Brightness, request.Excitement, request.Background, persist: false);
+        await musicModeManager.SetStyleAsync(request.ShowCode, request.Brightness, request.Excitement, request.Background, save: false);
         return new ItemResponse(musicModeManager.GetStatus());
     }
 
@@ -416,7 +416,7 @@ public partial class WebsiteController : ControllerBase
     )
     {
         // A null result means there was no Music Show to apply the style to.
-        var result = await musicModeManager.SetStyleAsync(request.ShowCode, request.Brightness, request.Excitement, request.Background, persist: true);
+        var result = await musicModeManager.SetStyleAsync(request.ShowCode, request.Brightness, request.Excitement, request.Background, save: true);
         return result == null
             ? new ErrorResponse(200, "There is no Music Show to set the style on.")
             : new ItemResponse(musicModeManager.GetStatus());
