@@ -315,6 +315,27 @@ namespace JalneTec.RalriTia.Controllers
             });
         }
 
+        // Checks an edit against the stored profile, fixtures, profiles and presets; the stored
+        // profile (null for a new one) is returned with the result.
+        private async Task<(FixtureProfileValidationModel Validation, FixtureProfile? Existing)> AnalyzeFixtureProfileEdit(FixtureProfileSaveRequest request, int fixtureProfileId)
+        {
+            if (request?.Document is null)
+            {
+                throw new UserFacingException("The profile document is missing.");
+            }
+
+            FixtureProfile? existing = fixtureProfileId > 0 ? await this.storageManager.GetFixtureProfile(fixtureProfileId) : null;
+            var context = new FixtureProfileImpactAnalyzer.Context
+            {
+                Existing = existing,
+                Fixtures = (await this.storageManager.ListFixtureInstances()).ToList(),
+                Profiles = (await this.storageManager.ListFixtureProfiles()).ToDictionary(p => p.FixtureProfileId),
+                Presets = (await this.storageManager.ListPresets(false, null, true)).ToList()
+            };
+
+            return (FixtureProfileImpactAnalyzer.Analyze(request.Document, GetModeRenames(request), context), existing);
+        }
+
         private static List<FixtureProfileModeRename> GetModeRenames(FixtureProfileSaveRequest request)
         {
             // Null entries and renames whose names are unchanged are dropped. The target name is

@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.BusinessObject;
+using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Authorization;
 using JalneTec.RalriTia.Extensions;
@@ -87,7 +88,7 @@ namespace JalneTec.RalriTia.Controllers
             List<PortTypeModel> result = outputManager.ListPortTypes().Where(x => !SigNetFeature.IsHiddenFromConfiguration(x.Key, configManager.CurrentHostConfig)).Select(x => new PortTypeModel
             {
                 MaxUniverseCount = 1000,
-                MaxUniverseId = x.Key.GetMaxUniverseId(),
+                MaxUniverseId = StreamPortOutput.GetMaxUniverseId(x.Key),
                 OutputType = x.Key.ToString().ToUpper(),
                 SupportsUniverseId = outputManager.SupportsUniverseId(x.Key).GetValueOrDefault()
             }).ToList();
@@ -98,7 +99,7 @@ namespace JalneTec.RalriTia.Controllers
         [RequiresPermission(UserPermissions.EditOutput)]
         public async Task<ActionResult<CreateOutputFromDeviceResponse>> CreateOutputFromDevice([FromBody] CreateOutputFromDeviceModel model)
         {
-            User user = await ValidateUser(emptyUserIsValid: false);
+            User user = await ValidateUser(guestIsOk: false);
             // This repeats the permission check on the user resolved here, on top of the
             // attribute.
             if (!user.HasPermission(UserPermissions.EditOutput))
@@ -201,7 +202,7 @@ namespace JalneTec.RalriTia.Controllers
         {
             // Anonymous callers are let through here. Visibility is then decided by the panel
             // itself through IsVisibleTo.
-            User user = await ValidateUser(emptyUserIsValid: true);
+            User user = await ValidateUser(guestIsOk: true);
             // An empty code or a code that fails validation is never looked up in storage.
             Panel? panel = string.IsNullOrEmpty(code) || !PanelDocumentValidator.IsValidCode(code)
                 ? null
@@ -335,7 +336,7 @@ namespace JalneTec.RalriTia.Controllers
         [NoUserActivity]
         public async Task<IActionResult> CreatePanelSignInHandOver()
         {
-            User user = await ValidateUser(emptyUserIsValid: false);
+            User user = await ValidateUser(guestIsOk: false);
             // The session is built from this caller's identity and local-only flag. The code
             // stands in for that session until the HTTPS listener redeems it.
             string code = PanelSignInHandOvers.Issue(CreateSession(user, LocalSession.IsLocalOnly(User)));

@@ -339,7 +339,7 @@ namespace JalneTec.RalriTia.Controllers
                 try
                 {
                     hasCustomMenu = await storageManager!.HasAnyCustomMenus();
-                    var presets = await storageManager!.ListPresets(false, null, excludeCueOnly: false);
+                    var presets = await storageManager!.ListPresets(false, null);
                     hasAmbientPresets = presets.Any(x => x.IsAmbient);
                     hasFavorites = await storageManager!.HasAnyFavorites();
                     var controlSurfaces = await storageManager!.ListControlSurfaces();
@@ -438,7 +438,7 @@ namespace JalneTec.RalriTia.Controllers
 
             if (!string.IsNullOrEmpty(hc.ShowName)) { list.Add(new ListItem("SHOWNAME", "Show Name", hc.ShowName)); }
 
-            var webStatusModel = await GetWebStatusModel();
+            var webStatusModel = await GetStatusModel();
             var settings = new GetInfoResponse(list, list.Count, webStatusModel);
             settings.UserLoggedIn = authenticatedUser != null;
 
@@ -467,7 +467,7 @@ namespace JalneTec.RalriTia.Controllers
                 $"{configManager!.DeviceName} / {ApplicationPaths.MachineName} on {ioManager!.HardwareModel}"));
             list.Add(new ListItem("HARDWAREID", "Hardware ID", configManager!.CurrentHardwareId));
             list.Add(new ListItem("APPVERSION", "App Version",
-                configManager!.GetCurrentVersion(withFriendlyName: true, culture: configManager!.CurrentHostConfig.CultureInfo)));
+                configManager!.GetCurrentVersion(includeReleaseDate: true, cultureInfo: configManager!.CurrentHostConfig.CultureInfo)));
             if (PlatformEnvironment.Current.Deployment == DeploymentEnvironment.Snap)
             {
                 // Snap installs are kept up to date by the Snap Store.
@@ -503,7 +503,7 @@ namespace JalneTec.RalriTia.Controllers
             list.Add(new ListItem("_TimelineCount", "", (await storageManager!.GetTimelineCount()).ToString()));
             list.Add(new ListItem("_FixtureCount", "", (await storageManager!.GetFixtureCount()).ToString()));
 
-            var webStatusModel = await GetWebStatusModel();
+            var webStatusModel = await GetStatusModel();
             list.Add(new ListItem("_ISBALENA", "", PlatformEnvironment.Current.IsBalena.ToString()));
             // The claim link is offered only for Balena appliances that are not yet associated
             // with an account.

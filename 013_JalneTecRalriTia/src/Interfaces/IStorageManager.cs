@@ -739,9 +739,9 @@ public interface IStorageManager {
     /// <summary>
     /// The id is nullable. Null is accepted distinctly from any specific id.
     /// </summary>
-    Task<string> CreatePresetBackup(int? presetId);
-    Task<string> CreateCueBackup(int? cueId);
-    Task<string> CreateSoundBackup(int? soundId);
+    Task<string> CreatePresetBackup(int? presetId = null);
+    Task<string> CreateCueBackup(int? cueId = null);
+    Task<string> CreateSoundBackup(int? soundId = null);
 
     /// <summary>
     /// Files are addressed by folder enum, subfolder and file name. MoveUserFile changes only the
@@ -846,13 +846,13 @@ public interface IStorageManager {
     /// </summary>
     Task<string?> ActivateWebRecorder(string connectionId);
     bool IsWebRecorderActive(string token);
-    void ReleaseWebRecorder(string token);
+    void ReleaseWebRecorder(string? token = null);
     void UpdateWebRecorderConnectionId(string token, string connectionId);
     void TouchWebRecorderToken(string token);
     /// <summary>
     /// Returns either a cue or an error string. Check both, since either may be null.
     /// </summary>
-    Task<(Cue? cue, string? error)> SaveRecorderCue();
+    Task<(Cue? Cue, string? Filename)> SaveRecorderCue();
     /// <summary>
     /// dmxData maps an int key to raw bytes. Name, external id and channel bounds are optional.
     /// </summary>

@@ -36,7 +36,7 @@ namespace JalneTec.RalriTia.Services
             return liveIds;
         }
 
-        public async Task<(IReadOnlyList<int> Ids, int Changed)> SetFixtureInstancesEnabled(IReadOnlyCollection<int> fixtureInstanceIds, bool enabled)
+        public async Task<(IReadOnlyList<int> updatedIds, int updated)> SetFixtureInstancesEnabled(IReadOnlyCollection<int> fixtureInstanceIds, bool enabled)
         {
             var requested = fixtureInstanceIds.ToHashSet();
             var all = await serverOperations.ListFixtureInstances();
@@ -398,7 +398,7 @@ namespace JalneTec.RalriTia.Services
                 FileDurationMS = Milliseconds.FromMS(cueData.DurationMS),
                 UsedCosmosIds = cueData.UsedCosmosIds,
                 PeriodMS = Milliseconds.FromMS(cueData.PeriodMS),
-                CueType = CueTypes.DMX,
+                CueType = CueTypes.Capture,
                 ContentHash = cueData.ContentHash,
                 SoundLoop = cueData.SoundLoop,
                 ChannelStart = cueData.ChannelStart,
@@ -445,7 +445,7 @@ namespace JalneTec.RalriTia.Services
                 FileDurationMS = cueData.Item1,
                 UsedCosmosIds = cueData.Item2,
                 PeriodMS = cueData.Item3.GetValueOrDefault(),
-                CueType = CueTypes.DMX,
+                CueType = CueTypes.Capture,
                 ExternalId = externalId,
                 ChannelStart = channelStart,
                 ChannelEnd = channelEnd,
