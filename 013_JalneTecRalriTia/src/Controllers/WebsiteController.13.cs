@@ -239,7 +239,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileEdit(request, request.FixtureProfileId ?? 0);
+            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileSave(request, request.FixtureProfileId ?? 0);
             return new ItemResponse(validation);
         }
 
@@ -281,7 +281,7 @@ namespace JalneTec.RalriTia.Controllers
         // Shared by editing (fixtureProfileId > 0) and uploading a new profile (id 0).
         private async Task<ItemResponse> SaveFixtureProfileDocument(FixtureProfileSaveRequest request, int fixtureProfileId)
         {
-            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileEdit(request, fixtureProfileId);
+            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileSave(request, fixtureProfileId);
             // A failed validation still returns a normal response with Saved = false, so the
             // client can show the errors. Nothing is written in that case.
             if (validation.Errors.Count > 0)

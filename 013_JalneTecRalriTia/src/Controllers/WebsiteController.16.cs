@@ -400,7 +400,7 @@ public partial class WebsiteController : ControllerBase
         MusicModeStyleRequest request
     )
     {
-        // Applies the style live with persist: false, so a preview can be changed or dropped
+        // Applies the style live with save: false, so a preview can be changed or dropped
         // without being saved.
         await musicModeManager.SetStyleAsync(request.ShowCode, request.Brightness, request.Excitement, request.Background, save: false);
         return new ItemResponse(musicModeManager.GetStatus());

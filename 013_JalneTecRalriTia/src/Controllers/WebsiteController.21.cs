@@ -179,7 +179,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     await storageManager.GetEffectByCode(effectCode);
                 }
-                await storageManager.PreviewPresetNew(request.Entries.Select(x => Transform.PresetEntry(x)).ToList(), request.FadeDurationMS);
+                await storageManager.PreviewPresetNew(Transform.Preset(new PresetModel { Entries = request.Entries }).Entries, request.FadeDurationMS);
             }
             else
             {
@@ -247,7 +247,7 @@ namespace JalneTec.RalriTia.Controllers
             if (!authenticatedUser.HasPermission(UserPermissions.CreateLocalBackup))
                 throw new UnauthorizedAccessException();
 
-            var tmpFile = await storageManager.CreatePresetBackup();
+            var tmpFile = await storageManager.CreatePresetBackup(null);
             return PhysicalFile(tmpFile, "application/octet-stream", configManager.GetProductFileName() + "-" + Path.GetFileName(tmpFile));
         }
 

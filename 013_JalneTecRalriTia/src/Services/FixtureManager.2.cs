@@ -210,8 +210,7 @@ namespace JalneTec.RalriTia.Services
                         // Resolve zone fixture ids here, before ApplyFixtureState takes the lock.
                         if (storageManager.GetFixtureInstanceFromCode(key) == null)
                         {
-                            var fixtureIds = await storageManager.GetFixtureIdsForPresetGroup(
-                                PresetGroupType.Zone, key, false);
+                            var fixtureIds = ExpandZoneFixtures([key]);
                             if (fixtureIds.Count > 0)
                             {
                                 zoneFixtureIds ??= new Dictionary<string, List<int>>();
@@ -510,7 +509,7 @@ namespace JalneTec.RalriTia.Services
             // Create callback to update channels when playback engine outputs new values
             Action<long, double> playFixtureChannels = (channelBits, dimmer) =>
             {
-                fixturePlayer.PlayFixtureChannels(channelBits, dimmer); 
+                PlayFixtureChannels(channelBits, dimmer);
             };
 
             // Build initial per-category channel masks from the freshly-restored fixture state.

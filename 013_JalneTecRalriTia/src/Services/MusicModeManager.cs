@@ -359,7 +359,7 @@ namespace JalneTec.RalriTia.Services
                 : 0;
 
             engine = new MusicModeEngine(show, zones.Keys, groupPalettes, random,
-                resumeIndexes: resume, groupIndex: resumeGroupIndex);
+                resume: resume, groupIndex: resumeGroupIndex);
             active = new ActiveShow(show, zones);
             lastShowCode = show.Code;
             lastShow = show;
