@@ -414,10 +414,10 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         {
             switch (command)
             {
-                case PanelTriggerCommand { Release: false } trigger:
+                case PanelTriggerCommand { Reversed: false } trigger:
                     await storageManager.ProcessTriggerAction(trigger.Action, origin);
                     break;
-                case PanelTriggerCommand { Release: true } trigger:
+                case PanelTriggerCommand { Reversed: true } trigger:
                     await storageManager.ProcessTriggerRelease(trigger.Action, origin);
                     break;
                 case PanelControlValueCommand value:
