@@ -124,7 +124,7 @@ namespace JalneTec.RalriTia.Services
         /// <summary>The configured analysis source - see Configure().</summary>
         public AudioAnalysisSources Source => source;
 
-        /// <summary>What the <see cref="AudioAnalysisSources.Input"/> analysis captures
+        /// <summary>What the <see cref="AudioAnalysisSources.RecordInput"/> analysis captures
         /// from: "AUTO" (use a connected device), "" (default input) or a specific
         /// device id. Where the default input cannot capture, null, "" and the default
         /// alias are reported as "AUTO".</summary>

@@ -9,7 +9,6 @@ using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Interfaces;
 using static System.Environment;
-using static Common.Utilities;
 
 namespace JalneTec.RalriTia.Services
 {
@@ -211,8 +210,7 @@ namespace JalneTec.RalriTia.Services
                         // Resolve zone fixture ids here, before ApplyFixtureState takes the lock.
                         if (storageManager.GetFixtureInstanceFromCode(key) == null)
                         {
-                            var fixtureIds = await storageManager.GetFixtureIdsForPresetGroup(
-                                PresetGroupType.Zone, key, false);
+                            var fixtureIds = ExpandZoneFixtures([key]);
                             if (fixtureIds.Count > 0)
                             {
                                 zoneFixtureIds ??= new Dictionary<string, List<int>>();
@@ -511,7 +509,7 @@ namespace JalneTec.RalriTia.Services
             // Create callback to update channels when playback engine outputs new values
             Action<long, double> playFixtureChannels = (channelBits, dimmer) =>
             {
-                fixturePlayer.PlayFixtureChannels(channelBits, dimmer); 
+                PlayFixtureChannels(channelBits, dimmer);
             };
 
             // Build initial per-category channel masks from the freshly-restored fixture state.
@@ -563,7 +561,7 @@ namespace JalneTec.RalriTia.Services
             return null;
         }
 
-        public IList<(int FixtureInstanceId, FixtureControlData Data)> GetAllFixtureControlData()
+        public IList<(int fixtureInstanceId, FixtureControlData data)> GetAllFixtureControlData()
         {
             lock (lockObject)
             {
@@ -582,7 +580,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        public IList<(FixtureInstance Fixture, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
+        public IList<(FixtureInstance Instance, FixtureControlData Data)> GetAllFixtureControlDataWithInstances()
         {
             lock (lockObject)
             {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static JalneTec.WelvaLio.Contract.WelvaLioContract;
 
 namespace JalneTec.RalriTia.Services
 {
@@ -622,23 +621,7 @@ namespace JalneTec.RalriTia.Services
         /// Resolves preset entries into a merged FixtureState without applying to DMX.
         /// Same merge logic as ApplyAsync, expressed as a pure data transformation.
         /// </summary>
-        public async Task<FixtureState> ResolveEntriesAsync(List<PresetEntry> entries)
-        {
-            var state = new FixtureState();
-            foreach (var entry in entries)
-            {
-                state.SetFrom(entry.State);
-                // Later entries override earlier ones. An effect generator is cloned so that the
-                // resolved state never shares a running instance with the preset entry.
-                if (entry.State.EffectId.HasValue && entry.State.EffectId.Value > 0 && entry.State.EffectGenerator != null)
-                {
-                    state.EffectGenerator = entry.State.EffectGenerator.Clone();
-                }
-            }
-            // This method does no real asynchronous work.
-            await Task.CompletedTask;
-            return state;
-        }
+        public Task<FixtureState> ResolveEntriesAsync(List<PresetEntry> entries) => ResolveModifiedValuesOfPreset(entries);
 
         /// <summary>
         /// Applies preset entries to mapped fixture modifiers, with optional fade duration.
@@ -708,7 +691,7 @@ namespace JalneTec.RalriTia.Services
                             // Each fader entry is copied into a new FaderData so the player gets
                             // its own list, built from the modifier's values at the moment the
                             // lock was held.
-                            allFaderData.AddRange(faderData.Select(x => new FaderData(x.FromValue, x.ToValue, x.SetAction)));
+                            allFaderData.AddRange(faderData.Select(x => new FaderData(x.Start, x.End, x.Setter)));
                         }
                     }
                     // The driver is removed for every candidate, including temp-controlled
