@@ -134,7 +134,7 @@ namespace JalneTec.RalriTia.Services
                     }
                     // The failure is audited on every mismatch, including the one that scraps the
                     // challenge.
-                    await storageManager.AddAudit(AuditTypes.OfflinePinResetFailed, null);
+                    await storageManager.AddAudit(AuditTypes.OfflinePinResetFailed);
 
                     // Pace failed reset attempts so a stuck or scripted client
                     // can't hammer the recovery endpoint at HTTP request rate
