@@ -106,7 +106,7 @@ namespace JalneTec.RalriTia.Services
             // The sound record is saved before its content is copied. The returned SaveData comes
             // from the record save.
             var result = await SaveSound(newSound);
-            await SaveSoundContent(newSound, filename);
+            await SaveSoundContent(newSound, filename, null);
             return result;
         }
 
