@@ -648,8 +648,8 @@ namespace JalneTec.RalriTia.Services
                 // Only the named ambient is cleared, with the default fade; Clear Ambient in
                 // ExecuteSystem clears all of them.
                 FixtureManager.ClearAmbientState(
-                    fadeDurationMs: Milliseconds.FromMS(StorageManager.DefaultFadeDurationMS),
-                    specificPresetCode: code);
+                    duration: Milliseconds.FromMS(StorageManager.DefaultFadeDurationMS),
+                    presetCode: code);
             }
         }
 
@@ -896,7 +896,7 @@ namespace JalneTec.RalriTia.Services
                 case "clearambient":
                     if (command.Type == PluginEntityCommandType.OneShot)
                         FixtureManager.ClearAmbientState(
-                            fadeDurationMs: Milliseconds.FromMS(StorageManager.DefaultFadeDurationMS));
+                            duration: Milliseconds.FromMS(StorageManager.DefaultFadeDurationMS));
                     else
                         LogCommandMismatch(entityCode, command);
                     break;

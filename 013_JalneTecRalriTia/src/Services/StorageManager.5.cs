@@ -69,7 +69,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 Preset? preset = await serverOperations.GetPresetByCode(action.PlayCode);
                 if (preset != null)
                 {
-                    await FadeToPreset(preset.PresetId, actionFadeIn, overlay: action.Mode == TriggerActionMode.Toggle, overlayAlpha: 1);
+                    await FadeToPreset(preset.PresetId, actionFadeIn, isToggle: action.Mode == TriggerActionMode.Toggle, dimmerScale: 1);
                 }
                 else
                     log.LogWarning("Preset with code {PresetCode} doesn't exist", action.PlayCode);
@@ -346,7 +346,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             {
                 // Releasing a held preset fades it out as an overlay using the action's fade-out
                 // time, instead of the fade-in time used on press.
-                await FadeToPreset(preset.PresetId, Milliseconds.FromMS(action.FadeOutDurationMS), overlay: true, overlayAlpha: 1);
+                await FadeToPreset(preset.PresetId, Milliseconds.FromMS(action.FadeOutDurationMS), isToggle: true, dimmerScale: 1);
             }
             return;
         }        
