@@ -35,8 +35,8 @@ namespace JalneTec.RalriTia.Services
             {
                 if (!generators.TryGetValue(entry.EffectCode, out var resolved))
                 {
-                    var effect = await dataManager.GetEffectByCode(entry.EffectCode);
-                    resolved = effect != null ? (effect, fixtureManager.CreateEffectGenerator(effect)) : null;
+                    var found = await dataManager.GetEffectByCode(entry.EffectCode);
+                    resolved = found != null ? (found, fixtureManager.CreateEffectGenerator(found)) : null;
                     generators[entry.EffectCode] = resolved;
                 }
                 if (resolved == null)
@@ -53,7 +53,7 @@ namespace JalneTec.RalriTia.Services
                     case PresetScopeType.Fixture:
                         if (entry.ScopeCode != null)
                         {
-                            fixtureManager.SetFixtureEffect(entry.ScopeCode, generator, effect.EffectId, preset.Code);
+                            fixtureManager.SetFixtureEffect([entry.ScopeCode], generator, effect.EffectId, preset.Code);
                         }
                         break;
                     case PresetScopeType.Zone:
