@@ -18,7 +18,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public async Task UpdateFixtures()
         {
-            this.log.LogDebug("RefreshFixtures");
+            this.log.LogDebug("UpdateFixtures");
             var currentFixtures = await this.storageManager.ListFixtureInstances();
             foreach (var fixture in currentFixtures)
             {
