@@ -9,7 +9,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// </summary>
 public interface IControlSurfaceManager : IAsyncDisposable
 {
-    IObservable<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged { get; }
+    IObservable<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged { get; }
 
     void EnableScanning();
     Task ScanDevices();

@@ -19,7 +19,7 @@ namespace JalneTec.RalriTia.Services
         /// off, resumed, refused by the port manager or skipped because the cue was already
         /// playing.
         /// </summary>
-        public async Task<int?> PlayCue(int cueId, bool isToggle, int channelOffset, Milliseconds? fadeOut, int loop, Milliseconds? fadeIn, Milliseconds? startPos, double? faderLevel)
+        public async Task<int?> PlayCue(int cueId, int loop, Milliseconds? fadeIn, Milliseconds? fadeOut, int channelOffset, Milliseconds? startPos, bool isToggle, double? faderLevel)
         {
             if (configManager.CurrentOutputConfig.OutputMute)
             {
@@ -70,7 +70,7 @@ namespace JalneTec.RalriTia.Services
                         // and 0.5 on the cue plays at 0.4.
                         soundPlayer = audioManager.LoadSound(soundTrackFileName, loadSound.SoundId, loadSound.Code, loadSound.Name, 0,
                             Milliseconds.FromMS(cue.SoundOffsetMS), loadSound.Volume * cue.SoundVolume, 0, cue.SoundLoop,
-                            Milliseconds.FromMS(loadSound.InPointMS), Milliseconds.FromMS(loadSound.OutPointMS), restart: cue.RestartSoundAtLoop, routing: routing);
+                            Milliseconds.FromMS(loadSound.InPointMS), Milliseconds.FromMS(loadSound.OutPointMS), restartAtNewInstance: cue.RestartSoundAtLoop, routing: routing);
                     }
                 }
 

@@ -6,6 +6,7 @@ using JalneTec.RalriTia.DataAccess;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -98,6 +99,17 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
         serverStateUpdatedSubject.OnNext((instanceId, state));
     }
 
+    /// <summary>
+    /// Called by the remote server for a client's request: a pushed server state goes out like a
+    /// satellite's; other operations get no response.
+    /// </summary>
+    internal Task<object?> ProcessRequest(string instanceId, Models.InternalRequest request)
+    {
+        if (request.Operation == "CurrentServerData" && request.Data is CurrentServerState state)
+            ReceiveSatelliteState(instanceId, state);
+        return Task.FromResult<object?>(null);
+    }
+
 
     /// <summary>
     /// Sets the user, source and client address that the data layer attaches to the audits it
@@ -168,8 +180,8 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
         // copy leaves a cue row with no media behind it.
         cue.CueId = saveData.Id;
 
-        // if it's a sound cue, we need to copy the sound file
-        if (cue.CueType == CueTypes.Capture)
+        // if it's a capture cue, we need to copy the capture file
+        if (cue.CueType is CueTypes.Capture or CueTypes.Manual)
         {
             // get the sound file 
             var fileName = GetCueFullFileName(sourceId, cue.CueType);
