@@ -15,7 +15,6 @@ using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using TimelineEvent = JalneTec.RalriTia.BusinessObject.TimelineEvent;
-using ErrorResponse = JalneTec.RalriTia.WebModel.ErrorResponse;
 using Humanizer;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
