@@ -13,6 +13,8 @@ using JalneTec.RalriTia.UserActivities;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
+using TimelineEvent = JalneTec.RalriTia.BusinessObject.TimelineEvent;
 using Humanizer;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
@@ -43,7 +45,7 @@ namespace JalneTec.RalriTia.Controllers
 			// Users without AccessOnlyAdminItems get the list filtered by passing true; holders of
 			// that permission see every timeline.
 			var timelines = await storageManager.ListTimelines(!hasControlPermissions);
-			return new ListResponse(timelines.Select(x => x.SearchTimelineToWeb()).ToList(), timelines.Count);
+			return new ListResponse(timelines.Select(x => Transform.SearchTimelineToWeb(x)).ToList(), timelines.Count);
 		}
 
 		[HttpGet("/api/[controller]/timeline/{id}")]
@@ -137,7 +139,7 @@ namespace JalneTec.RalriTia.Controllers
 			// The whole event list is replaced, not merged; an empty list removes every event.
 			timeline.Events = events.Select(e => Transform.TimelineEvent(e)).ToList();
 			// Same normalisation as SaveTimeline, so both save paths store routing only on
-			// PlayAudio events.
+			// Sound events.
 			NormalizeEventAudioRouting(timeline);
 			await storageManager.SaveTimeline(timeline);
 
@@ -280,7 +282,7 @@ namespace JalneTec.RalriTia.Controllers
 		}
 
 		/// <summary>
-		/// Keeps the rule that only PlayAudio events carry audio routing; every other type is
+		/// Keeps the rule that only Sound events carry audio routing; every other type is
 		/// stored with null.
 		/// </summary>
 		private static void NormalizeEventAudioRouting(Timeline timeline)

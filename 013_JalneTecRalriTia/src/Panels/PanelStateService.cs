@@ -414,10 +414,10 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         {
             switch (command)
             {
-                case PanelTriggerCommand { Release: false } trigger:
+                case PanelTriggerCommand { Reversed: false } trigger:
                     await storageManager.ProcessTriggerAction(trigger.Action, origin);
                     break;
-                case PanelTriggerCommand { Release: true } trigger:
+                case PanelTriggerCommand { Reversed: true } trigger:
                     await storageManager.ProcessTriggerRelease(trigger.Action, origin);
                     break;
                 case PanelControlValueCommand value:
@@ -495,7 +495,7 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
     private async Task<PanelCatalog> ReadCatalogAsync(Runtime runtime)
     {
         var bindings = runtime.Bindings.Values;
-        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.Preset ||
+        var wantsPresets = bindings.Any(x => x.Tap?.Type is TriggerActionTypes.Preset or TriggerActionTypes.AmbientPreset ||
             (x.Widget.Type == "browser" && !string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
         var wantsCues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.Cue ||
             (x.Widget.Type == "browser" && string.Equals(x.Widget.GetString("source"), "cues", StringComparison.OrdinalIgnoreCase)));
@@ -503,14 +503,14 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         var wantsControlValues = bindings.Any(x => x.Tap?.Type == TriggerActionTypes.ControlValue ||
             !string.IsNullOrEmpty(x.State?.ControlValue));
         var wantsZones = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneDimmer or ContinuousActionTarget.ZoneColorTemperature
-            or ContinuousActionTarget.ZoneRed or ContinuousActionTarget.ZoneGreen or ContinuousActionTarget.ZoneBlue);
+            or ContinuousActionTarget.ZoneRGBRed or ContinuousActionTarget.ZoneRGBGreen or ContinuousActionTarget.ZoneRGBBlue);
         var wantsFixtures = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureDimmer or ContinuousActionTarget.FixtureRed
             or ContinuousActionTarget.FixtureGreen or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.FixtureColorTemperature);
         var wantsColorTemperature = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.ZoneColorTemperature
             or ContinuousActionTarget.FixtureColorTemperature);
         var wantsRgb = bindings.Any(x => x.Continuous?.Target is ContinuousActionTarget.FixtureRed or ContinuousActionTarget.FixtureGreen
-            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRed or ContinuousActionTarget.ZoneGreen
-            or ContinuousActionTarget.ZoneBlue);
+            or ContinuousActionTarget.FixtureBlue or ContinuousActionTarget.ZoneRGBRed or ContinuousActionTarget.ZoneRGBGreen
+            or ContinuousActionTarget.ZoneRGBBlue);
 
         // Zones are read once and shared by the zone code list and by the colour temperature and
         // colour sets.

@@ -432,7 +432,7 @@ namespace JalneTec.RalriTia.Services
             // Enter leaves the scheduler running.
             var instance = recordManager.Enter(
                 false,
-                FileOutputOptions.None,
+                FileOutputOptions.PCapAcn,
                 configManager.CurrentHostConfig.AcnSourceId,
                 ConfigManager.AcnSourceName,
                 () => SchedulerBlocked = false);
