@@ -750,6 +750,7 @@ public interface IStorageManager {
     Task<IList<UserFile>> ListUserFiles(UserFolders userFolder, string subFolder);
     Task DeleteUserFile(UserFolders userFolder, string subFolder, string filename);
     Task<string> GetUserFilePath(UserFolders userFolder, string subFolder, string filename);
+    Task<string> GetUserFolder(UserFolders userFolder, string subFolder);
     Task RenameUserFile(UserFolders userFolder, string subFolder, string filename, string newFilename);
     Task MoveUserFile(UserFolders userFolder, string subFolder, string filename, UserFolders newUserFolder);
     /// <summary>

@@ -269,6 +269,12 @@ namespace JalneTec.RalriTia.Services
             return combined;
         }
 
+        /// <summary>The folder of a user folder and sub folder; a sub folder outside it throws ArgumentException.</summary>
+        public Task<string> GetUserFolder(UserFolders userFolder, string subFolder)
+        {
+            return Task.FromResult(CombineInFolder(GetUserFolderPath(userFolder), subFolder ?? string.Empty));
+        }
+
         public Task<IList<UserFile>> ListUserFiles(UserFolders userFolder, string subFolder)
         {
             var folder = CombineInFolder(GetUserFolderPath(userFolder), subFolder);
