@@ -6,6 +6,7 @@ using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using JalneTec.WelvaLio.FileIO;
+using Analyzer = JalneTec.WelvaLio.Process.Analyzer;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
