@@ -115,11 +115,11 @@ public partial class WebsiteController : ControllerBase
                 : "Cloud backup downloaded. The app will now close. Please start it again to complete the restore.";
 
             // The download and restore run as a background job, so this request returns at once.
-            // The cloud manager is disposed when the job delegate finishes.
             storageManager.ExecuteBackgroundJob(JalneTec.RalriTia.Models.JobTypes.CloudRestore, null, async ct =>
             {
-                using var cloudManager = JalneTec.RalriTia.Managers.CloudManager.CreateForJob(deviceSerial, log);
-                return await storageManager.RestoreDeviceBackup(cloudManager, returnFolder == UserFolders.CustomCloudBackup, filename, cloudCompletedResult, ct);
+                await backupManager.DownloadCloudBackup(filename, deviceSerial);
+                TriggerRestoreReload("cloud backup restore requested via web API");
+                return cloudCompletedResult;
             });
             return new EmptyResponse { Info = "Background download job started" };
         }

@@ -17,6 +17,8 @@ public interface IBackupManager
 
     Task<(string, long)> CreateAndUploadCloudBackup(BackupInfo backupInfo, IEnumerable<BackupFile> files);
     Task<IList<UserFile>> ListCloudBackups(string? deviceSerial = null);
+    /// <summary>Downloads a cloud backup by its version id into the restore folder; returns the files it could not fetch.</summary>
+    Task<IList<string>> DownloadCloudBackup(string versionId, string? deviceSerial = null);
     Task<long> UploadConfigSnapshot(string zipFile, ConfigSnapshot.SnapshotManifest manifest);
     Task<(string, long)> UploadStringContentToCloud(string content, string name, string? contentHash = null);
 }
