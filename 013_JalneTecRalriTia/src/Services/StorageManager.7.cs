@@ -6,6 +6,7 @@ using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using JalneTec.WelvaLio.FileIO;
+using Analyzer = JalneTec.WelvaLio.Process.Analyzer;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
@@ -51,45 +52,43 @@ namespace JalneTec.RalriTia.Services
                     // volume and the caller's volume. For example, 0.8 × 0.5 × 1 = 0.4. Fade-in is
                     // 0 here because the cue's own fade-in is applied by the cue player.
                     cueSoundPlayer = audioManager.LoadSound(
-                        fileName: fullSoundFileName,
-                        soundId: sound.SoundId,
+                        fullSoundFilename: fullSoundFileName,
+                        internalSoundId: sound.SoundId,
                         code: sound.Code,
                         name: sound.Name,
-                        fadeInTimeMS: 0,
-                        offsetTime: Milliseconds.FromMS(cue.SoundOffsetMS),
-                        volume: sound.Volume * cue.SoundVolume * volume,
+                        initialVolume: 0,
+                        syncItemOffset: Milliseconds.FromMS(cue.SoundOffsetMS),
+                        volumeAdjustment: sound.Volume * cue.SoundVolume * volume,
                         speakers: Speakers.All,
-                        maxLoops: cue.SoundLoop,
-                        inPointMS: Milliseconds.FromMS(sound.InPointMS),
-                        outPointMS: Milliseconds.FromMS(sound.OutPointMS),
-                        restartAtLoop: cue.RestartSoundAtLoop);
+                        syncItemLoop: cue.SoundLoop,
+                        inPoint: Milliseconds.FromMS(sound.InPointMS),
+                        outPoint: Milliseconds.FromMS(sound.OutPointMS),
+                        restartAtNewInstance: cue.RestartSoundAtLoop);
                 }
             }
 
             // Safe channels are passed only when the cue lists used IDs and has no explicit
             // channel range. With a range set, or an empty list, null is passed instead.
             return await portOperationManager.PlayCue(
-                fileName: fullFileName,
-                periodTime: cue.PeriodMS,
-                fileDuration: cue.FileDurationMS,
+                fullCueFilename: fullFileName,
+                filePeriodMS: cue.PeriodMS,
+                fileDurationMS: cue.FileDurationMS,
                 loop: loop,
-                cueId: cue.CueId,
+                internalCueId: cue.CueId,
                 code: cue.Code,
                 name: cue.Name,
                 cueType: cue.CueType,
-                usesSound: cue.SoundId != null,
+                cueHasSound: cue.SoundId != null,
                 dimmer: cue.Dimmer * dimmer,
-                fadeInTime: fadeInTime,
-                fadeOutTime: Milliseconds.FromMS(DefaultCueFadeOutDurationMS),
+                fadeInDuration: fadeInTime,
+                fadeOutDuration: Milliseconds.FromMS(DefaultCueFadeOutDurationMS),
                 bounce: cue.Bounce,
-                mixMode: MixModes.PlaybackOnly,
                 playbackLayer: cue.PlaybackLayer,
-                sound: cueSoundPlayer,
-                priority: cue.Priority,
-                safeChannels: cue.UsedCosmosIds?.Count > 0 && cue.ChannelStart == null && cue.ChannelEnd == null
+                syncItem: cueSoundPlayer,
+                priorityOverride: cue.Priority,
+                expectedCosmosIds: cue.UsedCosmosIds?.Count > 0 && cue.ChannelStart == null && cue.ChannelEnd == null
                     ? cue.UsedCosmosIds.ToHashSet()
-                    : null,
-                useLegacyPlayback: false
+                    : null
             );
         }
 
@@ -177,18 +176,18 @@ namespace JalneTec.RalriTia.Services
                 AudioRouting routing = AudioRoutingResolver.Resolve(log, sound,
                     licensed: LicenseTiers.IsLicensed(configManager, LicensedFeature.SpatialRouting));
                 soundPlayer = audioManager.LoadSound(
-                    fileName: fullFileName,
-                    soundId: sound.SoundId,
+                    fullSoundFilename: fullFileName,
+                    internalSoundId: sound.SoundId,
                     code: sound.Code,
                     name: sound.Name,
-                    fadeInTimeMS: 1.0,
-                    offsetTime: Milliseconds.Zero,
-                    volume: sound.Volume * volume,
+                    initialVolume: 1.0,
+                    syncItemOffset: Milliseconds.Zero,
+                    volumeAdjustment: sound.Volume * volume,
                     speakers: Speakers.All,
-                    maxLoops: null,
-                    inPointMS: Milliseconds.FromMS(sound.InPointMS),
-                    outPointMS: Milliseconds.FromMS(sound.OutPointMS),
-                    restartAtLoop: false,
+                    syncItemLoop: null,
+                    inPoint: Milliseconds.FromMS(sound.InPointMS),
+                    outPoint: Milliseconds.FromMS(sound.OutPointMS),
+                    restartAtNewInstance: false,
                     routing: routing);
             }
             if (soundPlayer != null)
@@ -397,7 +396,7 @@ namespace JalneTec.RalriTia.Services
                 {
                     // The reader rewinds to the first loop so the profile starts at time zero,
                     // aligned with playback.
-                    inputReader.Rewind(SnapToIndex: true, SkipSnapshot: false, TargetLoop: 1, StartPosition: null);
+                    inputReader.Rewind(true, false, 1, null);
                     InputFrame? frame;
                     while ((frame = await inputReader.GetFrame()) != null &&
                         frame.LoopCount <= 1)   // Only the first loop - the profile is time aligned to a playback
@@ -471,7 +470,7 @@ namespace JalneTec.RalriTia.Services
                     log.LogInformation("Starting waveform peaks pre-generation scan");
                     var stopwatch = Stopwatch.StartNew();
                     int generatedCount = 0;
-                    foreach (Sound sound in await ListSounds(returnColors: false, usedOnCosmosServerIds: null))
+                    foreach (Sound sound in await ListSounds(false))
                     {
                         if (!HasAllSoundWaveformPeaks(sound))
                         {
@@ -484,7 +483,7 @@ namespace JalneTec.RalriTia.Services
                             }
                         }
                     }
-                    foreach (Cue cue in await ListCues(returnColors: false, usedOnCosmosServerIds: null))
+                    foreach (Cue cue in await ListCues(false))
                     {
                         if (!File.Exists(GetCueWaveformFullFileName(cue.CueId)))
                         {
@@ -605,9 +604,9 @@ namespace JalneTec.RalriTia.Services
             {
                 // The call produces 500 peaks and reads at most 1,048,576 samples to compute them.
                 WaveformPeaks peaks = audioManager.GetWaveformPeaks(
-                    fileName: soundFilename,
-                    peaks: 500,
-                    maxPeakSamples: 1048576,
+                    filename: soundFilename,
+                    bucketsPerSecond: 500,
+                    maxBucketCount: 1048576,
                     includeChannels: true);
                 WaveformPeaksFile.Write(GetSoundWaveformFullFileName(soundId), peaks);
                 // Channel indexes here start at 0, while channel file numbers start at 1.
@@ -728,7 +727,7 @@ namespace JalneTec.RalriTia.Services
                     true))
                 {
                     // Rewind to start
-                    inputReader.Rewind(SnapToIndex: true, SkipSnapshot: false, TargetLoop: 1, StartPosition: null);
+                    inputReader.Rewind(true, false, 1, null);
                     // Read all frames
                     await analyzer.Analyze(inputReader, frame =>
                     {   // Update the analyzer and index
