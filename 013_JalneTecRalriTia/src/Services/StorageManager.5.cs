@@ -61,7 +61,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 Cue? cue = await serverOperations.GetCueByCode(action.PlayCode);
                 if (cue != null)
                 {
-                    await PlayCue(cue.CueId, action.Loop, actionFadeIn, actionFadeOut, isGlobalModifier: action.Mode == TriggerActionMode.Toggle);
+                    await PlayCue(cue.CueId, action.Loop, actionFadeIn, actionFadeOut, isToggle: action.Mode == TriggerActionMode.Toggle);
                 }
                 else
                     log.LogWarning("Cue with code {CueCode} doesn't exist", action.PlayCode);
@@ -79,7 +79,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                 Sound? sn = await serverOperations.GetSoundByCode(action.PlayCode);
                 if (sn != null)
                 {
-                    await PlaySound(sn.SoundId, action.Loop, actionFadeIn, actionFadeOut, overlay: action.Mode == TriggerActionMode.Toggle);
+                    await PlaySound(sn.SoundId, action.Loop, actionFadeIn, actionFadeOut, isToggle: action.Mode == TriggerActionMode.Toggle);
                 }
                 else
                     log.LogWarning("Sound with code {SoundCode} doesn't exist", action.PlayCode);
