@@ -82,14 +82,14 @@ namespace JalneTec.RalriTia.Controllers
             if (generator.WantsAudioAnalysis)
             {
                 chaserBeatEvents = new double[frameCount];
-                intensityFrames = GenerateAudioFrames(generator, colorFrames, frameCount, chaserBeatEvents, ref source, ref output);
+                intensityFrames = GenerateAudioFrames(generator, colorFrames, frameCount, chaserBeatEvents, fixtureRows, ref source, ref output);
             }
             else if (genType == EffectGenerator.GeneratorType.Pulse)
             {
                 var mode = parms.TryGetValue("mode", out var m) ? (int)m : 1;
                 if (mode == 2 || mode == 3)
                 {
-                    intensityFrames = GenerateAudioFrames(generator, rate, colorFrames, frameCount, 3, 1, ref source, ref output);
+                    intensityFrames = GenerateAudioFrames(generator, rate, colorFrames, frameCount, 3, 1, fixtureRows, ref source, ref output);
                 }
                 else
                 {
@@ -101,14 +101,14 @@ namespace JalneTec.RalriTia.Controllers
                     for (var i = 0; i < simulatedBeats; i++)
                         generator.AdvanceToNextFrame();
                     var beatPeriodFrames = (int)Math.Round(1.0 / beatPeriod);
-                    intensityFrames = GenerateAudioFrames(generator, beatPeriodFrames, colorFrames, frameCount, ref source, ref output);
+                    intensityFrames = GenerateAudioFrames(generator, beatPeriodFrames, colorFrames, frameCount, fixtureRows, ref source, ref output);
                 }
             }
             else if (genType == EffectGenerator.GeneratorType.Chaser
                      && parms.TryGetValue("syncMode", out var syncModeRaw)
                      && (int)syncModeRaw > 0)
             {
-                intensityFrames = GenerateAudioFrames(generator, rate, colorFrames, frameCount, 2, chaserBars, ref source, ref output);
+                intensityFrames = GenerateAudioFrames(generator, rate, colorFrames, frameCount, 2, chaserBars, fixtureRows, ref source, ref output);
             }
             else
             {
@@ -116,7 +116,7 @@ namespace JalneTec.RalriTia.Controllers
                 for (var i = 0; i < frameCount; i++)
                 {
                     generator.AdvanceToNextFrame();
-                    SampleFrame(intensityFrames, colorFrames, i, ref source, ref output);
+                    SampleFrame(generator, intensityFrames, colorFrames, fixtureRows, i, ref source, ref output);
                 }
             }
 
