@@ -355,8 +355,8 @@ public class WebStartup
         GzipVariants.UseGzipVariants(
             app,
             PathString.Empty,
-            getFileProvider: () => spaFiles?.FileProvider,
-            contentTypeProvider: contentTypeProvider);
+            fileProvider: () => spaFiles?.FileProvider,
+            contentTypes: contentTypeProvider);
 
         // Assets get a one-hour public cache while the default page below is never cached.
         app.UseSpaStaticFiles(GzipVariants.Configure(new StaticFileOptions
