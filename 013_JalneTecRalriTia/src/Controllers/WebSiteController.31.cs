@@ -29,9 +29,9 @@ namespace JalneTec.RalriTia.Controllers
             if (demoPanel is null || !System.IO.File.Exists(DemoPanelSampleFile(demoPanel)))
                 return null;
 
-            // A panel already carrying this external reference counts as imported, so a second
-            // call returns null instead of creating a duplicate.
-            if ((await storageManager.GetPanels()).Any(p => p.ExternalReference == demoPanel.ExternalReference))
+            // A panel whose document already carries this demo panel's code (Bind writes it) counts
+            // as imported, so a second call returns null instead of creating a duplicate.
+            if ((await storageManager.GetPanels()).Any(p => p.Document?.Code == demoPanel.Code))
                 return null;
 
             // 1. Find or create presets referenced by preset tokens
