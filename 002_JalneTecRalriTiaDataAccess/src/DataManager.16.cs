@@ -111,6 +111,7 @@ public partial class DataManager : IDataManager
                         CosmosId = 1,
                         FixtureProfileId = fixProfile.FixtureProfileId,
                         Name = "RGB Pixels",
+                        Personality = fixProfile.Personalities?.FirstOrDefault()?.Name ?? string.Empty,
                     };
 
                     fixInstance.Code = await GetNextFixtureInstanceCode();
