@@ -584,9 +584,8 @@ namespace JalneTec.RalriTia.Services
                         result = await Task.Run(() => CaptureUniverseRemapper.Remap(
                             filename,
                             tempFilename,
-                            mapping: fileMapping,
-                            targetStorageForm: compressed ? CaptureStorageForms.CosmosCapture2 : CaptureStorageForms.CosmosCapture,
-                            loggerFactory: loggerFactory));
+                            universeMapping: fileMapping,
+                            compress: compressed));
                     }
                     catch (Exception ex) when (ex is InvalidOperationException or ArgumentOutOfRangeException)
                     {

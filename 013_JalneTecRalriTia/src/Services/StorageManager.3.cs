@@ -503,7 +503,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
     public Task<IList<Api>> ListSatelliteUnitApis()
     {
-        return serverOperations.ListApis(isSatelliteUnit: true);
+        return serverOperations.ListApis(true);
     }
 
     public Task<IList<MonitoredDeviceInfo>> ListMonitoredDevices()
@@ -582,7 +582,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
 
     public Task<IList<Api>> ListApis()
     {
-        return serverOperations.ListApis();
+        return serverOperations.ListApis(null);
     }
 
     public Task<IList<Schedule>> ListSchedules()

@@ -121,7 +121,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             throw new ArgumentNullException(nameof(analyzer));
 
         var outFilename = Path.Combine(CueFolder, Cue.GetCueFileName(cue.CueId, cue.CueType));
-        RemoveOtherCueContentForm(cue.CueId, cue.CueType, isCompressed: false);
+        RemoveOtherCueContentForm(cue.CueId, cue.CueType, compressed: false);
 
         //We're importing to an empty context and using a command here so we can reuse more code from server start.  This
         //isn't meant for editing existing cues.

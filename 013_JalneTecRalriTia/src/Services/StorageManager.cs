@@ -111,7 +111,7 @@ namespace JalneTec.RalriTia.Services
         private MicroGraphics externalGraphics;
         private int externalDisplayReportCounter;
         private readonly DatabaseCache databaseCache;
-        private readonly ConcurrentDictionary<int, (User, DateTime)> userCache;
+        private readonly ConcurrentDictionary<int, (User User, DateTime CachedAtUtc)> userCache;
         private int mainUnitLinkSeen;
         public const string InputTriggersContentKind = "InputTriggers";
         public const string ControlValuesContentKind = "ControlValues";
@@ -187,7 +187,7 @@ namespace JalneTec.RalriTia.Services
             modifiedFixtures = new Dictionary<int, FixtureModifier>();
             backgroundJobs = new List<BackgroundJob>();
             databaseCache = new DatabaseCache();
-            userCache = new ConcurrentDictionary<int, (User, DateTime)>();
+            userCache = new ConcurrentDictionary<int, (User User, DateTime CachedAtUtc)>();
             controlSurfaceActiveBanks = new Dictionary<int, int>();
             outputMappingRebuildLock = new object();
             cueRemapsInProgress = new ConcurrentDictionary<int, bool>();

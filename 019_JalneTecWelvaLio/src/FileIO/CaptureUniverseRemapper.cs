@@ -21,6 +21,17 @@ public static class CaptureUniverseRemapper
         "Art-Net\0"u8;
 
     /// <summary>
+    /// True when the file is a classic pcap capture of Ethernet frames, the only form Remap reads.
+    /// </summary>
+    public static bool IsSupported(string filename)
+    {
+        using Stream source = CaptureCompression.OpenPlainContentStream(filename);
+        byte[] header = new byte[GlobalHeaderSize];
+        return source.ReadAtLeast(header, GlobalHeaderSize, throwOnEndOfStream: false) == GlobalHeaderSize
+            && TryReadGlobalHeader(header, out _);
+    }
+
+    /// <summary>
     /// Copies a pcap capture record by record, rewriting sACN and Art-Net universes per the
     /// mapping; unmapped universes keep their number. Returns the hash and length of the
     /// uncompressed output and the sorted target universes seen.
