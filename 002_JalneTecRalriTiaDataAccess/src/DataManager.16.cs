@@ -111,6 +111,8 @@ public partial class DataManager : IDataManager
                         CosmosId = 1,
                         FixtureProfileId = fixProfile.FixtureProfileId,
                         Name = "RGB Pixels",
+                        // The profile has one personality, which an empty name resolves to.
+                        Personality = string.Empty,
                     };
 
                     fixInstance.Code = await GetNextFixtureInstanceCode();

@@ -24,7 +24,7 @@ public class OutputPipelineTests : IDisposable
         return path;
     }
 
-    private static UdpClient Listen(int port)
+    internal static UdpClient Listen(int port)
     {
         var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -33,7 +33,7 @@ public class OutputPipelineTests : IDisposable
     }
 
     /// <summary>Receives until a packet gives the expected first slots, or fails after the timeout.</summary>
-    private static async Task<int> ReceiveUniverse(UdpClient client, Func<byte[], (int Universe, byte[] Slots)?> parse, byte[] expected)
+    internal static async Task<int> ReceiveUniverse(UdpClient client, Func<byte[], (int Universe, byte[] Slots)?> parse, byte[] expected)
     {
         using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(10));
         (int Universe, byte[] Slots)? last = null;
@@ -54,7 +54,7 @@ public class OutputPipelineTests : IDisposable
         return 0;
     }
 
-    private static (int, byte[])? ParseAcn(byte[] p) =>
+    internal static (int, byte[])? ParseAcn(byte[] p) =>
         p.Length > 126 && BinaryPrimitives.ReadUInt32BigEndian(p.AsSpan(18)) == 4
             ? (BinaryPrimitives.ReadUInt16BigEndian(p.AsSpan(113)), p[126..])
             : null;
@@ -64,7 +64,7 @@ public class OutputPipelineTests : IDisposable
             ? (p[14] | (p[15] << 8), p[18..])
             : null;
 
-    private sealed class Rig : IDisposable
+    internal sealed class Rig : IDisposable
     {
         public readonly OutputManager OutputManager = new(NullLogger<OutputManager>.Instance);
         public readonly AcnStream Acn;
