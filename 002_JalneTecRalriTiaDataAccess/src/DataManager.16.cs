@@ -287,19 +287,16 @@ public partial class DataManager : IDataManager
                 Name = "Operator",
                 Permissions = new HashSet<UserPermissions>
                 {
-                    UserPermissions.OpenCue,
-                    UserPermissions.EditUsers,
-                    UserPermissions.EditPrivilege,
-                    UserPermissions.DmxBlackout,
-                    UserPermissions.ApplyManualFixtureValues,
-                    UserPermissions.ViewSystemInfo,
-                    UserPermissions.ViewAudit,
-                    UserPermissions.ConfigureAudit,
-                    UserPermissions.ApplyCue,
-                    UserPermissions.SoundControl,
-                    UserPermissions.DismissantAccess,
-                    UserPermissions.TriggerControl,
-                    UserPermissions.ControlSurfaces,
+                    UserPermissions.ManipulatePlayback,
+                    UserPermissions.EditUser,
+                    UserPermissions.UserManagement,
+                    UserPermissions.StartStopOutput,
+                    UserPermissions.ChannelTester,
+                    UserPermissions.DownloadLogs,
+                    UserPermissions.ViewAuditLog,
+                    UserPermissions.SnoozeSchedules,
+                    UserPermissions.EditInputTrigger,
+                    UserPermissions.EditControlSurfaces,
                 }
             };
             await SaveRole(operatorRole);
@@ -310,11 +307,11 @@ public partial class DataManager : IDataManager
                 Name = "Standard",
                 Permissions = new HashSet<UserPermissions>
                 {
-                    UserPermissions.OpenCue,
-                    UserPermissions.EditUsers,
-                    UserPermissions.EditPrivilege,
-                    UserPermissions.DmxBlackout,
-                    UserPermissions.ApplyManualFixtureValues,
+                    UserPermissions.ManipulatePlayback,
+                    UserPermissions.EditUser,
+                    UserPermissions.UserManagement,
+                    UserPermissions.StartStopOutput,
+                    UserPermissions.ChannelTester,
                 }
             };
             await SaveRole(standardRole);
@@ -357,29 +354,26 @@ public partial class DataManager : IDataManager
                     case UserLevels.Standard:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
-                            UserPermissions.OpenCue,
-                            UserPermissions.EditUsers,
-                            UserPermissions.EditPrivilege,
-                            UserPermissions.DmxBlackout,
-                            UserPermissions.ApplyManualFixtureValues,
+                            UserPermissions.ManipulatePlayback,
+                            UserPermissions.EditUser,
+                            UserPermissions.UserManagement,
+                            UserPermissions.StartStopOutput,
+                            UserPermissions.ChannelTester,
                         };
                         break;
                     case UserLevels.Operator:
                         matchingRole.Permissions = new HashSet<UserPermissions>
                         {
-                            UserPermissions.OpenCue,
-                            UserPermissions.EditUsers,
-                            UserPermissions.EditPrivilege,
-                            UserPermissions.DmxBlackout,
-                            UserPermissions.ApplyManualFixtureValues,
-                            UserPermissions.ViewSystemInfo,
-                            UserPermissions.ViewAudit,
-                            UserPermissions.ConfigureAudit,
-                            UserPermissions.ApplyCue,
-                            UserPermissions.SoundControl,
-                            UserPermissions.DismissantAccess,
-                            UserPermissions.TriggerControl,
-                            UserPermissions.ControlSurfaces,
+                            UserPermissions.ManipulatePlayback,
+                            UserPermissions.EditUser,
+                            UserPermissions.UserManagement,
+                            UserPermissions.StartStopOutput,
+                            UserPermissions.ChannelTester,
+                            UserPermissions.DownloadLogs,
+                            UserPermissions.ViewAuditLog,
+                            UserPermissions.SnoozeSchedules,
+                            UserPermissions.EditInputTrigger,
+                            UserPermissions.EditControlSurfaces,
                         };
                         break;
                 }

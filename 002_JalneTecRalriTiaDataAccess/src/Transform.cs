@@ -1962,9 +1962,9 @@ public static class Transform
 					}
 					else if (s.Equals(LegacyEditRemoteControl, StringComparison.OrdinalIgnoreCase))
 					{
-						// Backward compat: EditRemoteControl was split into EditSatelliteUnit + EditPluginUi.
-						target.Permissions.Add(UserPermissions.EditSatelliteUnit);
-						target.Permissions.Add(UserPermissions.EditPluginUi);
+						// Backward compat: EditRemoteControl was split into EditLinkedUnits + ChangePluginSettings.
+						target.Permissions.Add(UserPermissions.EditLinkedUnits);
+						target.Permissions.Add(UserPermissions.ChangePluginSettings);
 					}
 				}
 			}

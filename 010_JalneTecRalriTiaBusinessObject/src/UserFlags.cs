@@ -115,20 +115,5 @@ namespace JalneTec.RalriTia.BusinessObject
         ChannelTester = 68,
         [Description("Linked Units: set up a Satellite Unit that controls a Main Unit")]
         EditLinkedUnits = 69,
-        OpenCue = 70,
-        EditUsers = 71,
-        EditPrivilege = 72,
-        DmxBlackout = 73,
-        ApplyManualFixtureValues = 74,
-        ViewSystemInfo = 75,
-        ViewAudit = 76,
-        ConfigureAudit = 77,
-        ApplyCue = 78,
-        SoundControl = 79,
-        DismissantAccess = 80,
-        TriggerControl = 81,
-        ControlSurfaces = 82,
-        EditSatelliteUnit = 83,
-        EditPluginUi = 84,
     }
 }
