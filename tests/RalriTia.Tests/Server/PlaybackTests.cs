@@ -1,0 +1,164 @@
+using System.Net.Http.Headers;
+using System.Text.Json.Nodes;
+using JalneTec.WelvaLio;
+using JalneTec.WelvaLio.Contract;
+using JalneTec.WelvaLio.FileIO;
+
+namespace RalriTia.Tests.Server;
+
+/// <summary>Jobs 1, 3 to 8, 11 and 13: outputs, cues, sounds, timelines, presets, schedules, effects, music.</summary>
+[Collection("Server")]
+public class PlaybackTests(ServerFixture server)
+{
+    /// <summary>Uploads an sACN capture of universe 1 starting with the given slots as a cue; returns its id.</summary>
+    private async Task<(int Id, string Code)> UploadCue(string name, params byte[] slots)
+    {
+        var path = Path.Combine(server.Root, name);
+        var writer = new PCapAcnFileWriter(path, Guid.NewGuid(), "test");
+        var universe = new byte[512];
+        slots.CopyTo(universe, 0);
+        for (var i = 0; i < 40; i++)
+        {
+            writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, universe, 1));
+            writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
+        }
+        ((IDisposable)writer).Dispose();
+        var form = new MultipartFormDataContent();
+        var file = new ByteArrayContent(await File.ReadAllBytesAsync(path));
+        file.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+        form.Add(file, "file", name);
+        (await server.Raw(HttpMethod.Post, "/api/file/uploadcue", form)).EnsureSuccessStatusCode();
+        var cue = (await server.Get("/api/website/cue/list"))["data"].AsArray().Single(c => (string)c["name"] == name);
+        return ((int)cue["cueId"], (string)cue["code"]);
+    }
+
+    [Fact]
+    public async Task StartedServerAnswersAndStreamsTheConfiguredUniverse()
+    {
+        var status = await server.Raw(HttpMethod.Get, "/api/status", token: "");
+        Assert.True(status.IsSuccessStatusCode);
+        var listener = await server.SacnOutput();
+        // The output engine sends universe 1 while nothing plays.
+        Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, _ => true));
+    }
+
+    [Fact]
+    public async Task SavedOutputReadsBackAndBlackoutDarkensThePlayingUniverse()
+    {
+        var listener = await server.SacnOutput();
+        var (id, output) = await server.SaveNew("/api/website/output", "Art-Net node", o =>
+        {
+            o["destination"] = "127.0.0.2";
+            o["startUniverseId"] = 7;
+        });
+        Assert.Equal(("Art-Net node", "127.0.0.2", 7), ((string)output["name"], (string)output["destination"], (int)output["startUniverseId"]));
+        Assert.Contains((await server.Get("/api/website/output/list"))["data"].AsArray(), o => (int)o["outputId"] == id);
+
+        var (cueId, _) = await UploadCue("blackout.pcap", 200, 100);
+        await server.Put($"/api/website/cue/{cueId}/play");
+        Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 200));
+        await server.Send(HttpMethod.Put, "/api/output/blackout?on=true");
+        try
+        {
+            Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 0 && s[1] == 0));
+        }
+        finally
+        {
+            await server.Send(HttpMethod.Put, "/api/output/blackout?on=false");
+            await server.Put("/api/website/cuecontrol/stop");
+        }
+    }
+
+    [Fact]
+    public async Task UploadedCuePlaysOutToTheSocket()
+    {
+        var listener = await server.SacnOutput();
+        var (id, code) = await UploadCue("show.pcap", 11, 22, 33);
+        await server.Put($"/api/website/cue/{id}/play");
+        try
+        {
+            Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 11 && s[1] == 22 && s[2] == 33));
+            Assert.Equal(code, (string)(await server.Get("/api/status"))["playerCode"]);
+        }
+        finally
+        {
+            await server.Put($"/api/website/cue/{id}/stop");
+        }
+    }
+
+    [Fact]
+    public async Task ImportedSoundIsListedWhileNoAudioDeviceIsHere()
+    {
+        // 0.1 s of silence, 8 kHz mono 16 bit.
+        var wav = new MemoryStream();
+        var w = new BinaryWriter(wav);
+        w.Write("RIFF"u8); w.Write(36 + 1600); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
+        w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data"u8); w.Write(1600); w.Write(new byte[1600]);
+        var form = new MultipartFormDataContent { { new ByteArrayContent(wav.ToArray()), "file", "beep.wav" } };
+        var imported = await server.Send(HttpMethod.Post, "/api/website/sound/import", form);
+        Assert.True((bool)imported["success"], imported.ToJsonString());
+        Assert.Contains("beep", (string)imported["data"]["message"]);
+        Assert.Contains((await server.Get("/api/website/sound/list"))["data"].AsArray(), s => (string)s["name"] == "beep");
+        // The audio engine stand-in has no device, so the unit reports no audio output.
+        Assert.False((bool)(await server.Get("/api/website/sound/outputs"))["data"]["available"]);
+    }
+
+    [Fact]
+    public async Task SavedTimelineReadsBackAndPlays()
+    {
+        var (id, timeline) = await server.SaveNew("/api/website/timeline", "Evening", t => t["durationMS"] = 60000);
+        Assert.Equal(("Evening", 60000d), ((string)timeline["name"], (double)timeline["durationMS"]));
+        var played = await server.Put($"/api/website/timeline/{id}/play");
+        Assert.True((bool)played["success"], played.ToJsonString());
+        try
+        {
+            Assert.True(await ServerFixture.Eventually(async () => (string)(await server.Get("/api/status"))["playerCode"] == (string)timeline["code"]));
+        }
+        finally
+        {
+            await server.Put($"/api/website/timeline/{id}/stop");
+        }
+    }
+
+    [Fact]
+    public async Task SavedPresetReadsBackAndPlays()
+    {
+        var (id, preset) = await server.SaveNew("/api/website/preset", "Warm wash");
+        Assert.Equal("Warm wash", (string)preset["name"]);
+        Assert.True((bool)(await server.Put($"/api/website/preset/{id}/play"))["success"]);
+        Assert.Contains((await server.Get("/api/website/preset/list"))["data"].AsArray(), p => (int)p["presetId"] == id);
+    }
+
+    [Fact]
+    public async Task SavedScheduleReadsBackAndToggles()
+    {
+        var (id, schedule) = await server.SaveNew("/api/website/schedule", "Opening", s =>
+        {
+            s["enabled"] = true;
+            s["startTime"] = "19:30:00";
+            s["days"] = new JsonArray("MONDAY", "FRIDAY");
+        });
+        Assert.Equal(("Opening", "19:30:00", 2), ((string)schedule["name"], (string)schedule["startTime"], schedule["days"].AsArray().Count));
+        await server.Put($"/api/website/schedule/toggle/{id}");
+        Assert.False((bool)(await server.Get($"/api/website/schedule/{id}"))["data"]["enabled"]);
+        Assert.Contains((await server.Get("/api/status"))["schedules"].AsArray(), s => (string)s["code"] == (string)schedule["code"]);
+    }
+
+    [Fact]
+    public async Task SavedEffectReadsBack()
+    {
+        var code = (string)(await server.Get("/api/website/effect/nextcode"))["code"];
+        var saved = await server.Post("/api/website/effect/0", new { code, name = "Rainbow chase", generator = "RAINBOW" });
+        var effect = (await server.Get($"/api/website/effect/{(int)saved["id"]}"))["data"];
+        Assert.Equal((code, "Rainbow chase"), ((string)effect["code"], (string)effect["name"]));
+        Assert.Equal("RAINBOW", ((string)effect["generator"]).ToUpperInvariant());
+    }
+
+    [Fact]
+    public async Task MetronomeTakesTheBpmSet()
+    {
+        var set = await server.Post("/api/website/metronome/setbpm", new { bpm = 128 });
+        Assert.True((bool)set["success"], set.ToJsonString());
+        Assert.Equal(128d, (double)(await server.Get("/api/website/metronome/state"))["data"]["bpm"], 1);
+    }
+}

@@ -1,0 +1,83 @@
+using System.Text.Json.Nodes;
+
+namespace RalriTia.Tests.Server;
+
+/// <summary>Jobs 9, 10, 12 and 14 to 17: triggers, scripts, fixtures, control values, panels, visualizer, custom menus.</summary>
+[Collection("Server")]
+public class ShowSetupTests(ServerFixture server)
+{
+    [Fact]
+    public async Task SavedInputTriggerReadsBack()
+    {
+        var (id, trigger) = await server.SaveNew("/api/website/inputtrigger", "Door contact", t => t["port"] = 7001);
+        Assert.Equal(("Door contact", 7001), ((string)trigger["name"], (int)trigger["port"]));
+        Assert.Contains((await server.Get("/api/website/inputtrigger/list"))["data"].AsArray(), t => (int)t["inputTriggerId"] == id);
+    }
+
+    [Fact]
+    public async Task ScriptRunsWithItsPayloadAndLogs()
+    {
+        var (id, _) = await server.SaveNew("/api/website/script", "Greeter", s =>
+        {
+            s["enabled"] = true;
+            s["source"] = "dmx.log('got ' + ctx.payload + ' ' + (6 * 7));";
+        });
+        await server.Post($"/api/website/script/{id}/run", new { payload = "abc" });
+        JsonNode status = null;
+        Assert.True(await ServerFixture.Eventually(async () =>
+            (status = (await server.Get($"/api/website/script/{id}/status"))["data"]) is JsonObject && status["lastRunSuccess"] != null));
+        Assert.True((bool)status["lastRunSuccess"], status.ToJsonString());
+        Assert.Contains(status["lastLog"].AsArray(), l => ((string)l).Contains("got abc 42"));
+    }
+
+    [Fact]
+    public async Task SavedFixtureReadsBackOnItsProfile()
+    {
+        var profile = (await server.Get("/api/website/fixtureprofile/list"))["data"].AsArray().First();
+        var (id, fixture) = await server.SaveNew("/api/website/fixturesettings", "Stage left", f =>
+        {
+            f["fixtureProfileId"] = (int)profile["fixtureProfileId"];
+            f["personality"] = (string)profile["personalities"].AsArray().FirstOrDefault();
+            f["startChannel"] = 17;
+        });
+        Assert.Equal(("Stage left", 17, (int)profile["fixtureProfileId"]), ((string)fixture["name"], (int)fixture["startChannel"], (int)fixture["fixtureProfileId"]));
+        Assert.Contains((await server.Get("/api/website/fixturesettings/list"))["data"].AsArray(), f => (int)f["fixtureInstanceId"] == id);
+    }
+
+    [Fact]
+    public async Task ControlValueTakesTheLevelSet()
+    {
+        var (_, value) = await server.SaveNew("/api/website/controlvalue", "House lights", v => v["kind"] = "LEVEL");
+        await server.Put($"/api/website/controlvalue/level?code={value["code"]}&value=0.4");
+        var status = (await server.Get("/api/website/controlvalue/statuses"))["data"].AsArray().Single(s => (string)s["code"] == (string)value["code"]);
+        Assert.Equal(0.4, (double)status["value"], 3);
+    }
+
+    [Fact]
+    public async Task ScenePanelShowsAPresetOfferedAsSceneAndToggles()
+    {
+        var (id, preset) = await server.SaveNew("/api/website/preset", "Dinner scene", p => p["availableAsScene"] = true);
+        var panel = (await server.Get("/api/website/scenepanel"))["data"];
+        Assert.Contains(panel["scenes"].AsArray(), s => (int)s["presetId"] == id);
+        var toggled = await server.Put("/api/website/scenepanel/toggle", new { presetId = id });
+        Assert.True((bool)toggled["success"], toggled.ToJsonString());
+        Assert.Contains((await server.Get("/api/website/scenepanel/status"))["data"]["activeCodes"].AsArray(), c => (string)c == (string)preset["code"]);
+    }
+
+    [Fact]
+    public async Task SavedVisualizerViewReadsBack()
+    {
+        var saved = (await server.Put("/api/visualizer/view", new { name = "Ballroom", code = "BALLROOM", canvasAspect = 1.5, backgroundColor = "#101010" }))["data"];
+        var view = (await server.Get($"/api/visualizer/view/{(int)saved["visualizerViewId"]}"))["data"];
+        Assert.Equal(("Ballroom", 1.5), ((string)view["name"], (double)view["canvasAspect"]));
+        Assert.Contains((await server.Get("/api/visualizer/views"))["data"].AsArray(), v => (string)v["name"] == "Ballroom");
+    }
+
+    [Fact]
+    public async Task SavedCustomMenuReadsBackAndIsListed()
+    {
+        var (id, menu) = await server.SaveNew("/api/website/custommenu", "Bar controls", m => m["subTitle"] = "Front of house");
+        Assert.Equal(("Bar controls", "Front of house"), ((string)menu["name"], (string)menu["subTitle"]));
+        Assert.Contains((await server.Get("/api/website/custommenu/list"))["data"].AsArray(), m => (int)m["customMenuId"] == id);
+    }
+}
