@@ -1,8 +1,4 @@
-using System.Net.Http.Headers;
 using System.Text.Json.Nodes;
-using JalneTec.WelvaLio;
-using JalneTec.WelvaLio.Contract;
-using JalneTec.WelvaLio.FileIO;
 
 namespace RalriTia.Tests.Server;
 
@@ -10,28 +6,6 @@ namespace RalriTia.Tests.Server;
 [Collection("Server")]
 public class PlaybackTests(ServerFixture server)
 {
-    /// <summary>Uploads an sACN capture of universe 1 starting with the given slots as a cue; returns its id.</summary>
-    private async Task<(int Id, string Code)> UploadCue(string name, params byte[] slots)
-    {
-        var path = Path.Combine(server.Root, name);
-        var writer = new PCapAcnFileWriter(path, Guid.NewGuid(), "test");
-        var universe = new byte[512];
-        slots.CopyTo(universe, 0);
-        for (var i = 0; i < 40; i++)
-        {
-            writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, universe, 1));
-            writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
-        }
-        ((IDisposable)writer).Dispose();
-        var form = new MultipartFormDataContent();
-        var file = new ByteArrayContent(await File.ReadAllBytesAsync(path));
-        file.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
-        form.Add(file, "file", name);
-        (await server.Raw(HttpMethod.Post, "/api/file/uploadcue", form)).EnsureSuccessStatusCode();
-        var cue = (await server.Get("/api/website/cue/list"))["data"].AsArray().Single(c => (string)c["name"] == name);
-        return ((int)cue["cueId"], (string)cue["code"]);
-    }
-
     [Fact]
     public async Task StartedServerAnswersAndStreamsTheConfiguredUniverse()
     {
@@ -54,7 +28,7 @@ public class PlaybackTests(ServerFixture server)
         Assert.Equal(("Art-Net node", "127.0.0.2", 7), ((string)output["name"], (string)output["destination"], (int)output["startUniverseId"]));
         Assert.Contains((await server.Get("/api/website/output/list"))["data"].AsArray(), o => (int)o["outputId"] == id);
 
-        var (cueId, _) = await UploadCue("blackout.pcap", 200, 100);
+        var (cueId, _) = await server.UploadCue("blackout.pcap", 200, 100);
         await server.Put($"/api/website/cue/{cueId}/play");
         Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 200));
         await server.Send(HttpMethod.Put, "/api/output/blackout?on=true");
@@ -73,7 +47,7 @@ public class PlaybackTests(ServerFixture server)
     public async Task UploadedCuePlaysOutToTheSocket()
     {
         var listener = await server.SacnOutput();
-        var (id, code) = await UploadCue("show.pcap", 11, 22, 33);
+        var (id, code) = await server.UploadCue("show.pcap", 11, 22, 33);
         await server.Put($"/api/website/cue/{id}/play");
         try
         {

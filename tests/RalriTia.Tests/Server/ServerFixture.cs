@@ -8,6 +8,9 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using JalneTec.WelvaLio;
+using JalneTec.WelvaLio.Contract;
+using JalneTec.WelvaLio.FileIO;
 
 namespace RalriTia.Tests.Server;
 
@@ -149,6 +152,28 @@ public sealed class ServerFixture : IAsyncLifetime
     }
 
     private UdpClient sacn;
+
+    /// <summary>Uploads a 10 s sACN capture of universe 1 starting with the given slots as a cue; returns its id and code.</summary>
+    public async Task<(int Id, string Code)> UploadCue(string name, params byte[] slots)
+    {
+        var path = Path.Combine(Root, name);
+        var writer = new PCapAcnFileWriter(path, Guid.NewGuid(), "test");
+        var universe = new byte[512];
+        slots.CopyTo(universe, 0);
+        for (var i = 0; i < 400; i++)
+        {
+            writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, universe, 1));
+            writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
+        }
+        ((IDisposable)writer).Dispose();
+        var form = new MultipartFormDataContent();
+        var file = new ByteArrayContent(await File.ReadAllBytesAsync(path));
+        file.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+        form.Add(file, "file", name);
+        (await Raw(HttpMethod.Post, "/api/file/uploadcue", form)).EnsureSuccessStatusCode();
+        var cue = (await Get("/api/website/cue/list"))["data"].AsArray().Single(c => (string)c["name"] == name);
+        return ((int)cue["cueId"], (string)cue["code"]);
+    }
 
     /// <summary>
     /// An sACN output of cosmos 1 to universe 1 of 127.0.0.1, saved once, and the socket that

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Text.Json.Nodes;
 
 namespace RalriTia.Tests.Server;
@@ -7,11 +9,32 @@ namespace RalriTia.Tests.Server;
 public class ShowSetupTests(ServerFixture server)
 {
     [Fact]
-    public async Task SavedInputTriggerReadsBack()
+    public async Task UdpInputTriggerPlaysItsCue()
     {
-        var (id, trigger) = await server.SaveNew("/api/website/inputtrigger", "Door contact", t => t["port"] = 7001);
-        Assert.Equal(("Door contact", 7001), ((string)trigger["name"], (int)trigger["port"]));
-        Assert.Contains((await server.Get("/api/website/inputtrigger/list"))["data"].AsArray(), t => (int)t["inputTriggerId"] == id);
+        var (_, code) = await server.UploadCue("trigger.pcap", 5);
+        var port = ServerFixture.FreePort();
+        var (id, trigger) = await server.SaveNew("/api/website/inputtrigger", "Door contact", t =>
+        {
+            t["type"] = "UDP";
+            t["port"] = port;
+            t["startPayload"] = "GO";
+            t["action"] = new JsonObject { ["type"] = "CUE", ["playCode"] = code };
+        });
+        Assert.Equal(("Door contact", port, code), ((string)trigger["name"], (int)trigger["port"], (string)trigger["action"]["playCode"]));
+        using var udp = new UdpClient();
+        try
+        {
+            Assert.True(await ServerFixture.Eventually(async () =>
+            {
+                await udp.SendAsync("GO"u8.ToArray(), new IPEndPoint(IPAddress.Loopback, port));
+                return (string)(await server.Get("/api/status"))["playerCode"] == code;
+            }));
+            Assert.Contains((await server.Get("/api/website/inputtrigger/states"))["data"].AsArray(), t => (int)t["inputTriggerId"] == id && (int)t["fireCount"] > 0);
+        }
+        finally
+        {
+            await server.Put("/api/website/cuecontrol/stop");
+        }
     }
 
     [Fact]
