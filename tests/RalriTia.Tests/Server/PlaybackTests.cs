@@ -20,8 +20,10 @@ public class PlaybackTests(ServerFixture server)
     public async Task SavedOutputReadsBackAndBlackoutDarkensThePlayingUniverse()
     {
         var listener = await server.SacnOutput();
+        var artNet = await server.OutputInstanceId("ARTNET");
         var (id, output) = await server.SaveNew("/api/website/output", "Art-Net node", o =>
         {
+            o["outputInstanceId"] = artNet;
             o["destination"] = "127.0.0.2";
             o["startUniverseId"] = 7;
         });

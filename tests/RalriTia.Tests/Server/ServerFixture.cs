@@ -183,19 +183,26 @@ public sealed class ServerFixture : IAsyncLifetime
     {
         if (sacn != null)
             return sacn;
-        var types = (await Get("/api/website/outputtypes"))["data"].AsArray();
-        var acn = types.FirstOrDefault(t => (string)t["outputType"] == "SACN");
-        Assert.True(acn != null, $"No sACN output here: {types.ToJsonString()}\n{Output}");
+        var acn = await OutputInstanceId("SACN");
         var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
         socket.Bind(new IPEndPoint(IPAddress.Loopback, 5568));
         sacn = new UdpClient { Client = socket };
         await SaveNew("/api/website/output", "Loopback sACN", o =>
         {
-            o["outputInstanceId"] = (int)acn["outputInstanceId"];
+            o["outputInstanceId"] = acn;
             o["destination"] = o["destinationAddress"] = "127.0.0.1";
         });
         return sacn;
+    }
+
+    /// <summary>The instance id the unit offers for an output type (SACN, ARTNET, ...).</summary>
+    public async Task<int> OutputInstanceId(string outputType)
+    {
+        var types = (await Get("/api/website/outputtypes"))["data"].AsArray();
+        var type = types.FirstOrDefault(t => (string)t["outputType"] == outputType);
+        Assert.True(type != null, $"No {outputType} output here: {types.ToJsonString()}\n{Output}");
+        return (int)type["outputInstanceId"];
     }
 
     /// <summary>The slots of the first sACN packet of the universe that matches, or null after the timeout.</summary>
