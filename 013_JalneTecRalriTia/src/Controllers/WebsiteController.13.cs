@@ -123,7 +123,7 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     // The using block closes the stream before the importer opens the file, so the
                     // importer sees the fully written content.
-                    using (FileStream fs = File.Create(tempFileName))
+                    using (FileStream fs = System.IO.File.Create(tempFileName))
                     {
                         await uploaded.CopyToAsync(fs);
                         await fs.FlushAsync();
@@ -146,9 +146,9 @@ namespace JalneTec.RalriTia.Controllers
                     // import result or the exception already in flight.
                     try
                     {
-                        if (File.Exists(tempFileName))
+                        if (System.IO.File.Exists(tempFileName))
                         {
-                            File.Delete(tempFileName);
+                            System.IO.File.Delete(tempFileName);
                         }
                     }
                     catch
@@ -208,7 +208,7 @@ namespace JalneTec.RalriTia.Controllers
             FixtureProfile profile = await this.storageManager.GetFixtureProfile(id);
 
             // Warnings are moved out of the document and returned as adjustments.
-            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, includeEditorChannels: true);
+            JsonProfileDocument document = JsonProfileExporter.ToDocument(profile, forEditor: true);
             // Warnings are moved out of the document so the editor can show them as adjustments.
             // The document the client later saves back then carries no warnings.
             List<string> adjustments = document.Warnings ?? new List<string>();
@@ -239,7 +239,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileEdit(request, request.FixtureProfileId ?? 0);
+            (FixtureProfileValidationModel validation, FixtureProfile? _) = await AnalyzeFixtureProfileSave(request, request.FixtureProfileId ?? 0);
             return new ItemResponse(validation);
         }
 
@@ -281,7 +281,7 @@ namespace JalneTec.RalriTia.Controllers
         // Shared by editing (fixtureProfileId > 0) and uploading a new profile (id 0).
         private async Task<ItemResponse> SaveFixtureProfileDocument(FixtureProfileSaveRequest request, int fixtureProfileId)
         {
-            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileEdit(request, fixtureProfileId);
+            (FixtureProfileValidationModel validation, FixtureProfile? existing) = await AnalyzeFixtureProfileSave(request, fixtureProfileId);
             // A failed validation still returns a normal response with Saved = false, so the
             // client can show the errors. Nothing is written in that case.
             if (validation.Errors.Count > 0)
@@ -313,6 +313,27 @@ namespace JalneTec.RalriTia.Controllers
                 Profile = updated.FixtureProfileToLibrary(counts.GetValueOrDefault(updated.FixtureProfileId)),
                 Validation = validation
             });
+        }
+
+        // Checks an edit against the stored profile, fixtures, profiles and presets; the stored
+        // profile (null for a new one) is returned with the result.
+        private async Task<(FixtureProfileValidationModel Validation, FixtureProfile? Existing)> AnalyzeFixtureProfileEdit(FixtureProfileSaveRequest request, int fixtureProfileId)
+        {
+            if (request?.Document is null)
+            {
+                throw new UserFacingException("The profile document is missing.");
+            }
+
+            FixtureProfile? existing = fixtureProfileId > 0 ? await this.storageManager.GetFixtureProfile(fixtureProfileId) : null;
+            var context = new FixtureProfileImpactAnalyzer.Context
+            {
+                Existing = existing,
+                Fixtures = (await this.storageManager.ListFixtureInstances()).ToList(),
+                Profiles = (await this.storageManager.ListFixtureProfiles()).ToDictionary(p => p.FixtureProfileId),
+                Presets = (await this.storageManager.ListPresets(false, null, true)).ToList()
+            };
+
+            return (FixtureProfileImpactAnalyzer.Analyze(request.Document, GetModeRenames(request), context), existing);
         }
 
         private static List<FixtureProfileModeRename> GetModeRenames(FixtureProfileSaveRequest request)
@@ -363,7 +384,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            int newId = await this.storageManager.CloneFixture(id);
+            var newId = await this.storageManager.CloneFixture(id);
 
             return new SaveResponse(newId, this.configManager.CurrentHostConfig.DisplayTimeZoneInfo);
         }

@@ -493,6 +493,8 @@ public interface IStorageManager {
     /// </summary>
     Task<SystemStateVersion1?> GetSavedSystemState();
     Task<string> GetNextFixtureInstanceCode();
+    /// <summary>The highest universe used by fixtures of this profile and personality; -1 when there are none.</summary>
+    Task<int> GetLastCosmosId(int fixtureProfileId, string personality);
 
     /// <summary>
     /// Each format-specific importer takes a file name and returns an int.
@@ -597,6 +599,10 @@ public interface IStorageManager {
     /// the scale changes nothing.
     /// </summary>
     Task FadeToPreset(int presetId, Milliseconds? duration = default, bool isToggle = false, double dimmerScale = 1.0, double? sceneDimmer = default);
+    /// <summary>Plays a stored preset for the editor's preview.</summary>
+    Task PreviewPreset(int presetId, int? fadeDurationMS);
+    /// <summary>Fades the fixtures to preset entries not saved yet, for the editor's preview.</summary>
+    Task PreviewPresetNew(List<PresetEntry> entries, int? fadeDurationMS);
 
     /// <summary>
     /// Applies an on-demand dimmer scale (normalized 0..1) to the currently-running Flash Preset pass identified by
@@ -733,9 +739,9 @@ public interface IStorageManager {
     /// <summary>
     /// The id is nullable. Null is accepted distinctly from any specific id.
     /// </summary>
-    Task<string> CreatePresetBackup(int? presetId);
-    Task<string> CreateCueBackup(int? cueId);
-    Task<string> CreateSoundBackup(int? soundId);
+    Task<string> CreatePresetBackup(int? presetId = null);
+    Task<string> CreateCueBackup(int? cueId = null);
+    Task<string> CreateSoundBackup(int? soundId = null);
 
     /// <summary>
     /// Files are addressed by folder enum, subfolder and file name. MoveUserFile changes only the
@@ -840,13 +846,13 @@ public interface IStorageManager {
     /// </summary>
     Task<string?> ActivateWebRecorder(string connectionId);
     bool IsWebRecorderActive(string token);
-    void ReleaseWebRecorder(string token);
+    void ReleaseWebRecorder(string? token = null);
     void UpdateWebRecorderConnectionId(string token, string connectionId);
     void TouchWebRecorderToken(string token);
     /// <summary>
     /// Returns either a cue or an error string. Check both, since either may be null.
     /// </summary>
-    Task<(Cue? cue, string? error)> SaveRecorderCue();
+    Task<(Cue? Cue, string? Filename)> SaveRecorderCue();
     /// <summary>
     /// dmxData maps an int key to raw bytes. Name, external id and channel bounds are optional.
     /// </summary>

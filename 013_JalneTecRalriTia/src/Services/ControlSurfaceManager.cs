@@ -20,7 +20,7 @@ namespace JalneTec.RalriTia.Services;
 
 public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDisposable
 {
-    public IObservable<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged
+    public IObservable<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)> ContinuousValueChanged
         => continuousValueChangedSubject.AsObservable();
 
     public const string TestEventSignalRName = "ControlSurfaceTestEvent";
@@ -42,7 +42,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
     private readonly Subject<(int ControlSurfaceId, int AssignmentId, byte Value, byte? PhysicalValue, bool TakeoverActive, byte SoftwareValue)>
         continuousValueSubject = new();
 
-    private readonly Subject<(int ControlSurfaceAssignmentId, ContinuousAssignmentSnapshot Snapshot)>
+    private readonly Subject<(int ControlSurfaceId, ContinuousAssignmentSnapshot Snapshot)>
         continuousValueChangedSubject = new();
 
     private readonly ILogger log;
@@ -187,9 +187,9 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
     private static bool IsFixtureStateTarget(ContinuousAction action) => action.Target switch
     {
         ContinuousActionTarget.DIMMER or
-        ContinuousActionTarget.COLOR_RED or
-        ContinuousActionTarget.COLOR_GREEN or
-        ContinuousActionTarget.COLOR_BLUE or
+        ContinuousActionTarget.ColorRed or
+        ContinuousActionTarget.ColorGreen or
+        ContinuousActionTarget.ColorBlue or
         ContinuousActionTarget.COLOR_WHITE or
         ContinuousActionTarget.COLOR_AMBER or
         ContinuousActionTarget.COLOR_UV or
@@ -210,7 +210,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             return;
 
         ReconcileContinuousAssignments(action =>
-            action.Target == ContinuousActionTarget.CONTROL_VALUE &&
+            action.Target == ContinuousActionTarget.ControlValue &&
             string.Equals(action.TargetCode, status.Code, StringComparison.OrdinalIgnoreCase));
     }
 
@@ -437,7 +437,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             && surface.LedProtocol == ControlSurfaceLedProtocol.AkaiSysEx
             && surface.AkaiProgramCache == null)
         {
-            await QueryAkaiProgramAsync(surface);
+            await QueryAkaiProgram1BlobAsync(surface);
         }
 
         SendFullSurfaceLedFeedback(surface, bankIndex, true);

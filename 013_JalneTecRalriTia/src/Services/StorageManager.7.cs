@@ -4,6 +4,7 @@ using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
+using Timeline = JalneTec.RalriTia.BusinessObject.Timeline;
 using JalneTec.WelvaLio.FileIO;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -96,7 +97,7 @@ namespace JalneTec.RalriTia.Services
         /// Returns the timeline instance that is playing, or null when nothing was started. Null
         /// covers four cases: a zero duration, no events, no licence, or a chase refusal.
         /// </summary>
-        private async Task<Timeline?> InternalPlayTimeline(Timeline timeline, TimelinePlayOptions options)
+        private async Task<WelvaLio.Timeline?> InternalPlayTimeline(Timeline timeline, TimelinePlayOptions options)
         {   // internal function to play a timeline (on this server, using built timeline instance) - see PlayTimeline above
             if (timeline.DurationMS <= 0 || timeline.Events.Count == 0)
             {   // Timeline not playable
@@ -123,7 +124,7 @@ namespace JalneTec.RalriTia.Services
             if (chaseService != null &&
                 timeline.TimecodeChaseMode != TimecodeChaseMode.Off)
             {
-                ChasePlayDecision decision = chaseService.ResolvePlay(timeline);
+                ChasePlayDecision decision = chaseService.ResolvePlay(timeline, null);
                 if (decision.Refused)
                 {
                     log.LogWarning("Scheduled play of timeline {TimelineCode} refused: timecode only and no live timecode in range",
@@ -146,7 +147,7 @@ namespace JalneTec.RalriTia.Services
             }
             // The instance is built only after all refusal checks have passed, so a refused play
             // builds nothing.
-            Timeline timelineInstance = await messageServer.BuildTimelineInstance(timeline, options);
+            WelvaLio.Timeline timelineInstance = await messageServer.BuildTimelineInstance(timeline, options);
             await portOperationManager.PlayTimeline(timeline.TimelineId, timeline.Code, timeline.Name, timelineInstance, playLoop, startPos);
 
             return timelineInstance;
@@ -252,7 +253,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         private void RemoveOtherCueContentForm(int cueId, CueTypes cueType, bool compressed)
         {   // A cue keeps only the copy of its content matching its storage setting
-            if (cueType != CueTypes.Recorded)
+            if (cueType != CueTypes.Capture)
             {   // Only recorded cues switch form
                 return;
             }
@@ -350,8 +351,8 @@ namespace JalneTec.RalriTia.Services
             }
             // Only snapshot and recorded cues have content to build a profile from. Other cue
             // types return null before the lock is taken.
-            if (cue.CueType != CueTypes.Snapshot &&
-                cue.CueType != CueTypes.Recorded)
+            if (cue.CueType != CueTypes.DmxSnapshot &&
+                cue.CueType != CueTypes.Capture)
             {   // No cue content frames to derive an intensity profile from
                 return null;
             }
@@ -367,7 +368,7 @@ namespace JalneTec.RalriTia.Services
                 {   // Generated in parallel ...
                     return waveformFilename;
                 }
-                if (cue.CueType == CueTypes.Snapshot)
+                if (cue.CueType == CueTypes.DmxSnapshot)
                 {   // A snapshot holds one static channel value set - its look is constant
                     // A snapshot holds static values, so its profile is built without reading any
                     // frames.
@@ -656,7 +657,7 @@ namespace JalneTec.RalriTia.Services
         public async Task SaveCueContent(Cue cue, string tempFilename, bool checkContentHash = true, bool moveContentFile = false, bool fromRecorder = false)
         {
             log.LogDebug("Saving cue content from file {File}", tempFilename);
-            if (cue.CueType == CueTypes.Recorded)
+            if (cue.CueType == CueTypes.Capture)
             {   // Cue
                 string? knownContentHash = null;
                 // Only recorded content can arrive compressed. Snapshots are copied as given.
@@ -749,7 +750,7 @@ namespace JalneTec.RalriTia.Services
                 // pre-generation scan can fill it in later.
                 WriteCueWaveformPeaks(cue.CueId, profileBuilder.Build());
             }
-            else if (cue.CueType == CueTypes.Snapshot)
+            else if (cue.CueType == CueTypes.DmxSnapshot)
             {   // Save snapshot to snapshot cue file
                 var filename = Path.Combine(CueFolder, Cue.GetCueFileName(cue.CueId, cue.CueType));
                 // Save source file
