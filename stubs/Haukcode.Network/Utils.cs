@@ -28,7 +28,7 @@ public static class Utils
 
     /// <summary>
     /// The first operational, non-loopback interface with an IPv4 address: its address, subnet mask
-    /// and MAC address; all null when there is none.
+    /// and MAC address; the loopback address on a machine that has no other interface.
     /// </summary>
     public static (IPAddress? Address, IPAddress? SubnetMask, byte[]? MacAddress) GetFirstBindAddress()
     {
@@ -44,7 +44,7 @@ public static class Utils
             }
         }
 
-        return (null, null, null);
+        return (IPAddress.Loopback, IPAddress.Parse("255.0.0.0"), new byte[6]);
     }
 
     /// <summary>
