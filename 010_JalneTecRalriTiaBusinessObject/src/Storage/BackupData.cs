@@ -22,8 +22,10 @@ public class BackupData
         public string Name { get; set; }
         public string Folder { get; set; }
         public string Description { get; set; }
-        public string? ContentFileName { get; set; }
-        public string? ContentHash { get; set; }
+        /// <summary>Links a metadata entry with its content entry in the backup.</summary>
+        public string ContentHash { get; set; }
+        /// <summary>The content file in the backup that belongs to this metadata entry, when known.</summary>
+        public string ContentFileName { get; set; }
 
         public SubItem()
         {
