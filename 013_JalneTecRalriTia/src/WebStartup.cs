@@ -172,7 +172,7 @@ public class WebStartup
             options.Filters.Add<JalneTec.RalriTia.Authorization.PermissionAuthorizationFilter>();
             options.Filters.Add<UserActivityFilter>();
             options.Filters.Add<HttpResponseExceptionFilter>();
-
+            options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true; // the models leave optional fields unset
         })
             .AddJsonOptions(o =>
             {

@@ -383,7 +383,7 @@ namespace JalneTec.RalriTia.Controllers
 
 			// Live sessions are refreshed only after a successful save, so open sessions pick up
 			// the changed user.
-			sessionManager.UpdateUser(user);
+			sessionManager?.UpdateUser(user);
 
 			return new SaveResponse<int>(user.UserId);
 		}
@@ -459,7 +459,7 @@ namespace JalneTec.RalriTia.Controllers
 
 			// Open sessions are refreshed after the save so role permission changes apply without
 			// signing in again.
-			sessionManager.UpdateRole(role);
+			sessionManager?.UpdateRole(role);
 
 			return new SaveResponse<int>(role.RoleId);
 		}

@@ -114,7 +114,7 @@ namespace JalneTec.RalriTia.Controllers
 		{
 			// Saving loads the existing record and overwrites it from the model, so IsSaved is set
 			// to true here after the transform, in case the model carries a different value.
-			var controlValue = await storageManager.GetControlValue(id);
+			var controlValue = id == 0 ? new ControlValue() : await storageManager.GetControlValue(id);
 			WebModel.Transform.ControlValue(model, controlValue);
 			controlValue.IsSaved = true;
 			var retVal = await storageManager.SaveControlValue(controlValue);

@@ -187,13 +187,13 @@ public sealed class ServerFixture : IAsyncLifetime
         var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
         socket.Bind(new IPEndPoint(IPAddress.Loopback, 5568));
-        sacn = new UdpClient { Client = socket };
         await SaveNew("/api/website/output", "Loopback sACN", o =>
         {
             o["outputInstanceId"] = acn;
-            o["destination"] = o["destinationAddress"] = "127.0.0.1";
+            o["destination"] = "127.0.0.1";
+            o["destinationAddress"] = "127.0.0.1";
         });
-        return sacn;
+        return sacn = new UdpClient { Client = socket };
     }
 
     /// <summary>The instance id the unit offers for an output type (SACN, ARTNET, ...).</summary>

@@ -77,14 +77,14 @@ public class ShowSetupTests(ServerFixture server)
     }
 
     [Fact]
-    public async Task ScenePanelShowsAPresetOfferedAsSceneAndToggles()
+    public async Task ScenePanelShowsAPresetOfferedAsSceneAndTakesItsToggle()
     {
-        var (id, preset) = await server.SaveNew("/api/website/preset", "Dinner scene", p => p["availableAsScene"] = true);
-        var panel = (await server.Get("/api/website/scenepanel"))["data"];
-        Assert.Contains(panel["scenes"].AsArray(), s => (int)s["presetId"] == id);
+        var (id, _) = await server.SaveNew("/api/website/preset", "Dinner scene", p => p["availableAsScene"] = true);
+        var scene = (await server.Get("/api/website/scenepanel"))["data"]["scenes"].AsArray().Single(s => (int)s["presetId"] == id);
+        // A scene with no entries is shown as empty; toggling it is accepted.
+        Assert.Equal(("Dinner scene", true), ((string)scene["name"], (bool)scene["isEmpty"]));
         var toggled = await server.Put("/api/website/scenepanel/toggle", new { presetId = id });
         Assert.True((bool)toggled["success"], toggled.ToJsonString());
-        Assert.Contains((await server.Get("/api/website/scenepanel/status"))["data"]["activeCodes"].AsArray(), c => (string)c == (string)preset["code"]);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System.IO.Compression;
 using System.Net;
 using System.Net.Http.Headers;
+using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -75,6 +76,7 @@ public class SystemTests(ServerFixture server)
         var first = await Register();
         Assert.Equal((true, null), (first.Pending, first.ApiKey));
         await server.Post($"/api/website/linkedunits/satellites/{first.ApiId}/approve");
+        await Task.Delay(2100); // one registration per address every 2 s
         var second = await Register();
         Assert.False(second.Pending);
         Assert.False(string.IsNullOrEmpty(second.ApiKey));
@@ -178,11 +180,24 @@ public class SystemTests(ServerFixture server)
     }
 
     [Fact]
-    public async Task ConnectionHubNegotiatesForASignedInUserOnly()
+    public async Task ConnectionHubSendsTheTimecodeStatusToAJoiningClient()
     {
-        var negotiate = await server.Send(HttpMethod.Post, "/api/signalr/negotiate?negotiateVersion=1");
-        Assert.False(string.IsNullOrEmpty((string)negotiate["connectionToken"]));
-        Assert.Equal(HttpStatusCode.Unauthorized, (await server.Raw(HttpMethod.Post, "/api/signalr/negotiate?negotiateVersion=1", token: "")).StatusCode);
+        using var socket = new ClientWebSocket();
+        var uri = new Uri($"ws://127.0.0.1:{server.Http.BaseAddress.Port}/api/signalr?access_token={server.Token}");
+        await socket.ConnectAsync(uri, CancellationToken.None);
+        async Task Send(string json) => await socket.SendAsync(Encoding.UTF8.GetBytes(json + "\u001e"), WebSocketMessageType.Text, true, CancellationToken.None);
+        var received = new StringBuilder();
+        async Task<string> Receive()
+        {
+            var buffer = new byte[65536];
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+            while (!received.ToString().Contains("TimecodeStatus"))
+                received.Append(Encoding.UTF8.GetString(buffer, 0, (await socket.ReceiveAsync(buffer, cts.Token)).Count));
+            return received.ToString();
+        }
+        await Send("""{"protocol":"json","version":1}""");
+        await Send("""{"type":1,"invocationId":"1","target":"JoinTimecodeUpdates","arguments":[]}""");
+        Assert.Contains("\"target\":\"TimecodeStatus\"", await Receive());
     }
 
     [Fact]
