@@ -80,19 +80,26 @@ public class PlaybackTests(ServerFixture server)
     }
 
     [Fact]
-    public async Task SavedTimelineReadsBackAndPlays()
+    public async Task SavedTimelineReadsBackAndPlaysItsCueOut()
     {
-        var (id, timeline) = await server.SaveNew("/api/website/timeline", "Evening", t => t["durationMS"] = 60000);
-        Assert.Equal(("Evening", 60000d), ((string)timeline["name"], (double)timeline["durationMS"]));
+        var listener = await server.SacnOutput();
+        var (_, cue) = await server.UploadCue("timeline.pcap", 77, 66);
+        var (id, timeline) = await server.SaveNew("/api/website/timeline", "Evening", t =>
+        {
+            t["durationMS"] = 60000;
+            t["events"] = new JsonArray(new JsonObject { ["timestampMS"] = 0, ["type"] = "CUE", ["enabled"] = true, ["playCode"] = cue, ["loop"] = 1, ["dimmer"] = 1 });
+        });
+        Assert.Equal(("Evening", 60000d, cue), ((string)timeline["name"], (double)timeline["durationMS"], (string)timeline["events"][0]["playCode"]));
         var played = await server.Put($"/api/website/timeline/{id}/play");
         Assert.True((bool)played["success"], played.ToJsonString());
         try
         {
-            Assert.True(await ServerFixture.Eventually(async () => (string)(await server.Get("/api/status"))["playerCode"] == (string)timeline["code"]));
+            Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 77 && s[1] == 66));
         }
         finally
         {
             await server.Put($"/api/website/timeline/{id}/stop");
+            await server.Put("/api/website/cuecontrol/stop");
         }
     }
 
