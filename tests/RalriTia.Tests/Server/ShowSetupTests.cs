@@ -62,6 +62,10 @@ public class ShowSetupTests(ServerFixture server)
             f["fixtureProfileId"] = (int)profile["fixtureProfileId"];
             f["personality"] = (string)profile["personalities"].AsArray().FirstOrDefault();
             f["startChannel"] = 17;
+            // The first start's RGB Pixels fixture of this profile fills universe 1: the new one goes after it.
+            f["cosmosId"] = 2;
+            f["firstCosmosId"] = 2;
+            f["lastCosmosId"] = 1;
         });
         Assert.Equal(("Stage left", 17, (int)profile["fixtureProfileId"]), ((string)fixture["name"], (int)fixture["startChannel"], (int)fixture["fixtureProfileId"]));
         Assert.Contains((await server.Get("/api/website/fixturesettings/list"))["data"].AsArray(), f => (int)f["fixtureInstanceId"] == id);
