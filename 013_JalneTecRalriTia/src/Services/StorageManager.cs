@@ -199,6 +199,7 @@ namespace JalneTec.RalriTia.Services
             playerStatusForcedUpdate = new AutoResetEvent(false);
             currentServerState = new CurrentServerState(() => stateChanged.Set());
             currentStateChangedSubject = new SubjectWithValue<CurrentServerState>(currentServerState);
+            currentServerState.BlackoutObservable.Subscribe(on => portOperationManager.Blackout = on);
 
             if (fixtureManager is FixtureManager manager)
             {
