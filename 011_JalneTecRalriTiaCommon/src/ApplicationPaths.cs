@@ -13,7 +13,7 @@ public static class ApplicationPaths
 
     private static readonly Lazy<string> dataFolder = new(ResolveDataFolder);
 
-    private static IReadOnlyList<string> Arguments => Environment.GetCommandLineArgs().Skip(1).ToList();
+    private static readonly IReadOnlyList<string> Arguments = Environment.GetCommandLineArgs().Skip(1).ToList();
 
     /// <summary>The folder the program runs from; its Assets folder ships with it.</summary>
     public static string BaseApplicationFolder => AppContext.BaseDirectory;
