@@ -1,9 +1,9 @@
 // Stand-in for ManagedBass, the .NET binding of the BASS audio engine (a native device host, not
-// rebuilt here). It behaves as BASS does on a machine with no sound hardware: only device 0, the
-// "No sound" device, exists and initializes, and there are no recording devices. Files open as
+// rebuilt here). It lists device 0 ("No sound"), device 1 ("Default") and one output device, a plain
+// stand-in for a sound card that plays silently; there are no recording devices. Files open as
 // streams and are decoded (Decoders.cs: WAV in its own code, MP3 through NLayer, Ogg Vorbis through
 // NVorbis, FLAC of the bassflac plug-in in Flac.cs); length, info and sample data come from the
-// decoded file. Channels play on the "No sound" device silently and in real time: the position
+// decoded file. Channels play on the device silently and in real time: the position
 // runs with the clock, Position and End syncs fire as playback passes them, slides end on time,
 // and pause, stop and moving the position work. Settings made with Configure are kept and read
 // back by GetConfig.
@@ -25,8 +25,10 @@ public static class Bass
 
     public static Errors LastError => lastError;
 
-    /// <summary>Device 0, "No sound", is the only one</summary>
-    public static int DeviceCount => 1;
+    /// <summary>"No sound", "Default" and the silent stand-in output device</summary>
+    private static readonly string[] DeviceNames = ["No sound", "Default", "Silent output"];
+
+    public static int DeviceCount => DeviceNames.Length;
 
     public static int CurrentRecordingDevice { get; set; } = -1;
 
@@ -51,7 +53,7 @@ public static class Bass
 
     public static bool Init(int device = -1, int frequency = 44100, DeviceInitFlags flags = DeviceInitFlags.Default, IntPtr win = default, IntPtr clsid = default)
     {
-        if (device != 0)
+        if (device < -1 || device >= DeviceCount)
             return Fail(Errors.Device);
 
         if (initialized && (flags & (DeviceInitFlags)128) == 0)
@@ -108,10 +110,10 @@ public static class Bass
     {
         info = default;
 
-        if (device != 0)
+        if (device < 0 || device >= DeviceCount)
             return Fail(Errors.Device);
 
-        info = new DeviceInfo { Name = "No sound", Driver = null, IsEnabled = true, IsInitialized = initialized };
+        info = new DeviceInfo { Name = DeviceNames[device], Driver = null, IsEnabled = true, IsInitialized = initialized };
         return Succeed();
     }
 
@@ -246,7 +248,7 @@ public static class Bass
         }
     }
 
-    /// <summary>Plays the channel on the "No sound" device: its position runs with the clock</summary>
+    /// <summary>Plays the channel on the device: its position runs with the clock</summary>
     public static bool ChannelPlay(int handle, bool restart = false)
     {
         lock (Gate)
@@ -292,7 +294,7 @@ public static class Bass
         return Succeed();
     }
 
-    /// <summary>Nothing is buffered ahead on the "No sound" device</summary>
+    /// <summary>Nothing is buffered ahead on the silent device</summary>
     public static bool ChannelUpdate(int handle, int length)
     {
         lock (Gate)
@@ -410,7 +412,7 @@ public static class Bass
 
     /// <summary>
     /// Sets a sync: Position (at the byte position given), End, Slide; DeviceFail is kept and never
-    /// fires, as the "No sound" device does not fail.
+    /// fires, as the silent device does not fail.
     /// </summary>
     public static int ChannelSetSync(int handle, SyncFlags type, long parameter, SyncProcedure procedure, IntPtr user = default)
     {
@@ -670,7 +672,7 @@ internal abstract class Encoder
 internal sealed record Sync(int Handle, SyncFlags Type, long Frame, SyncProcedure Procedure, IntPtr User);
 
 /// <summary>
-/// A stream (a decoded file) or a mixer, with the state of its playback on the "No sound" device:
+/// A stream (a decoded file) or a mixer, with the state of its playback on the device:
 /// the frame it was at when it last started, paused, stopped or moved, and the clock time of that.
 /// </summary>
 internal sealed class Channel

@@ -1,5 +1,5 @@
 // Stand-in for ManagedBass.Mix, the mixer add-on of the BASS audio engine (not rebuilt here): a
-// mixer plays one decoding stream, its source, on the "No sound" device, as Bass plays a stream.
+// mixer plays one decoding stream, its source, on the device, as Bass plays a stream.
 // The source's position is where the mixer's playback is; with MixerEnd the mixer ends when the
 // source does. Its data is the source's mixed through the matrix, or down to one channel with
 // MixerChanDownMix.
