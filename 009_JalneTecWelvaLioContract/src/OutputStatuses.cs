@@ -24,9 +24,9 @@ public enum OutputStatuses
     /// The output conflicts with routed input.
     /// </summary>
     RoutingConflict,
-    OK,
     Duplicate,
     Laps,
     NoInput,
-    NotMatched
+    NotMatched,
+    OK = Operational
 }
