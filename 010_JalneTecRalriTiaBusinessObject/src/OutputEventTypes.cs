@@ -19,8 +19,8 @@ namespace JalneTec.RalriTia.BusinessObject
         SACNInput,
         SatelliteUnit,
         TCP,
-        TcpSend,
+        TcpSend = TCP,
         UDP,
-        UdpSend
+        UdpSend = UDP
     }
 }
