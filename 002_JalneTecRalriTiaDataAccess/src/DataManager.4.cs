@@ -28,7 +28,7 @@ public partial class DataManager : IDataManager
         var r1 = db.Cue.Where(x => x.Deleted == null && x.Bytes > 100);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => x.Name.Contains(searchPattern, StringComparison.OrdinalIgnoreCase));
+            r1 = r1.Where(x => EF.Functions.Like(x.Name, "%" + searchPattern + "%"));
         }
 
         if (predicate != null)
