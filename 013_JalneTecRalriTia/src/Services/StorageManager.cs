@@ -200,6 +200,10 @@ namespace JalneTec.RalriTia.Services
             currentServerState = new CurrentServerState(() => stateChanged.Set());
             currentStateChangedSubject = new SubjectWithValue<CurrentServerState>(currentServerState);
             currentServerState.BlackoutObservable.Subscribe(on => portOperationManager.Blackout = on);
+            // Output off and on take effect at once: the mappings are rebuilt, and a muted rebuild maps nothing.
+            currentServerState.OutputMuteObservable.Subscribe(mute => _ = RefreshOutputMappings());
+            currentServerState.MasterDimmerObservable.Subscribe(dimmer =>
+                portOperationManager.FilePlayerMasterDimmer = configManager.CurrentOutputConfig.MasterDimmerAppliedToCues ? dimmer : 1d);
 
             if (fixtureManager is FixtureManager manager)
             {
