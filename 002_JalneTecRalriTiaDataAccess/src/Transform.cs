@@ -2637,8 +2637,8 @@ public static class Transform
 		target.RoleId = source.RoleId;
 		// A new user (UserId 0) never counts as a change of credentials; only a stored user whose
 		// PIN differs does.
-		var credentialsChanged = target.UserId != 0 && target.Pin != source.Pin;
-		target.Pin = source.Pin;
+		var credentialsChanged = target.UserId != 0 && target.Pin != (source.Pin ?? string.Empty);
+		target.Pin = source.Pin ?? string.Empty;
 		target.WebAuthMethod = source.WebAuthMethod.ToString().ToUpper();
 		if (source.WebAuthMethod == WebAuthMethods.None)
 		{
