@@ -245,9 +245,9 @@ namespace JalneTec.RalriTia.DataAccess
       public async Task<User> GetUser(int userId)
       {
          using var db = GetDbContext(true);
-         var dbItem = await db.User.Include(x => x.Role).Where(x => x.UserId == userId).SingleAsync();
+         var dbItem = await db.User.Include(x => x.Role).Where(x => x.UserId == userId && !x.Deleted.HasValue).SingleOrDefaultAsync();
 
-         return Transform.User(dbItem);
+         return dbItem == null ? null : Transform.User(dbItem);
       }
 
       public async Task<User> GetUserFromToken(string token)
