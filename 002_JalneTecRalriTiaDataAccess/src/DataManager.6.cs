@@ -115,6 +115,7 @@ namespace JalneTec.RalriTia.DataAccess
          {
             value.ScheduleId = dbItem.ScheduleId;
             await InternalAddAudit(db, AuditTypes.UpdateSchedule, new DataEntity { Id = dbItem.ScheduleId, Name = dbItem.Name, Extra = (value.Code, value.Enabled) });
+            await db.SaveChangesAsync();
          }
 
          return new SaveData(dbItem.ScheduleId, dbItem.Code, dbItem.Created, dbItem.LastModified);
@@ -223,6 +224,7 @@ namespace JalneTec.RalriTia.DataAccess
          {
             value.UserId = dbItem.UserId;
             await InternalAddAudit(db, AuditTypes.UpdateUser, new DataEntity { Id = dbItem.UserId, Name = dbItem.Name });
+            await db.SaveChangesAsync();
          }
 
          return new SaveData(dbItem.UserId, dbItem.Created, dbItem.LastModified);
@@ -310,6 +312,7 @@ namespace JalneTec.RalriTia.DataAccess
          {
             value.RoleId = dbItem.RoleId;
             await InternalAddAudit(db, AuditTypes.UpdateRole, new DataEntity { Id = dbItem.RoleId, Name = dbItem.Name });
+            await db.SaveChangesAsync();
          }
 
          return new SaveData(dbItem.RoleId, dbItem.Created, dbItem.LastModified);
