@@ -6,18 +6,12 @@ namespace JalneTec.RalriTia.BusinessObject
         None,
         Automatic,
         CapturedActs,
-        Complete,
         Cue,
-        Cues,
         DatabaseOnly,
         Full,
-        FullServer,
         Preset,
-        SingleCue,
-        SingleSound,
         Sound,
         SoundLibrary,
-        Sounds,
         Timelines
     }
 }

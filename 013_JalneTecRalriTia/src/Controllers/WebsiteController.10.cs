@@ -199,11 +199,11 @@ public partial class WebsiteController : ControllerBase
         // throws.
         switch (item.Item1)
         {
-            case BackupTypes.SingleCue:
+            case BackupTypes.Cue:
                 var cue = await storageManager.ImportBackupCue(fullUserFilePath, name, zipFolder ?? String.Empty);
                 calledFunction = "Imported cue " + cue.Code;
                 break;
-            case BackupTypes.SingleSound:
+            case BackupTypes.Sound:
                 var sound = await storageManager.ImportBackupSound(fullUserFilePath, name, zipFolder ?? String.Empty);
                 calledFunction = "Imported sound " + sound.Code;
                 break;

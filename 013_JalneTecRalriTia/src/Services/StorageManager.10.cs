@@ -318,7 +318,7 @@ namespace JalneTec.RalriTia.Services
                 Directory.CreateDirectory(configManager.CurrentHostConfig.SoundFolder);
                 Directory.CreateDirectory(configManager.CurrentHostConfig.VisualizerFolder);
 
-                if (data.BackupType == BackupTypes.FullServer)
+                if (data.BackupType == BackupTypes.Full)
                 {
                     // Cues and sounds lying beside the backup file are moved first, then those
                     // inside the archive. Because moves overwrite, archive files win when a name
@@ -349,7 +349,7 @@ namespace JalneTec.RalriTia.Services
                     }
                 }
 
-                if (data.BackupType == BackupTypes.FullServer || data.BackupType == BackupTypes.DatabaseOnly)
+                if (data.BackupType == BackupTypes.Full || data.BackupType == BackupTypes.DatabaseOnly)
                 {
                     if (File.Exists(Path.Combine(backupTempFolder!, "MainDb.sqlite")))
                     {
@@ -360,7 +360,7 @@ namespace JalneTec.RalriTia.Services
                     }
                 }
 
-                if (data.BackupType == BackupTypes.FullServer && File.Exists(Path.Combine(backupTempFolder!, "host-config.json")))
+                if (data.BackupType == BackupTypes.Full && File.Exists(Path.Combine(backupTempFolder!, "host-config.json")))
                 {
                     log.LogInformation("Restoring {Filename}", "host-config.json");
                     // The copied config is rewritten with new identifiers, so a device restored
@@ -386,7 +386,7 @@ namespace JalneTec.RalriTia.Services
                     }
                 }
 
-                if (data.BackupType == BackupTypes.FullServer && File.Exists(Path.Combine(backupTempFolder!, "output-config.json")))
+                if (data.BackupType == BackupTypes.Full && File.Exists(Path.Combine(backupTempFolder!, "output-config.json")))
                 {
                     log.LogInformation("Restoring {Filename}", "output-config.json");
                     File.Copy(Path.Combine(backupTempFolder!, "output-config.json"), configManager.OutputConfigFilename, true);

@@ -748,19 +748,19 @@ namespace JalneTec.RalriTia.Services
             var backupData = await GetBackupDetails(file);
 
             var items = new List<(BackupTypes type, JalneTec.RalriTia.BusinessObject.Storage.BackupData.SubItem item)>();
-            if (backupData.BackupType == BackupTypes.Complete)
+            if (backupData.BackupType == BackupTypes.Full)
             {
                 // A complete backup adds a single entry with a null sub-item ahead of the per-item
                 // entries.
-                items.Add((BackupTypes.Complete, null));
+                items.Add((BackupTypes.Full, null));
             }
             if (backupData.Cues != null)
             {
-                items.AddRange(backupData.Cues.Select(x => (BackupTypes.Cues, x)));
+                items.AddRange(backupData.Cues.Select(x => (BackupTypes.Cue, x)));
             }
             if (backupData.Sounds != null)
             {
-                items.AddRange(backupData.Sounds.Select(x => (BackupTypes.Sounds, x)));
+                items.AddRange(backupData.Sounds.Select(x => (BackupTypes.Sound, x)));
             }
             if (backupData.Timelines != null)
             {
