@@ -400,6 +400,13 @@ namespace JalneTec.RalriTia.Controllers
                     log.LogInformation("Saved fixture profile id {FixtureProfileId}, {Verb} {Manufacturer} - {Name}",
                         importResult.Profile.FixtureProfileId, verb.ToLowerInvariant(), importResult.Profile.Manufacturer, importResult.Profile.Name);
                     break;
+                case FileActions.ImportBundle:
+                    // A bundle is a panel as the panel export packs it; the panel import's licence and permission apply.
+                    if (!configManager.IsLicensed(LicensedFeature.Panels)) throw new LicenseNotIncludedException();
+                    if (!user.HasPermission(UserPermissions.ChangeCustomMenu)) throw new UnauthorizedAccessException();
+                    await using (var bundle = System.IO.File.OpenRead(fileName))
+                        info = $"Panel imported - {(await ImportPanelStream(bundle, user.UserId)).Code}";
+                    break;
 
                 default:
                     throw new NotSupportedException(); 
