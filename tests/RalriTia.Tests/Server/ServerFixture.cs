@@ -258,4 +258,14 @@ public sealed class ServerFixture : IAsyncLifetime
 
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int sig);
+
+    /// <summary>Waits until the server has stopped by itself and starts it again on the same data folder.</summary>
+    public async Task StartAgain()
+    {
+        await process.WaitForExitAsync().WaitAsync(TimeSpan.FromSeconds(60));
+        Assert.True(process.ExitCode == 0, $"The server exited with {process.ExitCode}:\n{Output}");
+        Http.Dispose();
+        process.Dispose();
+        await InitializeAsync();
+    }
 }
