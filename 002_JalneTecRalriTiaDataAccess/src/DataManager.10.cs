@@ -80,16 +80,15 @@ namespace JalneTec.RalriTia.DataAccess
 
             // Codes are checked in memory against the whole live list loaded above, so the batch
             // is validated before any change is staged.
-            var codesInUse = live.Where(x => !deleteIds.Contains(x.FixtureInstanceId))
+            var codesInUse = live.Where(x => !deleteIds.Contains(x.FixtureInstanceId) && !savedIds.Contains(x.FixtureInstanceId))
                     .Select(x => x.Code)
                     .ToHashSet();
             foreach (var value in values) {
                 if (string.IsNullOrEmpty(value.Code))
                     throw new ArgumentException("Every fixture in a batch save needs a code");
-                // codesInUse starts with live codes minus those being deleted, so a batch may
-                // reuse a deleted fixture's code, and two entries with the same code fail here. An
-                // existing fixture keeping its own code also collides with itself here, because
-                // its current code is already in the set.
+                // codesInUse starts with live codes minus those being deleted or saved, so a batch
+                // may reuse a deleted fixture's code and an existing fixture may keep its own, and
+                // two entries with the same code fail here.
                 if (!codesInUse.Add(value.Code))
                     throw new DuplicateException("Duplicate code " + value.Code);
             }
@@ -155,7 +154,7 @@ namespace JalneTec.RalriTia.DataAccess
             return new FixtureBatchSaveResult {
                 Fixtures = saved.Select(x => new SaveData(x.dbItem.FixtureInstanceId, x.dbItem.Code, x.dbItem.Created, null)).ToList(),
                 Zones = newZones.Select(x => createdZones[x.Name.Trim()].db)
-                        .Select(x => new SaveData(x.ZoneId, x.Created)).ToList()
+                        .Select(x => new SaveData(x.ZoneId, x.Code, x.Created)).ToList()
             };
         }
 
@@ -163,9 +162,11 @@ namespace JalneTec.RalriTia.DataAccess
         /// Returns the staged zones keyed by trimmed name. Empty names, repeated names within the
         /// batch and names of live zones are rejected before anything is saved.
         /// </summary>
-        private static async Task<Dictionary<string, (BusinessObject.Zone value, DataModel.Zone db)>>
+        private async Task<Dictionary<string, (BusinessObject.Zone value, DataModel.Zone db)>>
                 AddBatchZones(DataModel.MainDbContext db, IList<BusinessObject.Zone> newZones) {
             var result = new Dictionary<string, (BusinessObject.Zone value, DataModel.Zone db)>();
+            // New zones take the next zone codes in turn, as a single new zone takes the next one.
+            int nextCode = int.Parse((await GetNextZoneCode()).Substring(4));
             foreach (var value in newZones) {
                 string name = value.Name.Trim();
                 if (string.IsNullOrEmpty(name))
@@ -182,6 +183,7 @@ namespace JalneTec.RalriTia.DataAccess
                 dbItem = new DataModel.Zone { Created = DateTime.UtcNow };
                 db.Zone.Add(dbItem);
                 dbItem.Name = name;
+                dbItem.Code = $"ZONE{nextCode + result.Count}";
                 result[name] = (value, dbItem);
             }
             return result;

@@ -525,8 +525,7 @@ namespace JalneTec.RalriTia.DataAccess
         {
             using var db = GetDbContext(true);
 
-            // No Deleted filter is applied here. Every fixture instance row is returned.
-            var rows = await db.FixtureInstance.Include(x => x.Zone).ToListAsync();
+            var rows = await db.FixtureInstance.Where(x => x.Deleted == null).Include(x => x.Zone).ToListAsync();
 
             return rows.Select(x => Transform.FixtureInstance(x, x.Zone?.Name)!).ToList()!;
         }
@@ -534,7 +533,7 @@ namespace JalneTec.RalriTia.DataAccess
         public async Task<bool> AnyFixtureInstances()
         {
             using var db = GetDbContext(true);
-            return await db.FixtureInstance.AnyAsync();
+            return await db.FixtureInstance.AnyAsync(x => x.Deleted == null);
         }
 
         public async Task<bool> AnyInputMappings()
@@ -550,7 +549,7 @@ namespace JalneTec.RalriTia.DataAccess
             // Entity Framework Core translates a null zoneId to an IS NULL test, so passing null
             // lists fixtures with no zone.
             var rows = await db.FixtureInstance
-                .Where(x => x.ZoneId == zoneId)
+                .Where(x => x.Deleted == null && x.ZoneId == zoneId)
                 .Include(x => x.Zone)
                 .ToListAsync();
 

@@ -438,7 +438,7 @@ namespace JalneTec.RalriTia.Controllers
 
             // A fresh instance is filled only from the model, so any field the model does not
             // carry is not copied from the stored record.
-            var fixture = new FixtureInstance();
+            var fixture = new FixtureInstance { FixtureInstanceId = id };
             Transform.FixtureInstance(model, fixture);
 
             await storageManager.SaveFixtureInstance(fixture);
