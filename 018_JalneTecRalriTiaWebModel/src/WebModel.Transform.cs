@@ -21,73 +21,73 @@ namespace JalneTec.RalriTia.WebModel
         {
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_RED.ToString().ToUpper(),
+                Id = FixtureFunctions.Red.ToString().ToUpper(),
                 Name = "Red",
-                Type = nameof(FixtureFunctions.FADER_RED),
+                Type = nameof(FixtureFunctions.Red),
                 Value = color.Red
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_GREEN.ToString().ToUpper(),
+                Id = FixtureFunctions.Green.ToString().ToUpper(),
                 Name = "Green",
-                Type = nameof(FixtureFunctions.FADER_GREEN),
+                Type = nameof(FixtureFunctions.Green),
                 Value = color.Green
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_BLUE.ToString().ToUpper(),
+                Id = FixtureFunctions.Blue.ToString().ToUpper(),
                 Name = "Blue",
-                Type = nameof(FixtureFunctions.FADER_BLUE),
+                Type = nameof(FixtureFunctions.Blue),
                 Value = color.Blue
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_AMBER.ToString().ToUpper(),
+                Id = FixtureFunctions.Amber.ToString().ToUpper(),
                 Name = "Amber",
-                Type = nameof(FixtureFunctions.FADER_AMBER),
+                Type = nameof(FixtureFunctions.Amber),
                 Value = color.Amber
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_WHITE.ToString().ToUpper(),
+                Id = FixtureFunctions.White.ToString().ToUpper(),
                 Name = "White",
-                Type = nameof(FixtureFunctions.FADER_WHITE),
+                Type = nameof(FixtureFunctions.White),
                 Value = color.White
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_COOL_WHITE.ToString().ToUpper(),
+                Id = FixtureFunctions.CoolWhite.ToString().ToUpper(),
                 Name = "Cool White",
-                Type = nameof(FixtureFunctions.FADER_COOL_WHITE),
+                Type = nameof(FixtureFunctions.CoolWhite),
                 Value = color.CoolWhite
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_WARM_WHITE.ToString().ToUpper(),
+                Id = FixtureFunctions.WarmWhite.ToString().ToUpper(),
                 Name = "Warm White",
-                Type = nameof(FixtureFunctions.FADER_WARM_WHITE),
+                Type = nameof(FixtureFunctions.WarmWhite),
                 Value = color.WarmWhite
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_UV.ToString().ToUpper(),
+                Id = FixtureFunctions.UltraViolet.ToString().ToUpper(),
                 Name = "Ultra Violet",
-                Type = nameof(FixtureFunctions.FADER_UV),
+                Type = nameof(FixtureFunctions.UltraViolet),
                 Value = color.UltraViolet
             };
 
             yield return new FixtureModifierModel()
             {
-                Id = FixtureFunctions.FADER_LIME.ToString().ToUpper(),
+                Id = FixtureFunctions.Lime.ToString().ToUpper(),
                 Name = "Lime",
-                Type = nameof(FixtureFunctions.FADER_LIME),
+                Type = nameof(FixtureFunctions.Lime),
                 Value = color.Lime
             };
         }

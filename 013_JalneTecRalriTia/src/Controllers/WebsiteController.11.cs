@@ -394,6 +394,7 @@ public partial class WebsiteController : ControllerBase
             var fixtureInstance = await storageManager.GetFixtureInstance(fixture.FixtureInstanceId);
             var fixtureData = await storageManager.GetFixtureControlData(fixture.FixtureInstanceId);
             fixtureData.Personality.PopulateFunctions();
+            fixtureData.Modifier = new FixtureModifier(fixtureData.Modifier);
 
             // Modifiers are applied to this in-memory copy before the values are read, so the
             // preset shows the requested values.
