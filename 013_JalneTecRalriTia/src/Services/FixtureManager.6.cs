@@ -105,7 +105,7 @@ namespace JalneTec.RalriTia.Services;
             var controlledBy = modifierControlledBy.GetValueOrDefault(fixtureInstanceId, ControlledBy.None);
             // A DMX owner with a null preset code counts as free. A fixture already on Music stays
             // eligible, so a new look can replace the current one.
-            return controlledBy is ControlledBy.None or ControlledBy.AmbientLight or ControlledBy.Music
+            return controlledBy is ControlledBy.None or ControlledBy.Idle or ControlledBy.Ambient or ControlledBy.Music
                    || (controlledBy == ControlledBy.DMX && modifierPresetCodes.GetValueOrDefault(fixtureInstanceId) == null);
         }
 
@@ -469,18 +469,20 @@ namespace JalneTec.RalriTia.Services;
             {
                 // Scheduler zone switches (one MUSIC:RELEASE fader per switch) supersede each other.
                 var releaseFaderKey = zoneIds.Count == 1 ? MusicFadeKey(zoneIds.First()) : "MUSIC:RELEASE";
+                // The fixtures Music still owns go back to their ambient look, or to black.
+                void ReleaseToAmbient()
+                {
+                    lock (lockObject)
+                        foreach (var fixtureInstanceId in released.Where(x => modifierControlledBy.GetValueOrDefault(x) == ControlledBy.Music))
+                            ReleaseFixtureControlCore(fixtureInstanceId);
+                }
                 if (faders.Count > 0 && fade >= Consts.MinimumFadeDuration)
                 {
-                    portOperationManager.FixturePlayer.AddFader(releaseFaderKey, null, fade, faders, null, () =>
-                    {
-                        foreach (var fixtureInstanceId in released)
-                            RestoreMusicDriver(fixtureInstanceId);
-                    });
+                    portOperationManager.FixturePlayer.AddFader(releaseFaderKey, null, fade, faders, null, ReleaseToAmbient);
                 }
                 else
                 {
-                    foreach (var fixtureInstanceId in released)
-                        RestoreMusicDriver(fixtureInstanceId);
+                    ReleaseToAmbient();
                 }
             }
 
@@ -560,8 +562,8 @@ namespace JalneTec.RalriTia.Services;
         {
             if (value != ControlledBy.Music) return value;
             // The Music value itself is never persisted. A fixture with an ambient driver falls
-            // back to AmbientLight, otherwise to None.
-            return ambientDrivers.ContainsKey(fixtureInstanceId) ? ControlledBy.AmbientLight : ControlledBy.None;
+            // back to Ambient, otherwise to None.
+            return ambientDrivers.ContainsKey(fixtureInstanceId) ? ControlledBy.Ambient : ControlledBy.None;
         }
 
         public bool IsBlinderActive { get { lock (lockObject) return blinder != null; } }

@@ -127,7 +127,7 @@ namespace JalneTec.RalriTia.Services
             foreach (PresetEntry pe in entries.OrderBy(e => e.ScopeType switch
             {
                 PresetScopeType.Global => 0,
-                PresetScopeType.Group => 1,
+                PresetScopeType.Zone => 1,
                 PresetScopeType.Fixture => 2,
                 _ => 3
             }))
@@ -144,7 +144,7 @@ namespace JalneTec.RalriTia.Services
                             codes = this.fixtures.Values.Where(f => f.Enabled).Select(f => f.Code).ToList();
                         }
                         break;
-                    case PresetScopeType.Group:
+                    case PresetScopeType.Zone:
                         // Group and fixture entries with no scope code, and groups whose code has
                         // no zone, add nothing.
                         if (string.IsNullOrEmpty(pe.ScopeCode)) continue;

@@ -40,7 +40,7 @@ public class ScenePanelService : IScenePanelService
 
 	public async Task<ScenePanelModel> GetPanelAsync(bool excludeOnlyAdminItems, bool canSave)
 	{
-		IList<Preset> presets = await this.storageManager.ListPresets(excludeOnlyAdminItems);
+		IList<Preset> presets = await this.storageManager.ListPresets(excludeOnlyAdminItems, includeContent: true);
 
 		Dictionary<string, int> usedBy = await CountReferencesAsync();
 
@@ -397,11 +397,11 @@ public class ScenePanelService : IScenePanelService
 		{
 			if (fadeMs is > 0)
 			{
-				this.fixtureManager.FadeFixtureModifier(fixtureInstanceId, Milliseconds.FromMS(fadeMs.Value), modified, ControlSource);
+				this.fixtureManager.FadeFixtureModifier(fixtureInstanceId, Milliseconds.FromMS(fadeMs.Value), modified, ControlSource, preserveMode: true);
 			}
 			else
 			{
-				this.storageManager.UpdateFixtureControl(fixtureInstanceId, modified, ControlSource);
+				this.storageManager.UpdateFixtureControl(fixtureInstanceId, modified, ControlSource, preserveMode: true);
 			}
 		}
 
