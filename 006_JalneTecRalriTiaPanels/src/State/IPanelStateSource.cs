@@ -22,9 +22,9 @@ public enum PanelInvocationKind
     Tap,
     /// <summary>A tap on one named part of the widget, such as an option or a transport button.</summary>
     Part,
-    SetPart,
+    SetPart = Part,
     Press,
-    PressStart,
-    PressEnd,
+    PressStart = Press,
     Release,
+    PressEnd = Release,
 }

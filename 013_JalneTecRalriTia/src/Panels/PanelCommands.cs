@@ -34,7 +34,7 @@ if (trigger != null)
 return trigger.IsHeldWhilePressed ? [] : [new PanelTriggerCommand(trigger, Reversed: false)];
 // A toggle without a trigger cycles its control value.
 if (binding.Widget.Type == "toggle" && binding.State?.ControlValue is { Length: > 0 } code)
-return [new PanelControlValueCommand(code, ControlValueOperation.Cycle)];
+return [new PanelControlValueCommand(code, ControlValueOperation.Toggle)];
 return [];
 case PanelInvocationKind.Part:
 return invocation.Argument is { Length: > 0 } part ? ForPart(binding, part, current, catalog) : [];
