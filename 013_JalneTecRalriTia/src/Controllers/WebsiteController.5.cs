@@ -300,7 +300,7 @@ namespace JalneTec.RalriTia.Controllers
 			IReadOnlyDictionary<string, ControlValueStatus> statusByCode)
 		{
 			foreach (var item in items) {
-				if (string.Equals(item.Type, "SEGMENTED", StringComparison.OrdinalIgnoreCase)
+				if (string.Equals(item.Type, "SELECTOR", StringComparison.OrdinalIgnoreCase)
 						&& !string.IsNullOrEmpty(item.ControlValueCode)) {
 					// Choices are replaced only when the control exists and has choices, otherwise
 					// the item keeps what it already had.
