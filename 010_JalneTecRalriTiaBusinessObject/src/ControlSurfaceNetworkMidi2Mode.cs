@@ -5,7 +5,7 @@ namespace JalneTec.RalriTia.BusinessObject
     {
         None,
         Bridge,
-        Local,
+        Local = Bridge,
         Off
     }
 }

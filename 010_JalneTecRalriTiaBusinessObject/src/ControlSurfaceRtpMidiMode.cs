@@ -5,7 +5,7 @@ namespace JalneTec.RalriTia.BusinessObject
     {
         None,
         Listener,
-        Local,
+        Local = Listener,
         Off
     }
 }
