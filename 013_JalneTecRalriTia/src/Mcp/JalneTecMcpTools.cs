@@ -51,7 +51,9 @@ public sealed class JalneTecMcpTools
         var resolved = McpEntityResolver.Resolve(await Catalog.GetCatalog(), type, reference);
         if (resolved.Entity is null)
             return resolved.Error!;
-        return JsonSerializer.Serialize(IntegrationWire.ToState(Catalog.GetState(resolved.Entity.Code)), IntegrationWire.JsonOptions);
+        // An entity with no state yet reads as its code alone, as in the Integration API.
+        var state = Catalog.GetState(resolved.Entity.Code);
+        return JsonSerializer.Serialize(state is null ? new IntegrationStateModel { Code = resolved.Entity.Code } : IntegrationWire.ToState(state), IntegrationWire.JsonOptions);
     }
 
     [McpServerTool(Name = "execute_entity", Destructive = false)]
