@@ -207,6 +207,7 @@ public class Program
         services.AddSingleton<IDeviceChecker, PingDeviceChecker>();
         services.AddSingleton<IDeviceChecker, ArtNetPollDeviceChecker>();
         services.AddSingleton<IDeviceChecker, UsbPresenceDeviceChecker>();
+        services.AddSingleton<IDeviceChecker, AutoDeviceChecker>();
         services.AddSingleton<IDeviceDetailsProvider, AdvatekDeviceDetailsProvider>();
         services.AddSingleton<IDeviceDetailsProvider, DmxKingDeviceDetailsProvider>();
         services.AddSingleton<IDeviceDetailsProvider, GenericDeviceDetailsProvider>();
