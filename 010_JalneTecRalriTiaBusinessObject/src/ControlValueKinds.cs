@@ -6,9 +6,9 @@ namespace JalneTec.RalriTia.BusinessObject
         ContinuousAction,
         Counter,
         Level,
-        List,
         Param,
         Selector,
+        List = Selector,
         Toggle
     }
 }

@@ -3,10 +3,10 @@ namespace JalneTec.RalriTia.BusinessObject
     /// <summary>The MIDI message a binding listens to.</summary>
     public enum MidiMessageType
     {
-        CC,
         ControlChange,
+        CC = ControlChange,
         Note,
-        NoteOn,
+        NoteOn = Note,
         ProgramChange
     }
 }

@@ -5,7 +5,7 @@ namespace JalneTec.RalriTia.BusinessObject
     {
         Disconnected,
         AuthError,
-        AuthFailed,
+        AuthFailed = AuthError,
         Connected,
         Healthy,
         Offline,

@@ -346,7 +346,7 @@ namespace JalneTec.RalriTia.Controllers
             // decides the result. So RDM-offline outranks out-of-range, which outranks unknown,
             // then drifted, then healthy. One offline attribute among several healthy ones yields
             // "RDMOFFLINE".
-            if (statuses.Any(s => s == MonitoredAttributeStatuses.RdmOffline))
+            if (statuses.Any(s => s == MonitoredAttributeStatuses.RdmDeviceMissing))
             {
                 return "RDMOFFLINE";
             }
@@ -360,11 +360,11 @@ namespace JalneTec.RalriTia.Controllers
             {
                 return "DISCONNECTED";
             }
-            if (statuses.Any(s => s == MonitoredAttributeStatuses.Drifted))
+            if (statuses.Any(s => s == MonitoredAttributeStatuses.Changed))
             {
                 return "DRIFTED";
             }
-            if (statuses.Any(s => s == MonitoredAttributeStatuses.Healthy))
+            if (statuses.Any(s => s == MonitoredAttributeStatuses.Ok))
             {
                 return "HEALTHY";
             }

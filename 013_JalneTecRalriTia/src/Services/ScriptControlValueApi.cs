@@ -64,7 +64,7 @@ public class ScriptControlValueApi
     public void up(string code, JsValue amount = null)
     {
         parent.Await(parent.ControlValueManager.ProcessOperation(
-            code, ControlValueOperation.Increment, null, "SCRIPT", stepAmount: AmountOf(amount)));
+            code, ControlValueOperation.Up, null, "SCRIPT", stepAmount: AmountOf(amount)));
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class ScriptControlValueApi
     public void down(string code, JsValue amount = null)
     {
         parent.Await(parent.ControlValueManager.ProcessOperation(
-            code, ControlValueOperation.Decrement, null, "SCRIPT", stepAmount: AmountOf(amount)));
+            code, ControlValueOperation.Down, null, "SCRIPT", stepAmount: AmountOf(amount)));
     }
 
     // null and undefined mean "not given", the same as not passing the argument.

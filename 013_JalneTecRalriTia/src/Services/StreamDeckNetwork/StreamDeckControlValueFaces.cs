@@ -74,7 +74,7 @@ public static class StreamDeckControlValueFaces
         return action.ControlValueOperation switch
         {
             ControlValueOperation.Play or ControlValueOperation.Preview => status.Matches(null),
-            ControlValueOperation.SetControlValue => status.Matches(action.ControlValueSetValue),
+            ControlValueOperation.Set => status.Matches(action.ControlValueSetValue),
             _ => false,
         };
     }
