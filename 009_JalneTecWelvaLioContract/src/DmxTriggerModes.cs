@@ -8,5 +8,5 @@ public enum DmxTriggerModes
     Unknown = 0,
     AboveThreshold = 1,
     ZeroThenAboveThreshold = 2,
-    UntilInitialHigh = 3
+    UntilInitialHigh = ZeroThenAboveThreshold
 }

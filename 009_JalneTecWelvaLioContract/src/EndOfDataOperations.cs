@@ -9,7 +9,7 @@ public enum EndOfDataOperations
     Blackout,
     StopOutput,
     BlackoutAndStop,
-    None,
-    Stop,
-    StopAndBlackout
+    None = RepeatLast,
+    Stop = StopOutput,
+    StopAndBlackout = BlackoutAndStop
 }

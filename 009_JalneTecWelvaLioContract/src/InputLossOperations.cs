@@ -19,6 +19,6 @@ namespace JalneTec.WelvaLio.Contract
         /// Black out and release the output. Essentially the auto blackout operation.
         /// </summary>
         BlackoutAndRelease = 2,
-        Black = 3
+        Black = BlackoutAndRelease
     }
 }

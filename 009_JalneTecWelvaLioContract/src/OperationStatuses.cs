@@ -30,11 +30,11 @@ public enum OperationStatuses
     /// The recorder is claimed but not yet previewing or recording.
     /// </summary>
     RecorderActive,
-    Arming,
-    ArmingRecorder,
-    Cue,
     Error,
-    Idle,
-    Playback,
-    Streaming
+    Arming = RecorderActive,
+    ArmingRecorder = RecorderActive,
+    Cue = Playing,
+    Idle = Stopped,
+    Playback = Playing,
+    Streaming = Routing
 }

@@ -15,8 +15,8 @@ public enum PauseModes
     /// restore sustain since resume intent is known (user pressed Release while paused).
     /// </summary>
     SustainLoops = 1,
-    AnchorAudio = 2,
-    Freeze = 3,
+    AnchorAudio = Normal,
+    Freeze = Normal,
     HoldAudio = 4,
-    Sustained = 5
+    Sustained = HoldAudio
 }

@@ -13,6 +13,6 @@ public enum SendResultTypes
 
     NotSentOptimized,
     DidNotSend,
-    NoOutputsMapped,
-    Skipped
+    NoOutputsMapped = NotMapped,
+    Skipped = NotSentOptimized
 }

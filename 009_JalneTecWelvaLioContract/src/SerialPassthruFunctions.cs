@@ -19,8 +19,8 @@ public enum SerialPassthruFunctions
     /// Pass through from B (serial port2) to A (serial port1)
     /// </summary>
     FromBToA = 2,
-    Send1ToSerial = 3,
-    Send1730ToSerial = 4,
-    UartToUsb = 5,
-    UsbToUart = 6
+    Send1ToSerial = FromAToB,
+    Send1730ToSerial = FromBToA,
+    UartToUsb = FromBToA,
+    UsbToUart = FromAToB
 }

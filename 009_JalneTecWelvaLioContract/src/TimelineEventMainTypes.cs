@@ -15,5 +15,5 @@ public enum TimelineEventMainTypes
 
     Other,
 
-    Status
+    Status = Preset
 }

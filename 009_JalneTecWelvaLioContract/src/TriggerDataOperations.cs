@@ -22,9 +22,7 @@ namespace JalneTec.WelvaLio.Contract
         FadeEnd,
         DonePlaying,
         DropDestinations,
-        Jump,
         LastMediaExhausted,
-        Loop,
         PlayTrack,
         PlayerTerminating,
         Releasepause,
@@ -34,6 +32,8 @@ namespace JalneTec.WelvaLio.Contract
         StartPlaying,
         Starttriggered,
         StopTrack,
-        TriggerMark
+        Jump = Scrub,
+        Loop = LoopAround,
+        TriggerMark = Mark
     }
 }

@@ -265,8 +265,8 @@ namespace JalneTec.WelvaLio
             // Status must be set before PlayingFixture, which is derived from it.
             operationStatus.Status = GetCurrentOperationStatus();
             operationStatus.RecorderIsLocal = isRecorderActiveAndLocal;
-            // The fixture flag is only true while output is in Playback or Streaming and some
-            // fixture is enabled; Cue, recording and Idle always show it off.
+            // The fixture flag is only true while output is playing (Playback, Cue) or Streaming
+            // and some fixture is enabled; recording and Idle always show it off.
             operationStatus.PlayingFixture = (operationStatus.Status == OperationStatuses.Playback || operationStatus.Status == OperationStatuses.Streaming)
                 && fixturePlayer.HasAnyEnabledFixtures;
             operationStatusSubject.OnNext(operationStatus);

@@ -233,7 +233,7 @@ public class TimelineHoldCoordinator : ITimelineHoldCoordinator, IDisposable
                 this.ReplaceInstanceSubscription(timelineId, value.EngineId, state);
                 break;
             case PlayerStatuses.Completed:
-            case PlayerStatuses.Ended:
+            case PlayerStatuses.Stopped:
             case PlayerStatuses.Cancelled:
                 // Only the tracked instance may reset; an end from an instance already replaced by
                 // a newer start is ignored.
