@@ -608,7 +608,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
           {
             try
             {
-              this.playbackActive.OnNext(endedBeforeComplete ? PlayerStatuses.Cancelled : PlayerStatuses.Ended);
+              this.playbackActive.OnNext(endedBeforeComplete ? PlayerStatuses.Stopped : PlayerStatuses.Ended);
             }
             catch (Exception e)
             {
@@ -726,7 +726,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
     {
       this.log.LogDebug("Load file in file player {PlayerId} with period {FilePeriodMS:N1} ms", this.Id, filePeriodMS?.InternalValue);
       // Unloading is published first so that a worker finishing during the stop below does not
-      // report Ended or Cancelled.
+      // report Ended or Stopped.
       this.playbackActive.OnNext(PlayerStatuses.Unloading);
 
       this.StopPlayback();
@@ -840,7 +840,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
     internal void WarnIfEndedBeforeItPlayed(string eventName)
     {
       var status = this.playbackActive.Value;
-      if (status == PlayerStatuses.Ended || status == PlayerStatuses.Cancelled)
+      if (status == PlayerStatuses.Ended || status == PlayerStatuses.Stopped)
       {
         this.log.LogWarning(
           "Timeline cue {EventName} (player {PlayerId}) not played: it was stopped before its slot ({Status})",

@@ -462,15 +462,15 @@ class TimelineInstance : ITimelineInstance
                 return;
             }
 
-            SetPlayerStatus(PlayerStatuses.Stopped);
+            SetPlayerStatus(PlayerStatuses.Completed);
         }
         runTime.Stop();
 
         if (!internalStop)
         {
             log.LogDebug("Stopping timeline instance {TimelineInstanceId}, run time {RunTimeMS:N0} ms", Id, runTime.ElapsedMilliseconds);
-            if (playerStatusSubject.Value != PlayerStatuses.Stopped)
-                SetPlayerStatus(PlayerStatuses.Completed);
+            if (playerStatusSubject.Value != PlayerStatuses.Completed)
+                SetPlayerStatus(PlayerStatuses.Stopped);
         }
         else
         {
