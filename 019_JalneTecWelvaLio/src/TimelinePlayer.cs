@@ -529,6 +529,10 @@ namespace JalneTec.WelvaLio
         private async Task<TimelineInstance> CreateNewTimelineInstance(Timeline timeline, Milliseconds startPos)
         {
             var tlInstanceId = Interlocked.Increment(ref instanceIdCounter);
+            // The timeline ends, or loops, at its duration, and loads its next pass one preload
+            // margin before that.
+            timeline.InternalAddEvent(Milliseconds.FromMS(Math.Max(0, (timeline.DurationMS - PreloadTimeMS).InternalValue)), new TimelineEventInternalPreloadCheck(ContinuePreload));
+            timeline.InternalAddEvent(timeline.DurationMS, new TimelineEventInternalEnd(null));
             var timelineInstance = new TimelineInstance(timeline, loggerFactory, faderPlayer, tlInstanceId, startPos);
             log.LogTrace("Creating timeline instance {InstanceId}", timelineInstance.Id);
             // The instance is registered before its preload finishes, so lookups by id work while
