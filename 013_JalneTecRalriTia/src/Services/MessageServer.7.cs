@@ -60,7 +60,7 @@ public partial class MessageServer : IMessageServer, IServerOperations, ILocalOp
                 .PrepareTimeline(input.TimelineId, heldCodes);
         }
 
-        foreach (var ev in input.Events)
+        foreach (var ev in input.Events.Where(x => x.Enabled))
         {
             switch (ev.Type)
             {

@@ -117,7 +117,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
     /// <summary>
     ///     Decides what a Play press means for a chase timeline: a fresh start at 0 (timecode
     ///     start mode), a non-positioning start while phantom playback is under way (join), or
-    ///     a refusal while lock-only timecode is absent.
+    ///     a refusal of a timecode-only timeline while timecode is absent.
     /// </summary>
     public ChasePlayDecision ResolvePlay(Timeline timeline, Milliseconds? requested)
     {
@@ -239,7 +239,7 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
 
     /// <summary>
     ///     Why this chase timeline will not play right now — the reason behind a refused
-    ///     start (lock-only mode with timecode absent), for the rejection message.
+    ///     start (timecode-only mode with timecode absent), for the rejection message.
     /// </summary>
     public string GetPlayRefusal(int timelineId)
     {
@@ -247,9 +247,9 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
         lock (this.lockObject)
             timeline = this.sessions.TryGetValue(timelineId, out var session) ? session.Timeline : null;
 
-        // Only lock-only chases can be refused; any other mode, or an unknown timeline, yields
+        // Only timecode-only chases can be refused; any other mode, or an unknown timeline, yields
         // null.
-        if (timeline == null || timeline.TimecodeChaseMode != TimecodeChaseMode.LockOnly)
+        if (timeline == null || timeline.TimecodeChaseMode != TimecodeChaseMode.TimecodeOnly)
             return null;
 
         var (live, _, inData) = ReadClock(timeline);
