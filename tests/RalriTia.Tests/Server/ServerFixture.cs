@@ -258,4 +258,28 @@ public sealed class ServerFixture : IAsyncLifetime
 
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int sig);
+
+    /// <summary>
+    /// Uploads a 20 s sACN capture of universe 1 whose slots 1 and 2 give the second and the frame
+    /// within it and slot 3 is 19; returns its id and code.
+    /// </summary>
+    public async Task<(int Id, string Code)> UploadClockCue(string name)
+    {
+        var path = Path.Combine(Root, name);
+        var writer = new PCapAcnFileWriter(path, Guid.NewGuid(), "test");
+        for (var i = 0; i < 800; i++)
+        {
+            var universe = new byte[512];
+            universe[0] = (byte)(i / 40);
+            universe[1] = (byte)(i % 40);
+            universe[2] = 19;
+            writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, universe, 1));
+            writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
+        }
+        ((IDisposable)writer).Dispose();
+        var form = new MultipartFormDataContent { { new ByteArrayContent(await File.ReadAllBytesAsync(path)), "file", name } };
+        (await Raw(HttpMethod.Post, "/api/file/uploadcue", form)).EnsureSuccessStatusCode();
+        var cue = (await Get("/api/website/cue/list"))["data"].AsArray().Single(c => (string)c["name"] == name);
+        return ((int)cue["cueId"], (string)cue["code"]);
+    }
 }

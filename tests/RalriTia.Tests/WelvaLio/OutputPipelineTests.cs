@@ -103,10 +103,10 @@ public class OutputPipelineTests : IDisposable
         using var artNetListener = Listen(ArtNetPort);
         using var rig = new Rig(AcnPort, ArtNetPort);
 
-        // Two cues on one universe merge at equal priority (additively by default), and the
-        // channel override takes its channel over on top of both.
+        // Two cues on two layers of one universe merge at equal priority (additively by default),
+        // and the channel override takes its channel over on top of both.
         await rig.PortOperationManager.PlayCue(WriteCue("a.json", [10, 20, 30, 0]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
-        await rig.PortOperationManager.PlayCue(WriteCue("b.json", [5, 50, 0, 0]), null, null, 1, 2, "B", "cue b", CueTypes.DmxSnapshot, false, 1.0);
+        await rig.PortOperationManager.PlayCue(WriteCue("b.json", [5, 50, 0, 0]), null, null, 1, 2, "B", "cue b", CueTypes.DmxSnapshot, false, 1.0, playbackLayer: 1);
         rig.PortOperationManager.SetChannelOverride("test", 1, 3, 99);
 
         byte[] expected = [15, 70, 99, 0];
