@@ -8,8 +8,5 @@ public enum EndOfDataOperations
     RepeatLast,
     Blackout,
     StopOutput,
-    BlackoutAndStop,
-    None = RepeatLast,
-    Stop = StopOutput,
-    StopAndBlackout = BlackoutAndStop
+    BlackoutAndStop
 }

@@ -391,7 +391,7 @@ namespace JalneTec.WelvaLio
             else if ((routingEnabled && !streamRouter.Parked) || channelOverridePlayer.IsActive)
             {
                 // Nothing will be parked, so the halt also ends the routed and override streams.
-                StopAll(EndOfDataOperations.Stop);
+                StopAll(EndOfDataOperations.StopOutput);
                 return true;
             }
 
@@ -403,7 +403,7 @@ namespace JalneTec.WelvaLio
                 if (!active) outputInactive.Set();
             }))
             {
-                StopAll(EndOfDataOperations.Stop);
+                StopAll(EndOfDataOperations.StopOutput);
 
                 // If output is already inactive when checked, the event is not waited on;
                 // otherwise the wait is bounded by timeoutMS, e.g. 5000 ms by default.
@@ -1750,17 +1750,17 @@ namespace JalneTec.WelvaLio
             lock (lockObject)
             {
                 // Without fixtures to take over, a forced stop adds a blackout to the end-of-data
-                // action: None becomes Blackout and Stop becomes StopAndBlackout.
+                // action: RepeatLast becomes Blackout and StopOutput becomes BlackoutAndStop.
                 if (forceSendBlackout && !fixturePlayer.HasAnyEnabledFixtures)
                 {
                     switch (scheduler.DefaultEndOfDataOperation)
                     {
-                        case EndOfDataOperations.None:
+                        case EndOfDataOperations.RepeatLast:
                             scheduler.EndOfDataOperation = EndOfDataOperations.Blackout;
                             break;
 
-                        case EndOfDataOperations.Stop:
-                            scheduler.EndOfDataOperation = EndOfDataOperations.StopAndBlackout;
+                        case EndOfDataOperations.StopOutput:
+                            scheduler.EndOfDataOperation = EndOfDataOperations.BlackoutAndStop;
                             break;
                     }
                 }
