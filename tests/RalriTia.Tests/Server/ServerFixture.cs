@@ -154,14 +154,17 @@ public sealed class ServerFixture : IAsyncLifetime
     private UdpClient sacn;
 
     /// <summary>Uploads a 10 s sACN capture of universe 1 starting with the given slots as a cue; returns its id and code.</summary>
-    public async Task<(int Id, string Code)> UploadCue(string name, params byte[] slots)
+    public Task<(int Id, string Code)> UploadCue(string name, params byte[] slots) => UploadCue(name, 400, _ => slots);
+
+    /// <summary>Uploads an sACN capture of universe 1 at 40 frames a second, each frame starting with the slots given for it.</summary>
+    private async Task<(int Id, string Code)> UploadCue(string name, int frames, Func<int, byte[]> slots)
     {
         var path = Path.Combine(Root, name);
         var writer = new PCapAcnFileWriter(path, Guid.NewGuid(), "test");
-        var universe = new byte[512];
-        slots.CopyTo(universe, 0);
-        for (var i = 0; i < 400; i++)
+        for (var i = 0; i < frames; i++)
         {
+            var universe = new byte[512];
+            slots(i).CopyTo(universe, 0);
             writer.Output(DmxDataOutputPacket.CreateFullFrame(0, Milliseconds.FromMS(i * 25), i, 1, null, universe, 1));
             writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
         }
@@ -268,4 +271,11 @@ public sealed class ServerFixture : IAsyncLifetime
         process.Dispose();
         await InitializeAsync();
     }
+
+    /// <summary>
+    /// Uploads a 20 s sACN capture of universe 1 whose slots 1 and 2 give the second and the frame
+    /// within it and slot 3 is 19; returns its id and code.
+    /// </summary>
+    public Task<(int Id, string Code)> UploadClockCue(string name) =>
+        UploadCue(name, 800, i => [(byte)(i / 40), (byte)(i % 40), 19]);
 }
