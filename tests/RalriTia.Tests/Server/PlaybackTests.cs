@@ -7,13 +7,20 @@ namespace RalriTia.Tests.Server;
 public class PlaybackTests(ServerFixture server)
 {
     [Fact]
-    public async Task StartedServerAnswersAndStreamsTheConfiguredUniverse()
+    public async Task StartedServerStreamsTheConfiguredUniverseAndHoldsTheLastLookOfAStoppedCue()
     {
         var status = await server.Raw(HttpMethod.Get, "/api/status", token: "");
         Assert.True(status.IsSuccessStatusCode);
         var listener = await server.SacnOutput();
-        // The output engine sends universe 1 while nothing plays.
-        Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, _ => true));
+        var (id, _) = await server.UploadCue("held.pcap", 44, 55);
+        await server.Put($"/api/website/cue/{id}/play");
+        Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 44 && s[1] == 55));
+        await server.Put($"/api/website/cue/{id}/stop");
+        Assert.True(await ServerFixture.Eventually(async () => !(bool)(await server.Get("/api/status"))["playerActive"]));
+        while (listener.Available > 0)
+            listener.Client.Receive(new byte[1024]);
+        // End of data repeats the last frame by default, so the universe keeps the stopped cue's look.
+        Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 44 && s[1] == 55, 3));
     }
 
     [Fact]
