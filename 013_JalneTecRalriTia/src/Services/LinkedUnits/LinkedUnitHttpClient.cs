@@ -381,7 +381,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
         {
             string bearer = $"Bearer {apiKey}";
             HubConnection connection = new HubConnectionBuilder()
-                .WithUrl(new Uri(baseUri!.GetLeftPart(UriPartial.Path)), options =>
+                .WithUrl(new Uri(baseUri!, "/api/linkedunits/hub".TrimStart('/')), options =>
                 {
                     options.Headers.Add("Authorization", bearer);
                 })
@@ -399,7 +399,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     }))
                 .Build();
 
-            connection.On<string>("StateUpdated", json =>
+            connection.On<string>("CurrentServerState", json =>
             {
                 var state = LinkedUnitWire.Deserialize<RalriTia.BusinessObject.CurrentServerState>(json);
                 if (state is not null)
@@ -413,7 +413,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                 ApplyMainUnitIdentity(hello.MainUnitUuid, hello.MainUnitName, hardwareId: null);
             });
             connection.On<string[]>("ContentChanged", kinds => contentChangedSubject.OnNext(kinds ?? Array.Empty<string>()));
-            connection.On<string>("PlaybackStatusUpdated", json =>
+            connection.On<string>("PlaybackStatus", json =>
             {
                 var status = LinkedUnitWire.Deserialize<LinkedUnitPlaybackStatus>(json);
                 if (status is not null)
@@ -421,7 +421,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     playbackStatusSubject.OnNext(status);
                 }
             });
-            connection.On<string>("PlaybackFaderStatusUpdated", json =>
+            connection.On<string>("PlaybackFaderStatus", json =>
             {
                 var status = LinkedUnitWire.Deserialize<RalriTia.Interfaces.PlaybackFaderStatus>(json);
                 if (status is not null)
@@ -429,7 +429,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     playbackFaderStatusSubject.OnNext(status);
                 }
             });
-            connection.On<string>("MusicModeStatusUpdated", json =>
+            connection.On<string>("MusicModeStatus", json =>
             {
                 var status = LinkedUnitWire.Deserialize<RalriTia.WebModel.MusicModeStatusModel>(json);
                 if (status is not null)
@@ -437,7 +437,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     musicModeStatusSubject.OnNext(status);
                 }
             });
-            connection.On<string>("FixtureControlStatusUpdated", json =>
+            connection.On<string>("FixtureControlStatus", json =>
             {
                 var status = LinkedUnitWire.Deserialize<LinkedUnitFixtureControlStatus>(json);
                 if (status is not null)
@@ -445,7 +445,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     fixtureControlStatusSubject.OnNext(status);
                 }
             });
-            connection.On<string>("DigitalOutputRequest", json =>
+            connection.On<string>("DigitalOutput", json =>
             {
                 var output = LinkedUnitWire.Deserialize<LinkedUnitDigitalOutput>(json);
                 if (output is not null)
@@ -453,7 +453,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     digitalOutputSubject.OnNext(output);
                 }
             });
-            connection.On<string>("ShowPanelRequest", json =>
+            connection.On<string>("ShowPanel", json =>
             {
                 var panel = LinkedUnitWire.Deserialize<LinkedUnitShowPanel>(json);
                 if (panel is not null && !string.IsNullOrEmpty(panel.Code))
@@ -461,7 +461,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     showPanelSubject.OnNext(panel);
                 }
             });
-            connection.On<string>("ControlValueStatusUpdated", json =>
+            connection.On<string>("ControlValueStatus", json =>
             {
                 LinkedUnitControlValueStatuses? statuses = LinkedUnitWire.Deserialize<LinkedUnitControlValueStatuses>(json);
                 if (statuses is not null)
@@ -469,6 +469,8 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     controlValueStatusSubject.OnNext(statuses);
                 }
             });
+            // Its approval was removed on the Main Unit: the link ends, and the next Register asks for approval again.
+            connection.On("Revoked", () => { _ = connection.StopAsync(); });
             connection.Reconnected += _ =>
             {
                 linkLostAt = null;
@@ -525,6 +527,10 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             try
             {
                 await connection.StartAsync(cancellationToken);
+                // Up: the link counts as connected and the last error is cleared, as on a reconnect.
+                linkLostAt = null;
+                connectedSubject.OnNext(true);
+                ReportError(null);
                 await closed.Task;
             }
             catch (HttpRequestException httpX) when (httpX.StatusCode is HttpStatusCode.Unauthorized or HttpStatusCode.Forbidden)
