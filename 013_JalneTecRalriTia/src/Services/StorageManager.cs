@@ -200,6 +200,7 @@ namespace JalneTec.RalriTia.Services
             currentServerState = new CurrentServerState(() => stateChanged.Set());
             currentStateChangedSubject = new SubjectWithValue<CurrentServerState>(currentServerState);
             currentServerState.BlackoutObservable.Subscribe(on => portOperationManager.Blackout = on);
+            connectionTransport.ServerStateUpdated.Subscribe(state => { currentServerState.ReceivedFromServer(state); stateChanged.Set(); });
 
             if (fixtureManager is FixtureManager manager)
             {
