@@ -131,8 +131,8 @@ namespace JalneTec.RalriTia.DataAccess
         public async Task<Api> GetApi(int apiId)
         {
             using var db = GetDbContext();
-            var dbItem = await db.Api.Where(x => x.ApiId == apiId).SingleAsync();
-            return ApplyPendingUse(Transform.Api(dbItem));
+            var dbItem = await db.Api.Where(x => x.ApiId == apiId).SingleOrDefaultAsync();
+            return dbItem is null ? null : ApplyPendingUse(Transform.Api(dbItem));
         }
 
         public async Task<SaveData> SaveApi(Api value)
