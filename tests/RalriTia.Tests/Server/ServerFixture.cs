@@ -50,6 +50,8 @@ public sealed class ServerFixture : IAsyncLifetime
         var dll = Path.Combine(repo, "013_JalneTecRalriTia", "bin", configuration, "net10.0", "JalneTec.RalriTia.dll");
         var port = FreePort();
         Directory.CreateDirectory(DataFolder);
+        if (MainUnitAddress != null)
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "settings")).FullName, "host-config.json"), JsonSerializer.Serialize(new { MainUnitAddress }));
         Directory.CreateDirectory(Path.Combine(Root, "tmp"));
 
         var start = new ProcessStartInfo("dotnet", $"\"{dll}\"")
@@ -86,6 +88,9 @@ public sealed class ServerFixture : IAsyncLifetime
             await Task.Delay(250);
         }
 
+        // A Satellite Unit lists no users: its sessions sign in with the Main Unit's.
+        if (MainUnitAddress != null)
+            return;
         var users = await Send(HttpMethod.Get, "/api/website/login-users");
         AdminUserId = (int)users["data"].AsArray().First(u => (string)u["name"] == "Administrator")["userId"];
         Token = await Login(AdminUserId, "1111");
@@ -258,4 +263,7 @@ public sealed class ServerFixture : IAsyncLifetime
 
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int sig);
+
+    /// <summary>Set before the start, the unit starts as a Satellite Unit of this address (its host config).</summary>
+    public string MainUnitAddress { get; init; }
 }

@@ -1,0 +1,58 @@
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.SignalR.Client;
+
+namespace RalriTia.Tests.Server;
+
+/// <summary>Job 20: a second server process, a Satellite Unit of the first through its host config, follows it.</summary>
+[Collection("Server")]
+public class LinkedUnitTests(ServerFixture server)
+{
+    [Fact]
+    public async Task ApprovedSatelliteFollowsItsMainUnitUntilRevoked()
+    {
+        var unknown = JsonNode.Parse(await (await server.Raw(HttpMethod.Post, "/api/website/linkedunits/satellites/99/approve")).Content.ReadAsStringAsync());
+        Assert.Equal("No such Satellite Unit.", (string)unknown["errorText"]);
+        var code = (string)(await server.SaveNew("/api/website/controlvalue", "Satellite fader", v => v["kind"] = "LEVEL")).Item["code"];
+        async Task<JsonArray> Units() => (await server.Get("/api/website/linkedunits/satellites"))["data"]["units"].AsArray();
+        var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
+
+        var satellite = new ServerFixture { MainUnitAddress = $"127.0.0.1:{server.Http.BaseAddress.Port}" };
+        await satellite.InitializeAsync();
+        try
+        {
+            JsonNode unit = null;
+            Assert.True(await ServerFixture.Eventually(async () => (unit = (await Units()).FirstOrDefault(u => !known.Contains((int)u["apiId"]))) != null), satellite.Output);
+            var apiId = (int)unit["apiId"];
+            await server.Post($"/api/website/linkedunits/satellites/{apiId}/approve");
+            Assert.True(await ServerFixture.Eventually(async () => (bool?)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitConnected"] == true, 30), satellite.Output);
+
+            var token = await satellite.Login(server.AdminUserId, "1111");
+            double dimmer = 0;
+            await using var hub = new HubConnectionBuilder()
+                .WithUrl(new Uri(satellite.Http.BaseAddress, "/api/signalr"), o => o.AccessTokenProvider = () => Task.FromResult(token))
+                .Build();
+            hub.On<JsonElement>("CurrentServerState", state => dimmer = state.GetProperty("masterDimmer").GetDouble());
+            await hub.StartAsync();
+            await server.Put("/api/website/masterdimmer?value=0.3");
+            try
+            {
+                Assert.True(await ServerFixture.Eventually(() => Task.FromResult(dimmer == 0.3)), $"Satellite shows master dimmer {dimmer}\n{satellite.Output}");
+            }
+            finally
+            {
+                await server.Put("/api/website/masterdimmer?value=1");
+            }
+
+            await hub.InvokeAsync("SetControlValueLevel", code, 0.4, (int?)null);
+            Assert.True(await ServerFixture.Eventually(async () => (double)(await server.Get("/api/website/controlvalue/statuses"))["data"].AsArray().Single(s => (string)s["code"] == code)["value"] == 0.4), satellite.Output);
+
+            await server.Post($"/api/website/linkedunits/satellites/{apiId}/revoke");
+            Assert.True(await ServerFixture.Eventually(() => Task.FromResult(satellite.Output.Contains("Lost the connection to Main Unit"))), satellite.Output);
+        }
+        finally
+        {
+            await satellite.DisposeAsync();
+        }
+    }
+}
