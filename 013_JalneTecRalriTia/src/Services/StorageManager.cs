@@ -204,6 +204,7 @@ namespace JalneTec.RalriTia.Services
             currentServerState.OutputMuteObservable.Subscribe(mute => _ = RefreshOutputMappings());
             currentServerState.MasterDimmerObservable.Subscribe(dimmer =>
                 portOperationManager.FilePlayerMasterDimmer = configManager.CurrentOutputConfig.MasterDimmerAppliedToCues ? dimmer : 1d);
+            connectionTransport.ServerStateUpdated.Subscribe(state => { currentServerState.ReceivedFromServer(state); stateChanged.Set(); });
 
             if (fixtureManager is FixtureManager manager)
             {
