@@ -94,7 +94,7 @@ public class OutputTests(ServerFixture server)
                 var states = (await server.Get("/api/website/inputtrigger/states"))["data"].AsArray();
                 return states.Any(t => (int)t["inputTriggerId"] == id && (int)t["fireCount"] > 0);
             }));
-            Assert.Equal(code, (string)(await server.Get("/api/status"))["playerCode"]);
+            Assert.True(await ServerFixture.Eventually(async () => (string)(await server.Get("/api/status"))["playerCode"] == code));
         }
         finally
         {
