@@ -381,7 +381,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
         {
             string bearer = $"Bearer {apiKey}";
             HubConnection connection = new HubConnectionBuilder()
-                .WithUrl(new Uri(baseUri!, "/api/linkedunits/hub".TrimStart('/')), options =>
+                .WithUrl(new Uri(baseUri!, "api/linkedunits/hub"), options =>
                 {
                     options.Headers.Add("Authorization", bearer);
                 })
