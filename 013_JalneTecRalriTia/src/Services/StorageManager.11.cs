@@ -77,8 +77,8 @@ namespace JalneTec.RalriTia.Services
             return serverOperations.PlaySound(
                 soundId,
                 loop ?? DefaultSoundLoop,
-                GetMilliseconds(fadeInDuration, DefaultCueFadeInDurationMS),
-                GetMilliseconds(fadeOutDuration, DefaultCueFadeOutDurationMS),
+                GetMilliseconds(fadeInDuration, DefaultSoundFadeInDurationMS),
+                GetMilliseconds(fadeOutDuration, DefaultSoundFadeOutDurationMS),
                 speakers,
                 startPos,
                 isToggle,
