@@ -53,7 +53,7 @@ namespace JalneTec.RalriTia.Controllers
         {
             // The instance is read back by its new id so the response reflects what storage holds,
             // not the posted model.
-            var instance = await this.storageManager.SaveFixtureInstance(Transform.FixtureInstance(model));
+            var instance = await this.storageManager.SaveFixtureInstance(Transform.FixtureInstance(model, new FixtureInstance { FixtureInstanceId = model.FixtureInstanceId }));
             var savedInstance = await this.storageManager.GetFixtureInstance(instance.Id);
 
             return Transform.FixtureInstanceToWeb(savedInstance);
