@@ -148,8 +148,11 @@ namespace JalneTec.RalriTia.Services;
                              .ToList())
                 {
                     // Dropping the driver here means a later release or completion no longer
-                    // restores that fixture to this zone's look.
+                    // restores that fixture to this zone's look; one Music still holds goes back to
+                    // its ambient look, or to black.
                     musicDrivers.Remove(fixtureInstanceId);
+                    if (modifierControlledBy.GetValueOrDefault(fixtureInstanceId) == ControlledBy.Music)
+                        ReleaseFixtureControlCore(fixtureInstanceId);
                 }
 
                 // With a long enough fade the old effect keeps running well into the fade-out,
