@@ -1,9 +1,9 @@
 // Stand-in for ManagedBass, the .NET binding of the BASS audio engine (a native device host, not
 // rebuilt here). It lists device 0 ("No sound"), device 1 ("Default") and one output device, a plain
-// stand-in for a sound card that plays silently; there are no recording devices. Files open as
-// streams and are decoded (Decoders.cs: WAV in its own code, MP3 through NLayer, Ogg Vorbis through
-// NVorbis, FLAC of the bassflac plug-in in Flac.cs); length, info and sample data come from the
-// decoded file. Channels play on the device silently and in real time: the position
+// stand-in for a stereo sound card that plays silently; there are no recording devices. Files open
+// as streams and are decoded (Decoders.cs: WAV and AIFF in its own code, MP3 through NLayer, Ogg
+// Vorbis through NVorbis, FLAC of the bassflac plug-in in Flac.cs); length, info and sample data
+// come from the decoded file. Channels play on the device silently and in real time: the position
 // runs with the clock, Position and End syncs fire as playback passes them, slides end on time,
 // and pause, stop and moving the position work. Settings made with Configure are kept and read
 // back by GetConfig.
@@ -28,7 +28,13 @@ public static class Bass
     /// <summary>"No sound", "Default" and the silent stand-in output device</summary>
     private static readonly string[] DeviceNames = ["No sound", "Default", "Silent output"];
 
+    /// <summary>The speakers of each device: none on "No sound", two (stereo) on the others</summary>
+    private static readonly int[] DeviceSpeakers = [0, 2, 2];
+
     public static int DeviceCount => DeviceNames.Length;
+
+    /// <summary>The device started by Init, and the sample rate it was started with</summary>
+    private static int startedDevice, startedFrequency;
 
     public static int CurrentRecordingDevice { get; set; } = -1;
 
@@ -60,6 +66,9 @@ public static class Bass
             return Fail(Errors.Already);
 
         initialized = true;
+        // -1 is the default device.
+        startedDevice = device == -1 ? 1 : device;
+        startedFrequency = frequency;
         return Succeed();
     }
 
@@ -94,10 +103,15 @@ public static class Bass
         return configuration.TryGetValue(option, out var value) ? value : 0;
     }
 
+    /// <summary>The started device's speakers and sample rate; nothing is buffered ahead, so no latency</summary>
     public static bool GetInfo(out BassInfo info)
     {
         info = default;
-        return initialized ? Succeed() : Fail(Errors.Init);
+        if (!initialized)
+            return Fail(Errors.Init);
+
+        info = new BassInfo { SampleRate = startedFrequency, SpeakerCount = DeviceSpeakers[startedDevice] };
+        return Succeed();
     }
 
     public static DeviceInfo GetDeviceInfo(int device)
@@ -161,8 +175,8 @@ public static class Bass
     }
 
     /// <summary>
-    /// Opens a file as a stream: WAV, MP3 (and MP1, MP2), Ogg Vorbis, and FLAC once the bassflac
-    /// plug-in is loaded. Other files are refused with FileFormat.
+    /// Opens a file as a stream: WAV, AIFF, MP3 (and MP1, MP2), Ogg Vorbis, and FLAC once the
+    /// bassflac plug-in is loaded. Other files are refused with FileFormat.
     /// </summary>
     public static int CreateStream(string file, long offset = 0, long length = 0, BassFlags flags = BassFlags.Default)
     {
