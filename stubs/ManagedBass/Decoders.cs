@@ -1,8 +1,8 @@
 // The file decoders of the ManagedBass stand-in (the BASS audio engine is not rebuilt here): a
 // file is known by its first bytes and decoded to interleaved float samples. WAV (PCM of 8 to 32
-// bits, float of 32 or 64 bits) is read here; MPEG audio (MP1, MP2, MP3) is handed on to NLayer,
-// Ogg Vorbis to NVorbis, and FLAC to the decoder in Flac.cs. Any other file is refused with
-// FileFormat, a file that can't be read with FileOpen.
+// bits, float of 32 or 64 bits) and uncompressed AIFF (PCM of 8 to 32 bits) are read here; MPEG
+// audio (MP1, MP2, MP3) is handed on to NLayer, Ogg Vorbis to NVorbis, and FLAC to the decoder in
+// Flac.cs. Any other file is refused with FileFormat, a file that can't be read with FileOpen.
 using System.Buffers.Binary;
 using NLayer;
 using NVorbis;
@@ -53,6 +53,8 @@ internal abstract class Decoder : IDisposable
         {
             if (head.AsSpan(0, 4).SequenceEqual("RIFF"u8) && head.AsSpan(8, 4).SequenceEqual("WAVE"u8))
                 return new WavDecoder(file);
+            if (head.AsSpan(0, 4).SequenceEqual("FORM"u8) && head.AsSpan(8, 4).SequenceEqual("AIFF"u8))
+                return new WavDecoder(file, true);
             if (head.AsSpan(0, 4).SequenceEqual("OggS"u8))
                 return new VorbisDecoder(file);
             if (flac && head.AsSpan(0, 4).SequenceEqual("fLaC"u8))
@@ -100,26 +102,30 @@ internal abstract class Decoder : IDisposable
     public abstract void Dispose();
 }
 
+/// <summary>WAV, or with aiff set uncompressed AIFF: the same frames, big-endian</summary>
 internal sealed class WavDecoder : Decoder
 {
     private readonly FileStream file;
     private readonly long data;
     private readonly int blockAlign;
     private readonly bool isFloat;
+    private readonly bool aiff;
     private byte[] raw = [];
 
-    public WavDecoder(string path)
+    public WavDecoder(string path, bool aiff = false)
     {
+        this.aiff = aiff;
         file = File.OpenRead(path);
         var reader = new BinaryReader(file);
         file.Position = 12;
         var format = 0;
         // The chunks after "RIFF", the size and "WAVE": "fmt " tells the format, "data" holds the
-        // frames; others are passed over (a chunk of odd size is followed by a pad byte).
+        // frames; others are passed over (a chunk of odd size is followed by a pad byte). AIFF
+        // has "FORM", "AIFF", and "COMM" and "SSND" for them, with sizes big-endian.
         while (data == 0 && file.Position + 8 <= file.Length)
         {
             var id = reader.ReadBytes(4);
-            var size = reader.ReadUInt32();
+            var size = aiff ? BinaryPrimitives.ReverseEndianness(reader.ReadUInt32()) : reader.ReadUInt32();
             var next = file.Position + size + (size & 1);
             if (id.AsSpan().SequenceEqual("fmt "u8))
             {
@@ -141,6 +147,25 @@ internal sealed class WavDecoder : Decoder
                 data = file.Position;
                 Frames = blockAlign == 0 ? 0 : Math.Min(size, file.Length - data) / blockAlign;
             }
+            else if (aiff && id.AsSpan().SequenceEqual("COMM"u8))
+            {
+                // Channels, frames (passed over: the data tells them), bits, and the rate as an
+                // 80-bit extended float: a 15-bit exponent and a 64-bit mantissa.
+                var comm = reader.ReadBytes(18);
+                format = 1;
+                Channels = BinaryPrimitives.ReadInt16BigEndian(comm);
+                Bits = BinaryPrimitives.ReadInt16BigEndian(comm.AsSpan(6));
+                var exponent = (BinaryPrimitives.ReadUInt16BigEndian(comm.AsSpan(8)) & 0x7FFF) - 16383 - 63;
+                Frequency = (int)Math.ScaleB(BinaryPrimitives.ReadUInt64BigEndian(comm.AsSpan(10)), exponent);
+                blockAlign = Channels * Bits / 8;
+            }
+            else if (aiff && id.AsSpan().SequenceEqual("SSND"u8))
+            {
+                // The frames start after the offset and block size, and the offset's bytes.
+                var offset = BinaryPrimitives.ReverseEndianness(reader.ReadUInt32());
+                data = file.Position + 4 + offset;
+                Frames = blockAlign == 0 ? 0 : Math.Min(size - 8 - offset, file.Length - data) / blockAlign;
+            }
             file.Position = next;
         }
 
@@ -152,7 +177,7 @@ internal sealed class WavDecoder : Decoder
             throw new InvalidDataException("Not a PCM or float WAV file");
         }
         file.Position = data;
-        Type = isFloat ? ChannelType.WaveFloat : ChannelType.WavePCM;
+        Type = aiff ? ChannelType.AIFF : isFloat ? ChannelType.WaveFloat : ChannelType.WavePCM;
     }
 
     protected override void Seek(long frame) => file.Position = data + frame * blockAlign;
@@ -167,6 +192,13 @@ internal sealed class WavDecoder : Decoder
         for (var i = 0; i < bytes / size; i++)
         {
             var s = raw.AsSpan(i * size, size);
+            // An AIFF sample is big-endian, and signed at 8 bits: turned into its WAV form.
+            if (aiff)
+            {
+                s.Reverse();
+                if (size == 1)
+                    s[0] ^= 0x80;
+            }
             buffer[i] = (Bits, isFloat) switch
             {
                 (32, true) => BinaryPrimitives.ReadSingleLittleEndian(s),
