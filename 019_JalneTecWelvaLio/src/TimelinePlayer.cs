@@ -533,6 +533,9 @@ namespace JalneTec.WelvaLio
             // margin before that.
             timeline.InternalAddEvent(Milliseconds.FromMS(Math.Max(0, (timeline.DurationMS - PreloadTimeMS).InternalValue)), new TimelineEventInternalPreloadCheck(ContinuePreload));
             timeline.InternalAddEvent(timeline.DurationMS, new TimelineEventInternalEnd(null));
+            // A fade-out ends at the timeline's end, so its event starts it one fade duration before.
+            if (timeline.FadeOutDuration > Consts.MinimumFadeDuration)
+                timeline.InternalAddEvent(TimelineInstance.GetFadeOutTimestamp(timeline.DurationMS, timeline.FadeOutDuration.Value), new TimelineEventInternalFadeOut());
             var timelineInstance = new TimelineInstance(timeline, loggerFactory, faderPlayer, tlInstanceId, startPos);
             log.LogTrace("Creating timeline instance {InstanceId}", timelineInstance.Id);
             // The instance is registered before its preload finishes, so lookups by id work while
