@@ -44,9 +44,9 @@ namespace JalneTec.RalriTia.BusinessObject
 
         public int TimecodeStreamId { get; set; }
 
-        public double TimecodeOffsetMS { get; set; }
+        public double TimecodeOffsetMS { get; set; } = 3600000;
 
-        public double TimecodeFreewheelMS { get; set; }
+        public double TimecodeFreewheelMS { get; set; } = 500;
 
         public TimecodeOnDropout TimecodeOnDropout { get; set; }
 

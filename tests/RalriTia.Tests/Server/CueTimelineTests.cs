@@ -55,7 +55,12 @@ public class CueTimelineTests(ServerFixture server)
     {
         var listener = await server.SacnOutput();
         var (_, cue) = await server.UploadCue("disabled.pcap", 43);
-        var (id, _) = await Timeline("Timecode only", 60000, 1, cue, t => t["timecodeChaseMode"] = "TIMECODEONLY");
+        // On a timecode stream that nothing sends, so timecode another test just sent does not count.
+        var (id, _) = await Timeline("Timecode only", 60000, 1, cue, t =>
+        {
+            t["timecodeChaseMode"] = "TIMECODEONLY";
+            t["timecodeStreamId"] = 9;
+        });
         Assert.False((bool)(await server.Put($"/api/website/timeline/{id}/play"))["success"]);
 
         (id, _) = await Timeline("Disabled", 60000, 1, cue, t => t["events"][0]["enabled"] = false);
