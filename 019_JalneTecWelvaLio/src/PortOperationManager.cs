@@ -1302,6 +1302,9 @@ namespace JalneTec.WelvaLio
             StopConflictingPlayers(cuePlayer, faderIn, fadeInDuration);
 
             cuePlayer.SyncItem = syncItem;
+            // Re-emits the current status so subscribers see it after the cue's wiring is
+            // complete; before the start, so a stale status never overwrites the player's own.
+            cuePlayer.PlaybackActive.OnNextCurrent();
 
             if (cuePlayer is FilePlayer cuePlayerFp)
             {
@@ -1317,9 +1320,6 @@ namespace JalneTec.WelvaLio
             {
                 cuePlayerSp.ResumePlayback(true);
             }
-            // Re-emits the current status so subscribers see it after the cue's wiring is
-            // complete.
-            cuePlayer.PlaybackActive.OnNextCurrent();
             operationStatus.StartPlaying(PlayingDataTypes.Cue, internalCueId.Value, code, name, cuePlayer.DurationMS, true, cueHasSound, false, cuePlayer.Id);
             return cuePlayer;
         }
