@@ -3,19 +3,19 @@ namespace JalneTec.RalriTia.BusinessObject
     /// <summary>What a trigger does with an output event.</summary>
     public enum OutputEventOperation
     {
-        Activate,
-        Clear,
-        DEFAULT,
-        Fire,
         FireAndForget,
-        OFF,
-        On,
-        OnOff,
-        play,
         Release,
-        TOGGLE,
         ToggleOn,
-        Trigger,
-        TurnOn
+        TurnOn,
+        Activate = TurnOn,
+        Clear = Release,
+        DEFAULT = FireAndForget,
+        Fire = FireAndForget,
+        OFF = Release,
+        On = ToggleOn,
+        OnOff = TurnOn,
+        play = FireAndForget,
+        TOGGLE = ToggleOn,
+        Trigger = FireAndForget
     }
 }
