@@ -588,6 +588,9 @@ namespace JalneTec.RalriTia.Services
             JsonConvert.PopulateObject(JsonConvert.SerializeObject(value, Formatting.Indented, jsonSettings), outputConfig, jsonSettings);
 
             UpdateManagers();
+            // Master dimmer on cues takes effect as it is saved, with the dimmer as it stands.
+            if (services.GetService(typeof(IStorageManager)) is IStorageManager storageManager)
+                portOperationManager.FilePlayerMasterDimmer = outputConfig.MasterDimmerAppliedToCues ? storageManager.CurrentServerState.MasterDimmer : 1d;
         }
 
         #endregion IConfigManager - host/output config persistence
