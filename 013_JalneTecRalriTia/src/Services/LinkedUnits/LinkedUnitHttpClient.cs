@@ -380,8 +380,11 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
         private async System.Threading.Tasks.Task RunHubAsync(CancellationToken cancellationToken)
         {
             string bearer = $"Bearer {apiKey}";
+            // The Main Unit records this unit's instance id and version from the query.
+            string query = "?instanceId=" + Uri.EscapeDataString(configManager.CurrentHostConfig.InstanceId)
+                + "&version=" + Uri.EscapeDataString(configManager.GetCurrentVersion(false));
             HubConnection connection = new HubConnectionBuilder()
-                .WithUrl(new Uri(baseUri!, "api/linkedunits/hub"), options =>
+                .WithUrl(new Uri(baseUri!, "api/linkedunits/hub" + query), options =>
                 {
                     options.Headers.Add("Authorization", bearer);
                 })
