@@ -79,6 +79,8 @@ namespace JalneTec.RalriTia.Services
         private readonly CurrentServerState currentServerState;
         private readonly ISubjectWithValue<CurrentServerState> currentStateChangedSubject;
         private readonly ManualResetEvent stateChanged;
+        // 1 while a change made on this unit itself waits to go up to the Main Unit.
+        private int stateChangedHere;
         private readonly ManualResetEvent modifierChanged;
         private readonly AutoResetEvent playerStatusForcedUpdate;
         private readonly Task stateSender;
@@ -197,7 +199,7 @@ namespace JalneTec.RalriTia.Services
             stateChanged = new ManualResetEvent(false);
             modifierChanged = new ManualResetEvent(false);
             playerStatusForcedUpdate = new AutoResetEvent(false);
-            currentServerState = new CurrentServerState(() => stateChanged.Set());
+            currentServerState = new CurrentServerState(() => { stateChangedHere = 1; stateChanged.Set(); });
             currentStateChangedSubject = new SubjectWithValue<CurrentServerState>(currentServerState);
             currentServerState.BlackoutObservable.Subscribe(on => portOperationManager.Blackout = on);
             // Output off and on take effect at once: the mappings are rebuilt, and a muted rebuild maps nothing.
@@ -205,6 +207,21 @@ namespace JalneTec.RalriTia.Services
             currentServerState.MasterDimmerObservable.Subscribe(dimmer =>
                 portOperationManager.FilePlayerMasterDimmer = configManager.CurrentOutputConfig.MasterDimmerAppliedToCues ? dimmer : 1d);
             connectionTransport.ServerStateUpdated.Subscribe(state => { currentServerState.ReceivedFromServer(state); stateChanged.Set(); });
+            connectionTransport.PlaybackStatusUpdated.Subscribe(status => status.ApplyTo(portOperationManager.OperationStatus.Value));
+            connectionTransport.Connected.Subscribe(connected => { if (connected == true) _ = ReloadMainUnitCache("Linked to the Main Unit", true); });
+            connectionTransport.ContentChanged.Subscribe(kinds => _ = ReloadMainUnitCache("Main Unit content changed: " + string.Join(", ", kinds), true));
+            // A Satellite Unit's change acts here as this unit's own; it is then marked as that
+            // unit's, so the resend to the Satellite Units skips it.
+            messageServer.ServerStateUpdated.Subscribe(update =>
+            {
+                currentServerState.MasterDimmer = update.State.MasterDimmer;
+                currentServerState.MasterVolume = update.State.MasterVolume;
+                currentServerState.MasterMute = update.State.MasterMute;
+                currentServerState.OutputMute = update.State.OutputMute;
+                currentServerState.Blackout = update.State.Blackout;
+                currentServerState.ReceivedFromClient(update.State, update.InstanceId);
+                stateChanged.Set();
+            });
 
             if (fixtureManager is FixtureManager manager)
             {
@@ -455,9 +472,11 @@ namespace JalneTec.RalriTia.Services
                     // lost.
                     stateChanged.Reset();
                     currentStateChangedSubject.OnNext(currentServerState);
-                    // The state goes to the Main Unit only when this unit routes to it and the
-                    // state itself asks to be sent. Web clients below always receive it.
-                    if (configManager.RoutesToMainUnit && currentServerState.SendToServer)
+                    // The state goes to the Main Unit only when this unit routes to it, changed it
+                    // itself and the state asks to be sent, so a pass that only follows the Main
+                    // Unit or refreshes the web clients sends nothing stale up. Web clients below
+                    // always receive it.
+                    if (configManager.RoutesToMainUnit && Interlocked.Exchange(ref stateChangedHere, 0) == 1 && currentServerState.SendToServer)
                        await connectionTransport.PushClientState(currentServerState);
 
                     await hubContext.Clients.All.SendAsync("CurrentServerState", currentServerState);

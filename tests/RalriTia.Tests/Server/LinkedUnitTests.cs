@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.SignalR.Client;
 
 namespace RalriTia.Tests.Server;
 
-/// <summary>Job 20: a second server process, a Satellite Unit of the first through its host config, follows it.</summary>
+/// <summary>Job 20: a second server process, a Satellite Unit of the first through its host config, follows it and sends its changes up.</summary>
 [Collection("Server")]
 public class LinkedUnitTests(ServerFixture server)
 {
@@ -26,6 +26,11 @@ public class LinkedUnitTests(ServerFixture server)
             var apiId = (int)unit["apiId"];
             await server.Post($"/api/website/linkedunits/satellites/{apiId}/approve");
             Assert.True(await ServerFixture.Eventually(async () => (bool?)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitConnected"] == true, 30), satellite.Output);
+            var (cueId, cue) = await server.UploadCue("linked.pcap", 61);
+            await server.Put($"/api/website/cue/{cueId}/play");
+            Assert.True(await ServerFixture.Eventually(async () => (string)(await satellite.Get("/api/status"))["playerCode"] == cue), satellite.Output);
+            await server.Put($"/api/website/cue/{cueId}/stop");
+            Assert.True(await ServerFixture.Eventually(async () => (string)(await satellite.Get("/api/status"))["playerCode"] != cue), satellite.Output);
 
             var token = await satellite.Login(server.AdminUserId, "1111");
             double dimmer = 0;
@@ -38,6 +43,8 @@ public class LinkedUnitTests(ServerFixture server)
             try
             {
                 Assert.True(await ServerFixture.Eventually(() => Task.FromResult(dimmer == 0.3)), $"Satellite shows master dimmer {dimmer}\n{satellite.Output}");
+                await hub.InvokeAsync("SetMasterDimmer", 0.6, (int?)null);
+                Assert.True(await ServerFixture.Eventually(async () => (double)(await server.Get("/api/website/dimmers"))["data"]["master"] == 0.6), satellite.Output);
             }
             finally
             {
