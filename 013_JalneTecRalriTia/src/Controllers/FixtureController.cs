@@ -51,7 +51,7 @@ namespace JalneTec.RalriTia.Controllers
         [RequiresPermission(UserPermissions.EditFixtures)]
         public async Task<FixtureInstanceModel> SaveFixture(FixtureInstanceModel model)
         {
-            // The instance is read back by its new id so the response reflects what storage holds,
+            // The instance is read back by its id so the response reflects what storage holds,
             // not the posted model.
             var instance = await this.storageManager.SaveFixtureInstance(Transform.FixtureInstance(model, new FixtureInstance { FixtureInstanceId = model.FixtureInstanceId }));
             var savedInstance = await this.storageManager.GetFixtureInstance(instance.Id);
