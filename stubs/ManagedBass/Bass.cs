@@ -50,6 +50,15 @@ public static class Bass
         return true;
     }
 
+    /// <summary>The channel of the handle; null, with the Handle error set, when there is none</summary>
+    private static Channel? Find(int handle)
+    {
+        if (Channels.TryGetValue(handle, out var channel))
+            return channel;
+        lastError = Errors.Handle;
+        return null;
+    }
+
     /// <summary>Sets the error of the call; true for OK</summary>
     internal static bool Report(Errors error)
     {
@@ -228,8 +237,8 @@ public static class Bass
         info = default;
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
 
             info = new ChannelInfo
             {
@@ -248,11 +257,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-            {
-                lastError = Errors.Handle;
+            if (Find(handle) is not { } channel)
                 return PlaybackState.Stopped;
-            }
 
             lastError = Errors.OK;
             // A decoding channel is active while it has data left; a played one until its end.
@@ -267,8 +273,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
             if (channel.IsDecode)
                 return Fail(Errors.Decode);
 
@@ -286,8 +292,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
             if (ChannelIsActive(handle) != PlaybackState.Playing || channel.IsDecode)
                 return Fail(Errors.NotPlaying);
 
@@ -300,8 +306,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
 
             channel.Run(PlaybackState.Stopped, Position(channel));
         }
@@ -319,11 +325,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-            {
-                lastError = Errors.Handle;
+            if (Find(handle) is not { } channel)
                 return -1;
-            }
 
             lastError = Errors.OK;
             return Position(channel) * channel.BytesPerFrame;
@@ -335,8 +338,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
 
             var frame = position / channel.BytesPerFrame;
             if (frame < 0 || frame > channel.Frames)
@@ -368,11 +371,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-            {
-                lastError = Errors.Handle;
+            if (Find(handle) is not { } channel)
                 return -1;
-            }
 
             lastError = Errors.OK;
             return (double)position / channel.BytesPerFrame / channel.Frequency;
@@ -383,11 +383,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-            {
-                lastError = Errors.Handle;
+            if (Find(handle) is not { } channel)
                 return -1;
-            }
 
             lastError = Errors.OK;
             return (long)(position * channel.Frequency) * channel.BytesPerFrame;
@@ -399,8 +396,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
 
             channel.Slides.Remove(attribute);
         }
@@ -415,8 +412,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-                return Fail(Errors.Handle);
+            if (Find(handle) is not { } channel)
+                return false;
 
             channel.Slides[attribute] = (value, Stopwatch.GetTimestamp() + (long)time * Stopwatch.Frequency / 1000);
             ticker ??= new Timer(_ => Tick(), null, TickMs, TickMs);
@@ -432,11 +429,8 @@ public static class Bass
     {
         lock (Gate)
         {
-            if (!Channels.TryGetValue(handle, out var channel))
-            {
-                lastError = Errors.Handle;
+            if (Find(handle) is not { } channel)
                 return 0;
-            }
 
             var sync = new Sync(++lastSync, type & ~SyncFlags.Mixtime, parameter / channel.BytesPerFrame, procedure, user);
             channel.Syncs.Add(sync);
