@@ -1,6 +1,4 @@
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 
 namespace RalriTia.Tests.Server;
@@ -102,16 +100,7 @@ public class CueTimelineTests(ServerFixture server)
         });
         // Art-Net timecode from 01:00:00:00 at 25 frames a second.
         using var cts = new CancellationTokenSource();
-        using var udp = new UdpClient();
-        var timecode = Task.Run(async () =>
-        {
-            for (var f = 0; !cts.IsCancellationRequested; f++)
-            {
-                byte[] packet = [.. "Art-Net\0"u8, 0x00, 0x97, 0, 14, 0, 0, (byte)(f % 25), (byte)(f / 25 % 60), (byte)(f / 1500), 1, 1];
-                await udp.SendAsync(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, 6454));
-                await Task.Delay(40);
-            }
-        });
+        var timecode = ServerFixture.SendArtNetTimecode(0, cts.Token);
         try
         {
             Assert.True(await ServerFixture.Eventually(async () => (bool)(await server.Put($"/api/website/timeline/{id}/play"))["success"]));

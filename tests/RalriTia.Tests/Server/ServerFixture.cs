@@ -286,4 +286,16 @@ public sealed class ServerFixture : IAsyncLifetime
 
     /// <summary>Set before the start, the unit starts as a Satellite Unit of this address (its host config).</summary>
     public string MainUnitAddress { get; init; }
+
+    /// <summary>Sends Art-Net timecode of the stream on loopback, from 01:00:00:00 at 25 frames a second, until cancelled.</summary>
+    public static Task SendArtNetTimecode(byte stream, CancellationToken cancellation) => Task.Run(async () =>
+    {
+        using var udp = new UdpClient();
+        for (var f = 0; !cancellation.IsCancellationRequested; f++)
+        {
+            byte[] packet = [.. "Art-Net\0"u8, 0x00, 0x97, 0, 14, 0, stream, (byte)(f % 25), (byte)(f / 25 % 60), (byte)(f / 1500), 1, 1];
+            await udp.SendAsync(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, 6454));
+            await Task.Delay(40);
+        }
+    });
 }

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 
 namespace RalriTia.Tests.Server;
@@ -42,16 +40,7 @@ public class TimelineFadeOutAndOffsetTests(ServerFixture server)
         Assert.Equal((3600000d, 500d), ((double)timeline["timecodeOffsetMS"], (double)timeline["timecodeFreewheelMS"]));
         // Art-Net timecode of stream 3 from 01:00:00:00 at 25 frames a second starts it.
         using var cts = new CancellationTokenSource();
-        using var udp = new UdpClient();
-        var timecode = Task.Run(async () =>
-        {
-            for (var f = 0; !cts.IsCancellationRequested; f++)
-            {
-                byte[] packet = [.. "Art-Net\0"u8, 0x00, 0x97, 0, 14, 0, 3, (byte)(f % 25), (byte)(f / 25 % 60), 0, 1, 1];
-                await udp.SendAsync(packet, packet.Length, new IPEndPoint(IPAddress.Loopback, 6454));
-                await Task.Delay(40);
-            }
-        });
+        var timecode = ServerFixture.SendArtNetTimecode(3, cts.Token);
         try
         {
             Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 47));
