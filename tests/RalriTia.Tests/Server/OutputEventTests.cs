@@ -32,10 +32,8 @@ public class OutputEventTests(ServerFixture server)
     {
         var (_, item) = await DmxChannelEvent("Hold 20", 20, "200");
         var code = "output." + (string)item["code"];
-        var key = (string)(await server.Post("/api/website/api-keys", new { name = "Hold", type = "Integration" }))["data"]["apiKey"];
-        var config = (await server.Get("/api/config/hostconfig")).AsObject();
-        config["integrationApiEnabled"] = true;
-        await server.Post("/api/config/hostconfig", config);
+        var key = await server.CreateApiKey("Hold", "Integration");
+        await server.SetHostConfig("integrationApiEnabled", true);
         async Task<bool?> IsOn() =>
             (bool?)JsonNode.Parse(await (await server.Raw(HttpMethod.Get, $"/api/integration/v1/state/{code}", token: key)).Content.ReadAsStringAsync())["isOn"];
         async Task Command(string command) =>
@@ -51,8 +49,7 @@ public class OutputEventTests(ServerFixture server)
         }
         finally
         {
-            config["integrationApiEnabled"] = false;
-            await server.Post("/api/config/hostconfig", config);
+            await server.SetHostConfig("integrationApiEnabled", false);
         }
     }
 }

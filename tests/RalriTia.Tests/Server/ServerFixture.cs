@@ -298,4 +298,20 @@ public sealed class ServerFixture : IAsyncLifetime
             await Task.Delay(40);
         }
     });
+
+    /// <summary>Creates an API key of the type; returns the key.</summary>
+    public async Task<string> CreateApiKey(string name, string type)
+    {
+        var created = await Post("/api/website/api-keys", new { name, type });
+        Assert.True((bool)created["success"], created.ToJsonString());
+        return (string)created["data"]["apiKey"];
+    }
+
+    /// <summary>Sets one switch of the host config through its own route.</summary>
+    public async Task SetHostConfig(string name, bool on)
+    {
+        var config = (await Get("/api/config/hostconfig")).AsObject();
+        config[name] = on;
+        await Send(HttpMethod.Post, "/api/config/hostconfig", config);
+    }
 }

@@ -17,13 +17,6 @@ public class SystemTests(ServerFixture server)
 {
     private static readonly JsonSerializerOptions Web = new(JsonSerializerDefaults.Web);
 
-    private async Task<string> CreateApiKey(string name, string type)
-    {
-        var created = await server.Post("/api/website/api-keys", new { name, type });
-        Assert.True((bool)created["success"], created.ToJsonString());
-        return (string)created["data"]["apiKey"];
-    }
-
     [Fact]
     public async Task SavedUserLogsInWithItsPinAndIsRefusedAnother()
     {
@@ -131,19 +124,11 @@ public class SystemTests(ServerFixture server)
         Assert.Contains(audits, a => (string)a["type"] == "LOGINFAILURE");
     }
 
-    /// <summary>Sets one switch of the host config through its own route.</summary>
-    private async Task SetHostConfig(string name, bool on)
-    {
-        var config = (await server.Get("/api/config/hostconfig")).AsObject();
-        config[name] = on;
-        await server.Send(HttpMethod.Post, "/api/config/hostconfig", config);
-    }
-
     [Fact]
     public async Task McpEndpointIsOffUntilTheHostConfigTurnsItOn()
     {
         Assert.Equal(HttpStatusCode.NotFound, (await server.Raw(HttpMethod.Post, "/mcp", new { })).StatusCode);
-        await SetHostConfig("mcpServerEnabled", true);
+        await server.SetHostConfig("mcpServerEnabled", true);
         try
         {
             var initialize = new StringContent("""{"jsonrpc":"2.0","id":1,"method":"initialize","params":{"protocolVersion":"2025-03-26","capabilities":{},"clientInfo":{"name":"test","version":"1"}}}""", Encoding.UTF8, "application/json");
@@ -156,16 +141,16 @@ public class SystemTests(ServerFixture server)
         }
         finally
         {
-            await SetHostConfig("mcpServerEnabled", false);
+            await server.SetHostConfig("mcpServerEnabled", false);
         }
     }
 
     [Fact]
     public async Task IntegrationApiIsOffUntilTheHostConfigTurnsItOnAndThenTakesItsKey()
     {
-        var key = await CreateApiKey("Companion", "Integration");
+        var key = await server.CreateApiKey("Companion", "Integration");
         Assert.Equal(HttpStatusCode.NotFound, (await server.Raw(HttpMethod.Get, "/api/integration/v1/info", token: key)).StatusCode);
-        await SetHostConfig("integrationApiEnabled", true);
+        await server.SetHostConfig("integrationApiEnabled", true);
         try
         {
             var info = await server.Raw(HttpMethod.Get, "/api/integration/v1/info", token: key);
@@ -175,7 +160,7 @@ public class SystemTests(ServerFixture server)
         }
         finally
         {
-            await SetHostConfig("integrationApiEnabled", false);
+            await server.SetHostConfig("integrationApiEnabled", false);
         }
     }
 
@@ -203,7 +188,7 @@ public class SystemTests(ServerFixture server)
     [Fact]
     public async Task RemoteControlKeyIsExchangedForATokenThatListsCues()
     {
-        var key = await CreateApiKey("Front desk", "ControlPanelV1");
+        var key = await server.CreateApiKey("Front desk", "ControlPanelV1");
         var auth = JsonNode.Parse(await (await server.Raw(HttpMethod.Post, "/api/remote/authenticate", new { apiKey = key }, token: "")).Content.ReadAsStringAsync());
         Assert.True((bool)auth["success"], auth.ToJsonString());
         var token = (string)auth["data"]["token"];
