@@ -72,15 +72,7 @@ public class PlaybackTests(ServerFixture server)
     [Fact]
     public async Task ImportedSoundListsWithItsLengthAndWaveformAndPlaysToItsEnd()
     {
-        // 1 s of silence, 8 kHz mono 16 bit.
-        var wav = new MemoryStream();
-        var w = new BinaryWriter(wav);
-        w.Write("RIFF"u8); w.Write(36 + 16000); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
-        w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data"u8); w.Write(16000); w.Write(new byte[16000]);
-        var form = new MultipartFormDataContent { { new ByteArrayContent(wav.ToArray()), "file", "beep.wav" } };
-        var imported = await server.Send(HttpMethod.Post, "/api/website/sound/import", form);
-        Assert.True((bool)imported["success"], imported.ToJsonString());
-        var sound = (await server.Get("/api/website/sound/list"))["data"].AsArray().Single(s => (string)s["name"] == "beep");
+        var sound = await server.ImportSound(ServerFixture.SilentWav(), "beep.wav");
         Assert.Equal((1000d, 1), ((double)sound["durationMS"], (int)sound["channels"]));
         var id = (int)sound["soundId"];
         Assert.NotEmpty(await (await server.Raw(HttpMethod.Get, $"/api/website/sound/{id}/waveform")).EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync());

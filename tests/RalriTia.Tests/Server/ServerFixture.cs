@@ -314,4 +314,23 @@ public sealed class ServerFixture : IAsyncLifetime
         config[name] = on;
         await Send(HttpMethod.Post, "/api/config/hostconfig", config);
     }
+
+    /// <summary>1 s of silence as a WAV file, 8 kHz mono 16 bit.</summary>
+    public static byte[] SilentWav()
+    {
+        var wav = new MemoryStream();
+        var w = new BinaryWriter(wav);
+        w.Write("RIFF"u8); w.Write(36 + 16000); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
+        w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data"u8); w.Write(16000); w.Write(new byte[16000]);
+        return wav.ToArray();
+    }
+
+    /// <summary>Imports the sound file and gives the sound the list shows for it.</summary>
+    public async Task<JsonNode> ImportSound(byte[] file, string name)
+    {
+        var form = new MultipartFormDataContent { { new ByteArrayContent(file), "file", name } };
+        var imported = await Send(HttpMethod.Post, "/api/website/sound/import", form);
+        Assert.True((bool)imported["success"], imported.ToJsonString());
+        return (await Get("/api/website/sound/list"))["data"].AsArray().Single(s => (string)s["name"] == Path.GetFileNameWithoutExtension(name));
+    }
 }

@@ -1,29 +1,13 @@
-using System.Text.Json.Nodes;
-
 namespace RalriTia.Tests.Server;
 
 /// <summary>Sounds played by the saved sound defaults, an AIFF import, a fixture edited through /api/fixture.</summary>
 [Collection("Server")]
 public class SoundAndFixtureApiTests(ServerFixture server)
 {
-    /// <summary>Imports the file and gives the sound the list shows for it.</summary>
-    private async Task<JsonNode> Import(byte[] file, string name)
-    {
-        var form = new MultipartFormDataContent { { new ByteArrayContent(file), "file", name } };
-        var imported = await server.Send(HttpMethod.Post, "/api/website/sound/import", form);
-        Assert.True((bool)imported["success"], imported.ToJsonString());
-        return (await server.Get("/api/website/sound/list"))["data"].AsArray().Single(s => (string)s["name"] == Path.GetFileNameWithoutExtension(name));
-    }
-
     [Fact]
     public async Task SoundPlayedWithoutItsOwnFadesFadesByTheSavedSoundDefaults()
     {
-        // 1 s of silence, 8 kHz mono 16 bit.
-        var wav = new MemoryStream();
-        var w = new BinaryWriter(wav);
-        w.Write("RIFF"u8); w.Write(36 + 16000); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
-        w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data"u8); w.Write(16000); w.Write(new byte[16000]);
-        var id = (int)(await Import(wav.ToArray(), "faded.wav"))["soundId"];
+        var id = (int)(await server.ImportSound(ServerFixture.SilentWav(), "faded.wav"))["soundId"];
         await server.Post("/api/website/sound/defaults", new { soundLoop = 1, soundFadeInDurationMS = 730, soundFadeOutDurationMS = 420 });
         try
         {
@@ -45,7 +29,7 @@ public class SoundAndFixtureApiTests(ServerFixture server)
         void Be(int value, int bytes) { for (var i = bytes - 1; i >= 0; i--) aiff.WriteByte((byte)(value >> (8 * i))); }
         aiff.Write("FORM"u8); Be(4 + 26 + 16 + 8000, 4); aiff.Write("AIFFCOMM"u8); Be(18, 4); Be(2, 2); Be(2000, 4); Be(16, 2);
         aiff.Write([0x40, 0x0B, 0xFA, 0, 0, 0, 0, 0, 0, 0]); aiff.Write("SSND"u8); Be(8 + 8000, 4); Be(0, 4); Be(0, 4); aiff.Write(new byte[8000]);
-        var sound = await Import(aiff.ToArray(), "stereo.aiff");
+        var sound = await server.ImportSound(aiff.ToArray(), "stereo.aiff");
         Assert.Equal((250d, 2), ((double)sound["durationMS"], (int)sound["channels"]));
         Assert.StartsWith("AIFF", (string)(await server.Get($"/api/website/sound/{(int)sound["soundId"]}"))["data"]["formatText"]);
     }
