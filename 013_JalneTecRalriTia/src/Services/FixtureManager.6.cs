@@ -151,8 +151,7 @@ namespace JalneTec.RalriTia.Services;
                     // restores that fixture to this zone's look; one Music still holds goes back to
                     // its ambient look, or to black.
                     musicDrivers.Remove(fixtureInstanceId);
-                    if (modifierControlledBy.GetValueOrDefault(fixtureInstanceId) == ControlledBy.Music)
-                        ReleaseFixtureControlCore(fixtureInstanceId);
+                    ReleaseFromMusic(fixtureInstanceId);
                 }
 
                 // With a long enough fade the old effect keeps running well into the fade-out,
@@ -472,12 +471,11 @@ namespace JalneTec.RalriTia.Services;
             {
                 // Scheduler zone switches (one MUSIC:RELEASE fader per switch) supersede each other.
                 var releaseFaderKey = zoneIds.Count == 1 ? MusicFadeKey(zoneIds.First()) : "MUSIC:RELEASE";
-                // The fixtures Music still owns go back to their ambient look, or to black.
                 void ReleaseToAmbient()
                 {
                     lock (lockObject)
-                        foreach (var fixtureInstanceId in released.Where(x => modifierControlledBy.GetValueOrDefault(x) == ControlledBy.Music))
-                            ReleaseFixtureControlCore(fixtureInstanceId);
+                        foreach (var fixtureInstanceId in released)
+                            ReleaseFromMusic(fixtureInstanceId);
                 }
                 if (faders.Count > 0 && fade >= Consts.MinimumFadeDuration)
                 {
@@ -503,6 +501,13 @@ namespace JalneTec.RalriTia.Services;
                 // showing the Music look.
                 return musicDrivers.Where(x => modifierControlledBy.GetValueOrDefault(x.Key) == ControlledBy.Music).Select(x => x.Key).ToList();
             }
+        }
+
+        /// <summary>A fixture Music still owns goes back to its ambient look, or to black.</summary>
+        private void ReleaseFromMusic(int fixtureInstanceId)
+        {
+            if (modifierControlledBy.GetValueOrDefault(fixtureInstanceId) == ControlledBy.Music)
+                ReleaseFixtureControlCore(fixtureInstanceId);
         }
 
         /// <summary>A fixture still held by a Music driver takes its look back as its Music-owned chase target.</summary>
