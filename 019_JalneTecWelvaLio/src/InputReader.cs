@@ -717,6 +717,18 @@ public class InputReader : IInputReader, IDisposable
                 {
                     return;
                 }
+
+                // The sync zero point is still the first sync frame from the in point, as on a
+                // pass from the start, so the frames read from here keep their file times.
+                fileReader.SetPosition(inPointFilePosition);
+                while (!HasSyncFrames && fileReader.DataAvailable && fileReader.Position < position)
+                {
+                    if (fileReader.ReadFrame() is { Content: SyncFrame } sync)
+                    {
+                        HasSyncFrames = true;
+                        initialSyncTimestampOffset = sync.TimestampMS - inPointTimestampMS;
+                    }
+                }
             }
 
             fileReader.SetPosition(position);
