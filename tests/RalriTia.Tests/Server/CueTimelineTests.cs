@@ -14,6 +14,11 @@ public class CueTimelineTests(ServerFixture server)
         var (id, _) = await server.UploadClockCue("again.pcap");
         try
         {
+            // Jumped into when not playing, it plays on from there: second 4, then 5.
+            await server.Put($"/api/website/cue/{id}/jump?posMS=4000");
+            Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 4 && s[2] == 19));
+            Assert.Equal<byte?>(5, (await ServerFixture.ReceiveSacn(listener, 1, s => s[0] != 4 && s[2] == 19))?[0]);
+            await server.Put($"/api/website/cue/{id}/stop");
             await server.Put($"/api/website/cue/{id}/play");
             Assert.NotNull(await ServerFixture.ReceiveSacn(listener, 1, s => s[0] == 1 && s[2] == 19));
             await server.Put($"/api/website/cue/{id}/stop");
