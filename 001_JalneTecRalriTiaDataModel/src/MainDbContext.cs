@@ -112,8 +112,8 @@ public class MainDbContext : DbContext
             e.Property(t => t.TimecodeChaseMode).HasDefaultValue("OFF");
             e.Property(t => t.TimecodeStreamId).HasDefaultValue(0);
             // 3600000 ms is one hour.
-            e.Property(t => t.TimecodeOffsetMS).HasDefaultValue(3600000.0);
-            e.Property(t => t.TimecodeFreewheelMS).HasDefaultValue(500.0);
+            e.Property(t => t.TimecodeOffsetMS).HasDefaultValue(3600000.0).ValueGeneratedNever();
+            e.Property(t => t.TimecodeFreewheelMS).HasDefaultValue(500.0).ValueGeneratedNever();
             e.Property(t => t.TimecodeOnDropout).HasDefaultValue("PAUSE");
             e.Property(t => t.TimecodeOnReturn).HasDefaultValue("AUTOFOLLOW");
             e.Property(t => t.TimecodeOnStart).HasDefaultValue("PLAYTOJOIN");
@@ -126,10 +126,9 @@ public class MainDbContext : DbContext
         modelBuilder.Entity<Preset>(e =>
         {
             e.ToTable("Preset");
-            // EF Core sends the column default in place of the CLR default on insert. If Dimmer is
-            // a non-nullable double, a new preset saved with Dimmer 0.0 is stored as 1.0. The same
-            // applies to the timecode doubles above.
-            e.Property(t => t.Dimmer).HasDefaultValue(1.0);
+            // The column default applies only to rows inserted without the column; EF always writes
+            // Dimmer, so a preset saved with 0.0 keeps it. The same holds for the timecode doubles above.
+            e.Property(t => t.Dimmer).HasDefaultValue(1.0).ValueGeneratedNever();
         });
 
         // The foreign key sits on Schedule, so the cascade runs from TriggerAction to Schedule.

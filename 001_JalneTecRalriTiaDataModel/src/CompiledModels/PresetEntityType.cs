@@ -74,7 +74,6 @@ namespace JalneTec.RalriTia.DataModel.CompiledModels
                 typeof(double),
                 propertyInfo: typeof(Preset).GetProperty("Dimmer", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly),
                 fieldInfo: typeof(Preset).GetField("<Dimmer>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly),
-                valueGenerated: ValueGenerated.OnAdd,
                 sentinel: 0.0);
             dimmer.AddAnnotation("Relational:DefaultValue", 1.0);
 

@@ -174,27 +174,22 @@ public class TimelineEntityType
             valueGenerated: ValueGenerated.OnAdd)
             .AddAnnotation("Relational:DefaultValue", "OFF");
 
-        // Declared as generated on add with a store default of 500, so an insert that leaves the
-        // value at the sentinel 0.0 omits the column and the row gets 500. A freewheel of exactly
-        // 0 can therefore never be saved on a new row through this mapping.
+        // The store default of 500 applies only to rows inserted without the column; EF always
+        // writes it, so a freewheel of 0 is kept.
         runtimeEntityType.AddProperty(
             "TimecodeFreewheelMS",
             typeof(double),
             propertyInfo: typeof(Timeline).GetProperty("TimecodeFreewheelMS", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly),
             fieldInfo: typeof(Timeline).GetField("<TimecodeFreewheelMS>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly),
-            valueGenerated: ValueGenerated.OnAdd,
             sentinel: 0.0)
             .AddAnnotation("Relational:DefaultValue", 500.0);
 
-        // The same sentinel rule applies here: an offset left at 0.0 on insert becomes 3600000.0
-        // in the store. That is 3,600,000 ms, which is 1 hour, so new rows start one hour ahead
-        // unless a non-zero offset is set.
+        // Likewise for the store default of 3600000 ms (1 hour): an offset of 0 is kept.
         runtimeEntityType.AddProperty(
             "TimecodeOffsetMS",
             typeof(double),
             propertyInfo: typeof(Timeline).GetProperty("TimecodeOffsetMS", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly),
             fieldInfo: typeof(Timeline).GetField("<TimecodeOffsetMS>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly),
-            valueGenerated: ValueGenerated.OnAdd,
             sentinel: 0.0)
             .AddAnnotation("Relational:DefaultValue", 3600000.0);
 

@@ -44,8 +44,8 @@ public class MainDbContextTests : IDisposable
         {
             var schedule = db.Schedule.Include(s => s.TriggerAction).Single();
             Assert.Equal(("Morning", TimeSpan.FromHours(8), new DateOnly(2026, 1, 1), "C1"), (schedule.Name, schedule.StartTime, schedule.StartDate, schedule.TriggerAction!.PlayCode));
-            // A preset saved with the CLR default dimmer gets the column default of full level.
-            Assert.Equal(1.0, db.Preset.Single().Dimmer);
+            // A preset saved with dimmer 0 keeps it; the column default is only for rows inserted without it.
+            Assert.Equal(0.0, db.Preset.Single().Dimmer);
 
             // Deleting the action deletes the schedule that fires it.
             db.TriggerAction.Remove(schedule.TriggerAction);
