@@ -526,7 +526,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public bool IsWebRecorderActive(string token)
         {
-            return webRecorder?.Token == token;
+            return webRecorder != null && webRecorder.Token == token;
         }
 
         public async Task<(Cue? Cue, string? Filename)> SaveRecorderCue()

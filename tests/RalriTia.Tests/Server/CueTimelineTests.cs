@@ -85,6 +85,9 @@ public class CueTimelineTests(ServerFixture server)
         var token = (string)JsonNode.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync())["data"];
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(5), $"The recorder took {watch.Elapsed} to halt the output");
         await server.Delete($"/api/website/recorder?token={token}");
+        // With no session open, a request without a token is no session's.
+        Assert.False((bool)(await server.Get("/api/website/recorder/status"))["isActive"]);
+        Assert.Equal("Recorder not active", (string)(await server.Put("/api/website/recorder/preview"))["errorText"]);
     }
 
     [Fact]
