@@ -470,7 +470,7 @@ namespace JalneTec.RalriTia.Services
 
         public void SetRecorderMonitorUniverseId(string token, int? universeId)
         {
-            if (webRecorder?.Token == token)
+            if (IsWebRecorderActive(token))
             {
                 webRecorder.MonitorUniverseId = universeId;
                 webRecorder.Touch();

@@ -90,9 +90,10 @@ public class CueTimelineTests(ServerFixture server)
         var token = (string)JsonNode.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync())["data"];
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(5), $"The recorder took {watch.Elapsed} to halt the output");
         await server.Delete($"/api/website/recorder?token={token}");
-        // With no session open, a request without a token is no session's.
+        // With no session open, a request without a token is no session's; the monitor setting is ignored.
         Assert.False((bool)(await server.Get("/api/website/recorder/status"))["isActive"]);
         Assert.Equal("Recorder not active", (string)(await server.Put("/api/website/recorder/preview"))["errorText"]);
+        Assert.Null((string)(await server.Put("/api/website/recorder/monitor?universeId=1"))["errorText"]);
     }
 
     [Fact]
