@@ -484,7 +484,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public void UpdateWebRecorderConnectionId(string token, string connectionId)
         {
-            if (webRecorder?.Token == token)
+            if (IsWebRecorderActive(token))
             {
                 webRecorder.ConnectionId = connectionId;
                 webRecorder.Touch();
@@ -496,7 +496,7 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public void TouchWebRecorderToken(string token)
         {
-            if (webRecorder?.Token == token)
+            if (IsWebRecorderActive(token))
             {
                 webRecorder.Touch();
             }

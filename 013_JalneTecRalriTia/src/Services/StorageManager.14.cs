@@ -210,7 +210,7 @@ namespace JalneTec.RalriTia.Services
         {
             // Calls with a stale token are ignored, so a replaced tab cannot change the new
             // owner's selection.
-            if (webOutputMonitor?.Token == token)
+            if (IsOutputMonitorActive(token))
             {
                 webOutputMonitor.SelectedCosmosId = cosmosId;
                 webOutputMonitor.Touch();
@@ -219,14 +219,14 @@ namespace JalneTec.RalriTia.Services
 
         public void UpdateOutputMonitorConnectionId(string token, string connectionId)
         {
-            if (webOutputMonitor?.Token == token)
+            if (IsOutputMonitorActive(token))
             {
                 webOutputMonitor.ConnectionId = connectionId;
                 webOutputMonitor.Touch();
             }
         }
 
-        public bool IsOutputMonitorActive(string token) => webOutputMonitor?.Token == token;
+        public bool IsOutputMonitorActive(string token) => webOutputMonitor != null && webOutputMonitor.Token == token;
 
         /// <summary>
         /// All enabled Cosmos slots across configured outputs ordered by Id,
@@ -317,7 +317,7 @@ namespace JalneTec.RalriTia.Services
             // Tester calls read the session once and act only when the token matches; stale tabs
             // are ignored or get false.
             var session = channelTester;
-            if (session?.Token == token)
+            if (session != null && session.Token == token)
             {
                 session.SelectCosmos(cosmosId);
             }
@@ -330,7 +330,7 @@ namespace JalneTec.RalriTia.Services
         public bool SetChannelTesterLevels(string token, IReadOnlyList<(int channel, byte? level)> levels)
         {
             var session = channelTester;
-            if (session?.Token != token)
+            if (session == null || session.Token != token)
             {
                 return false;
             }
@@ -347,7 +347,7 @@ namespace JalneTec.RalriTia.Services
         public bool ResetChannelTesterLevels(string token)
         {
             var session = channelTester;
-            if (session?.Token != token)
+            if (session == null || session.Token != token)
             {
                 return false;
             }
@@ -360,14 +360,14 @@ namespace JalneTec.RalriTia.Services
         public void UpdateChannelTesterConnectionId(string token, string connectionId)
         {
             var session = channelTester;
-            if (session?.Token == token)
+            if (session != null && session.Token == token)
             {
                 session.ConnectionId = connectionId;
                 session.Touch();
             }
         }
 
-        public bool IsChannelTesterActive(string token) => channelTester?.Token == token;
+        public bool IsChannelTesterActive(string token) => channelTester != null && channelTester.Token == token;
 
 /// <summary>
 /// Exposes the stored Music Mode state as held in the field.

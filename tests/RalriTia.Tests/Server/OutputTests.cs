@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 
 namespace RalriTia.Tests.Server;
 
-/// <summary>Jobs 3, 4, 9 and 29: output off, output health, master dimmer on cues, Art-Net triggers, UDP output events, cue search.</summary>
+/// <summary>Jobs 3, 4, 9 and 29: output off, output health, master dimmer on cues, Art-Net triggers, UDP output events, cue search, output monitor and channel tester sessions.</summary>
 [Collection("Server")]
 public class OutputTests(ServerFixture server)
 {
@@ -127,5 +127,17 @@ public class OutputTests(ServerFixture server)
         var found = (await server.Post("/api/remote/listcues?searchPattern=green")).AsArray();
         Assert.Contains(found, c => (string)c["name"] == "Green search.pcap");
         Assert.All(found, c => Assert.Contains("green", ((string)c["name"]).ToLowerInvariant()));
+    }
+
+    [Fact]
+    public async Task OutputMonitorAndChannelTesterWithNoSessionTakeNoRequestAsTheirs()
+    {
+        foreach (var page in new[] { "outputmonitor", "channeltester" })
+        {
+            var status = new HttpRequestMessage(HttpMethod.Get, $"/api/website/{page}/status") { Headers = { { "Authorization", "Bearer " + server.Token }, { "X-SignalR-ConnectionId", "test" } } };
+            var answer = JsonNode.Parse(await (await server.Http.SendAsync(status)).Content.ReadAsStringAsync());
+            Assert.Equal((false, null), ((bool)answer["success"], (string)answer["errorText"]));
+            Assert.Null((string)(await server.Put($"/api/website/{page}/select?cosmosId=1"))["errorText"]);
+        }
     }
 }
