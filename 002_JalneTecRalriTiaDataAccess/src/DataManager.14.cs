@@ -16,14 +16,21 @@ public partial class DataManager
     #region Sound 
 
     /// <summary>
-    /// Lookup by number: the query uses SingleAsync and does not filter on Deleted, so an unknown
-    /// id throws instead of returning null, and a deleted clip is still returned.
+    /// Lookup by number: only clips whose Deleted is null count, so an unknown id or a deleted
+    /// clip returns null.
     /// </summary>
     public async Task<Sound?> GetSound(int soundId)
     {
         using (var ctx = GetDbContext(true))
         {
-            var dbItem = await ctx.Sound.SingleAsync(x => x.SoundId == soundId);
+            var dbItem = await ctx.Sound
+                .Where(x => x.Deleted == null && x.SoundId == soundId)
+                .SingleOrDefaultAsync();
+            if (dbItem is null)
+            {
+                return null;
+            }
+
             // Cues are projected to id, code and name only, so whole cue rows are not loaded just
             // to build the links.
             var withCues = await ctx.Cue.Where(x => x.SoundId == soundId)
