@@ -93,7 +93,8 @@ public partial class DataManager:IDataManager
         );
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            query=query.Where(x=>x.Name.Contains(searchPattern,StringComparison.OrdinalIgnoreCase));
+            var lowerPattern = searchPattern.ToLower();
+            query=query.Where(x=>x.Name.ToLower().Contains(lowerPattern));
         }
 
         if (predicate != null)
