@@ -128,6 +128,9 @@ namespace JalneTec.RalriTia.DataAccess
 					}
 				}
 
+				// All flushes below run in one transaction, so a failed save leaves nothing committed
+				await using var tx = await db.Database.BeginTransactionAsync();
+
 				// Flush removals before re-inserting children to avoid unique-constraint churn
 				await db.SaveChangesAsync();
 
@@ -243,6 +246,7 @@ namespace JalneTec.RalriTia.DataAccess
 
 				// Final flush
 				await db.SaveChangesAsync();
+				await tx.CommitAsync();
 
 				// Reflect DB-generated ID back on the BO
 				value.ControlSurfaceId = dbItem.ControlSurfaceId;
