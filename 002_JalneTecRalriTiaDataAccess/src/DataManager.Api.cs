@@ -107,7 +107,7 @@ namespace JalneTec.RalriTia.DataAccess
         public async Task<Api?> AuthenticateSatelliteUnit(string hostName, string clientKey)
         {
             using var db = GetDbContext(false);
-            var dbItem = await db.Api.Where(x => x.ClientKey == clientKey && !x.Deleted.HasValue).SingleOrDefaultAsync();
+            var dbItem = await db.Api.Where(x => x.ClientKey == clientKey && x.RemoteControl && !x.Deleted.HasValue).SingleOrDefaultAsync();
             if (dbItem is null)
             {
                 //Register new!
@@ -209,7 +209,7 @@ namespace JalneTec.RalriTia.DataAccess
         public async Task<IList<Api>> ListApis(bool? remoteControl = null)
         {
             using var db = GetDbContext();
-            var items = db.Api.Where(x => !x.Deleted.HasValue).Where(x => x.RemoteControl);
+            var items = db.Api.Where(x => !x.Deleted.HasValue);
             if (remoteControl.HasValue)
             {
                 items = items.Where(x => x.RemoteControl == remoteControl.Value);
