@@ -58,7 +58,11 @@ public partial class DataManager : IDataManager
         throw new DuplicateException($"Zone {api.Name} already exists");
 
       if (string.IsNullOrEmpty(api.Code))
-        api.Code = $"ZONE{++nextCodeNumber}";
+      {
+        do
+          api.Code = $"ZONE{++nextCodeNumber}";
+        while (usedCodes.Contains(api.Code));
+      }
 
       // A supplied code is checked against stored codes and codes given earlier in this batch. An
       // auto code can still clash with a later supplied code in the same batch, which then throws.
