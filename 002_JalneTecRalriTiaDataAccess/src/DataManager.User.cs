@@ -75,7 +75,7 @@ namespace JalneTec.RalriTia.DataAccess
         {
             if (string.IsNullOrEmpty(pin)) throw new ArgumentException(nameof(pin));
             using var db = GetDbContext();
-            var dbItem = await db.User.Include(x => x.Role).Where(x => x.Pin == pin).SingleOrDefaultAsync();
+            var dbItem = await db.User.Include(x => x.Role).Where(x => x.Pin == pin && !x.Deleted.HasValue && x.Enabled).SingleOrDefaultAsync();
             if (dbItem is null) return null;
             return Transform.User(dbItem);
         }
