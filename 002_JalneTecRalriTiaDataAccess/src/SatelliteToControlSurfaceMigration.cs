@@ -46,20 +46,28 @@ public class SatelliteToControlSurfaceMigration
 			{
 				// A failure is logged and the loop moves on, so one bad satellite does not stop
 				// the rest.
+				HashSet<object> trackedBefore = this.db.ChangeTracker.Entries().Select(e => e.Entity).ToHashSet();
+				using var transaction = await this.db.Database.BeginTransactionAsync();
 				try
 				{
 					await this.MigrateSatelliteAsync(satellite);
+					await this.db.SaveChangesAsync();
+					await transaction.CommitAsync();
 					this.log.LogInformation("Migrated satellite '{Name}' (Id={Id}, Type={Type})", satellite.Name, satellite.SatelliteId, satellite.Type);
 				}
 				catch (Exception ex)
 				{
+					await transaction.RollbackAsync();
+					foreach (var entry in this.db.ChangeTracker.Entries().Where(e => !trackedBefore.Contains(e.Entity)).ToList())
+						entry.State = EntityState.Detached;
+					satellite.Deleted = null;
 					this.log.LogError(ex, "Failed to migrate satellite '{Name}' (Id={Id}): {Message}", satellite.Name, satellite.SatelliteId, ex.Message);
 				}
 			}
 		}
 
-		// Also persists the Deleted stamps set on migrated satellites, which MigrateSatelliteAsync
-		// does not save itself.
+		// The Deleted stamps set on migrated satellites, which MigrateSatelliteAsync does not save
+		// itself, are saved with each satellite's transaction in the loop above.
 		await this.db.SaveChangesAsync();
 	}
 
@@ -224,7 +232,7 @@ public class SatelliteToControlSurfaceMigration
 			await this.MigrateKeyDigitalSettingsButtonsAsync(satellite, surface, section, occupiedSlots);
 		}
 
-		// The satellite is only marked deleted here; nothing is written until the caller's final
+		// The satellite is only marked deleted here; nothing is written until the caller's next
 		// SaveChangesAsync.
 		satellite.Deleted = DateTimeOffset.UtcNow;
 	}
