@@ -141,9 +141,9 @@ public static partial class PanelDocumentValidator
                             $"Shared layer '{sharedId}' is not a document-level layer."));
                     }
                 }
-                // Background values are matched against the asset ids collected above, so the
+                // Background image values are matched against the asset ids collected above, so the
                 // asset loop must run before the record loop.
-                if (page.Background is { Kind: PanelBackgroundKind.Image or PanelBackgroundKind.Gradient } background
+                if (page.Background is { Kind: PanelBackgroundKind.Image } background
                     && !assetIds.Contains(background.Value))
                 {
                     issues.Add(new PanelIssue(PanelIssueSeverity.Warning, key,
