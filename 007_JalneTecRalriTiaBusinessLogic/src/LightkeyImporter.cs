@@ -272,12 +272,12 @@ namespace JalneTec.RalriTia.BusinessLogic
             if (lightkeyType == 1)
                 return FixtureType.LED;
 
-            // With no explicit LED type, one row counts as a matrix and several row segments as a
-            // pixel bar; ring layouts get no type.
+            // With no explicit LED type, one row counts as a pixel bar and several row segments as a
+            // matrix; ring layouts get no type.
             if (beams != null && beams.Layout == BeamLayout.Rows && beams.RowSegments != null)
                 return beams.RowSegments.Count > 1
-                    ? FixtureType.ArrayPixelBar
-                    : FixtureType.Matrix;
+                    ? FixtureType.Matrix
+                    : FixtureType.ArrayPixelBar;
 
             return null;
         }
