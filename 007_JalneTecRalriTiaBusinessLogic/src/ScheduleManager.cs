@@ -403,12 +403,17 @@ namespace JalneTec.RalriTia.BusinessLogic
         {
             log.LogDebug("Schedule id {ScheduleId} has ended", scheduleId);
 
-            if (scheduleInstance.EndAction is not null)
+            try
             {
-                await scheduleInstance.EndAction();
+                if (scheduleInstance.EndAction is not null)
+                {
+                    await scheduleInstance.EndAction();
+                }
             }
-
-            scheduleInstances.Remove(scheduleId);
+            finally
+            {
+                scheduleInstances.Remove(scheduleId);
+            }
         }
 
         #endregion Private Methods
