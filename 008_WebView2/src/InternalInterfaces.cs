@@ -439,7 +439,7 @@ internal interface ServerCertificateErrorArgsShim : ICoreWebView2ServerCertifica
 
 internal class ServerCertificateErrorArgsMarshaller : IIUnknownInterfaceType
 {
-    public static unsafe void** ManagedVirtualMethodTable => (void**)Unsafe.AsPointer(in ServerCertificateErrorHandlerShim.Vtable);
+    public static unsafe void** ManagedVirtualMethodTable => (void**)Unsafe.AsPointer(in ServerCertificateErrorArgsShim.Vtable);
 
     public static Guid Iid { get; } = new Guid("969b3a26-d85e-4795-8199-fef57344da22");
 }
@@ -476,7 +476,7 @@ internal interface ServerCertificateErrorHandlerShim : ICoreWebView2ServerCertif
 
 internal class ServerCertificateErrorHandlerMarshaller : IIUnknownInterfaceType
 {
-    public static unsafe void** ManagedVirtualMethodTable => (void**)Unsafe.AsPointer(in ServiceWorkerShim.Vtable);
+    public static unsafe void** ManagedVirtualMethodTable => (void**)Unsafe.AsPointer(in ServerCertificateErrorHandlerShim.Vtable);
 
     public static Guid Iid { get; } = new Guid("245a7bb7-7c31-582d-95ee-0f2d99d2f5b0");
 }
