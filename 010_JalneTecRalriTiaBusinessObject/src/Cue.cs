@@ -101,7 +101,7 @@ namespace JalneTec.RalriTia.BusinessObject
         public List<int> UsedCosmosIds { get; set; }
 
         // Display form of UsedCosmosIds: the count plus the sorted ids.
-        public string UsedCosmosIdsText => $"{UsedCosmosIds.Count}x ({string.Join(", ", UsedCosmosIds.OrderBy(x => x))})";
+        public string UsedCosmosIdsText => $"{CosmosCount}x ({string.Join(", ", UsedCosmosIds?.OrderBy(x => x) ?? Enumerable.Empty<int>())})";
 
         public Milliseconds PeriodMS { get; set; }
         public bool OnlyAdmin { get; set; }
