@@ -227,6 +227,9 @@ public class CurrentServerState
             masterMute = s.MasterMute;
             outputMute = s.OutputMute;
             blackout = s.Blackout;
+            fixtureControlRed = s.FixtureControlRed;
+            fixtureControlGreen = s.FixtureControlGreen;
+            fixtureControlBlue = s.FixtureControlBlue;
             foreach (var zone in s.GetZoneDimmers())
                 zoneDimmer[zone.Key] = zone.Value;
             lastUpdateFromInstanceId = fromInstanceId;
