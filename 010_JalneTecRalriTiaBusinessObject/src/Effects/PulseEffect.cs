@@ -23,6 +23,7 @@ public class PulseEffect : EffectGenerator
       }
 
       private readonly double bpm;
+      private readonly double amount;
       private readonly PulseMode mode;
       private readonly double secondaryScale;
       private readonly double pulseLength;
@@ -62,6 +63,7 @@ public class PulseEffect : EffectGenerator
          : base( patternSpeed, 1 )
       {
          this.bpm = bpm;
+         this.amount = amount;
          this.mode = mode;
          this.secondaryScale = secondaryScale;
          //  Minimum pulse length 0.01; the 0..1 shares are clamped so the divisions in
@@ -115,7 +117,7 @@ public class PulseEffect : EffectGenerator
          // beatIntensityScale is set only by triggered modes. The internal modes keep it at its
          // initial 1.
          var intensity = this.currentIntensity * this.beatIntensityScale;
-         modifier.Intensity = EffectGenerator.Clamp( sourceModifier.Intensity * ( 1.0 - EffectGenerator.Depth( dimmer, 1 ) * ( 1.0 - intensity ) ), 0, 1 );
+         modifier.Intensity = EffectGenerator.Clamp( sourceModifier.Intensity * ( 1.0 - EffectGenerator.Depth( dimmer, this.amount ) * ( 1.0 - intensity ) ), 0, 1 );
       }
 
       protected override void NextFrame()
