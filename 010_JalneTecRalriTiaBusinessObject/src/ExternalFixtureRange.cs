@@ -11,11 +11,12 @@ namespace JalneTec.RalriTia.BusinessObject
         {
         }
         /// <summary>
-        /// Start is not copied here and is not set in GetFixtureRange, so it stays at its default
-        /// of 0 in both directions.
+        /// Start is copied here and is set again in GetFixtureRange, so it is kept in both
+        /// directions.
         /// </summary>
         public ExternalFixtureRange(FixtureRange source)
         {
+            Start = source.Start;
             End = source.End;
             Name = source.Name;
             Default = source.Default;
@@ -34,12 +35,13 @@ namespace JalneTec.RalriTia.BusinessObject
         public bool? SwitchOn { get; set; }
 
         /// <summary>
-        /// Only End, Name, Default and SwitchOn are carried over to the new FixtureRange.
+        /// Only Start, End, Name, Default and SwitchOn are carried over to the new FixtureRange.
         /// </summary>
         public FixtureRange GetFixtureRange()
         {
             return new FixtureRange
             {
+                Start = this.Start,
                 End = this.End,
                 Name = this.Name,
                 Default = this.Default,
