@@ -249,8 +249,11 @@ namespace JalneTec.RalriTia.BusinessObject
             ultraViolet = source.ultraViolet;
             IsEmpty = source.IsEmpty;
             Others.Clear();
-            foreach (var kv in source.Others)
-                Others[kv.Key] = kv.Value;
+            if (source.Others != null)
+            {
+                foreach (var kv in source.Others)
+                    Others[kv.Key] = kv.Value;
+            }
         }
 
         /// <summary>
