@@ -40,7 +40,7 @@ public static class InputMappingValidation
         // out-and-back on the same slot from counting as a loop.
         var cycle = InputRoutingGraph.FindCycle(edges, Enumerable.Range(value.StartCosmosId, Math.Max(1, value.UniverseCount)), minimumLength: 2);
         if (cycle != null)
-            throw new ArgumentException("This mapping closes a routing loop: " + InputRoutingGraph.DescribeCycle(cycle) +
+            throw new UserFacingException("This mapping closes a routing loop: " + InputRoutingGraph.DescribeCycle(cycle) +
                 ". Nothing would be routed on that path.");
     }
 }
