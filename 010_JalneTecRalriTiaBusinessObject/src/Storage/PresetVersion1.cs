@@ -79,7 +79,9 @@ public class PresetVersion1
         // "Zone" both match.
         string scopeKind = presetType?.ToUpperInvariant() ?? "GLOBAL";
         // Scope keys come from intensity modifiers, or from colour modifiers when there are none.
-        List<string> modifierKeys = state.IntensityModifiers?.Keys.ToList() ?? state.ColorModifiers?.Keys.ToList() ?? [];
+        List<string> modifierKeys = state.IntensityModifiers?.Count > 0
+            ? state.IntensityModifiers.Keys.ToList()
+            : state.ColorModifiers?.Keys.ToList() ?? [];
 
         // A single empty-string key means scope-less data and is treated as Global whatever the
         // stored type.
