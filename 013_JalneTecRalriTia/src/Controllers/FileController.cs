@@ -78,6 +78,7 @@ namespace JalneTec.RalriTia.Controllers
         {
             var files = Request.Form.Files;
             log.LogInformation("{FileCount} files in upload request", files.Count);
+            bool anyFailed = false;
             foreach (var file in files)
             {
                 try
@@ -113,8 +114,12 @@ namespace JalneTec.RalriTia.Controllers
                 {
                     log.LogError(ex, "Failed to save cue {CueFileName} at {Length} bytes",
                         file.FileName, file.Length);
+                    anyFailed = true;
                 }
             }
+
+            if (anyFailed)
+                return StatusCode(StatusCodes.Status500InternalServerError);
 
             return Ok();
         }
