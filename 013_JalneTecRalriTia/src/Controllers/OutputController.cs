@@ -154,6 +154,8 @@ namespace JalneTec.RalriTia.Controllers
             {
                 throw new ArgumentException("Unknown file format");
             }
+            var fileFormatName = audioFileReader.FileFormatName;
+            (audioFileReader as IDisposable)?.Dispose();
 
             // A set of used ids is passed only when the cue has some and defines no channel range;
             // otherwise the argument is null.
@@ -162,7 +164,7 @@ namespace JalneTec.RalriTia.Controllers
                 cue.UsedCosmosIds?.Count > 0 && cue.ChannelStart == null && cue.ChannelEnd == null ? cue.UsedCosmosIds.ToHashSet() : null,
                 false, null);
 
-            return Ok("Playing " + audioFileReader.FileFormatName + " file, duration = " + cue.DurationText);
+            return Ok("Playing " + fileFormatName + " file, duration = " + cue.DurationText);
         }
     }
 }
