@@ -327,14 +327,7 @@ namespace JalneTec.RalriTia.Controllers
 
         private LoginResponse IssueRefreshedToken(User authenticatedUser)
         {
-            var token = jwtManager.Authenticate(authenticatedUser.UserId);
-            return new LoginResponse()
-            {
-                Token = token.Token,
-                TokenExpires = token.TokenExpires,
-                TokenExpiresSec = (int)(token.TokenExpires - DateTime.UtcNow).TotalSeconds,
-                AuthMethod = authenticatedUser.WebAuthMethod.ToString().ToUpper()
-            };
+            return CreateSession(authenticatedUser, LocalSession.IsLocalOnly(User));
         }
 
         [HttpGet("/api/[controller]/vncpassword")]
