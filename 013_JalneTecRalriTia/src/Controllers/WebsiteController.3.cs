@@ -255,10 +255,11 @@ public partial class WebsiteController : ControllerBase
         await SnapConfigIssueHelper.RefreshAsync(storageManager, configManager, log);
         var items = await storageManager.ListControlSurfaces();
         var csm = HttpContext.RequestServices.GetRequiredService<IControlSurfaceManager>();
-        // ToDictionary throws on duplicate names, and "Port A" and "port a" count as duplicates
+        // Duplicate names collapse to the first port, and "Port A" and "port a" count as duplicates
         // under the ignore-case comparer.
         var portsByName = csm.ListMidiInputPorts()
-            .ToDictionary(p => p.Name, StringComparer.OrdinalIgnoreCase);
+            .GroupBy(p => p.Name, StringComparer.OrdinalIgnoreCase)
+            .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
         var dtos = items.Select(s =>
             {
                 var dto = Transform.ControlSurfaceToWeb(s);
@@ -340,7 +341,8 @@ public partial class WebsiteController : ControllerBase
         var dto = Transform.ControlSurfaceToWeb(entity);
         var csm = HttpContext.RequestServices.GetRequiredService<IControlSurfaceManager>();
         var portsByName = csm.ListMidiInputPorts()
-            .ToDictionary(p => p.Name, StringComparer.OrdinalIgnoreCase);
+            .GroupBy(p => p.Name, StringComparer.OrdinalIgnoreCase)
+            .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
         PopulatePortStatus(dto, portsByName);
         PopulateActiveBankIndex(dto);
         if (dto.Transport == "STREAMDECK")
