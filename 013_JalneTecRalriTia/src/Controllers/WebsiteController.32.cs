@@ -191,8 +191,8 @@ public partial class WebsiteController : ControllerBase
                     return NotFound( );
 
                 // Downscale-only: a target at least as large as the source gets the original bytes
-                var factor = Math.Min( 1d, Math.Max( boxW > 0 ? (double) boxW / source.Width : 0,
-                                                     boxH > 0 ? (double) boxH / source.Height : 0 ) );
+                var factor = Math.Min( 1d, Math.Min( boxW > 0 ? (double) boxW / source.Width : 1,
+                                                     boxH > 0 ? (double) boxH / source.Height : 1 ) );
 
                 // Returning the original here writes nothing to the cache, so the same request
                 // decodes the source again next time.
