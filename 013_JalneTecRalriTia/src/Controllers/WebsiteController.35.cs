@@ -113,6 +113,10 @@ namespace JalneTec.RalriTia.Controllers
         [HttpPost]
         public async Task<FixturePatchImportResult> FixturePatchImportPreview(IFormFile file, [FromForm] string? options = null, bool canCreateZones = false)
         {
+            // Do we have permission?
+            if (!(await ValidateUser()).HasPermission(UserPermissions.EditFixtures))
+                throw new UnauthorizedAccessException();
+
             if (file is null || file.Length == 0)
                 throw new UserFacingException("Choose a CSV or Excel file to import.");
 
