@@ -42,11 +42,11 @@ namespace JalneTec.RalriTia.Controllers
 			if (secretKeys.Count > 0)
 			{
 				var existing = new Dictionary<string, string>();
-				// If the stored settings are missing or unreadable, the dictionary stays empty, so
-				// masked secrets have no prior value to restore.
+				// If the stored settings are missing or unparsable, the dictionary stays empty, so
+				// masked secrets have no prior value to restore. A failed read stops the save.
+				var storedJson = await storageManager.GetInstalledPluginSettingsJson(code);
 				try
 				{
-					var storedJson = await storageManager.GetInstalledPluginSettingsJson(code);
 					if (!string.IsNullOrEmpty(storedJson))
 						existing = JsonConvert.DeserializeObject<Dictionary<string, string>>(storedJson) ?? new Dictionary<string, string>();
 				}
