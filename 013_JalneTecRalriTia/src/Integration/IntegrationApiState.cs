@@ -94,6 +94,7 @@ public sealed class IntegrationApiState : IDisposable
             // At the cap the count is returned unchanged, so a refused connection leaves the count
             // as it was and needs no matching RemoveConnection.
             if (current >= MaxConnectionsPerKey) { admitted = false; return current; }
+            admitted = true;
             return current + 1;
         });
         if (!admitted)
