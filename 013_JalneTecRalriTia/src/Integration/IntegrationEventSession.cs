@@ -124,7 +124,8 @@ public sealed class IntegrationEventSession
     private void OnOutboundDropped(object dropped)
     {
         // Only the first drop since the last resync queues a marker, so an overflow burst produces
-        // one full snapshot, not one per dropped item.
+        // one full snapshot, not one per dropped item. A dropped marker clears the flag so it is queued again.
+        if (ReferenceEquals(dropped, ResyncMarker)) { Interlocked.Exchange(ref resyncPending, 0); }
         if (Interlocked.Exchange(ref resyncPending, 1) == 0)
         {
             log.LogDebug("Integration event stream for key {ApiId} overflowed its outbound queue; full state resync queued", apiId);
