@@ -342,8 +342,11 @@ public sealed class MusicModeEngine
             commands.Add(Restore(restored, "dropout over", now));
         }
 
-        // Zones that are dark for any reason are skipped here, and so are zones not yet started.
-        foreach (var run in zones.Where(z => z.Started && z.DarkReason == null && !ReferenceEquals(z, restored)))
+        // Dark zones are skipped here, except effect zones in an empty-entry gap, and so are zones
+        // not yet started.
+        foreach (var run in zones.Where(z => z.Started
+                     && (z.DarkReason == null || (z.Zone.Role == MusicZoneRoles.Effect && z.DarkReason == PresetOffReason))
+                     && !ReferenceEquals(z, restored)))
         {
             switch (run.Zone.Role)
             {
