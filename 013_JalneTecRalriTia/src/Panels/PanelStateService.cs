@@ -229,10 +229,16 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
         watchers.AddOrUpdate(key, 1, (_, count) => count + 1);
 
         IReadOnlyDictionary<string, PanelWidgetState> snapshot;
+        Dictionary<string, PanelWidgetState>? absorbed;
         lock (runtime)
         {
-            Evaluate(runtime);
+            absorbed = Evaluate(runtime);
             snapshot = new Dictionary<string, PanelWidgetState>(runtime.States, StringComparer.Ordinal);
+        }
+
+        if (absorbed is { Count: > 0 })
+        {
+            Publish(new PanelStateDelta(runtime.Panel.Code, absorbed, false));
         }
 
         // Only the 0 to 1 transition starts the 500 ms progress tick. Further watchers leave the
@@ -263,11 +269,20 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
             return null;
         }
 
+        Dictionary<string, PanelWidgetState>? changed;
+        Dictionary<string, PanelWidgetState> states;
         lock (runtime)
         {
-            Evaluate(runtime);
-            return new Dictionary<string, PanelWidgetState>(runtime.States, StringComparer.Ordinal);
+            changed = Evaluate(runtime);
+            states = new Dictionary<string, PanelWidgetState>(runtime.States, StringComparer.Ordinal);
         }
+
+        if (changed is { Count: > 0 })
+        {
+            Publish(new PanelStateDelta(runtime.Panel.Code, changed, false));
+        }
+
+        return states;
     }
 
     public async Task<bool> InvokeAsync(string code, string widgetId, PanelInvocation invocation, string origin)
@@ -369,15 +384,26 @@ public sealed class PanelStateService : IPanelStateService, IPanelStateInputs, I
                 requested = pendingColors[queueKey];
             }
 
-            var continuous = PanelCommands.ForColor(binding, requested)
-                .OfType<PanelContinuousCommand>()
-                .Select(x => (x.Action, x.Normalized))
-                .ToList();
-            controlSurfaceManager.ApplyContinuousColor(continuous, origin);
-            // The views are only refreshed when the colour actually produced slider commands.
-            if (continuous.Count > 0)
+            try
             {
-                MarkDirty();
+                var continuous = PanelCommands.ForColor(binding, requested)
+                    .OfType<PanelContinuousCommand>()
+                    .Select(x => (x.Action, x.Normalized))
+                    .ToList();
+                controlSurfaceManager.ApplyContinuousColor(continuous, origin);
+                // The views are only refreshed when the colour actually produced slider commands.
+                if (continuous.Count > 0)
+                {
+                    MarkDirty();
+                }
+            }
+            catch
+            {
+                lock (pendingColors)
+                {
+                    pendingColors.Remove(queueKey);
+                }
+                throw;
             }
 
             lock (pendingColors)
