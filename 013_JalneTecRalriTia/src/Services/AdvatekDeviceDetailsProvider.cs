@@ -158,7 +158,7 @@ namespace JalneTec.RalriTia.Services
             for (int i = 0; i < count; i++)
             {
                 // A null universe entry reads as 0, which marks the port as having no universe.
-                int startUni = startUnis[i]?.Value<int>() ?? 0;
+                int startUni = startUnis[i]?.Value<int?>() ?? 0;
                 var port = new DevicePortModel
                 {
                     Index = i,
@@ -267,7 +267,7 @@ namespace JalneTec.RalriTia.Services
             for (int b = 0; b < bankCount; b++)
             {
                 // Millivolts to volts, e.g. 12040 becomes 12.04; a null entry reads as 0 V.
-                float voltage = (bankVolt[b]?.Value<int>() ?? 0) / 1000f;
+                float voltage = (bankVolt[b]?.Value<int?>() ?? 0) / 1000f;
                 var outputs = new PowerOutputModel[outputsPerBank];
                 for (int o = 0; o < outputsPerBank; o++)
                 {
