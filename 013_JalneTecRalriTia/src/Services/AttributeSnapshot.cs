@@ -140,9 +140,9 @@ public static class AttributeSnapshot
 
         var uid = selector[(colon + 1)..];
 
-        // Unlike ReadRdmSensorValue, a port whose RdmDevices is null is not guarded here. A null
+        // As in ReadRdmSensorValue, a port whose RdmDevices is null is treated as empty. A null
         // Ports list gives a null result, which counts as not found.
-        var found = model.Ports?.SelectMany(p => p.RdmDevices)
+        var found = model.Ports?.SelectMany(p => p.RdmDevices ?? Enumerable.Empty<RdmDeviceModel>())
                          .Any(d => string.Equals(d.Uid, uid, StringComparison.OrdinalIgnoreCase));
 
         if (found != true)
