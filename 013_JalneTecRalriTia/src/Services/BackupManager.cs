@@ -228,7 +228,7 @@ public class BackupManager : IBackupManager
         {
             try
             {
-                using var writerStream = pipe.Writer.AsStream();
+                using var writerStream = pipe.Writer.AsStream(leaveOpen: true);
                 // leaveOpen keeps writerStream alive after the archive is disposed. Disposing the
                 // archive writes the central directory, and after that the stream is flushed and
                 // the writer completed.
