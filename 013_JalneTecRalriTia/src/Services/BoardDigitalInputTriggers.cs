@@ -112,7 +112,15 @@ public sealed class BoardDigitalInputTriggers : IDisposable
                 // notification.
                 if (active != entry.Instance.IsTriggered)
                 {
-                    await entry.Instance.Action(entry.Instance.Id, active);
+                    try
+                    {
+                        await entry.Instance.Action(entry.Instance.Id, active);
+                    }
+                    catch (Exception ex)
+                    {
+                        log.LogWarning(ex, "Board digital input {Port} trigger failed: {Message}", port, ex.Message);
+                        continue;
+                    }
                     // Set after the action finishes; if the action throws the flag keeps the old
                     // value and the next change tries again.
                     entry.Instance.IsTriggered = active;
