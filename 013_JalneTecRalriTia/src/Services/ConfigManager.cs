@@ -510,6 +510,8 @@ namespace JalneTec.RalriTia.Services
             // CurrentHostConfig therefore sees the new values.
             JsonConvert.PopulateObject(JsonConvert.SerializeObject(value, Formatting.Indented, jsonSettings), hostConfig, jsonSettings);
 
+            PublishWhiteLabelState();
+
             UpdateManagers();
         }
 
