@@ -428,6 +428,11 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 					physicalValue = state.LastPhysicalValue;
 					takeoverActive = state.TakeoverActive;
 				}
+				else if (knobAssignment.ContinuousAction == null)
+				{
+					// Without a continuous action there is no target to read, so the assignment is skipped.
+					continue;
+				}
 				else
 				{
 					// Assignments that never had a controller event this session never got
