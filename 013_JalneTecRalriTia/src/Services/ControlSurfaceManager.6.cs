@@ -350,7 +350,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                             DispatchClassicMidiMessage(surface, status, data1, data2);
                             break;
                         case 0xC0:
-                            var pcHi = (byte)(w2 & 0x7F);
+                            var pcHi = (byte)((w2 >> 24) & 0x7F);
                             DispatchClassicMidiMessage(surface, status, pcHi, 127);
                             break;
                         case 0xD0:
