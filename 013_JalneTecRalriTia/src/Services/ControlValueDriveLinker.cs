@@ -177,12 +177,13 @@ public class ControlValueDriveLinker : IDisposable
             if (!drives.TryGetValue(status.Code, out action)) return;
 
             // TryGetValue gives false only for a code with no reading yet; the stored value is
-            // replaced before the step test, so small changes still move the reference point.
+            // replaced only once a change passes the step, so small changes add up against it.
             bool moved = lastForwardValue.TryGetValue(status.Code, out var previous);
+            if (moved && Math.Abs(status.Value - previous) < Step) return;
             lastForwardValue[status.Code] = status.Value;
             // The first status a control has had since the drive loaded sets the reading only,
             // and a change below the step is not acted on.
-            if (!moved || Math.Abs(status.Value - previous) < Step) return;
+            if (!moved) return;
         }
 
         // The origin marks the drive's own apply, so a status it caused is not acted on again.
