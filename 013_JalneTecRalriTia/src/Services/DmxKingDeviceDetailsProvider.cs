@@ -167,6 +167,15 @@ public class DmxKingDeviceDetailsProvider : IDeviceDetailsProvider
 			// The range also stops at the first unbound universe, so gaps truncate it.
 			for (var u = start; u < next && bound.Contains(u); u++)
 				range.Add(u);
+			// With no later pixel start above it, leave the trailing universes of the run to the
+			// DMX ports that have no bound universe above the run.
+			if (next == int.MaxValue && mp.DmxPorts > 0)
+			{
+				var end = range[^1];
+				var above = bound.Count(u => u > end);
+				var reserve = Math.Min(Math.Max(0, mp.DmxPorts - above), range.Count - 1);
+				range.RemoveRange(range.Count - reserve, reserve);
+			}
 			var arr = range.ToArray();
 			foreach (var u in arr)
 				claimed.Add(u);
