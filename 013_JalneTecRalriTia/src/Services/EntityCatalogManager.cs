@@ -1061,7 +1061,7 @@ namespace JalneTec.RalriTia.Services
                 // the port level, a DMX channel its channel level; event kinds without a level reject the switch.
                 bool? on = outputEventData.Type switch
                 {
-                    OutputEventTypes.DigitalOutput => ResolveSwitchTarget(command, ExtConnManager.GetDigitalOutputLevel(outputEventData.UniverseId)),
+                    OutputEventTypes.DigitalOutput => ResolveSwitchTarget(command, ExtConnManager.GetDigitalOutputLevel(outputEventData.UniverseId, outputEventData.SatelliteUnitApiId ?? 0)),
                     OutputEventTypes.DMXOutput => ResolveSwitchTarget(command, ExtConnManager.GetDmxChannelLevel(outputEventData.OutputEventId)),
                     _ => null
                 };
