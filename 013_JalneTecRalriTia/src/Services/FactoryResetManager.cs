@@ -202,7 +202,7 @@ public class FactoryResetManager : IFactoryResetManager
         try
         {
             return JsonConvert.DeserializeObject<JalneTec.RalriTia.BusinessObject.FactoryResetPendingState>(
-                File.ReadAllText(path));
+                File.ReadAllText(path)) ?? new JalneTec.RalriTia.BusinessObject.FactoryResetPendingState();
         }
         catch
         {
