@@ -20,6 +20,8 @@ namespace JalneTec.RalriTia.Services
         /// </summary>
         public FixtureState GetFixtureState()
         {
+            lock (lockObject)
+            {
             // Get mapping from instance ID to fixture code
             var instanceToCode = storageManager.GetFixtureInstanceIdToCode();
             
@@ -169,6 +171,7 @@ namespace JalneTec.RalriTia.Services
                 EffectControlledBy = effectControlledByByCode.Count > 0 ? effectControlledByByCode : null,
                 EffectPresetCodes = effectPresetCodesByCode.Count > 0 ? effectPresetCodesByCode : null
             };
+            }
         }
         /// <summary>
         /// A null state is ignored. Zone ids are fetched asynchronously first, because
