@@ -331,30 +331,33 @@ namespace JalneTec.RalriTia.Services
             wasDirect = false;
             if (!preserveMode)
             {
-                if (fixtureInstanceId.HasValue)
+                lock (lockObject)
                 {
-                    wasDirect = SwitchModifierToDirect(fixtureInstanceId.Value, source);
-                }
-                else
-                {
-                    // Ownership is changed here without lockObject, unlike the value update above.
-                    foreach (var id in modifiers.Keys)
+                    if (fixtureInstanceId.HasValue)
                     {
-                        // Fixtures that are already fully Direct are skipped, so the trace log and
-                        // full control signal fire only when something actually changed hands.
-                        if (IsFullyDirect(id))
-                        {
-                            continue;
-                        }
-
-                        modifierControlledBy[id] = ControlledBy.Direct;
-                        modifierPresetCodes[id] = null;
-                        SetAllCategoryControl(id, ControlledBy.Direct, presetCode: null);
-                        wasDirect = true;
+                        wasDirect = SwitchModifierToDirect(fixtureInstanceId.Value, source);
                     }
-                    if (wasDirect)
+                    else
                     {
-                        log.LogTrace("Modifier ControlledBy changed to Direct for all fixtures from {Source}", source);
+                        // Ownership is changed here under lockObject, like the value update above.
+                        foreach (var id in modifiers.Keys)
+                        {
+                            // Fixtures that are already fully Direct are skipped, so the trace log and
+                            // full control signal fire only when something actually changed hands.
+                            if (IsFullyDirect(id))
+                            {
+                                continue;
+                            }
+
+                            modifierControlledBy[id] = ControlledBy.Direct;
+                            modifierPresetCodes[id] = null;
+                            SetAllCategoryControl(id, ControlledBy.Direct, presetCode: null);
+                            wasDirect = true;
+                        }
+                        if (wasDirect)
+                        {
+                            log.LogTrace("Modifier ControlledBy changed to Direct for all fixtures from {Source}", source);
+                        }
                     }
                 }
             }
