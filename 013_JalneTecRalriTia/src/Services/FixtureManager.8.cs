@@ -182,10 +182,10 @@ namespace JalneTec.RalriTia.Services
 				return;
 
 			duration ??= new Milliseconds(storageManager.DefaultFadeDurationMS);
-			// A negative duration becomes null, which makes the comparison with
-			// MinimumFadeDuration below false, so the snap path is skipped.
+			// A negative duration is clamped to zero before the comparison with
+			// MinimumFadeDuration below.
 			if (duration < Milliseconds.Zero)
-				duration = null;
+				duration = Milliseconds.Zero;
 
 			if (preset != null)
 				log.LogInformation("Fade to preset id {PresetId} over {Duration}", preset.PresetId, duration);
