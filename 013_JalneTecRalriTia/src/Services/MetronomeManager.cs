@@ -166,6 +166,12 @@ namespace JalneTec.RalriTia.Services
 
             lock (tapLock)
             {
+                // A gap longer than the slowest tempo's interval starts a new tap sequence.
+                if (tapTimestamps.Count > 0 && now - tapTimestamps[^1] > BpmToTicks(MinBpm))
+                {
+                    tapTimestamps.Clear();
+                }
+
                 tapTimestamps.Add(now);
                 // Only the last eight taps count, so older taps stop weighing on a changed tempo.
                 if (tapTimestamps.Count > MaxTapHistory)
@@ -183,8 +189,8 @@ namespace JalneTec.RalriTia.Services
                 }
             }
 
-            // A single tap or a long pause (for example a 4 s gap, which is 15 BPM) leaves the
-            // tempo unchanged, but the tap stays in history.
+            // A single tap, or taps faster than MaxBpm, leave the tempo unchanged, but the tap
+            // stays in history.
             if (newBpm is >= MinBpm and <= MaxBpm)
             {
                 currentBpm = newBpm.Value;
