@@ -520,12 +520,12 @@ public class MqttManager : IAsyncDisposable, IMqttSender, IMqttManager
 
         triggerList.Add((inputTrigger, forcedArgument, startPayload, stopPayload, valueMode));
 
-        subscribedTopics.Add(key);
+        subscribedTopics.Add(pattern);
 
         // When not connected, the topic is subscribed by AfterConnect on the next connection.
         if (mqttClient is not null && mqttClient.IsConnected)
         {
-            await mqttClient.SubscribeAsync(key);
+            await mqttClient.SubscribeAsync(pattern);
         }
     }
 
