@@ -447,7 +447,10 @@ namespace JalneTec.RalriTia.Services {
       }
 
       public void Authorize(HttpRequestMessage request) {
-        if (authorization != null) request.Headers.Authorization = authorization;
+        if (authorization != null && request.RequestUri?.IsAbsoluteUri == true
+            && Uri.Compare(request.RequestUri, new Uri(IndexUrl), UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) == 0) {
+          request.Headers.Authorization = authorization;
+        }
       }
     }
   }
