@@ -297,14 +297,17 @@ namespace JalneTec.RalriTia.Services
             try
             {
                 await ZipFile.ExtractToDirectoryAsync(backupFilename, backupTempFolder);
-                // These folders are emptied for every backup type, including cue-only and
-                // sound-only restores, before the type-specific steps run.
-                Directory.Delete(configManager.CurrentHostConfig.ImageFolder, true);
-                Directory.Delete(configManager.CurrentHostConfig.CueFolder, true);
-                Directory.Delete(configManager.CurrentHostConfig.SoundFolder, true);
-                if (Directory.Exists(configManager.CurrentHostConfig.VisualizerFolder))
+                // These folders are emptied only for a full-server restore, before the
+                // type-specific steps run.
+                if (data.BackupType == BackupTypes.Full)
                 {
-                    Directory.Delete(configManager.CurrentHostConfig.VisualizerFolder, true);
+                    Directory.Delete(configManager.CurrentHostConfig.ImageFolder, true);
+                    Directory.Delete(configManager.CurrentHostConfig.CueFolder, true);
+                    Directory.Delete(configManager.CurrentHostConfig.SoundFolder, true);
+                    if (Directory.Exists(configManager.CurrentHostConfig.VisualizerFolder))
+                    {
+                        Directory.Delete(configManager.CurrentHostConfig.VisualizerFolder, true);
+                    }
                 }
 
                 // The parent folders of both config files are ensured so the copies below have
@@ -458,12 +461,13 @@ namespace JalneTec.RalriTia.Services
         private void MoveDirectory(string sourceFolder, string destFolder)
         {
             // Same mapping as CopyDirectory, but the files are moved. The destination subfolders
-            // are not created here.
+            // are created as needed.
             var files = Directory.GetFiles(sourceFolder, "*.*", SearchOption.AllDirectories);
             foreach (var file in files)
             {
-                var subFolder = Path.GetDirectoryName(file)?.Substring(sourceFolder.Length);
+                var subFolder = Path.GetDirectoryName(file)?.Substring(sourceFolder.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                 var targetFile = Path.Combine(destFolder, subFolder!, Path.GetFileName(file));
+                Directory.CreateDirectory(Path.GetDirectoryName(targetFile)!);
                 log.LogInformation("Restoring {Filename} in folder {SubFolder}", Path.GetFileName(file), subFolder);
                 File.Move(file, targetFile, true);
             }
