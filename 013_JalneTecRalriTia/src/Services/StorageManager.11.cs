@@ -194,7 +194,7 @@ namespace JalneTec.RalriTia.Services
                         {
                             // The lowest used id becomes 1 and gaps are kept. For example, ids 5
                             // and 7 become 1 and 3.
-                            universeRemap.Add(universeKey.UniverseId, universeKey.UniverseId + 1 - minUniverseId);
+                            universeRemap[universeKey.UniverseId] = universeKey.UniverseId + 1 - minUniverseId;
                         }
                     }
                     // Remap cosmos ids based on the mapping text in requestObject
