@@ -166,6 +166,11 @@ namespace JalneTec.RalriTia.Services
         {
             get
             {
+                if (webRecorder == null)
+                {
+                    return "Monitor Universe";
+                }
+
                 // A monitor universe Id of -1 marks trigger monitoring; the title then describes
                 // the input trigger when one is set.
                 if (webRecorder.MonitorUniverseId == -1)
