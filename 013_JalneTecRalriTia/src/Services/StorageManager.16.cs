@@ -106,10 +106,11 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
                             {
                                 if (inputDataBlock.Data is AudioData2 ai)
                                 {
-                                    // An audio block sets the mark to its own start time
-                                    // unconditionally, which can move it back below an earlier
+                                    // An audio block moves the mark to its own start time only
+                                    // when that is later, so it never drops below an earlier
                                     // frame's stop time.
-                                    lastOutputFrameTransmitted = inputDataBlock.Time;
+                                    if (lastOutputFrameTransmitted < inputDataBlock.Time)
+                                        lastOutputFrameTransmitted = inputDataBlock.Time;
                                     // The analyzer receives the audio block's end time, its start
                                     // time plus its decoded length in milliseconds.
                                     analyzer.AnalyzedAudio(inputDataBlock.Time
