@@ -500,10 +500,10 @@ namespace JalneTec.RalriTia.Services
                         break;
 
                     case TriggerActionTypes.MusicMode:
-                        // Music mode is only turned off for an Off target, and only when no show
+                        // Music mode is only turned off for an On target, and only when no show
                         // code is given or the code matches the current show. This stops one
                         // schedule ending a show started elsewhere.
-                        if (action.TargetState == ToggleTargetState.Off)
+                        if (action.TargetState == ToggleTargetState.On)
                         {
                             var musicMode = serviceProvider.GetService<IMusicModeManager>();
                             if (musicMode != null && musicMode.IsOn &&
