@@ -523,11 +523,14 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
     {
         lock (lockObject)
         {
-            // Unlike the constructor, this rebuild does not filter by the key-grid section, so
-            // assignments from other sections also land in bankSlots.
+            // Like the constructor, this rebuild keeps only assignments of the key-grid section.
+            var firstGridSection = surface.Sections.OrderBy(s => s.Ordinal).FirstOrDefault(s => s.WidgetType == ControlSurfaceWidgetType.TriggerSection);
             bankSlots.Clear();
             foreach (var assignment in surface.Assignments)
             {
+                if (firstGridSection != null && assignment.Section?.ControlSurfaceSectionId != firstGridSection.ControlSurfaceSectionId)
+                    continue;
+
                 var key = assignment.Bank?.BankIndex ?? 0;
                 if (!bankSlots.TryGetValue(key, out var slots))
                 {
