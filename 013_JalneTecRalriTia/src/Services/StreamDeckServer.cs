@@ -107,6 +107,7 @@ public class StreamDeckServer : IAsyncDisposable
 	private readonly Dictionary<int, TriggerActionBase> activeFlashes = new(); // slot -> Flash action that has been fired and is now waiting on release
 	private readonly Dictionary<int, CancellationTokenSource> repeatCancelers = new(); // slot -> canceler
 	private readonly HashSet<int> heldSlots = new(); // currently physically pressed buttons (incl. during hold-to-confirm)
+	private readonly Dictionary<int, Task> pressTasks = new(); // slot -> press handler its release must follow
 	private readonly Dictionary<int, StreamDeckHoldVisual> holdVisuals = new(); // slot -> active hold overlay
 	private static int holdVisualWarmedUp; // once per process, not per open device
 
@@ -320,14 +321,32 @@ public class StreamDeckServer : IAsyncDisposable
 					// While sleeping, the press only wakes the deck - nothing fires.
 					if (!sleepingNow)
 					{
-						_ = Task.Run(() => HandlePressAsync(slotIndex));
+						Task press = Task.Run(() => HandlePressAsync(slotIndex));
+						lock (lockObject)
+						{
+							pressTasks[slotIndex] = press;
+						}
 					}
 				}
 				// Release edges are dispatched even while sleeping, so a press that began before
 				// sleep still ends its flash, repeat or hold.
 				foreach (int slotIndex in StreamDeckNetworkServer.DetectReleaseEdges(prev, states))
 				{
-					_ = Task.Run(() => HandleReleaseAsync(slotIndex));
+					Task press;
+					lock (lockObject)
+					{
+						pressTasks.Remove(slotIndex, out press);
+					}
+
+					_ = Task.Run(async () =>
+					{
+						if (press != null)
+						{
+							await press.ConfigureAwait(false);
+						}
+
+						await HandleReleaseAsync(slotIndex).ConfigureAwait(false);
+					});
 				}
 			}));
 
@@ -694,6 +713,19 @@ public class StreamDeckServer : IAsyncDisposable
 				string code = StreamDeckControlValueFaces.CodeOf(assignment);
 				string valueText = code == null ? null : StreamDeckControlValueFaces.Readout(assignment, statuses.GetValueOrDefault(code));
 				await RenderKeyAsync(slot, assignment, activeBankObj, valueText, width, height).ConfigureAwait(false);
+			}
+			else
+			{
+				try
+				{
+					using SKBitmap blank = new SKBitmap(width, height);
+					blank.Erase(SKColors.Black);
+					await d.SetKeyImageAsync(slot, StreamDeckKeyImageRenderer.EncodeJpeg(blank, 90, !d.HasEncoders)).ConfigureAwait(false);
+				}
+				catch (Exception ex)
+				{
+					log.LogDebug(ex, "Failed to clear key image for slot {Slot}: {Message}", slot, ex.Message);
+				}
 			}
 		}
 	}
