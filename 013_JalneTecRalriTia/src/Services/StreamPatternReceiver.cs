@@ -82,12 +82,12 @@ namespace JalneTec.RalriTia.Services
                     // pause since the previous byte, even within one read.
                     if ((DateTime.UtcNow - lastReceivedUtc).TotalSeconds > receiveTimeoutSeconds)
                     {
-                        // Nothing is reset and no state change happens when the buffer is already
-                        // empty.
+                        // Only the command in progress is reset, and no state change happens, when
+                        // the buffer is already empty.
+                        currentCommand.Clear();
                         if (circularBuffer.Count > 0)
                         {
                             circularBuffer.Clear();
-                            currentCommand.Clear();
                             log.LogTrace("Receive timeout, circular buffer cleared");
                             SetNewState(States.Connected, "ProcessData");
                         }
@@ -183,7 +183,7 @@ namespace JalneTec.RalriTia.Services
         internal void AddTrigger(string pattern, ITriggerInstance instance, object value)
         {
             var patternBytes = TriggerInstance.GetPayloadBytes(pattern, false);
-            var key = patternBytes;
+            var key = triggers.Keys.FirstOrDefault(k => k.SequenceEqual(patternBytes)) ?? patternBytes;
 
             // An empty pattern is never stored, since it would match at every position.
             if (key.Length == 0)
