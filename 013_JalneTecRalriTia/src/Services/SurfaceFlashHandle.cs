@@ -61,17 +61,18 @@ internal sealed class SurfaceFlashHandle : IDisposable
 
     public void Dispose()
     {
-        // Restores the scene dimmer even if activation never ran, so the preset is never left at a
-        // scaled level.
-        fixtureManager?.SetPresetDimmer(presetCode, sceneDimmer);
-
         // Disposed before activation: nothing is running yet, so there is nothing to stop.
         if (Interlocked.CompareExchange(ref state, 2, 0) == 0)
             return;
         // Only the call that moves the state from 1 to 3 stops, so a repeated Dispose never stops
         // twice.
         if (Interlocked.CompareExchange(ref state, 3, 1) == 1)
+        {
+            // Restores the scene dimmer read at activation, so the preset is never left at a
+            // scaled level.
+            fixtureManager?.SetPresetDimmer(presetCode, sceneDimmer);
             Stop();
+        }
     }
 
     public void UpdateDimmer(double scale)
