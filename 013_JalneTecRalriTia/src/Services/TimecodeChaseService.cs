@@ -880,16 +880,21 @@ public sealed class TimecodeChaseService : ITimecodeChaseService, IHostedService
                             timeline = this.sessions.TryGetValue(timelineId, out var session) ? session.Timeline : null;
                         }
 
-                        if (messageServer != null && timeline != null)
+                        try
                         {
-                            var engineTimeline = await messageServer.BuildTimelineInstance(timeline);
-                            var position = tick.PositionMS != null
-                                ? Milliseconds.FromMS(tick.PositionMS.Value)
-                                : (Milliseconds?)null;
+                            if (messageServer != null && timeline != null)
+                            {
+                                var engineTimeline = await messageServer.BuildTimelineInstance(timeline);
+                                var position = tick.PositionMS != null
+                                    ? Milliseconds.FromMS(tick.PositionMS.Value)
+                                    : (Milliseconds?)null;
 
-                            await this.portOperationManager.PlayTimeline(timeline.TimelineId, timeline.Code, timeline.Name, engineTimeline, 1, position);
-                            this.log.LogInformation("Timecode chase PlayAt {TimelineCode} at TC {TimecodePositionMS:F0} ms", timeline.Code, tick.PositionMS);
-
+                                await this.portOperationManager.PlayTimeline(timeline.TimelineId, timeline.Code, timeline.Name, engineTimeline, 1, position);
+                                this.log.LogInformation("Timecode chase PlayAt {TimelineCode} at TC {TimecodePositionMS:F0} ms", timeline.Code, tick.PositionMS);
+                            }
+                        }
+                        finally
+                        {
                             this.SetFlag(timelineId, s => s.ExpectEnginePlay = false);
                         }
                     }
