@@ -148,10 +148,10 @@ public sealed class TimecodeChaseStateMachine
             // and a stopped or held chase set to stop with the stream stops
             if (State == TimecodeChaseStates.Idle)
             {
-                // An idle chase is re-armed whenever the stream leaves range, so the next return
-                // into range may start it again.
-                WaitForPlay = false;
-                AutoJoinArmed = true;
+                // An idle chase not stopped by the user is re-armed whenever the stream leaves
+                // range, so the next return into range may start it again.
+                if (!WaitForPlay)
+                    AutoJoinArmed = true;
             }
             else if (OnStart == TimecodeOnStart.PlayAndStop
                 && ((State == TimecodeChaseStates.Uncoupled && WaitForPlay)
