@@ -88,9 +88,9 @@ public sealed class WaveshareCm5EthRs485Board : IBoardDigitalIo, IDisposable
         // IN1, pulled up so a released input reads high rather than floating.
         try
         {
-            // activeLow false with a pull-up means IsPressed is true while the pin reads high,
-            // which includes a released, unconnected input.
-            input1 = new GpioButton(Input1Pin, gpio, activeLow: false, PinMode.InputPullUp, InputDebounce);
+            // activeLow true with a pull-up means IsPressed is true only while the pin is pulled low,
+            // so a released, unconnected input reads inactive.
+            input1 = new GpioButton(Input1Pin, gpio, activeLow: true, PinMode.InputPullUp, InputDebounce);
             input1.ButtonDown += (s, e) => OnInput1Changed(true);
             input1.ButtonUp += (s, e) => OnInput1Changed(false);
             input1.StateResynced += (s, active) => log.LogDebug("IN1 state corrected from a pin read, now {State}", active ? "active" : "inactive");
