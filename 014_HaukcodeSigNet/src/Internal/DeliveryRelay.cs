@@ -51,7 +51,7 @@ internal sealed class DeliveryRelay
         Task task = writer(packet);
         // An asynchronous writer is blocked on while Lock is held, so one slow write stalls every
         // other delivery. A fault from the writer is rethrown to the caller of Deliver.
-        if (!task.IsCompleted)
+        if (!task.IsCompletedSuccessfully)
         {
             task.GetAwaiter().GetResult();
         }
