@@ -91,10 +91,10 @@ public sealed class AnimatedLogo : SKCanvasElement
 
 		lock (lockObject)
 		{
-			if (codec is null)
+			if (codec is null || (playing && playCts is { IsCancellationRequested: true }))
 			{
-				// Reopen has not decoded the GIF yet: the pause is saved here and
-				// Reopen starts the playback once the GIF is available.
+				// Reopen has not decoded the GIF yet, or a cancelled worker has not finished:
+				// the pause is saved here and Reopen or that worker starts the playback.
 				pendingPauseMS = pauseMS;
 			}
 
@@ -105,7 +105,7 @@ public sealed class AnimatedLogo : SKCanvasElement
 			}
 
 			// playing is cleared only in the worker's finally block, so any Start before then
-			// returns without starting.
+			// returns without starting; after a cancel, that block starts the saved request.
 			playing = true;
 
 			playCts = new CancellationTokenSource();
@@ -342,9 +342,18 @@ public sealed class AnimatedLogo : SKCanvasElement
 		}
 		finally
 		{
+			int? restartPauseMS = null;
+
 			lock (lockObject)
 			{
 				playing = false;
+
+				// A Start that arrived after the cancel but before this point is carried out here.
+				if (codec is not null && pendingPauseMS is { } pendingMS)
+				{
+					restartPauseMS = pendingMS;
+					pendingPauseMS = null;
+				}
 
 				// Close nulls codec without disposing one in use, so the worker disposes it here.
 				if (codec != playCodec)
@@ -357,6 +366,11 @@ public sealed class AnimatedLogo : SKCanvasElement
 
 			// Queued last so it runs after any ShowFrame already in flight.
 			DispatcherQueue.TryEnqueue(() => ShowFrame(null));
+
+			if (restartPauseMS is { } restartMS)
+			{
+				Start(restartMS);
+			}
 		}
 	}
 
