@@ -10,7 +10,7 @@ namespace JalneTec.RalriTia
 		{
 			// Only an absolute URI whose file exists locally yields a brush; any other string, a
 			// missing file or a non-string value binds as null.
-			if (value is string imagePath && !string.IsNullOrEmpty(imagePath) && System.IO.File.Exists(new Uri(imagePath).LocalPath))
+			if (value is string imagePath && !string.IsNullOrEmpty(imagePath) && Uri.TryCreate(imagePath, UriKind.Absolute, out var imageUri) && System.IO.File.Exists(imageUri.LocalPath))
 			{
 				var imageBrush = new ImageBrush
 				{
