@@ -156,7 +156,7 @@ namespace JalneTec.RalriTia.Models
                     // Uses the default UI culture of the thread, not the culture of the current
                     // thread. "t" is the short time format, "g" is the general date with short
                     // time, and "d" is the short date.
-                    return timeSpan.ToString("t", System.Globalization.CultureInfo.DefaultThreadCurrentUICulture);
+                    return timeSpan.ToString("g", System.Globalization.CultureInfo.DefaultThreadCurrentUICulture);
                 case TimeOnly timeSpan:
                     return timeSpan.ToString("t", System.Globalization.CultureInfo.DefaultThreadCurrentUICulture);
                 case DateTime timeSpan:
@@ -410,7 +410,7 @@ namespace JalneTec.RalriTia.Models
                         InputIntegerModel dialogData = new InputIntegerModel()
                         {
                             Title = inputTitle ?? key,
-                            InitialValue = (int)(Convert.ToDouble(item.Value) * 100),
+                            InitialValue = (int)Math.Round(Convert.ToDouble(item.Value) * 100),
                             MinValue = minValue ?? 0,
                             MaxValue = maxValueFunc?.Invoke() ?? maxValue ?? 100,
                         };
@@ -567,7 +567,9 @@ namespace JalneTec.RalriTia.Models
                         };
                         if (item.Value != null)
                         {
-                            dialogData.InitialValue = (DateOnly)Convert.ChangeType(item.Value, typeof(DateOnly));
+                            dialogData.InitialValue = item.Value is DateTime dateTime
+                                ? DateOnly.FromDateTime(dateTime)
+                                : (DateOnly)Convert.ChangeType(item.Value, typeof(DateOnly));
                         }
                         var result = await navigator.NavigateRouteForResultAsync<DateOnly>(sender, "InputDate", data: dialogData).AsResult();
                         if (result.IsSome(out var newValue))
@@ -582,7 +584,14 @@ namespace JalneTec.RalriTia.Models
                             else
                             {
                                 var nonNullableType = Nullable.GetUnderlyingType(propertyType);
-                                propertySetter((TProp)Convert.ChangeType(newValue, nonNullableType ?? propertyType));
+                                if ((nonNullableType ?? propertyType) == typeof(DateTime))
+                                {
+                                    propertySetter((TProp)Convert.ChangeType(newValue.ToDateTime(TimeOnly.MinValue), typeof(DateTime)));
+                                }
+                                else
+                                {
+                                    propertySetter((TProp)Convert.ChangeType(newValue, nonNullableType ?? propertyType));
+                                }
                                 item.Value = newValue;
                             }
                             if (saveAction != null)
