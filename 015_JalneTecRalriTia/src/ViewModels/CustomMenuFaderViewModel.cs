@@ -37,6 +37,7 @@ public class CustomMenuFaderViewModel
 	private CustomMenu menu;
 	private int loadedVersion;
 	private string menuSignature;
+	private readonly SemaphoreSlim loadLock = new(1, 1);
 
 	public ObservableCollection<object> ColumnItems { get; } = [];
 
@@ -132,6 +133,20 @@ public class CustomMenuFaderViewModel
 	}
 
 	private async Task LoadAsync(string menuCode)
+	{
+		// Loads run one at a time so a build never overlaps another one.
+		await loadLock.WaitAsync();
+		try
+		{
+			await LoadLockedAsync(menuCode);
+		}
+		finally
+		{
+			loadLock.Release();
+		}
+	}
+
+	private async Task LoadLockedAsync(string menuCode)
 	{
 		// Capture the version before loading so a change during the load reloads again.
 		loadedVersion = menuManager.CustomMenuVersion;
