@@ -73,6 +73,7 @@ namespace JalneTec.RalriTia.ViewModels
         private bool isLoaded;
         private FaderStripViewModel colorStrip;
         private Color openedColor;
+        private bool colorChanged;
         private bool isDisposed;
 
         // The fixture the open colour writes to.
@@ -255,10 +256,12 @@ namespace JalneTec.RalriTia.ViewModels
                 pickerColor = value;
                 OnPropertyChanged(nameof(PickerColor));
 
-                // The colour the panel opened with, give or take rounding, is not a change and sends nothing.
-                if (Math.Abs(value.R - openedColor.R) <= 1 && Math.Abs(value.G - openedColor.G) <= 1 && Math.Abs(value.B - openedColor.B) <= 1)
+                // The colour the panel opened with, give or take rounding, is not a change and sends nothing
+                // until another colour has been picked.
+                if (!colorChanged && Math.Abs(value.R - openedColor.R) <= 1 && Math.Abs(value.G - openedColor.G) <= 1 && Math.Abs(value.B - openedColor.B) <= 1)
                     return;
 
+                colorChanged = true;
                 QueueColor(value);
             }
         }
@@ -522,6 +525,7 @@ namespace JalneTec.RalriTia.ViewModels
             // openedColor is set directly, not through PickerColor, so opening the panel never
             // queues a write.
             openedColor = pickerColor;
+            colorChanged = false;
             OnPropertyChanged(nameof(PickerColor));
 
             OnPropertyChanged(nameof(ColorDialogTitle));
