@@ -642,7 +642,9 @@ public class FileExplorerViewModel : BaseViewModel, IItemSelector
                                         // Cue imports run as their own long-running task with a
                                         // progress status. Completion is reported through the
                                         // callback rather than by awaiting a count.
-                                        await ImportAllCues(importerRef, cues,
+                                        await ImportAllCues(importerRef, cues
+                                            .Where(x => x.Type == SPlayCueTypes.LvtPlayback ||
+                                                        x.Type == SPlayCueTypes.Lighting).ToList(),
                                             async (importedCueCount) =>
                                             {
                                                 await navigator.ShowMessageDialogAsync(this,
@@ -806,7 +808,9 @@ public class FileExplorerViewModel : BaseViewModel, IItemSelector
                                     importedObjects += await ImportAllPlaylists(importerRef.Resource, playlists);
                                     importedObjects += await ImportAllInputTriggers(importerRef.Resource, controls);
                                     importedObjects += await ImportAllOutputEvents(importerRef.Resource, controls);
-                                    await ImportAllCues(importerRef, cues,
+                                    await ImportAllCues(importerRef, cues
+                                        .Where(x => x.Type == SPlayCueTypes.LvtPlayback ||
+                                                    x.Type == SPlayCueTypes.Lighting).ToList(),
                                         async (importedCueCount) =>
                                         {
                                             importedObjects += importedCueCount;
