@@ -153,6 +153,8 @@ namespace JalneTec.RalriTia.ViewModels
         }
 
         public void Cancel() {
+            isEditingFromBlank = false;
+            editingString = "";
             Value = model.InitialValue;
         }
 
