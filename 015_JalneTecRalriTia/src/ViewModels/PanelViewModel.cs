@@ -219,6 +219,13 @@ public class PanelViewModel : BaseViewModel
             return;
         }
 
+        // The Main Unit check above awaits, so the page may have been disposed meanwhile.
+        if (isDisposed)
+        {
+            source.Dispose();
+            return;
+        }
+
         // The old state is swapped out before PanelChanged and released only after it, so handlers
         // regenerating the page never see a disposed Source.
         var previous = Source;
