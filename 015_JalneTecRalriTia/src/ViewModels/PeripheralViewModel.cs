@@ -244,6 +244,12 @@ public class PeripheralViewModel : BaseViewModel, IItemSelector
             }
         }
 
+        if (monitoredDevices is null)
+        {
+            RemoveEmptyHeaders();
+            return;
+        }
+
         // Only enabled monitored devices that were not detected get an offline row, added only
         // when none exists yet for that key.
         foreach (var monitored in monitoredDevices)
