@@ -955,11 +955,17 @@ namespace JalneTec.RalriTia.ViewModels
                         // On a write failure the recorder is reset here as well, so the screen
                         // does not stay in the recording state.
                         recordManager!.Reset();
+                        return exp;
                     }
 
                     return null;
-                }, async (_) =>
+                }, async (result) =>
                 {
+                    if (result is Exception)
+                    {
+                        return;
+                    }
+
                     // The audit entry, the remembered cue id and the test playback refresh run in
                     // the completion step, after the long-running save.
                     await storageManager.AddAudit(AuditTypes.RecordCue, new Recording()
