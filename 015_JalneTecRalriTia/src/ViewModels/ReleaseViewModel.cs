@@ -49,6 +49,7 @@ public class ReleaseViewModel : BaseViewModel, IItemSelector
 			{
 				SubTitle = IsReleaseLinkSupported ? $"Currently running {releaseInfo.CurrentVersion}. Tap a release below to open download page." : $"Currently running {releaseInfo.CurrentVersion}.";
 				OnPropertyChanged(nameof(SubTitle));
+				OnPropertyChanged(nameof(SubTitleVisibility));
 			}
 			// ReleaseItems stays null until this succeeds, which keeps the list hidden and the
 			// inverse placeholder visible after a failed load.
@@ -74,6 +75,7 @@ public class ReleaseViewModel : BaseViewModel, IItemSelector
 			log.LogWarning(ex, "Failed to get list of releases: {Message}", ex.Message);
 			SubTitle = "Unable to get list of releases, make sure you're connected to the internet.";
 			OnPropertyChanged(nameof(SubTitle));
+			OnPropertyChanged(nameof(SubTitleVisibility));
 		}
 	}
 
