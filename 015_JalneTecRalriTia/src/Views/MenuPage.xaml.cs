@@ -100,6 +100,7 @@ public sealed partial class MenuPage : PageBase, IFocusableItemsProvider, ICanSe
         // in InitialViewModel for the next constructor.
         if (cachedPage?.TryGetTarget(out var cachedPageInstance) == true)
         {
+            ((FrameworkElement)cachedPageInstance.Content).DataContext = newViewModel;
             ((FrameworkElement)cachedPageInstance).DataContext = newViewModel;
             cachedPageInstance.Bindings.Update();
         }
