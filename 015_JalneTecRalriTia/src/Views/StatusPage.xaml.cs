@@ -15,6 +15,8 @@ namespace JalneTec.RalriTia.Views
 
             this.InitializeComponent();
 
+            ContentViewbox.SizeChanged += (s, e) => ApplyShift();
+
             // Handlers are moved from the old view model to the new one so a replaced DataContext
             // never keeps driving this page.
             this.DataContextChanged += (s, e) =>
