@@ -1130,14 +1130,14 @@ public sealed class PanelCanvas : Microsoft.UI.Xaml.Controls.Canvas
         var radius = context.Theme.Double("radius.button");
         // The tonal Cancel shows as pressed while it holds the focus.
         Surfaces.Style(dialogCancel, context, scale, PanelSurfaceVariant.Tonal, "primary",
-            !dialogConfirmFocused && focusedId is not null, false, radius, null, false);
+            !dialogConfirmFocused, false, radius, null, false);
         // Confirm keeps the filled primary look; focus shows as a ring-colored
         // border instead of an inverted fill with low-contrast label.
         Surfaces.Style(dialogOk, context, scale, PanelSurfaceVariant.Filled, "primary",
             true, false, radius, null, false);
         // Only the border colour signals Confirm focus; the fill stays the same.
         dialogOk.BorderBrush = context.Theme.Brush(
-            dialogConfirmFocused && focusedId is not null ? "color.text.primary" : "color.accent.primary");
+            dialogConfirmFocused ? "color.text.primary" : "color.accent.primary");
     }
 
     private void LayoutDialog()
