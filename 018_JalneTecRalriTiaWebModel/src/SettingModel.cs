@@ -91,7 +91,7 @@ namespace JalneTec.RalriTia.WebModel
                 // The parse is case-sensitive and accepts a name or a numeric string. A JSON
                 // number arrives as a double, so 3.0 becomes "3" and parses as the underlying
                 // value.
-                if (Enum.TryParse(propType, inputValue?.ToString(), ignoreCase: false, out object enumValue))
+                if (Enum.TryParse(Nullable.GetUnderlyingType(propType) ?? propType, inputValue?.ToString(), ignoreCase: false, out object enumValue))
                 {
                     if (!object.Equals(Value, enumValue))
                     {
