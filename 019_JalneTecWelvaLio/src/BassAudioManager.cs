@@ -437,8 +437,8 @@ namespace JalneTec.WelvaLio
                     else
                     {
                         // GlobalStreamVolume runs from 0 to 10000. Full scale is set here because
-                        // the fields below are reset to volume 1.0, unmuted.
-                        Bass.Configure(ManagedBass.Configuration.GlobalStreamVolume, 10000);
+                        // the fields below are reset to volume 1.0, unmuted; blackout keeps it at 0.
+                        Bass.Configure(ManagedBass.Configuration.GlobalStreamVolume, blackoutMute ? 0 : 10000);
                         globalMute = false;
                         globalVolume = 1.0;
                         SpeakerCount = info.SpeakerCount;
@@ -1045,6 +1045,7 @@ namespace JalneTec.WelvaLio
             // Set last, so the watchdog and volume setters see the device as available only after
             // the speakers and playback have been restored.
             available = true;
+            SetGlobalVolume();
             return true;
         }
 
