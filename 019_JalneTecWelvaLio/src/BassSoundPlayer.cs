@@ -29,6 +29,7 @@ namespace JalneTec.WelvaLio
         private double faderLevel = 1;
         private int seekId;
         private double baseVolume;
+        private readonly List<int> playbackSyncIds = new();
 
         public double Volume
         {
@@ -205,9 +206,13 @@ namespace JalneTec.WelvaLio
         /// </summary>
         private int SetPositionSync(SyncFlags flags, long position, SyncProcedure procedure)
         {
-            return IsMixed
+            var syncId = IsMixed
                 ? BassMix.ChannelSetSync(sourceStreamId, flags, position, procedure)
                 : ManagedBass.Bass.ChannelSetSync(StreamId, flags, position, procedure);
+            // Kept so the next Play removes them; they belong to one playback.
+            lock (playbackSyncIds)
+                playbackSyncIds.Add(syncId);
+            return syncId;
         }
 
         private void SignalDonePlaying()
@@ -559,6 +564,7 @@ namespace JalneTec.WelvaLio
                 // firing early in the new playback would find the flag still set from the last one
                 // and stay silent.
                 finished = 0;
+                fadingOut = false;
                 // The mixer queue is reset by the position move, so playing over
                 // a previous playback does not replay what it had in flight.
                 SetPosition(start);
@@ -570,6 +576,20 @@ namespace JalneTec.WelvaLio
                     // Start at zero so the slide ramps up to the volume.
                     ManagedBass.Bass.ChannelSetAttribute(StreamId, ChannelAttribute.Volume, 0);
                     FadeTo(fadeInDuration.Value, setVolume);
+                }
+
+                // The loop, fade out and end syncs of an earlier playback would restart or stop
+                // this one at their positions.
+                lock (playbackSyncIds)
+                {
+                    foreach (var syncId in playbackSyncIds)
+                    {
+                        if (IsMixed)
+                            BassMix.ChannelRemoveSync(sourceStreamId, syncId);
+                        else
+                            ManagedBass.Bass.ChannelRemoveSync(StreamId, syncId);
+                    }
+                    playbackSyncIds.Clear();
                 }
 
                 if (loop == 1)

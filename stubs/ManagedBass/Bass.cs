@@ -439,6 +439,18 @@ public static class Bass
         }
     }
 
+    /// <summary>Removes a sync set on the channel; it no longer fires</summary>
+    public static bool ChannelRemoveSync(int handle, int sync)
+    {
+        lock (Gate)
+        {
+            if (Find(handle) is not { } channel)
+                return false;
+
+            return channel.Syncs.RemoveAll(s => s.Handle == sync) > 0 ? Succeed() : Fail(Errors.Handle);
+        }
+    }
+
     public static int ChannelGetData(int handle, float[] buffer, int length) =>
         ChannelGetData(handle, MemoryMarshal.AsBytes(buffer.AsSpan()), length);
 

@@ -50,4 +50,6 @@ public static class BassMix
 
     public static int ChannelSetSync(int handle, SyncFlags type, long parameter, SyncProcedure procedure, IntPtr user = default) =>
         Bass.ChannelSetSync(handle, type, parameter, procedure, user);
+
+    public static bool ChannelRemoveSync(int handle, int sync) => Bass.ChannelRemoveSync(handle, sync);
 }
