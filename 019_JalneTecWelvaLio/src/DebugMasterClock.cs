@@ -199,6 +199,7 @@ public class DebugMasterClock : IMasterClock
         protected List<WaitHandle> waitEvents = [];
         protected bool started;
         private volatile States state;
+        private volatile int ownerThreadId;
 
         public BaseWaiter(DebugMasterClock parent, string name)
         {
@@ -231,8 +232,17 @@ public class DebugMasterClock : IMasterClock
                 _waitEvents = waitEvents.ToArray();
             // Sub-waiting waiters are never reported due here, so the clock does not wait on
             // handles they are blocked on outside the lockstep.
-            if (State != States.SubWaiting && _waitEvents.Length > 0 && WaitHandle.WaitAny(_waitEvents, 0) != WaitHandle.WaitTimeout)
-                return true;
+            if (State != States.SubWaiting && _waitEvents.Length > 0)
+            {
+                var index = WaitHandle.WaitAny(_waitEvents, 0);
+                if (index != WaitHandle.WaitTimeout)
+                {
+                    // Only the owning thread keeps the signal; a probe from another thread restores it.
+                    if (Environment.CurrentManagedThreadId != ownerThreadId)
+                        Resignal(_waitEvents[index]);
+                    return true;
+                }
+            }
             return false;
         }
 
@@ -307,6 +317,7 @@ public class DebugMasterClock : IMasterClock
             lock (lockObject)
             {
                 this.waitEvents.AddRange(waitEvents);
+                ownerThreadId = Environment.CurrentManagedThreadId;
                 SetState(States.Waiting);
             }
             started = true;
@@ -335,9 +346,19 @@ public class DebugMasterClock : IMasterClock
             lock (lockObject)
                 waitList.AddRange(waitEvents);
             waitList.Add(extraWH);
-            // The return value is ignored; callers re-read all state after waking, whether
-            // signaled or timed out.
-            WaitHandle.WaitAny(waitList.ToArray(), timeoutMS);
+            // Callers re-read all state after waking, whether signaled or timed out; a consumed
+            // signal of this waiter's own handles is restored for that re-read.
+            var index = WaitHandle.WaitAny(waitList.ToArray(), timeoutMS);
+            if (index != WaitHandle.WaitTimeout && index < waitList.Count - 1)
+                Resignal(waitList[index]);
+        }
+
+        private static void Resignal(WaitHandle waitHandle)
+        {
+            if (waitHandle is Semaphore semaphore)
+                semaphore.Release();
+            else if (waitHandle is EventWaitHandle eventWaitHandle && waitHandle is not ManualResetEvent)
+                eventWaitHandle.Set();
         }
     }
 
