@@ -104,10 +104,9 @@ namespace JalneTec.WelvaLio.FileIO
         {
             get
             {
-                // The sum of the byte positions of all universe files. With no recordings,
-                // DefaultIfEmpty yields a default pair, and calling .Value.Position on it would
-                // throw.
-                return recordings.DefaultIfEmpty().Sum(x => x.Value.Position);
+                // The sum of the byte positions of all universe files. With no recordings the sum
+                // is zero.
+                return recordings.Sum(x => x.Value.Position);
             }
 
             private set
