@@ -145,7 +145,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
       // This is captured before cancelling, because afterwards the token always reads as
       // cancelled. The send queue is only cleared when a run was actually live.
       var wasRunning = this.cts != null && this.cts.IsCancellationRequested == false && this.runnerTask != null &&
-                       this.runnerTask.Status == TaskStatus.Running;
+                       this.runnerTask.IsCompleted == false;
 
       if (clearFadeOut)
       {
@@ -208,7 +208,7 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
         () => this.Worker(readySignal, startSignal),
         CancellationToken.None,
         TaskCreationOptions.LongRunning,
-        TaskScheduler.Default);
+        TaskScheduler.Default).Unwrap();
 
       this.stager.Disabled = false;
       // This returns only once the worker is waiting. The caller then sets the returned signal (or
@@ -815,7 +815,11 @@ public class FilePlayer : DimmerController, ICuePlayer, IPlayer, IDisposable
       var ret = new Dictionary<int, (IMemoryOwner<byte> data, bool[] fadeMasking)>();
       foreach (var kvp in playerData)
       {
-        this.dmxFadeMasking.TryGetValue(kvp.Key, out var fadeMask);
+        bool[] fadeMask;
+        lock (this.lockObject)
+        {
+          this.dmxFadeMasking.TryGetValue(kvp.Key, out fadeMask);
+        }
 
         // Each universe gets a newly rented buffer. The caller owns the returned buffers and must
         // dispose them.
