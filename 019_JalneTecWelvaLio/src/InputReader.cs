@@ -192,10 +192,13 @@ public class InputReader : IInputReader, IDisposable
             return (-1, Milliseconds.Invalid);
         }
 
-        indexReader.BaseStream.Position = position;
-        long filePosition = indexReader.ReadInt64();
-        Milliseconds positionMS = Milliseconds.FromMS(indexReader.ReadDouble());
-        return (filePosition, positionMS);
+        lock (indexReader)
+        {
+            indexReader.BaseStream.Position = position;
+            long filePosition = indexReader.ReadInt64();
+            Milliseconds positionMS = Milliseconds.FromMS(indexReader.ReadDouble());
+            return (filePosition, positionMS);
+        }
     }
 
     private DmxDataOutputPacket? ReadFrameFromFile()
@@ -737,6 +740,7 @@ public class InputReader : IInputReader, IDisposable
             // this restart.
             writeInstanceId++;
             this.position = 0;
+            loopAroundOffset = Milliseconds.Zero;
             lastProcessTimestamp = Milliseconds.Zero;
             lastReadTimestamp = Milliseconds.Zero;
             framePerSyncAddress.Clear();
