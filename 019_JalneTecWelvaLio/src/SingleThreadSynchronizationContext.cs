@@ -86,10 +86,9 @@ public sealed class SingleThreadSynchronizationContext : SynchronizationContext,
 		// Work already queued still runs after this; later Posts go to the thread pool.
 		queue.CompleteAdding();
 		// Never join ourselves, e.g. when Dispose runs from a delegate on this context's own thread.
-		if (Thread.CurrentThread != thread && !thread.Join(5000))
-			return; // Thread blocked elsewhere, so never call queue.Dispose()
-		// Only reached when the work loop has finished or Dispose runs on the context's own
-		// thread.
+		if (Thread.CurrentThread == thread || !thread.Join(5000))
+			return; // Own thread still enumerating, or thread blocked elsewhere, so never call queue.Dispose()
+		// Only reached when the work loop has finished.
 		queue.Dispose();
 	}
 }
