@@ -18,8 +18,16 @@ public partial class DmxSerialStream
         writerChannel = null;
 
         // Waits at most 5 s for the pump before the device is disposed.
-        writerTask?.Wait(WriterTaskDisposeTimeoutMs);
-        writerTask?.Dispose();
+        try
+        {
+            writerTask?.Wait(WriterTaskDisposeTimeoutMs);
+        }
+        catch (AggregateException)
+        {
+            // A pump that ended with an error must not keep the device from being disposed.
+        }
+        if (writerTask?.IsCompleted == true)
+            writerTask.Dispose();
         writerTask = null;
 
         // The device is disposed last, after the pump has had its chance to drain.
