@@ -112,10 +112,10 @@ public partial class DmxSerialStream : BaseStream, IDmxCommunication, IDisposabl
         device.PacketReceived.Subscribe(v => ReceiveDmxData(v.timestampMS, v.label, v.portId, v.dmxData));
 
         // Subscribe to digital input changes for trigger evaluation.
-        ((IObservable<bool>)device.DigitalInput1).Do(async v => await DigitalInputTriggerChecker(1, v)).Subscribe();
-        ((IObservable<bool>)device.DigitalInput2).Do(async v => await DigitalInputTriggerChecker(2, v)).Subscribe();
-        ((IObservable<bool>)device.DigitalInput3).Do(async v => await DigitalInputTriggerChecker(3, v)).Subscribe();
-        ((IObservable<bool>)device.DigitalInput4).Do(async v => await DigitalInputTriggerChecker(4, v)).Subscribe();
+        ((IObservable<bool>)device.DigitalInput1).Select(v => System.Reactive.Linq.Observable.FromAsync(() => DigitalInputTriggerChecker(1, v))).Concat().Subscribe();
+        ((IObservable<bool>)device.DigitalInput2).Select(v => System.Reactive.Linq.Observable.FromAsync(() => DigitalInputTriggerChecker(2, v))).Concat().Subscribe();
+        ((IObservable<bool>)device.DigitalInput3).Select(v => System.Reactive.Linq.Observable.FromAsync(() => DigitalInputTriggerChecker(3, v))).Concat().Subscribe();
+        ((IObservable<bool>)device.DigitalInput4).Select(v => System.Reactive.Linq.Observable.FromAsync(() => DigitalInputTriggerChecker(4, v))).Concat().Subscribe();
     }
 
     /// <summary>
@@ -125,7 +125,14 @@ public partial class DmxSerialStream : BaseStream, IDmxCommunication, IDisposabl
     {
         if (triggersDigitalInput.TryGetValue(subPort, out var triggerList))
         {
-            await StreamIO.DigitalInputTriggerChecker.CheckTriggers(triggerList, value);
+            try
+            {
+                await StreamIO.DigitalInputTriggerChecker.CheckTriggers(triggerList, value);
+            }
+            catch (Exception E)
+            {
+                log.LogWarning(E, "Error checking triggers for digital input {SubPort}: {Message}", subPort, E.Message);
+            }
         }
     }
 
