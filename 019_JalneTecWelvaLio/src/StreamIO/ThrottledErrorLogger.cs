@@ -37,7 +37,7 @@ public sealed class ThrottledErrorLogger
         // and the count together.
         lock (state)
         {
-            if (now - state.WindowStartTicks >= windowTicks)
+            if (state.WindowStartTicks == long.MinValue || now - state.WindowStartTicks >= windowTicks)
             {
                 // The suppressed count is reported only when the same error occurs again after the
                 // window has expired, not on a timer.
