@@ -24,7 +24,7 @@ internal static class TriggerChecker
 
         foreach (DmxTriggerData triggerData in triggerList)
         {
-            Span<byte> data = dmxData.DataOwner.Memory.Span;
+            Span<byte> data = dmxData.DataOwner != null ? dmxData.DataOwner.Memory.Span : Span<byte>.Empty;
             int universeSize = data.Length;
             // Trigger channels are 1-based. Channels outside the received universe are skipped.
             if (triggerData.Channel < 1 || triggerData.Channel - 1 >= universeSize)
