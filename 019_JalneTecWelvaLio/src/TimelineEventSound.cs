@@ -44,6 +44,8 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 		// Negative offsets clamp to zero, meaning play from the start.
 		instance.ScrubOffset = scrubOffset > Milliseconds.Zero ? scrubOffset : Milliseconds.Zero;
 
+		try
+		{
 		var player = await loader.Invoke(instance.MaxDurationMS).ConfigureAwait(false);
 		if (player != null)
 		{
@@ -61,7 +63,11 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 			player.PlaybackLayer = PlaybackLayer;
 			instance.Player = player;
 		}
-		instance.PreloadComplete();
+		}
+		finally
+		{
+			instance.PreloadComplete();
+		}
 	}
 
 	private void SetVolume(ISoundPlayer player)
