@@ -745,7 +745,7 @@ class TimelineInstance : ITimelineInstance
             else
                 return;
 
-            SetMasterClockOffset(now - paused);
+            SetMasterClockOffset(now - paused + startPosition);
 
             // Past the start position, the start position is cleared so later origin updates
             // subtract nothing.
@@ -763,7 +763,7 @@ class TimelineInstance : ITimelineInstance
                 // The same 5 ms argument as GetEventClockMS keeps the resumed clock continuous
                 // with the paused value.
                 var rejoin = masterClock.GetClockMS(Milliseconds.FromMS(5));
-                SetMasterClockOffset(rejoin - paused);
+                SetMasterClockOffset(rejoin - paused + startPosition);
             }
             pausedTimestamp = null;
         }
