@@ -158,6 +158,10 @@ namespace JalneTec.WelvaLio
                         log.LogWarning("Event {EventName} of type {EventType} isn't handled", eventData.Event.Name, eventData.Event.GetType().Name);
                     }
                 }
+                catch (Exception ex)
+                {
+                    log.LogError(ex, "Failed to execute event: {Message}", ex.Message);
+                }
                 finally
                 {
                     // The start position is cleared only once an event strictly after it has run,
@@ -337,10 +341,10 @@ namespace JalneTec.WelvaLio
                         {
                             await ProcessPreload(timelineInstance, timelineInstance.GetPreloadWindowEnd(now, PreloadWindowMS));
                         }
-                        // An instance is told nothing more remains only when no events of any
-                        // instance are still pending, because the list is shared between
+                        // An instance is told nothing more remains only when none of its own
+                        // events are still pending, since the list is shared between
                         // instances.
-                        if (nextEvents.Count == 0)
+                        if (!nextEvents.Any(x => x.Instance == timelineInstance))
                         {
                             timelineInstance.NothingMoreToPlay();
                         }
