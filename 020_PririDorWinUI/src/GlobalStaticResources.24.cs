@@ -314,7 +314,7 @@ namespace PririDor.WinUI
 				((global::Microsoft.UI.Xaml.DependencyObjectCollection<global::Microsoft.UI.Xaml.SetterBase>)_Get_78_C438_Instance_1.Setters).Add((global::Microsoft.UI.Xaml.SetterBase)GlobalStaticResources.__PreserveProperties<global::Microsoft.UI.Xaml.Setter>(new global::Microsoft.UI.Xaml.Setter()
 				{
 #pragma warning disable IDE0055
-					Property = global::Microsoft.UI.Xaml.FrameworkElement.MarginProperty,
+					Property = global::Microsoft.UI.Xaml.Controls.Control.PaddingProperty,
 					Value = new global::Microsoft.UI.Xaml.Thickness(16d, 0, 16d, 0)
 #pragma warning restore IDE0055
 				}));
