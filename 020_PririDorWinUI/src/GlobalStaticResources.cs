@@ -128,10 +128,10 @@ namespace PririDor.WinUI
 					Opacity = double.Parse("0.1", global::System.Globalization.CultureInfo.InvariantCulture)
 				}.ColorPalette_16269a587d1922e61ed8693a6577ebc2_XamlApply(__BindingParent__ =>
 				{
-				// Unlike the OnPrimary brushes, this lookup is not a theme resource.
-				// MaterialOnSurfaceColor is resolved as a static resource rather than tracking
+				// Like the OnPrimary brushes, this lookup is a theme resource.
+				// MaterialOnSurfaceColor is resolved as a theme resource, so it tracks
 				// theme changes.
-				global::Uno.UI.ResourceResolverSingleton.Instance.ApplyResource(__BindingParent__ , global::Microsoft.UI.Xaml.Media.SolidColorBrush.ColorProperty, "MaterialOnSurfaceColor", isThemeResourceExtension: false, isHotReloadSupported: false, context: __ParseContext_);
+				global::Uno.UI.ResourceResolverSingleton.Instance.ApplyResource(__BindingParent__ , global::Microsoft.UI.Xaml.Media.SolidColorBrush.ColorProperty, "MaterialOnSurfaceColor", isThemeResourceExtension: true, isHotReloadSupported: false, context: __ParseContext_);
 				});
 				return GlobalStaticResources.__PreserveProperties(__rootInstance);
 			}
@@ -146,7 +146,7 @@ namespace PririDor.WinUI
 					Opacity = double.Parse("0.6", global::System.Globalization.CultureInfo.InvariantCulture)
 				}.ColorPalette_16269a587d1922e61ed8693a6577ebc2_XamlApply(__BindingParent__ =>
 				{
-				global::Uno.UI.ResourceResolverSingleton.Instance.ApplyResource(__BindingParent__ , global::Microsoft.UI.Xaml.Media.SolidColorBrush.ColorProperty, "MaterialOnSurfaceColor", isThemeResourceExtension: false, isHotReloadSupported: false, context: __ParseContext_);
+				global::Uno.UI.ResourceResolverSingleton.Instance.ApplyResource(__BindingParent__ , global::Microsoft.UI.Xaml.Media.SolidColorBrush.ColorProperty, "MaterialOnSurfaceColor", isThemeResourceExtension: true, isHotReloadSupported: false, context: __ParseContext_);
 				});
 				return GlobalStaticResources.__PreserveProperties(__rootInstance);
 			}
