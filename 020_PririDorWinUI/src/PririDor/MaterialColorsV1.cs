@@ -39,9 +39,17 @@ namespace PririDor
 
 		private static void OnColorPaletteOverrideSourceChanged(global::Microsoft.UI.Xaml.DependencyObject dependencyObject, DependencyPropertyChangedEventArgs args)
 		{
-			// The value lands in a static field, so it only affects instances constructed
-			// afterwards. The instance whose property changed has already merged its palettes.
+			// The value lands in a static field, so it also affects instances constructed
+			// afterwards. The instance whose property changed merges the override here.
 			ColorPaletteOverrideSource = args.NewValue as string;
+
+			if (dependencyObject is MaterialColorsV1 colors && !string.IsNullOrWhiteSpace(ColorPaletteOverrideSource))
+			{
+				colors.MergedDictionaries.Add(new ResourceDictionary
+				{
+					Source = new Uri(ColorPaletteOverrideSource)
+				});
+			}
 		}
 
 		public MaterialColorsV1()
