@@ -75,7 +75,7 @@ namespace PririDor.WinUI
 						__PreserveProperties(new global::Microsoft.UI.Xaml.Setter()
 						{
 							Property = global::Microsoft.UI.Xaml.Controls.Button.CharacterSpacingProperty,
-							Value = 89.286
+							Value = (int)89.286
 						}),
 						__PreserveProperties(mergedpages_v1_c15678b9f7eb6ae0d4e176be633434faXamlApplyExtensions.mergedpages_v1_c15678b9f7eb6ae0d4e176be633434fa_XamlApply(global::Uno.UI.Helpers.Xaml.SetterExtensions.ApplyThemeResourceUpdateValues(new global::Microsoft.UI.Xaml.Setter()
 						{
