@@ -65,4 +65,24 @@ public class EffectOutputTests
         Assert.Equal(40, levels.Count(x => x == 255 || x == 0));
         Assert.DoesNotContain(levels.Zip(levels.Skip(1)), pair => pair.First == 255 && pair.Second == 255);
     }
+
+    [Fact]
+    public void AHalfAmountPulseDimsTheLookAtMostByHalf()
+    {
+        var pulse = EffectGenerator.CreateEffect(EffectGenerator.GeneratorType.Pulse, new Dictionary<string, double> { ["amount"] = 0.5 });
+        var look = new FixtureModifier { Intensity = 1, Red = 1 };
+
+        // Four seconds of output frames: several pulses with their dark rests between them.
+        var levels = new List<byte>();
+        for (int frame = 0; frame < 160; frame++)
+        {
+            pulse.AdvanceToNextFrame();
+            var output = new FixtureModifier(look);
+            pulse.Apply(look, output, 1.0);
+            levels.Add(Render(output)[0]);
+        }
+
+        Assert.InRange(levels.Min(), 126, 128);
+        Assert.InRange(levels.Max(), 250, 255);
+    }
 }
