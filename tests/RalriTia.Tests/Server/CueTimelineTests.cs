@@ -35,6 +35,14 @@ public class CueTimelineTests(ServerFixture server)
     }
 
     [Fact]
+    public async Task UploadedFileThatIsNoCaptureIsRefused()
+    {
+        var form = new MultipartFormDataContent();
+        form.Add(new ByteArrayContent("Stage left: two pars"u8.ToArray()), "file", "notes.txt");
+        Assert.False((await server.Raw(HttpMethod.Post, "/api/file/uploadcue", form)).IsSuccessStatusCode);
+    }
+
+    [Fact]
     public async Task TimelineShowsPlayingStopsAndLoopsToItsEnd()
     {
         var listener = await server.SacnOutput();
