@@ -1,6 +1,7 @@
 using JalneTec.RalriTia.BusinessObject;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;
+using JalneTec.RalriTia.Models;
 using JalneTec.RalriTia.Services;
 using JalneTec.RalriTia.WebModel;
 using JalneTec.WelvaLio;
@@ -103,5 +104,17 @@ public sealed class FixtureHandOverTests : IDisposable
         var status = scenePanel.GetStatus();
         Assert.Equal((ControlledBy.Preset, "P1", true),
             (fixtureManager.GetFixtureControlData(1).ModifierControlledBy, string.Join(",", status.ActiveCodes), status.Scenes.GetValueOrDefault("P1")?.Modified));
+    }
+
+    [Fact]
+    public void MusicEffectZoneLeavesAnEmptyPresetEntryAtTheNextChangePoint()
+    {
+        var zone = new MusicZone { ZoneCode = "E1", Role = MusicZoneRoles.Effect, EffectPresets = [new() { PresetCode = "" }, new() { PresetCode = "P1" }] };
+        var engine = new MusicModeEngine(new MusicShow { Zones = [zone] }, ["E1"], [], new Random(1));
+        var start = DateTimeOffset.UtcNow;
+        Assert.Equal(MusicZoneCommandKinds.Dark,
+            Assert.Single(engine.Start(new MusicState(0.5, MusicEnergyBands.Medium, MusicStates.Beat, false, start), start)).Kind);
+        var next = engine.OnEvent(new MusicEvent(MusicEventKinds.SectionChange, 0.5, start.AddSeconds(1)), start.AddSeconds(1));
+        Assert.Equal("P1", Assert.Single(next).PresetCode);
     }
 }
