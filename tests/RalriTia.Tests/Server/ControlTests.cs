@@ -89,6 +89,36 @@ public class ControlTests(ServerFixture server)
     }
 
     [Fact]
+    public async Task DrivenLevelFollowsAControlValueMovingInFineSteps()
+    {
+        var target = await ControlValue("Drive target", "LEVEL");
+        var (_, saved) = await server.SaveNew("/api/website/controlvalue", "Drive source", v =>
+        {
+            v["kind"] = "LEVEL";
+            v["pluginName"] = "INTERNAL";
+            v["controlId"] = "Drive source";
+            v["drives"] = new JsonObject { ["target"] = "ControlValueLevel", ["targetCode"] = target, ["maxValue"] = 1.0 };
+        });
+        var source = (string)saved["code"];
+        async Task Level(string code, double value) => await server.Put(FormattableString.Invariant($"/api/website/controlvalue/level?code={code}&value={value}"));
+        Assert.True(await ServerFixture.Eventually(async () =>
+        {
+            await Level(source, 0.2);
+            await Task.Delay(300);
+            await Level(source, 0.4);
+            return Math.Abs((double)(await Status(target))["value"] - 0.4) < 0.001;
+        }));
+        // Each step is below the drive's step, but together they pass it; the pause lets each
+        // step be published on its own.
+        foreach (var value in new[] { 0.404, 0.408, 0.412 })
+        {
+            await Task.Delay(300);
+            await Level(source, value);
+        }
+        Assert.True(await ServerFixture.Eventually(async () => (double)(await Status(target))["value"] > 0.405, 3));
+    }
+
+    [Fact]
     public async Task ControlValueOfKindListIsASelector()
     {
         var list = await ControlValue("List mode", "LIST", "A", "B");
