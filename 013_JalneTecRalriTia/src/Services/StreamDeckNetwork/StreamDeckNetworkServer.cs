@@ -7,6 +7,7 @@ using JalneTec.WelvaLio.Contract;
 using Haukcode.StreamDeck;
 using Haukcode.StreamDeck.Network;
 using Microsoft.Extensions.Logging;
+using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,6 +58,7 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
     private readonly Dictionary<int, TriggerActionBase> activeFlashes = new();
     private readonly Dictionary<int, CancellationTokenSource> repeatCancelers = new();
     private readonly HashSet<int> heldSlots = new();
+    private readonly Dictionary<int, Task> pressTasks = new(); // slot -> press handler its release must follow
     private readonly HoldToConfirmTracker<int> holdTracker;
     private readonly Dictionary<int, StreamDeckHoldVisual> holdVisuals = new();
     private const int RepeatInitialDelayMS = 400;
@@ -210,13 +212,20 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
                 NoteActivity();
                 if (bankActive) continue;
                 var slotIndex = WireToSlot(wireIndex, states.Length);
-                _ = Task.Run(() => HandlePressAsync(slotIndex));
+                var press = Task.Run(() => HandlePressAsync(slotIndex));
+                lock (lockObject) pressTasks[slotIndex] = press;
             }
 
             foreach (var wireIndex in DetectReleaseEdges(previous, states))
             {
                 var slotIndex = WireToSlot(wireIndex, states.Length);
-                _ = Task.Run(() => HandleReleaseAsync(slotIndex));
+                Task? press;
+                lock (lockObject) pressTasks.Remove(slotIndex, out press);
+                _ = Task.Run(async () =>
+                {
+                    if (press != null) await press.ConfigureAwait(false);
+                    await HandleReleaseAsync(slotIndex).ConfigureAwait(false);
+                });
             }
         }));
 
@@ -1048,8 +1057,8 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
         var totalKeys = device.KeyCount;
         var keyWidth = device.KeyImageWidth > 0 ? device.KeyImageWidth : 72;
         var keyHeight = device.KeyImageHeight > 0 ? device.KeyImageHeight : 72;
-        // A bank with no assignments renders nothing, and keys left from an earlier bank are not
-        // cleared here.
+        // Keys with no assignment or appearance in this bank are cleared, so no image of an
+        // earlier bank stays on them.
         Dictionary<int, ControlSurfaceAssignment> activeSlots = bankSlots.TryGetValue(activeBank, out var s) ? s : new Dictionary<int, ControlSurfaceAssignment>();
         var activeBankObj = GetActiveBankObject();
         var statuses = StreamDeckControlValueFaces.StatusesByCode(controlValueManager);
@@ -1058,8 +1067,20 @@ public sealed class StreamDeckNetworkServer : IAsyncDisposable
         {
             if (!isConnected) return;
 
-            if (!activeSlots.TryGetValue(slotIndex, out var assignment)) continue;
-            if (assignment.Appearance == null) continue;
+            if (!activeSlots.TryGetValue(slotIndex, out var assignment) || assignment.Appearance == null)
+            {
+                try
+                {
+                    using var blank = new SKBitmap(keyWidth, keyHeight);
+                    blank.Erase(SKColors.Black);
+                    await device.SetKeyImageAsync(slotIndex, StreamDeckKeyImageRenderer.EncodeJpeg(blank, 90, !device.HasEncoders)).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    log.LogDebug(ex, "Surface '{Name}' slot {Slot} clear failed: {Message}", Name, slotIndex, ex.Message);
+                }
+                continue;
+            }
 
             // Value-readout styles read the live ControlValueStatus cache
             // (the same path the LCD segment readouts use).
