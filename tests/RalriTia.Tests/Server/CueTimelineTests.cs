@@ -135,6 +135,43 @@ public class CueTimelineTests(ServerFixture server)
         }
     }
 
+    [Fact]
+    public async Task TimecodeTimelineStoppedByTheUserStaysStoppedWhenTheTimecodeRewinds()
+    {
+        await server.SacnOutput();
+        var (_, cue) = await server.UploadCue("rewound.pcap", 47);
+        var (id, code) = await Timeline("Rewound", 60000, 1, cue, t =>
+        {
+            t["timecodeChaseMode"] = "TIMECODEONLY";
+            t["timecodeOnStart"] = "PLAYANDSTOP";
+            t["timecodeOffsetMS"] = 3600000;
+            t["timecodeStreamId"] = 4;
+        });
+        var cts = new CancellationTokenSource();
+        var timecode = ServerFixture.SendArtNetTimecode(4, cts.Token);
+        try
+        {
+            Assert.True(await ServerFixture.Eventually(async () => (bool)(await server.Put($"/api/website/timeline/{id}/play"))["success"]));
+            Assert.True(await ServerFixture.Eventually(async () => await Status(code) == "PLAYING"));
+            await Task.Delay(1500);
+            await server.Put($"/api/website/timeline/{id}/stop");
+            await Task.Delay(1000);
+            // The timecode starts over from 01:00:00:00.
+            cts.Cancel();
+            await timecode;
+            cts = new CancellationTokenSource();
+            timecode = ServerFixture.SendArtNetTimecode(4, cts.Token);
+            await Task.Delay(3000);
+            Assert.Null(await Status(code));
+        }
+        finally
+        {
+            cts.Cancel();
+            await timecode;
+            await server.Put($"/api/website/timeline/{id}/stop");
+        }
+    }
+
     private async Task<(int Id, string Code)> Timeline(string name, int durationMS, int loop, string cue, Action<JsonObject> set = null)
     {
         var (id, timeline) = await server.SaveNew("/api/website/timeline", name, t =>
