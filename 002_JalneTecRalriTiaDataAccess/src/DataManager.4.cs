@@ -54,7 +54,7 @@ public partial class DataManager : IDataManager
         var r1 = db.Timeline.Include(x => x.Events).Include(x => x.Tracks).Where(x => x.Deleted == null);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => x.Name.Contains(searchPattern, StringComparison.OrdinalIgnoreCase));
+            r1 = r1.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
         }
 
         if (predicate != null)
@@ -94,7 +94,7 @@ public partial class DataManager : IDataManager
         var r1 = db.Preset.Where(x => x.Deleted == null);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => x.Name.Contains(searchPattern, StringComparison.OrdinalIgnoreCase));
+            r1 = r1.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
         }
 
         var r2 = await r1.OrderBy(x => x.Code).ToListAsync();
