@@ -102,4 +102,20 @@ public class ScheduleManagerTests
         Assert.Empty(started);
         Assert.Equal(ScheduleStates.Error, State(manager, 1));
     }
+
+    [Fact]
+    public async Task FailedEndActionIsNotRetriedOnEveryCheck()
+    {
+        var endCalls = 0;
+        var manager = new ScheduleManager(NullLoggerFactory.Instance, (now, schedule) =>
+            Task.FromResult<Func<Task>>(() => { endCalls++; return Task.FromException(new InvalidOperationException("device unreachable")); }));
+        manager.RefreshScheduler([Schedule(1, 11, 12)]);
+
+        await manager.CheckSchedules(Day.AddHours(11.5));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => manager.CheckSchedules(Day.AddHours(12.5)));
+        await manager.CheckSchedules(Day.AddHours(12.6));
+
+        Assert.Equal(1, endCalls);
+        Assert.NotEqual(ScheduleStates.Running, State(manager, 1));
+    }
 }
