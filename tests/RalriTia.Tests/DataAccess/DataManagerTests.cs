@@ -142,6 +142,19 @@ public class DataManagerTests : IDisposable
     }
 
     [Fact]
+    public async Task PinOfADisabledOrDeletedUserDoesNotSignIn()
+    {
+        var dataManager = await StartAsync();
+        var role = (await dataManager.ListRoles()).Single(r => r.Name == "Operator");
+        await dataManager.SaveUser(new User { Name = "Former", Enabled = false, Pin = "5111", RoleId = role.RoleId });
+        var deleted = await dataManager.SaveUser(new User { Name = "Gone", Enabled = true, Pin = "5222", RoleId = role.RoleId });
+        await dataManager.DeleteUser(deleted.Id);
+
+        Assert.Null(await dataManager.AuthenticatePin("5111"));
+        Assert.Null(await dataManager.AuthenticatePin("5222"));
+    }
+
+    [Fact]
     public async Task FixtureProfileIsReadBackWithItsPersonalitiesAndChannels()
     {
         var dataManager = await StartAsync();
