@@ -71,6 +71,34 @@ public class DataManagerTests : IDisposable
     }
 
     [Fact]
+    public async Task DatabaseWithAnOlderSatelliteStartsAgainWithoutDuplicateSurfaces()
+    {
+        await StartAsync();
+        using (var db = new MainDbContext(hostConfig.DatabaseFolder))
+        {
+            db.Satellite.Add(new JalneTec.RalriTia.DataModel.Satellite
+            {
+                Name = "Desk", Type = "KeyDigital8", Address = "127.0.0.1", Port = 5000, Enabled = true, Created = DateTimeOffset.UtcNow,
+                Buttons = [new JalneTec.RalriTia.DataModel.SatelliteButton
+                {
+                    ButtonIndex = 1,
+                    TriggerAction = new JalneTec.RalriTia.DataModel.TriggerAction { Type = "CUE", PlayCode = "C1", Mode = "NORMAL", ControlValueOperation = "NONE", OutputEventOperation = "NONE", TargetState = "NONE" },
+                    ButtonAppearance = new JalneTec.RalriTia.DataModel.ButtonAppearance { Icon = "", BackgroundColorOn = "", BackgroundColorOff = "", IndicatorColorOn = "", IndicatorColorOff = "" },
+                }],
+            });
+            db.SaveChanges();
+        }
+        SqliteConnection.ClearAllPools();
+
+        await StartAsync();
+        SqliteConnection.ClearAllPools();
+        await StartAsync();
+
+        using var check = new MainDbContext(hostConfig.DatabaseFolder);
+        Assert.True(check.ControlSurface.Count(x => x.Name == "Desk" && x.Deleted == null) <= 1);
+    }
+
+    [Fact]
     public async Task CueIsReadBackWithEveryField()
     {
         var dataManager = await StartAsync();
