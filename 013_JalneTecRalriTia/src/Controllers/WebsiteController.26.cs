@@ -216,8 +216,7 @@ namespace JalneTec.RalriTia.Controllers
                 throw new UnauthorizedAccessException();
             }
 
-            // The sound is loaded before deletion; if GetSound throws for an unknown id, the
-            // delete is never attempted.
+            // The sound is loaded before deletion; GetSound gives null for an unknown or deleted id.
             var sound = await storageManager.GetSound(id);
             await storageManager.DeleteSound(id);
 

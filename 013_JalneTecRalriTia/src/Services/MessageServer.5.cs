@@ -31,8 +31,10 @@ public partial class MessageServer : IMessageServer
         audioManager.StopAllPlayers(soundId);
 
         // The record must be read before it is deleted, because the file name depends on its
-        // FileFormat.
+        // FileFormat. An unknown or already deleted sound has nothing left to delete.
         var sound = await dataManager.GetSound(soundId);  // need this so we know the filename being used
+        if (sound == null)
+            return;
         var fileName = Sound.GetSoundFileName(soundId, sound.FileFormat);
 
         var fileNameFull = Path.Combine(SoundFolder, fileName);
