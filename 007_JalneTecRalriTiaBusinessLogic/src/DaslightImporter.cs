@@ -249,7 +249,7 @@ public static class DaslightImporter
                                             case 20: // Strobe > 1Hz
                                                 fixtureChannel.Ranges.Add(new FixtureChannelRangeInt(FixtureFunctions.Strobe, sslChannelRangeToAdd));
                                                 break;
-                                            case 21: //Ramp Up Random -> Random Spark, Ramp up -> Sawtooth
+                                            case 21: //Ramp Up Random -> Random Spark, Ramp up -> Spark
                                                 if (sslChannelRange.SSLPRESETRANDOM == 1)
                                                 {
                                                     fixtureChannel.Ranges.Add(new FixtureChannelRangeInt(FixtureFunctions.RandomSpark, sslChannelRangeToAdd));
