@@ -71,6 +71,34 @@ public class DataManagerTests : IDisposable
     }
 
     [Fact]
+    public async Task DatabaseWithAnOlderSatelliteStartsAgainWithoutDuplicateSurfaces()
+    {
+        await StartAsync();
+        using (var db = new MainDbContext(hostConfig.DatabaseFolder))
+        {
+            db.Satellite.Add(new JalneTec.RalriTia.DataModel.Satellite
+            {
+                Name = "Desk", Type = "KeyDigital8", Address = "127.0.0.1", Port = 5000, Enabled = true, Created = DateTimeOffset.UtcNow,
+                Buttons = [new JalneTec.RalriTia.DataModel.SatelliteButton
+                {
+                    ButtonIndex = 1,
+                    TriggerAction = new JalneTec.RalriTia.DataModel.TriggerAction { Type = "CUE", PlayCode = "C1", Mode = "NORMAL", ControlValueOperation = "NONE", OutputEventOperation = "NONE", TargetState = "NONE" },
+                    ButtonAppearance = new JalneTec.RalriTia.DataModel.ButtonAppearance { Icon = "", BackgroundColorOn = "", BackgroundColorOff = "", IndicatorColorOn = "", IndicatorColorOff = "" },
+                }],
+            });
+            db.SaveChanges();
+        }
+        SqliteConnection.ClearAllPools();
+
+        await StartAsync();
+        SqliteConnection.ClearAllPools();
+        await StartAsync();
+
+        using var check = new MainDbContext(hostConfig.DatabaseFolder);
+        Assert.True(check.ControlSurface.Count(x => x.Name == "Desk" && x.Deleted == null) <= 1);
+    }
+
+    [Fact]
     public async Task CueIsReadBackWithEveryField()
     {
         var dataManager = await StartAsync();
@@ -139,6 +167,19 @@ public class DataManagerTests : IDisposable
             (read.Name, read.Enabled, read.Pin, read.PasswordHash, read.WebAuthMethod, read.RoleId, read.AutoLogOffMinutes, read.SortOrder, read.Level));
         Assert.Equal("Operator", read.Role.Name);
         Assert.Equal(saved.Id, (await dataManager.GetUserFromToken("tok-1")).UserId);
+    }
+
+    [Fact]
+    public async Task PinOfADisabledOrDeletedUserDoesNotSignIn()
+    {
+        var dataManager = await StartAsync();
+        var role = (await dataManager.ListRoles()).Single(r => r.Name == "Operator");
+        await dataManager.SaveUser(new User { Name = "Former", Enabled = false, Pin = "5111", RoleId = role.RoleId });
+        var deleted = await dataManager.SaveUser(new User { Name = "Gone", Enabled = true, Pin = "5222", RoleId = role.RoleId });
+        await dataManager.DeleteUser(deleted.Id);
+
+        Assert.Null(await dataManager.AuthenticatePin("5111"));
+        Assert.Null(await dataManager.AuthenticatePin("5222"));
     }
 
     [Fact]
