@@ -95,7 +95,7 @@ namespace JalneTec.WelvaLio.Contract
 
         bool IsRecorderActive { get; }
 
-#region Test Playback (issue #308)
+#region Test Playback
 
         /// <summary>
         /// Whether a test playback is currently active (enabled via <see cref="BeginTestPlayback"/>

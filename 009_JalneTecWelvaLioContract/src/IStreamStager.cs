@@ -68,7 +68,7 @@ namespace JalneTec.WelvaLio.Contract
         bool Paused { get; set; }
         bool PlayerPaused { get; set; }
         bool StartPending { get; set; }
-        /// <summary>True while a scheduled-moments future start is still pending. Unlike <see cref="StartPending"/> and <see cref="Paused"/>, this implies video must be held active (the stager is queueing ahead for a moment that hasn't arrived yet) — see issue #313.</summary>
+        /// <summary>True while a scheduled-moments future start is still pending. Unlike <see cref="StartPending"/> and <see cref="Paused"/>, this implies video must be held active (the stager is queueing ahead for a moment that hasn't arrived yet).</summary>
         bool AwaitingScheduledStart { get; }
         /// <summary>
         /// True while any fader is running.

@@ -1,12 +1,12 @@
 namespace JalneTec.WelvaLio.Contract;
 
 /// <summary>
-/// Contract for custom virtual outputs (see issue #329) — a public, easily consumable
+/// Contract for custom virtual outputs — a public, easily consumable
 /// interface for "your own output" behavior, used as an alternative to hooking this
 /// library's output manager / send path directly. An implementation presents data to
 /// a consumer-defined destination (file, named pipe, TCP, etc.).
 ///
-/// Disposal is driven through two mechanisms (per issue #329): the protocol registry's
+/// Disposal is driven through two mechanisms: the protocol registry's
 /// unregister call (and <see cref="VirtualProtocolRegistration.OnDispose"/>), and the
 /// standard engine shutdown/unload path — which automatically disposes any still-
 /// registered virtual protocols without the caller having to remember to call an

@@ -60,7 +60,7 @@ namespace JalneTec.RalriTia.Interfaces
 
         /// <summary>
         /// Set a per-preset chase dimmer scale. Affects only fixtures owned by
-        /// <paramref name="presetCode"/>. See design §4.4 / §4.7 step 7.
+        /// <paramref name="presetCode"/>.
         /// </summary>
         void SetPresetDimmer(string presetCode, double scale);
 
