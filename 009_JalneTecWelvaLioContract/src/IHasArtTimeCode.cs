@@ -5,7 +5,7 @@ namespace JalneTec.WelvaLio.Contract;
 /// TimeCode frames — used to monitor a timecode master (e.g. a Grand MA3) driving the engine's
 /// Timecode trigger input on a console fader page. The listener socket is
 /// always bound on Art-Net outputs (the UDP port is reserved regardless, see
-/// <c>RallaraOutputManager</c>), so the keyboard's 0x9700 Vendor Ping can't race it for the port.
+/// <c>OutputManager</c>), so the keyboard's 0x9700 Vendor Ping can't race it for the port.
 /// </summary>
 public interface IHasArtTimeCode
 {
