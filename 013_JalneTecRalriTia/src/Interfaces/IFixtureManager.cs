@@ -54,7 +54,6 @@ namespace JalneTec.RalriTia.Interfaces
         /// <summary>
         /// Master chase dimmer. Modifies only the master <c>_dimmer</c>; preset
         /// chase dimmers and scene-tracking ring entries are independent.
-        /// See <c>docs/projects/scene-aware-preset-dimmers.md §4.4</c>.
         /// </summary>
         void FadeMasterDimmer(Milliseconds? duration, double destination);
 
@@ -89,7 +88,7 @@ namespace JalneTec.RalriTia.Interfaces
         double GetSceneDimmerForTakeover(IEnumerable<string> fixtureCodes);
 
         /// <summary>
-        /// Zone dimmer fade hook. See design §4.4.
+        /// Zone dimmer fade hook.
         /// </summary>
         void FadeZoneDimmer(int zoneId, Milliseconds? duration, double destination);
         /// <summary>
@@ -472,7 +471,7 @@ namespace JalneTec.RalriTia.Interfaces
         /// control — a sticky <c>* Strobe on</c> hold or BLINDER latch that
         /// StopPreset does not tear down. Played wave/apply presets keep their own
         /// fixtures out of this control set, which is how they coexist with a held
-        /// strobe. See design §5.1.</summary>
+        /// strobe.</summary>
         bool HasActiveFixtureControl();
     } // interface IFixtureManager
 } // namespace JalneTec.RalriTia.Interfaces

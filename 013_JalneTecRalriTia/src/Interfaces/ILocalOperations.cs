@@ -43,7 +43,7 @@ public interface ILocalOperations
     /// credential, so the query uses the isAdmin=0 arm of the central getUsers
     /// SPL — the unified admin PIN is deliberately not a credential for a
     /// local-only user. Returns null when the PIN does not match any local-only
-    /// account. See <c>docs/architecture/cloud-authority-access-model.md</c> §5.5.
+    /// account.
     /// </summary>
     Task<User?> AuthenticateLocalPin(string pin);
 
@@ -62,8 +62,7 @@ public interface ILocalOperations
     /// the local-only population (isAdmin=0) up to the cap that stays open
     /// with no stored PIN. Empty unless every one of them is PIN-open — the
     /// operational gate that keeps a protected user from ever being exposed
-    /// to a tablet. See
-    /// <c>docs/architecture/cloud-authority-access-model.md</c> §5.5.
+    /// to a tablet.
     /// </summary>
     Task<IList<User>> ListLocalLoginUsers();
 
@@ -72,8 +71,7 @@ public interface ILocalOperations
     /// <c>registry365.admin.pin</c>) still equals the factory default — so the
     /// local-first admin sign-in must still accept the default PIN, which the
     /// clients also use offline. Once an administrator sets a custom PIN the
-    /// default is no longer accepted and this returns false. See
-    /// <c>docs/architecture/cloud-authority-access-model.md</c> §5.5.
+    /// default is no longer accepted and this returns false.
     /// </summary>
     Task<bool> LocalAdminUsesDefaultPin();
 } // interface ILocalOperations

@@ -7,14 +7,14 @@ namespace JalneTec.RalriTia.Interfaces;
 /// <summary>
 /// MQTT connection/subscription interface used by hosts and trigger code.
 /// MQTT-broker administration remains concrete on <see cref="Services.MqttManager"/>
-/// owned and polled by <see cref="Managers.MqttManager"/> — see design §6.4.
+/// owned and polled by <see cref="Managers.MqttManager"/>.
 /// </summary>
 public interface IMqttManager : IMqttSender
 {
     /// <summary>
     /// Hot-swaps the password in memory and writes the configured host header.
     /// File contents are reconciled by the polling service from authoritative
-    /// settings. See design §6.4 and §10.
+    /// settings.
     /// </summary>
     void UpdateMosquittoPassword(string username, string password);
 
@@ -62,7 +62,7 @@ public interface IMqttManager : IMqttSender
     /// <summary>
     /// Register a trigger keyed only on topic address — no payload regex.
     /// Intended for value actions whose transform block owns the payload
-    /// inspection on the inbound side. See design §5.
+    /// inspection on the inbound side.
     /// </summary>
     Task AddValueTrigger(string address, TriggerInstance inputTrigger);
 

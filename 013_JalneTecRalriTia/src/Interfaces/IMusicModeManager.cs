@@ -10,7 +10,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// derives non-zone music changes, and drives ctrl-0..5 beat part 11 trigger fires.
 /// Owns manager-level toggle state, quiet gating, and ambient preset control from
 /// zero-show shortcuts. Zone activation and the displayed preset are sent to
-/// the show panel through SetMusic(). See design §8.1.
+/// the show panel through SetMusic().
 /// </summary>
 public interface IMusicModeManager
 {

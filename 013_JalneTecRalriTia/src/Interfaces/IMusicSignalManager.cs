@@ -8,7 +8,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// Audio analysis bus. Samples the default WASAPI loopback device at 50Hz,
 /// runs FFT and beat detection, and exposes two distinct hot streams plus
 /// sound-level calibration. Per-consumer preset/style knobs live on their
-/// respective consumers, not on this interface. See design §3 and §7.
+/// respective consumers, not on this interface.
 /// </summary>
 public interface IMusicSignalManager
 {

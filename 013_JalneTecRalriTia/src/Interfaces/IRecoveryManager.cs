@@ -7,8 +7,7 @@ namespace JalneTec.RalriTia.Interfaces;
 /// client access to the shared recovery salt is the pinned
 /// <c>DeviceRecovery/vendor/dist/recovery-core.cjs</c> bundle; this
 /// interface is the thin C# seam over it. Building the challenge and verifying
-/// the response need the device PIN. See
-/// <c>docs/projects/device-recovery-code.md</c> §3.1, §8.
+/// the response need the device PIN.
 /// </summary>
 public interface IRecoveryManager
 {

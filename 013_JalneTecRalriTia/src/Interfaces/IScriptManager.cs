@@ -4,7 +4,7 @@ namespace JalneTec.RalriTia.Interfaces;
 
 /// <summary>
 /// Orchestrates Lua script execution. Queues runs through a background worker,
-/// owns status state, and notifies UI via SignalR. Design §7.2.
+/// owns status state, and notifies UI via SignalR.
 /// </summary>
 public interface IScriptManager
 {
@@ -34,7 +34,7 @@ public interface IScriptManager
     /// at least one transformer with a non-empty body ran, or null when there
     /// were no transformers / the host is shut down / the body had no
     /// applicable logic. Called by the action runner immediately after the
-    /// action's commands complete and before its Event fires. See design §6.2.
+    /// action's commands complete and before its Event fires.
     /// </summary>
     double? TransformValue(string code, double value, string? payload);
 }
