@@ -181,8 +181,7 @@ public class ControlValueDriveLinker : IDisposable
             bool moved = lastForwardValue.TryGetValue(status.Code, out var previous);
             if (moved && Math.Abs(status.Value - previous) < Step) return;
             lastForwardValue[status.Code] = status.Value;
-            // The first status a control has had since the drive loaded sets the reading only,
-            // and a change below the step is not acted on.
+            // The first status a control has had since the drive loaded sets the reading only.
             if (!moved) return;
         }
 
