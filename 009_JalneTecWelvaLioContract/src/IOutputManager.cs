@@ -40,7 +40,7 @@ namespace JalneTec.WelvaLio.Contract
         bool AddMapping(int cosmosId, StreamPortTypes outputType, string portId, string deviceId, IPAddress? destination, int universeId, int subPort, OutputProtocols? outputProtocol, int channelOffset, string destinationAddress, int? outputId = null, int? zoneId = null, bool sendSync = false, byte? sendPriority = null, string virtualProtocol = null, IReadOnlyDictionary<string, string> options = null);
 
         /// <summary>
-        /// Register a named callback backing one custom virtual protocol (see #329). Like
+        /// Register a named callback backing one custom virtual protocol. Like
         /// <see cref="SetOutput"/>, safe to call again later to replace the registration
         /// (e.g. from a file-watcher reload).
         /// </summary>
@@ -53,7 +53,7 @@ namespace JalneTec.WelvaLio.Contract
 
         /// <summary>
         /// Get a read-only summary of all currently-registered virtual protocols (id, name,
-        /// description, optional parameter schema) for introspection/discovery (#330).
+        /// description, optional parameter schema) for introspection/discovery.
         /// </summary>
         IReadOnlyList<VirtualProtocolRegistration> ListVirtualProtocols();
 

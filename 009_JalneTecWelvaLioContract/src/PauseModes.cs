@@ -1,7 +1,7 @@
 namespace JalneTec.WelvaLio.Contract;
 
 /// <summary>
-/// Pause/release behavior for cue/timeline DMX playback (#313).
+/// Pause/release behavior for cue/timeline DMX playback.
 /// </summary>
 public enum PauseModes
 {
