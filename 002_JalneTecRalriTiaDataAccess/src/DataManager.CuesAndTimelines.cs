@@ -25,19 +25,19 @@ public partial class DataManager : IDataManager
         using var db = GetDbContext(readOnly: true);
 
         // Deleted cues and cues of 100 bytes or less are excluded.
-        var r1 = db.Cue.Where(x => x.Deleted == null && x.Bytes > 100);
+        var query = db.Cue.Where(x => x.Deleted == null && x.Bytes > 100);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => EF.Functions.Like(x.Name, "%" + searchPattern + "%"));
+            query = query.Where(x => EF.Functions.Like(x.Name, "%" + searchPattern + "%"));
         }
 
         if (predicate != null)
         {
-            r1 = r1.Where(predicate);
+            query = query.Where(predicate);
         }
         
         // Ordering is done by the query; Transform runs in memory after the rows are loaded.
-        return (await r1.OrderBy(x => x.Code).ToListAsync())
+        return (await query.OrderBy(x => x.Code).ToListAsync())
             .Select(x =>
             {
                 // We don't want the content in the list
@@ -51,18 +51,18 @@ public partial class DataManager : IDataManager
     {
         using var db = GetDbContext(readOnly: true);
 
-        var r1 = db.Timeline.Include(x => x.Events).Include(x => x.Tracks).Where(x => x.Deleted == null);
+        var query = db.Timeline.Include(x => x.Events).Include(x => x.Tracks).Where(x => x.Deleted == null);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
+            query = query.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
         }
 
         if (predicate != null)
         {
-            r1 = r1.Where(predicate);
+            query = query.Where(predicate);
         }
 
-        return (await r1.OrderBy(x => x.Code).ToListAsync())
+        return (await query.OrderBy(x => x.Code).ToListAsync())
             .Select(x => Transform.Timeline(x, null))
             .ToList();
     }
@@ -91,13 +91,13 @@ public partial class DataManager : IDataManager
     {
         using var db = GetDbContext(readOnly: true);
 
-        var r1 = db.Preset.Where(x => x.Deleted == null);
+        var query = db.Preset.Where(x => x.Deleted == null);
         if (!string.IsNullOrEmpty(searchPattern))
         {
-            r1 = r1.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
+            query = query.Where(x => x.Name.ToLower().Contains(searchPattern.ToLower()));
         }
 
-        var r2 = await r1.OrderBy(x => x.Code).ToListAsync();
+        var rows = await query.OrderBy(x => x.Code).ToListAsync();
         
         var fixtureInstanceIdToCode =
             (int id) => db.FixtureInstance.FirstOrDefault(x => x.FixtureInstanceId == id)?.Code;
@@ -105,9 +105,9 @@ public partial class DataManager : IDataManager
 
         // Select is lazy and its lambdas use db, so the ToList below has to run inside the using
         // scope.
-        var r3 = r2.Select(x => Transform.Preset(x, fixtureInstanceIdToCode, zoneIdToCode, null, includeContent));
+        var presets = rows.Select(x => Transform.Preset(x, fixtureInstanceIdToCode, zoneIdToCode, null, includeContent));
 
-        return r3.ToList();
+        return presets.ToList();
     }
 
     public async Task UpdatePresetsWithFixtureCodes()

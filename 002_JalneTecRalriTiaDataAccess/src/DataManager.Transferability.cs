@@ -130,13 +130,13 @@ public partial class DataManager : IDataManager
   /// </summary>
   private static async Task<Dictionary<string, int>> GetFixtureInstanceIdsByCode(DataModel.MainDbContext db)
   {
-    var tmp = await db.FixtureInstance
+    var instances = await db.FixtureInstance
       .Where(x => x.Deleted == null)
       .Select(x => new { x.Code, x.FixtureInstanceId })
       .ToListAsync();
 
     // Several live instances may share a code; the first returned wins, and that order is not
     // fixed by the query.
-    return tmp.GroupBy(x => x.Code).ToDictionary(g => g.Key, g => g.First().FixtureInstanceId);
+    return instances.GroupBy(x => x.Code).ToDictionary(g => g.Key, g => g.First().FixtureInstanceId);
   }
 }
