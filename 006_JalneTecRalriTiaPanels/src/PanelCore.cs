@@ -649,9 +649,9 @@ public static class PanelDocumentUpgrader
             case "layer":
                // A true popup becomes an object with the scrim and tap-to-close both on, the v2
                // defaults. A false one is dropped, so the layer becomes ordinary.
-               if (record["popup"] is System.Text.Json.Nodes.JsonValue flag && flag.TryGetValue<bool>(out var relevant))
+               if (record["popup"] is System.Text.Json.Nodes.JsonValue flag && flag.TryGetValue<bool>(out var isPopup))
                {
-                  if (relevant)
+                  if (isPopup)
                   {
                      record["popup"] = new System.Text.Json.Nodes.JsonObject
                      {
