@@ -25,7 +25,7 @@ public sealed class SigNetBeacon : IDisposable
     private bool disposed;
 
     public SigNetBeacon(Tuid tuid, SigNetDeviceInfo deviceInfo, IPAddress localAddress,
-        int port = 5683, bool multicastLoopback = false,
+        int port = SigNetClient.DefaultPort, bool multicastLoopback = false,
         TimeProvider? timeProvider = null)
     {
         ArgumentNullException.ThrowIfNull(deviceInfo);
@@ -43,7 +43,7 @@ public sealed class SigNetBeacon : IDisposable
             this.socket.Bind(new IPEndPoint(localAddress, 0));
             // TTL 32 lets beacons cross routers instead of staying on the link, as the default of
             // 1 would.
-            this.socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 32);
+            this.socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, SigNetClient.MulticastTtl);
             // With Any, routing picks the outgoing interface; otherwise multicast leaves through
             // the given address.
             if (!localAddress.Equals(IPAddress.Any))

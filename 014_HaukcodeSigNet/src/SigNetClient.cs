@@ -220,7 +220,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 			if (!RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
 				sendSocket.Bind(new IPEndPoint(bindIP, 0));
 
-			sendSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, 32);
+			sendSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, MulticastTtl);
 			// Loopback is off, so this device does not receive its own multicast packets.
 			sendSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastLoopback, false);
 			sendSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, bindIP.GetAddressBytes());
