@@ -69,14 +69,14 @@ public partial class DataManager : IDataManager
       if (!usedCodes.Add(api.Code))
         throw new DuplicateException($"Duplicate zone code {api.Code}");
 
-      var db2JalneTec = new DataModel.Zone { Created = DateTimeOffset.UtcNow };
-      Transform.ZoneToDb(api, db2JalneTec);
+      var dbZone = new DataModel.Zone { Created = DateTimeOffset.UtcNow };
+      Transform.ZoneToDb(api, dbZone);
 
       // Zones are only added to the context; saving is left to the caller, so a throw mid-batch
       // leaves earlier zones tracked but unsaved.
-      db.Zone.Add(db2JalneTec);
+      db.Zone.Add(dbZone);
 
-      ret[api.Name] = (api, db2JalneTec);
+      ret[api.Name] = (api, dbZone);
     }
 
     return ret;
