@@ -92,9 +92,7 @@ public partial class DataManager : IDataManager
       .Select(x => new { Model = x, ZoneName = x.Zone.Name })
       .SingleAsync();
 
-    BusinessObject.FixtureInstance ret = Transform.FixtureInstance(obj.Model, obj.ZoneName);
-
-    return ret;
+    return Transform.FixtureInstance(obj.Model, obj.ZoneName);
   }
 
   /// <summary>

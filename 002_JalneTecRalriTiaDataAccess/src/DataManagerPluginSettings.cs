@@ -54,9 +54,7 @@ namespace JalneTec.RalriTia.DataAccess
 
             await db.SaveChangesAsync();
 
-            var result = new BusinessObject.SaveData(dbValue.PluginSettingId, dbValue.Created);
-
-            return result;
+            return new BusinessObject.SaveData(dbValue.PluginSettingId, dbValue.Created);
         }
     }
 }

@@ -14,9 +14,7 @@ public static class TimedateClient
     public static async Task<bool?> GetNTPStatus(DBusConnection connection)
     {
         var service = new timedate1(connection, "org.freedesktop.timedate1", new ObjectPath("/org/freedesktop/timedate1"));
-        var result = await service.GetNTPSynchronizedAsync();
-
-        return result;
+        return await service.GetNTPSynchronizedAsync();
     }
 }
 
