@@ -223,7 +223,7 @@ public static class GdtfImporter
             foreach (var segment in segments)
             {
                 // keep End at or after Start
-                byte rangeEnd = (byte)Math.Max(segment.Start, nextStart[segment]);
+                byte rangeEnd = Math.Max(segment.Start, nextStart[segment]);
                 chan.Ranges.Add(new FixtureChannelRangeInt(segment.Function, new FixtureRange { Start = segment.Start, End = rangeEnd, Name = segment.Name, Continuous = segment.Continuous }, Coarse));
             }
             personality.Channels.Add(chan);

@@ -16,7 +16,7 @@ namespace Haukcode.ArtNetIdentity
                     {
                         default:
                             // High byte is major, low byte minor: 0x0312 gives "3.18".
-                            return string.Format("{0}.{1}", (int)(firmwareVersion >> 8), (int)(firmwareVersion & 0xFF));
+                            return string.Format("{0}.{1}", firmwareVersion >> 8, firmwareVersion & 0xFF);
                     }
 
                 default:

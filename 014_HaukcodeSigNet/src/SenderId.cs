@@ -21,7 +21,7 @@ public readonly record struct SenderId
     /// The TUID goes in the upper 48 bits and the endpoint in the low 16 bits. FromValue splits
     /// them again.
     /// </summary>
-    public ulong Value => ((ulong)this.Tuid.Value << 16) | this.Endpoint;
+    public ulong Value => (this.Tuid.Value << 16) | this.Endpoint;
 
     public static SenderId FromValue(ulong value) => new(Tuid.FromValue(value >> 16), (ushort)value);
 

@@ -1672,7 +1672,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 			// SendLevels could overwrite them.
 			pendingPath = SigNetPath.Level(Scope, universe);
 			pendingHeader = new SigNetSecurityHeader(0, new SenderId(Tuid, endpoint), 0, session, sequence);
-			pendingMessageId = (ushort)(++messageId);
+			pendingMessageId = ++messageId;
 			pendingLevels = levels;
 			pendingSlotPriorities = slotPriorities;
 			pendingUniversePriority = universePriority ?? 0;
@@ -1784,7 +1784,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 			var path = SigNetPath.Sync(Scope);
 			NextSequenceLocked(0, out var session, out var sequence);
 			var header = new SigNetSecurityHeader(0, new SenderId(Tuid, 0), 0, session, sequence);
-			var id = (ushort)(++messageId);
+			var id = ++messageId;
 			var target = ResolveDestination(in path, destination);
 
 			// The Sync goes through a barrier on lane 0. The send itself waits in PaceSend until
@@ -1810,7 +1810,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 
 		NextSequenceLocked(lane, out var session, out var sequence);
 		var header = new SigNetSecurityHeader(0, new SenderId(Tuid, lane), 0, session, sequence);
-		var id = (ushort)(++messageId);
+		var id = ++messageId;
 		var target = ResolveDestination(in path, destination);
 		var role = path.KeyRole;
 

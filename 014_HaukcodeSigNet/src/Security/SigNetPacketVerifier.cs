@@ -84,7 +84,7 @@ public sealed class SigNetPacketVerifier
         // the HMAC or replay code.
         switch (packet.SecurityMode)
         {
-            case (byte)SecurityMode.Open:
+            case SecurityMode.Open:
                 return VerifyResult.OpenModeRejected;
 
             // Forward-compatible: a mode this build does not implement is unauthenticated by
@@ -92,11 +92,11 @@ public sealed class SigNetPacketVerifier
             default:
                 return VerifyResult.UnsupportedSecurityMode;
 
-            case (byte)SecurityMode.Beacon:
+            case SecurityMode.Beacon:
                 // §9.4.2: no key, never authenticated -- drop before any replay-window or HMAC code runs.
                 return VerifyResult.Beacon;
 
-            case (byte)SecurityMode.HmacSha256:
+            case SecurityMode.HmacSha256:
                 break;
         }
 
