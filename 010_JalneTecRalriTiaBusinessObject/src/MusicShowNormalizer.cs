@@ -25,7 +25,7 @@ public static class MusicShowNormalizer
         show.Name = show.Name?.Trim() ?? string.Empty;
         show.Description = Blank(show.Description);
         show.PaletteGroupCode = Blank(show.PaletteGroupCode);
-        show.CrossfadeMS = Math.Clamp(show.CrossfadeMS, 0, 30000);
+        show.CrossfadeMS = Math.Clamp(show.CrossfadeMS, 0, MusicShow.MaxCrossfadeMS);
         show.Brightness = MusicStyle.ClampBrightness(show.Brightness);
         show.Excitement = MusicStyle.ClampExcitement(show.Excitement);
         show.Background = MusicStyle.ClampBackground(show.Background);
