@@ -1218,7 +1218,7 @@ public class SigNetClient : Client<SigNetClient.SendData, ReceiveDataPacket>
 		lock (subscriptionLock) {
 			// Universes run 1 to 63999, and subscriptions has 64000 entries so that the universe
 			// number indexes it directly.
-			for (int universe = 1; universe <= 63999; universe++) {
+			for (int universe = 1; universe <= SigNetUri.MaxUniverse; universe++) {
 				if ((subscriptions[universe] & mode) != 0)
 					Unsubscribe((ushort)universe, mode);
 			}

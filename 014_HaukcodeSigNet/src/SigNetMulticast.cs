@@ -90,7 +90,7 @@ public static partial class SigNetMulticast
     {
         // Valid universes are 1–63999. Both 0 and values above 63999 throw before any folding
         // happens.
-        if (universe is < 1 or > 63999)
+        if (universe is < 1 or > SigNetUri.MaxUniverse)
             throw new ArgumentOutOfRangeException(nameof(universe), universe, "Universe must be 1-63999");
     }
 
