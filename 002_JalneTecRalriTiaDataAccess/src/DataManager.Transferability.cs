@@ -69,14 +69,14 @@ public partial class DataManager : IDataManager
       if (!usedCodes.Add(api.Code))
         throw new DuplicateException($"Duplicate zone code {api.Code}");
 
-      var db2JalneTec = new DataModel.Zone { Created = DateTimeOffset.UtcNow };
-      Transform.ZoneToDb(api, db2JalneTec);
+      var dbZone = new DataModel.Zone { Created = DateTimeOffset.UtcNow };
+      Transform.ZoneToDb(api, dbZone);
 
       // Zones are only added to the context; saving is left to the caller, so a throw mid-batch
       // leaves earlier zones tracked but unsaved.
-      db.Zone.Add(db2JalneTec);
+      db.Zone.Add(dbZone);
 
-      ret[api.Name] = (api, db2JalneTec);
+      ret[api.Name] = (api, dbZone);
     }
 
     return ret;
@@ -92,9 +92,7 @@ public partial class DataManager : IDataManager
       .Select(x => new { Model = x, ZoneName = x.Zone.Name })
       .SingleAsync();
 
-    BusinessObject.FixtureInstance ret = Transform.FixtureInstance(obj.Model, obj.ZoneName);
-
-    return ret;
+    return Transform.FixtureInstance(obj.Model, obj.ZoneName);
   }
 
   /// <summary>
@@ -130,13 +128,13 @@ public partial class DataManager : IDataManager
   /// </summary>
   private static async Task<Dictionary<string, int>> GetFixtureInstanceIdsByCode(DataModel.MainDbContext db)
   {
-    var tmp = await db.FixtureInstance
+    var instances = await db.FixtureInstance
       .Where(x => x.Deleted == null)
       .Select(x => new { x.Code, x.FixtureInstanceId })
       .ToListAsync();
 
     // Several live instances may share a code; the first returned wins, and that order is not
     // fixed by the query.
-    return tmp.GroupBy(x => x.Code).ToDictionary(g => g.Key, g => g.First().FixtureInstanceId);
+    return instances.GroupBy(x => x.Code).ToDictionary(g => g.Key, g => g.First().FixtureInstanceId);
   }
 }
