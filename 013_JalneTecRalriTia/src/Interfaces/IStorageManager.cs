@@ -240,7 +240,7 @@ public interface IStorageManager {
 
     // Combined notification used by clients to refresh fixture-targeted
     // button styling. Fires on deck load/unload, output mapping change,
-    // and fixture progress change. See [Plans/Map-Control-Loading-Indicator.md].
+    // and fixture progress change.
     IObservable<bool> FixtureControlStateChanged { get; }
 
     Task<string> GetNextScriptCode();
@@ -439,7 +439,7 @@ public interface IStorageManager {
     Task<int?> GetFixtureProfileIdFromExternalId(string externalId);
     Task<SaveData> SaveFixtureProfile(FixtureProfile value);
     // Save a profile: lets the per-mode #N duplicate rows from the flat editor view
-    // (Plans/Fixture-Profile-Editing.md § Duplicate channel) through (SaveFixtureProfile collapses them into
+    // through (SaveFixtureProfile collapses them into
     // each mode's per-row Repeat count, a UI-only artifact), renames the modes whose channel count changed in
     // the panel (by stable mode Id — also moving any fixture instances still on the old name), and adjusts the
     // requested fixture instances onto the saved profile (channel offsets / remap guard live in the repository).
@@ -466,8 +466,8 @@ public interface IStorageManager {
     Task<(IReadOnlyList<int> updatedIds, int updated)> SetFixtureInstancesEnabled(IReadOnlyCollection<int> fixtureInstanceIds, bool enabled);
 
     // Replaces a fixture's stored per-channel intensity trims (one fader value per master intensity channel) — our
-    // CSV carrier preserves trims we can't yet express in the profile model (Plans/Fixture-Profiles-CSV.md § Field
-    // Mapping). Returns the trims actually stored (padded/reconciled to the channel count) so callers can rebroadcast.
+    // CSV carrier preserves trims we can't yet express in the profile model. Returns the trims actually stored
+    // (padded/reconciled to the channel count) so callers can rebroadcast.
     Task<double[]> SaveFixtureIntensityTrims(int fixtureInstanceId, IReadOnlyList<double> trims);
     /// <summary>
     /// Fixture profiles are deleted by id. Fixture instances have their own delete members.
@@ -606,7 +606,7 @@ public interface IStorageManager {
 
     /// <summary>
     /// Applies an on-demand dimmer scale (normalized 0..1) to the currently-running Flash Preset pass identified by
-    /// <paramref name="presetCode"/> — see Plans/Flash-Preset-Touch-Dimmer.md. No-op when no Flash Preset with matching
+    /// <paramref name="presetCode"/>. No-op when no Flash Preset with matching
     /// code is active. Permanent only while held (after-touch dimmer state is not persisted; matches Momentary Dimmer).
     /// </summary>
     Task ApplyFlashAfterTouch(string presetCode, double dimmerScale);
@@ -689,7 +689,7 @@ public interface IStorageManager {
     /// persisting.
     /// </summary>
     Task<SaveData> SaveInputMapping(InputMapping value);
-    // Throws on a detected routing loop. See Plans/Input-Output-Routing.md.
+    // Throws on a detected routing loop.
     Task ValidateInputMapping(InputMapping value);
     /// <summary>
     /// Returns the edges that form loops. An empty list means none were found.
@@ -795,7 +795,7 @@ public interface IStorageManager {
     Task DeleteCueFadeMask(int cueFadeMaskId);
     Task UpdateCueFadeMask(IDictionary<int, bool[]> usedChannels);
 
-    // Channel Rules (legacy engine — see Plans/Legacy-Channel-Rules.md for future Script-engine replacement plan)
+    // Channel Rules (legacy engine)
     Task<IList<ChannelRule>> ListChannelRules();
     Task<ChannelRule?> GetChannelRule(int channelRuleId);
     Task<SaveData> SaveChannelRule(ChannelRule value);
