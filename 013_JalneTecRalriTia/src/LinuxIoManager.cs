@@ -330,12 +330,12 @@ namespace JalneTec.RalriTia
 
                 // Network-control is only asked about when the IGMP membership check produced no
                 // result; a known IGMP result means the sysctl values were readable.
-                var sysCvl = true;
+                var checkNetworkControl = true;
                 if (issues.FirstOrDefault(x => x.Code == "IGMP_MAX_MEMBERSHIPS") is ConfigIssue igmpMaxMembersIssue && igmpMaxMembersIssue.Severity != IssueSeverities.Unknown)
                 {
-                    sysCvl = false;
+                    checkNetworkControl = false;
                 }
-                if (sysCvl)
+                if (checkNetworkControl)
                 {
                     // Unknown buffer and IGMP results are dropped here because the network-control
                     // check below explains why they could not be read.

@@ -38,9 +38,9 @@ namespace JalneTec.RalriTia.Controllers
         [AnyAuthenticatedUser]
         public async Task<WebModel.ItemResponse> GetMusicShow([FromRoute] int id)
         {
-            var ani = await storageManager.GetMusicShow(id);
+            var musicShow = await storageManager.GetMusicShow(id);
             return new WebModel.ItemResponse(WebModel.Transform.MusicShowToWeb(
-                configManager.CurrentHostConfig.DisplayTimeZoneInfo, ani, null));
+                configManager.CurrentHostConfig.DisplayTimeZoneInfo, musicShow, null));
         }
 
         /// <summary>

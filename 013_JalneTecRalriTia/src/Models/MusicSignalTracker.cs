@@ -125,9 +125,9 @@ public sealed class MusicSignalTracker
         get => activityGain;
         set
         {
-            double activityGain1 = double.IsFinite(value) ? Math.Clamp(value, MinActivityGain, MaxActivityGain) : 0.0;
-            this.activityGain = activityGain1;
-            this.gainFactor = Math.Pow(2.0, activityGain1);
+            double clampedGain = double.IsFinite(value) ? Math.Clamp(value, MinActivityGain, MaxActivityGain) : 0.0;
+            this.activityGain = clampedGain;
+            this.gainFactor = Math.Pow(2.0, clampedGain);
         }
     }
 

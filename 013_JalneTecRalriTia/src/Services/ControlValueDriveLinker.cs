@@ -232,8 +232,8 @@ public class ControlValueDriveLinker : IDisposable
             }
 
             // The Control Value already stands at the target: nothing to write.
-            var current1 = ControlValueManager.GetLevel(code);
-            if (current1 != null && Math.Abs(target - current1.Value) < Step)
+            var currentLevel = ControlValueManager.GetLevel(code);
+            if (currentLevel != null && Math.Abs(target - currentLevel.Value) < Step)
                 continue;
 
             log.LogDebug("{Target} '{TargetCode}' = {Value:F3} writes back to Control Value {Code}",

@@ -230,8 +230,8 @@ public class DeviceMonitorService : IDeviceMonitorService, IDisposable
         attributeStatusChanged.OnNext(attr);
         try
         {
-          var model2 = JalneTec.RalriTia.WebModel.Transform.MonitoredAttributeToWeb(attr);
-          await hubContext.Clients.All.SendAsync("AttributeStatusChanged", model2, cancellationToken);
+          var attributeModel = JalneTec.RalriTia.WebModel.Transform.MonitoredAttributeToWeb(attr);
+          await hubContext.Clients.All.SendAsync("AttributeStatusChanged", attributeModel, cancellationToken);
         }
         catch (Exception signalrEx)
         {
