@@ -183,7 +183,7 @@ public class WebStartup
             {
                 // The default factory is captured here so the replacement can log each error and
                 // still return the standard response.
-                var logger = o.InvalidModelStateResponseFactory;
+                var defaultFactory = o.InvalidModelStateResponseFactory;
                 o.InvalidModelStateResponseFactory = (context) =>
                 {
                     var modelLogger = context.HttpContext.RequestServices.GetRequiredService<ILogger<WebApplication>>();
@@ -192,7 +192,7 @@ public class WebStartup
                         modelLogger.LogWarning("Invalid model state: {Message}", error.ErrorMessage);
                     }
 
-                    var response = logger(context);
+                    var response = defaultFactory(context);
                     return response;
                 };
             });
