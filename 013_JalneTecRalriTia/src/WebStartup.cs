@@ -192,8 +192,7 @@ public class WebStartup
                         modelLogger.LogWarning("Invalid model state: {Message}", error.ErrorMessage);
                     }
 
-                    var response = defaultFactory(context);
-                    return response;
+                    return defaultFactory(context);
                 };
             });
 

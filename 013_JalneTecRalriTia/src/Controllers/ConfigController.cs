@@ -96,8 +96,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<OutputModel> GetOutput(int id)
         {
             var output = await storageManager.GetOutput(id);
-            var ret = Transform.OutputToWeb(output);
-            return ret;
+            return Transform.OutputToWeb(output);
         }
 
         [HttpGet("/api/[controller]/output/code/{code}")]
@@ -105,8 +104,7 @@ namespace JalneTec.RalriTia.Controllers
         public async Task<OutputModel> GetOutputByCode(string code)
         {
             var output = await storageManager.GetOutputByCode(code);
-            var ret = Transform.OutputToWeb(output);
-            return ret;
+            return Transform.OutputToWeb(output);
         }
     }
 }
