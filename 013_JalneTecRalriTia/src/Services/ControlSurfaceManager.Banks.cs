@@ -43,7 +43,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 		// The phase flips every 250 ms counted from the hold start, so the slot starts lit.
 		// Example: 600 ms into a hold gives 600 / 250 = 2, which is even, so the slot is on; 300
 		// ms gives 1, which is odd, so it is off.
-		bool on = ((Environment.TickCount64 - holdStartTicks) / 250) % 2 == 0;
+		bool on = ((Environment.TickCount64 - holdStartTicks) / HoldBlinkPhaseMS) % 2 == 0;
 
 		bool changed;
 		lock (lockObject)

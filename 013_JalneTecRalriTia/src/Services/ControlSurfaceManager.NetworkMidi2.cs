@@ -88,7 +88,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
             log.LogInformation(
                 "ControlSurface '{Name}' ({Id}) Network MIDI 2 {Mode} session → {State} (remote='{Remote}', port={Port}, remoteTarget='{RemoteTarget}:{RemotePort}')",
                 active.Name, active.ControlSurfaceId, surface.NetworkMidi2Mode, state, session.RemoteName,
-                surface.NetworkMidi2Port ?? 5004,
+                surface.NetworkMidi2Port ?? DefaultNetworkMidi2Port,
                 surface.NetworkMidi2RemoteHost ?? "-", surface.NetworkMidi2RemotePort ?? 0);
             BroadcastConnectionStateAsync(active.ControlSurfaceId, nowConnected, session.RemoteName);
             if (state == SessionState.Connected)
@@ -113,7 +113,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
 
         var cts = new CancellationTokenSource();
         active.NetworkMidi2SessionCts = cts;
-        var port = surface.NetworkMidi2Port ?? 5004;
+        var port = surface.NetworkMidi2Port ?? DefaultNetworkMidi2Port;
 
         if (surface.NetworkMidi2Mode == ControlSurfaceNetworkMidi2Mode.Bridge)
         {
@@ -149,7 +149,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 _ = session.DisposeAsync();
                 return;
             }
-            var remotePort = surface.NetworkMidi2RemotePort ?? 5004;
+            var remotePort = surface.NetworkMidi2RemotePort ?? DefaultNetworkMidi2Port;
             // Resolve the host in the background, trying each candidate spelling of the
             // host name in turn until one resolves.
             _ = Task.Run(async () =>

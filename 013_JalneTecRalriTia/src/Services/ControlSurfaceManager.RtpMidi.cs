@@ -435,7 +435,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 "(remote='{Remote}', port={Port}, remoteTarget='{RemoteTarget}:{RemotePort}')",
                 active.Name, active.ControlSurfaceId, surface.RtpMidiMode, state,
                 session.RemoteName,
-                surface.RtpMidiPort ?? 5004,
+                surface.RtpMidiPort ?? DefaultRtpMidiPort,
                 surface.RtpMidiRemoteHost ?? "-",
                 surface.RtpMidiRemotePort ?? 0);
             // The broadcast fires both on entering and on leaving Connected.
@@ -472,7 +472,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         active.RtpSessionCts = cts;
 
         // With no port configured, 5004 is used for both listening and the mDNS advertisement.
-        var port = surface.RtpMidiPort ?? 5004;
+        var port = surface.RtpMidiPort ?? DefaultRtpMidiPort;
 
         if (surface.RtpMidiMode == ControlSurfaceRtpMidiMode.Listener)
         {
@@ -512,7 +512,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
                 _ = session.DisposeAsync().AsTask(); // fire-and-forget cleanup
                 return;
             }
-            var remotePort = surface.RtpMidiRemotePort ?? 5004;
+            var remotePort = surface.RtpMidiRemotePort ?? DefaultRtpMidiPort;
             _ = Task.Run(async () =>
             {
                 // Try each host candidate in turn, preferring an IPv4 address.

@@ -121,7 +121,7 @@ public class DmxKingApiClient
 			return null;
 		// bytes 30-35: MacAddr should echo the device's own MAC from discovery
 		for (var i = 0; i < 6; i++)
-			if (b[30 + i] != expectedMac[i]) return null;
+			if (b[ReqOffMacAddress + i] != expectedMac[i]) return null;
 
 		var c = new DmxKingPortConfig();
 		for (var i = 0; i < ArrayCount; i++)
