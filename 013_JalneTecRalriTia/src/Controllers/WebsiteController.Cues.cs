@@ -124,7 +124,7 @@ namespace JalneTec.RalriTia.Controllers
 		[HttpDelete("/api/[controller]/controlvalue/{id}")]
 		[RequiresPermission(UserPermissions.DeleteControlValue)]
 		public async Task<WebModel.EmptyResponse> DeleteControlValue([FromRoute] int id)
-		{   // MPA-798
+		{
 			// Repeats the permission already required by the attribute, so removing the attribute
 			// still leaves deletion guarded.
 			var user = await ValidateUser(false);
@@ -388,11 +388,11 @@ namespace JalneTec.RalriTia.Controllers
 			// false and the cue is started at posMS instead. posMS comes from the query string,
 			// not the route.
 			var jumpData = portOperationManager.JumpToPosition(PlayingDataTypes.Cue, id, new Milliseconds(posMS));
-			if (jumpData.success == false) //MPA-353
+			if (jumpData.success == false)
 				await storageManager.PlayCue(id, null, null, null, 0, false, new Milliseconds(posMS), null);
 			// Playback state changed outside storage, so web clients are told to refresh after
 			// every transport command.
-			storageManager.TriggerWebClientUpdate(); //MPA-403
+			storageManager.TriggerWebClientUpdate();
 			log.LogDebug("New Cue Seek Id is {SeekId}", jumpData.seekId);
 			// The seekId from JumpToPosition is returned even when the fallback PlayCue started
 			// the cue.
@@ -408,7 +408,7 @@ namespace JalneTec.RalriTia.Controllers
 		public WebModel.EmptyResponse StopCue([FromRoute] int id)
 		{
 			portOperationManager.Stop(PlayingDataTypes.Cue, id);
-			storageManager.TriggerWebClientUpdate(); //MPA-403
+			storageManager.TriggerWebClientUpdate();
 			return new WebModel.EmptyResponse();
 		}
 
@@ -421,7 +421,7 @@ namespace JalneTec.RalriTia.Controllers
 		public WebModel.EmptyResponse PauseCue([FromRoute] int id)
 		{
 			portOperationManager.Pause(PlayingDataTypes.Cue, id);
-			storageManager.TriggerWebClientUpdate(); //MPA-403
+			storageManager.TriggerWebClientUpdate();
 			return new WebModel.EmptyResponse();
 		}
 
@@ -433,7 +433,7 @@ namespace JalneTec.RalriTia.Controllers
 			// beginning, so resume on a stopped cue behaves like play.
 			if (!portOperationManager.Resume(PlayingDataTypes.Cue, id))
 				await storageManager.PlayCue(id, null, null, null, 0, false, null, null);
-			storageManager.TriggerWebClientUpdate(); //MPA-526
+			storageManager.TriggerWebClientUpdate();
 			return new WebModel.EmptyResponse();
 		}
 

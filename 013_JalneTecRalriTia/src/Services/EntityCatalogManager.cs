@@ -17,7 +17,7 @@ using System.Threading.Tasks;
 
 namespace JalneTec.RalriTia.Services
 {
-    // Builds the external-integration entity catalog and executes entity commands (see FR-2026.1130.8).
+    // Builds the external-integration entity catalog and executes entity commands.
     // Manager dependencies resolve lazily through IServiceProvider on each use rather than at construction.
     public class EntityCatalogManager : IEntityCatalogManager, IDisposable
     {
@@ -340,7 +340,7 @@ namespace JalneTec.RalriTia.Services
                 });
             }
 
-            // Control values (FR-2026.1201.4): one entity per enabled value, kind mapped from the configured shape
+            // Control values: one entity per enabled value, kind mapped from the configured shape
             // (level / toggle / selector / counter). Selector choices and counter range/step ride on the entity so a
             // plugin discovers the full surface from this single response.
             foreach (var control in await StorageManager.ListControlValues())
@@ -386,7 +386,7 @@ namespace JalneTec.RalriTia.Services
                 });
             }
 
-            // Output events are exposed as entities (FR-2026.1130.8): every enabled output event, plus the
+            // Output events are exposed as entities: every enabled output event, plus the
             // DMX-channel-id-to-code and digital-port-to-code maps used to emit their state.
             var digitalCodesByPort = new Dictionary<(int unit, int port), List<string>>();
             var dmxChannelCodesById = new Dictionary<int, string>();
@@ -653,7 +653,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        // "fixture.<Code>" is a level entity over that fixture's intensity modifier (FR-2026.1130.8). The
+        // "fixture.<Code>" is a level entity over that fixture's intensity modifier. The
         // intensity is written through UpdateFixtureControl.
         private void ExecuteFixture(string entityCode, PluginEntityCommand command, string code)
         {
@@ -774,7 +774,7 @@ namespace JalneTec.RalriTia.Services
             await StorageManager.SaveSchedule(schedule);
         }
 
-        // Drives a global control value (FR-2026.1201.4): "SetLevel" writes a level's 0..1, "Activate" / "Clear"
+        // Drives a global control value: "SetLevel" writes a level's 0..1, "Activate" / "Clear"
         // turn a toggle on / off, "Toggle" flips it, "SetChoice" selects a selector's option and "SetNumber" sets a
         // counter's value. Any other command is logged as a mismatch.
         private async Task ExecuteControlValue(string entityCode, PluginEntityCommand command, string code)
@@ -809,7 +809,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        // Sets one zone's dimmer (FR-2026.1130.8). The new level flows out through the server-state diff.
+        // Sets one zone's dimmer. The new level flows out through the server-state diff.
         private void ExecuteZone(string entityCode, PluginEntityCommand command, string code)
         {
             if (command.Type != PluginEntityCommandType.SetLevel || command.Level == null)
@@ -830,7 +830,7 @@ namespace JalneTec.RalriTia.Services
             StorageManager.SetZoneDimmer(zone.ZoneId, Math.Clamp(command.Level.Value, 0.0, 1.0));
         }
 
-        // Operator-level system switches (FR-2026.1130.8). Levels and toggles are written to the storage manager /
+        // Operator-level system switches. Levels and toggles are written to the storage manager /
         // CurrentServerState; Stop and the music-action switches go through ProcessTriggerAction; Clear Ambient
         // clears the ambient state directly. Unknown codes and unsupported commands are logged as mismatches.
         private async Task ExecuteSystem(string entityCode, PluginEntityCommand command, string code)
@@ -931,7 +931,7 @@ namespace JalneTec.RalriTia.Services
             }
         }
 
-        // The Activate/Clear/Toggle vocabulary used by the music-action switches (FR-2026.1201.2) and the
+        // The Activate/Clear/Toggle vocabulary used by the music-action switches and the
         // music-show entities.
         private static ToggleTargetState? SwitchTargetState(PluginEntityCommand command) => command.Type switch
         {
@@ -941,7 +941,7 @@ namespace JalneTec.RalriTia.Services
             _ => null
         };
 
-        // Per-show activation (FR-2026.1201.3). Activate dispatches TargetState=On, Toggle dispatches
+        // Per-show activation. Activate dispatches TargetState=On, Toggle dispatches
         // TargetState=Toggle and Clear dispatches TargetState=Off, but only when the show is currently active.
         private async Task ExecuteMusicShow(string entityCode, PluginEntityCommand command, string code)
         {
@@ -990,7 +990,7 @@ namespace JalneTec.RalriTia.Services
             PushState(new PluginEntityState { Code = entityCode, IsOn = isActive });
         }
 
-        // Diff the per-effect music-action states (FR-2026.1201.2) plus the active per-show code (FR-2026.1201.3)
+        // Diff the per-effect music-action states plus the active per-show code
         // against their last-known values. Subscribed to StorageManager.MusicActionStateChanged.
         private void DiffMusicModeState()
         {
@@ -1269,7 +1269,7 @@ namespace JalneTec.RalriTia.Services
         }
 
         // Diffs each fixture's Modifier.Intensity against the last published value and emits Level state on
-        // "fixture.<Code>" for changed entries, reading FixtureControlData through FixtureManager. FR-2026.1130.8.
+        // "fixture.<Code>" for changed entries, reading FixtureControlData through FixtureManager.
         private void DiffFixtureIntensities()
         {
             try

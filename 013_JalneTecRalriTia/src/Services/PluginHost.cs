@@ -12,7 +12,7 @@ using MdnsServiceProfile = Haukcode.Mdns.ServiceProfile;
 namespace JalneTec.RalriTia.Services
 {
     /// <summary>
-    /// The per-plugin <see cref="IPluginHost"/> implementation (CB-003): logger, MQTT helpers,
+    /// The per-plugin <see cref="IPluginHost"/> implementation: logger, MQTT helpers,
     /// and synchronous observer callbacks funneled into one ordered dispatch queue.
     /// </summary>
     public sealed class PluginHost : IPluginHost, IDisposable
@@ -221,7 +221,7 @@ namespace JalneTec.RalriTia.Services
             return subscription;
         }
 
-        /// <summary>First settings snapshot, once the manifest has been parsed (CB-011).</summary>
+        /// <summary>First settings snapshot, once the manifest has been parsed.</summary>
         internal async Task InitializeSettings(IReadOnlyList<PluginSettingDescriptor> descriptors)
         {
             // Descriptors must be set before values load, because GetRawSetting looks up the
@@ -230,7 +230,7 @@ namespace JalneTec.RalriTia.Services
             await ReloadSettingValues();
         }
 
-        /// <summary>Refreshes the snapshot and notifies the plugin's settings OnChanged handlers (CB-011).</summary>
+        /// <summary>Refreshes the snapshot and notifies the plugin's settings OnChanged handlers.</summary>
         internal async Task NotifySettingsChanged()
         {
             // The snapshot is refreshed before handlers are enqueued, so every handler reads the
@@ -278,7 +278,7 @@ namespace JalneTec.RalriTia.Services
         }
 
         /// <summary>
-        /// Point-at-a-time setting reads with the declared-type-wins contract (CB-011):
+        /// Point-at-a-time setting reads with the declared-type-wins contract:
         /// an unknown key or a type mismatch yields null; the default's raw form fills in
         /// when no value has been saved.
         /// </summary>
@@ -337,7 +337,7 @@ namespace JalneTec.RalriTia.Services
         }
 
         /// <summary>
-        /// The "Log Level" setting (CB-012), declared by the host: plugins never have to redefine
+        /// The "Log Level" setting, declared by the host: plugins never have to redefine
         /// it, and its <see cref="LogLevelSettingKey"/> value drives the plugin log filter.
         /// </summary>
         public static readonly PluginSettingDescriptor LogLevelSettingDescriptor = new PluginSettingDescriptor
@@ -359,7 +359,7 @@ namespace JalneTec.RalriTia.Services
         };
 
         /// <summary>
-        /// Routes a cue play-state event to this host's cue handlers (CB-007). Called by
+        /// Routes a cue play-state event to this host's cue handlers. Called by
         /// <see cref="PluginManager"/> on its periodic running-cue diff; each handler runs through
         /// the ordered dispatch queue like every other host event.
         /// </summary>
@@ -404,13 +404,13 @@ namespace JalneTec.RalriTia.Services
         internal bool? ConnectionState => connectionState;
         internal string? ConnectionDetail => connectionDetail;
 
-        /// <summary>True once the plugin's proxy has called <see cref="MqttApi"/> (CB-008).</summary>
+        /// <summary>True once the plugin's proxy has called <see cref="MqttApi"/>.</summary>
         internal bool UsesMqtt => usesMqtt;
 
         /// <summary>
         /// Surfaces an exception from non-plugin backend code driven by this host — e.g. an
         /// MQTT dispatch handler invoked straight off the shared MQTT client's receive thread
-        /// (CB-008) — through the host's normal fault accounting.
+        /// — through the host's normal fault accounting.
         /// </summary>
         internal void RegisterBackendFault(Exception ex, string what) => RegisterFault(ex, what);
 
@@ -642,7 +642,7 @@ namespace JalneTec.RalriTia.Services
         }
 
         /// <summary>
-        /// Inbound OSC command surface (CB-005). Messages decode on the listener's task; each
+        /// Inbound OSC command surface. Messages decode on the listener's task; each
         /// matching handler is dispatched through the host's ordered dispatch queue.
         /// </summary>
         private sealed class OscApi : IOscPluginApi
