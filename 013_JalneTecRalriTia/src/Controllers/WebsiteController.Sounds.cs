@@ -425,7 +425,7 @@ namespace JalneTec.RalriTia.Controllers
 
             return new EmptyResponse()
             {
-                Info = $"Deleted {filesDeleted} files, {((long)bytesFreed).Bytes().Humanize("0.00")} freed, {recordsDeleted} records"
+                Info = $"Deleted {filesDeleted} files, {bytesFreed.Bytes().Humanize("0.00")} freed, {recordsDeleted} records"
             };
         }
 

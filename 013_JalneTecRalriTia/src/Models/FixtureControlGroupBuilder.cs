@@ -73,7 +73,7 @@ public static class FixtureControlGroupBuilder
                 CanBeDimmed = personality.CanBeDimmed,
                 HasColor = personality.HasColor,
                 Functions = single.Select(x => x.Function).ToHashSet(),
-                FunctionIds = single.Select(x => x.Id as string)
+                FunctionIds = single.Select(x => x.Id)
                     .Concat(multi.Select(x => x.Id))
                     .ToHashSet(StringComparer.Ordinal),
             });

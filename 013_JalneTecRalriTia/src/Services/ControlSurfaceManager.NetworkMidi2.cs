@@ -537,7 +537,7 @@ public partial class ControlSurfaceManager : IControlSurfaceManager, IAsyncDispo
         if (session.State != SessionState.Connected) return;
 
         // MIDI 1.0 UMP: <type=0x2><group=0><status><data1><data2>
-        var w = (uint)(0x20000000u | ((status & 0xFFu) << 16) | ((data1 & 0xFFu) << 8) | (data2 & 0xFFu));
+        var w = 0x20000000u | ((status & 0xFFu) << 16) | ((data1 & 0xFFu) << 8) | (data2 & 0xFFu);
         var umpWords = new[] { w };
         _ = SendUmpWithRetryAsync(surface, umpWords, "SendUmp");
     }

@@ -115,7 +115,7 @@ public class DmxKingApiClient
 		int Be16(int off) => (b[off] << 8) | b[off + 1];
 
 		for (var i = 0; i < 8; i++)
-			if (b[i] != (byte)(ArtNetId[i])) return null;
+			if (b[i] != ArtNetId[i]) return null;
 		// The opcode is reassembled little-endian to match BuildRequest.
 		if ((ushort)(b[8] | (b[9] << 8)) != OpReplyPortConfig)
 			return null;

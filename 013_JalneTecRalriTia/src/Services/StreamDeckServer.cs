@@ -1604,7 +1604,7 @@ public class StreamDeckServer : IAsyncDisposable
 					active = true;
 				}
 
-				if (action.Type == TriggerActionTypes.ScheduleToggle && ((bool?)s.IsScheduleEnabled(action.PlayCode)) == true)
+				if (action.Type == TriggerActionTypes.ScheduleToggle && s.IsScheduleEnabled(action.PlayCode) == true)
 				{
 					active = true;
 				}
