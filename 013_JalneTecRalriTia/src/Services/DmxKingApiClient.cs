@@ -115,13 +115,13 @@ public class DmxKingApiClient
 		int Be16(int off) => (b[off] << 8) | b[off + 1];
 
 		for (var i = 0; i < 8; i++)
-			if (b[i] != (byte)(ArtNetId[i])) return null;
+			if (b[i] != ArtNetId[i]) return null;
 		// The opcode is reassembled little-endian to match BuildRequest.
 		if ((ushort)(b[8] | (b[9] << 8)) != OpReplyPortConfig)
 			return null;
 		// bytes 30-35: MacAddr should echo the device's own MAC from discovery
 		for (var i = 0; i < 6; i++)
-			if (b[30 + i] != expectedMac[i]) return null;
+			if (b[ReqOffMacAddress + i] != expectedMac[i]) return null;
 
 		var c = new DmxKingPortConfig();
 		for (var i = 0; i < ArrayCount; i++)
