@@ -616,19 +616,19 @@ internal class BassAudioAnalysisService : IDisposable
 
         lock (ringLock)
         {
-            var total0 = ringTotalWritten;
+            var totalWritten = ringTotalWritten;
             var next = beatFeed.NextSample;
             // The feed restarts from the newest 2048 samples when its position is unset, ahead of
             // the ring (a new recording reset the totals), or more than RingSize behind; with
             // total 20000 and next 3000 the gap of 17000 exceeds 16384, so next becomes 17952.
-            if (next < 0 || next > total0 || total0 - next > RingSize)
+            if (next < 0 || next > totalWritten || totalWritten - next > RingSize)
             {
-                next = Math.Max(0, total0 - 2048);
+                next = Math.Max(0, totalWritten - 2048);
             }
 
             // Count is at most RingSize, so it always fits beatScratch, and samples older than
             // RingSize have already been overwritten.
-            count = (int)(total0 - next);
+            count = (int)(totalWritten - next);
             for (var i = 0; i < count; i++)
             {
                 beatScratch[i] = ringBuffer[(int)((next + i) % RingSize)];

@@ -312,28 +312,28 @@ namespace JalneTec.WelvaLio
                     log.LogWarning("Unable to set DevNonStop on Bass subsystem");
                 }
 
-                bool success_ = false;
-                int deviceIndex_ = 0;
+                bool success = false;
+                int deviceIndex = 0;
                 string driver = null;
                 if (offline)
                 {
-                    deviceIndex_ = 0;
+                    deviceIndex = 0;
                     // Device 0 is the no-sound device. It keeps BASS usable for decoding, waveform
                     // peaks and conversion while nothing is played.
-                    success_ = Bass.Init(0, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
+                    success = Bass.Init(0, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
                 }
                 else if (!string.IsNullOrEmpty(deviceId))
                 {
                     AudioDevice device = usable.FirstOrDefault(d => d.Id == deviceId);
                     if (device != null)
                     {
-                        deviceIndex_ = device.Index;
+                        deviceIndex = device.Index;
                         driver = device.Driver;
                         log.LogDebug("Configuring BassAudioManager with requested device {deviceId}, selected index {DeviceIndex}, frequency {Frequency}",
-                            deviceId, deviceIndex_, frequency);
+                            deviceId, deviceIndex, frequency);
 
-                        success_ = Bass.Init(deviceIndex_, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
-                        if (success_)
+                        success = Bass.Init(deviceIndex, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
+                        if (success)
                         {
                             log.LogInformation("Audio device {DeviceIdx}: {DeviceName}  Driver: {Driver} *selected*", device.Index, device.Name, device.Driver);
                             DeviceName = device.Name;
@@ -354,13 +354,13 @@ namespace JalneTec.WelvaLio
                 {
                     foreach (AudioDevice device in usable)
                     {
-                        deviceIndex_ = device.Index;
+                        deviceIndex = device.Index;
                         driver = device.Driver;
                         log.LogDebug("Trying to initialize BassAudioManager with device index {DeviceIndex}, frequency {Frequency}",
-                            deviceIndex_, frequency);
+                            deviceIndex, frequency);
 
-                        success_ = Bass.Init(deviceIndex_, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
-                        if (success_)
+                        success = Bass.Init(deviceIndex, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
+                        if (success)
                         {
                             log.LogInformation("Audio device {DeviceIdx}: {DeviceName}  Driver: {Driver} *selected*", device.Index, device.Name, device.Driver);
                             DeviceName = device.Name;
@@ -381,18 +381,18 @@ namespace JalneTec.WelvaLio
 
                 // If every real device failed, the manager falls back to the no-sound device so
                 // the file tools still work.
-                if (!success_ && !offline)
+                if (!success && !offline)
                 {
                     log.LogWarning("Failed to initialize Bass: no suitable audio device found, no audio will be played");
                     offline = true;
-                    deviceIndex_ = 0;
+                    deviceIndex = 0;
                     driver = null;
                     DeviceName = null;
                     DriverName = null;
-                    success_ = Bass.Init(0, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
+                    success = Bass.Init(0, frequency > 0 ? frequency : 44100, DeviceInitFlags.NoSpeaker, 0, 0);
                 }
 
-                if (success_)
+                if (success)
                 {
                     BassInfo info;
                     Bass.GetInfo(out info);

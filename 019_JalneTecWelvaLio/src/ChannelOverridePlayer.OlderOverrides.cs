@@ -240,7 +240,7 @@ public partial class ChannelOverridePlayer : IPlayer
                     exemptMask = new bool[512];
                     blackoutExempt.Add(item.CosmosId, exemptMask);
                 }
-                var span2 = existing.Memory.Memory.Span;
+                var frameValues = existing.Memory.Memory.Span;
                 for (var i = 0; i < item.Values.Length; i++)
                 {
                     // Channels are 1-based, buffer indexes 0-based; e.g. start channel 5 with 2
@@ -248,9 +248,9 @@ public partial class ChannelOverridePlayer : IPlayer
                     var index = item.StartChannel - 1 + i;
                     var value = item.Values[i];
                     // the first override to claim a channel sets it, later ones merge highest-takes-precedence
-                    if (!existing.Mask[index] || value > span2[index])
+                    if (!existing.Mask[index] || value > frameValues[index])
                     {
-                        span2[index] = value;
+                        frameValues[index] = value;
                     }
                     existing.Mask[index] = true;
                     exemptMask?[index] = true;

@@ -242,7 +242,7 @@ public partial class ChannelOverridePlayer : IPlayer, IDisposable
                     blackoutExempt.Add (item.CosmosId, exemptChannels);
                     }
 
-                var buffer2 = frame.Owner.Memory.Span;
+                var frameValues = frame.Owner.Memory.Span;
                 for (var offset = 0; offset < item.Values.Length; offset++)
                     {
                     // Channels are 1-based, so channel 1 is index 0. The check in Set keeps the
@@ -251,8 +251,8 @@ public partial class ChannelOverridePlayer : IPlayer, IDisposable
                     var value = item.Values[offset];
 
                     // larger value per channel among the overrides
-                    if (!frame.Mask[channelIndex] || value > buffer2[channelIndex])
-                        buffer2[channelIndex] = value;
+                    if (!frame.Mask[channelIndex] || value > frameValues[channelIndex])
+                        frameValues[channelIndex] = value;
 
                     frame.Mask[channelIndex] = true;
                     if (exemptChannels is not null)

@@ -1401,12 +1401,12 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
         // the real levels rather than the masked ones.
         if (!cachedOutput)
         {
-            var data1 = UpdateOutputData(zoneId, cosmosId, priority);
+            var stored = UpdateOutputData(zoneId, cosmosId, priority);
             // The stored buffer holds 512 bytes; data longer than the rented buffer would make
             // this copy throw.
-            data.CopyTo(data1.SendData.Memory);
-            data1.HasData = true;
-            data1.Routed = routed;
+            data.CopyTo(stored.SendData.Memory);
+            stored.HasData = true;
+            stored.Routed = routed;
         }
         
         return SendResultTypes.Sent;

@@ -1530,19 +1530,19 @@ namespace JalneTec.WelvaLio
                                 data = dimmedData;
                             }
 
-                            foreach (var sendData2 in data)
+                            foreach (var incoming in data)
                             {
-                                if (sendData2.Value.DmxData != null)
+                                if (incoming.Value.DmxData != null)
                                 {
                                     var stagerIsExternal = stage.Stager.IsExternalSource;
-                                    if (finalSendData.TryGetValue((sendData2.Value.ZoneId, sendData2.Key),
+                                    if (finalSendData.TryGetValue((incoming.Value.ZoneId, incoming.Key),
                                             out var existingSendData))
                                     {
                                         // Every collision rents a fresh buffer. The two inputs are
                                         // dereferenced below, and the merged frame becomes the
                                         // sole owner with ReferenceCounter 1.
-                                        var owner1 = memoryPool.Rent(512);
-                                        SendData sendData3;
+                                        var mergedOwner = memoryPool.Rent(512);
+                                        SendData merged;
 
                                         if (stage.Stager.IsOverrideSource)
                                         {
@@ -1552,27 +1552,27 @@ namespace JalneTec.WelvaLio
                                             // mask becomes an empty array, so no channel is taken
                                             // over.
                                             SendData.MaskedTakeover(
-                                                owner1.Memory.Span,
-                                                sendData2.Value.DmxData.Memory.Span,
+                                                mergedOwner.Memory.Span,
+                                                incoming.Value.DmxData.Memory.Span,
                                                 existingSendData.DmxData == null
                                                     ? ReadOnlySpan<byte>.Empty
                                                     : existingSendData.DmxData.Memory.Span,
-                                                sendData2.Value.ChannelMask ?? Array.Empty<bool>());
+                                                incoming.Value.ChannelMask ?? Array.Empty<bool>());
 
                                             // The override frame inherits priority, mask and
                                             // external flags from the frame it was written over.
                                             // Later merges therefore still see the underlying
                                             // layer's priority and not the override's.
-                                            sendData3 = new SendData
+                                            merged = new SendData
                                             {
-                                                CosmosId = sendData2.Key,
-                                                DmxData = owner1,
+                                                CosmosId = incoming.Key,
+                                                DmxData = mergedOwner,
                                                 Priority = existingSendData.Priority,
                                                 MergePriority = existingSendData.MergePriority,
                                                 ChannelMask = existingSendData.ChannelMask,
                                                 UnderlyingPriority = existingSendData.UnderlyingPriority,
                                                 ReferenceCounter = 1,
-                                                ZoneId = sendData2.Value.ZoneId,
+                                                ZoneId = incoming.Value.ZoneId,
                                                 HasExternalSource = existingSendData.HasExternalSource,
                                                 ExternalSourceOnly = existingSendData.ExternalSourceOnly
                                             };
@@ -1580,16 +1580,16 @@ namespace JalneTec.WelvaLio
                                         else
                                         {
                                             var existingPriority = existingSendData.MergePriority ?? SendData.DefaultPriority;
-                                            var incomingPriority = sendData2.Value.MergePriority ?? SendData.DefaultPriority;
+                                            var incomingPriority = incoming.Value.MergePriority ?? SendData.DefaultPriority;
 
                                             // External sources colliding with each other always merge HTP
                                             var externalOnly = existingSendData.ExternalSourceOnly & stagerIsExternal;
                                             var tieBreak = externalOnly ? MergeModes.Htp : MergeMode;
 
-                                            var mergedPriority = existingSendData.Merge(owner1.Memory.Span,
-                                                sendData2.Value.DmxData.Memory.Span,
-                                                sendData2.Value.FadeMasking, tieBreak, incomingPriority,
-                                                sendData2.Value.ChannelMask, out var underlyingPriority);
+                                            var mergedPriority = existingSendData.Merge(mergedOwner.Memory.Span,
+                                                incoming.Value.DmxData.Memory.Span,
+                                                incoming.Value.FadeMasking, tieBreak, incomingPriority,
+                                                incoming.Value.ChannelMask, out var underlyingPriority);
 
                                             // The stored mask follows whichever side won: the
                                             // incoming mask when B outranks the existing frame,
@@ -1597,21 +1597,21 @@ namespace JalneTec.WelvaLio
                                             // A tie runs MergeEqual, which writes every channel,
                                             // so no mask survives it.
                                             var channelMask = incomingPriority > existingPriority
-                                                ? sendData2.Value.ChannelMask
+                                                ? incoming.Value.ChannelMask
                                                 : incomingPriority < existingPriority
                                                     ? existingSendData.ChannelMask
                                                     : null;
 
-                                            sendData3 = new SendData
+                                            merged = new SendData
                                             {
-                                                CosmosId = sendData2.Key,
-                                                DmxData = owner1,
-                                                Priority = sendData2.Value.Priority,
+                                                CosmosId = incoming.Key,
+                                                DmxData = mergedOwner,
+                                                Priority = incoming.Value.Priority,
                                                 MergePriority = mergedPriority,
                                                 ChannelMask = channelMask,
                                                 UnderlyingPriority = channelMask == null ? null : underlyingPriority,
                                                 ReferenceCounter = 1,
-                                                ZoneId = sendData2.Value.ZoneId,
+                                                ZoneId = incoming.Value.ZoneId,
                                                 HasExternalSource = existingSendData.HasExternalSource | stagerIsExternal,
                                                 ExternalSourceOnly = externalOnly
                                             };
@@ -1621,9 +1621,9 @@ namespace JalneTec.WelvaLio
                                         // their spans. Dereferencing earlier could return a buffer
                                         // to the pool while it is still being read.
                                         existingSendData.Deref();
-                                        sendData2.Value.Deref();
+                                        incoming.Value.Deref();
 
-                                        finalSendData[(sendData2.Value.ZoneId, sendData2.Key)] = sendData3;
+                                        finalSendData[(incoming.Value.ZoneId, incoming.Key)] = merged;
                                     }
                                     else
                                     {
@@ -1631,9 +1631,9 @@ namespace JalneTec.WelvaLio
                                         // with no copy. Its buffer may still be shared with the
                                         // stager, which is why channel rules must go through
                                         // MakeRuleWritable before writing it.
-                                        sendData2.Value.HasExternalSource = stagerIsExternal;
-                                        sendData2.Value.ExternalSourceOnly = stagerIsExternal;
-                                        finalSendData.Add((sendData2.Value.ZoneId, sendData2.Key), sendData2.Value);
+                                        incoming.Value.HasExternalSource = stagerIsExternal;
+                                        incoming.Value.ExternalSourceOnly = stagerIsExternal;
+                                        finalSendData.Add((incoming.Value.ZoneId, incoming.Key), incoming.Value);
                                     }
                                 }
                             }

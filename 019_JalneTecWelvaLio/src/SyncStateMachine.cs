@@ -55,11 +55,11 @@ public class SyncStateMachine
         lock (lockObject)
         {
             state = state + 1;
-            var state_ = state;
+            var newState = state;
             SignalWaiters();
             // Also wakes any thread using Monitor.Wait on the same lock.
             Monitor.PulseAll(lockObject);
-            return state_;
+            return newState;
         }
     }
 

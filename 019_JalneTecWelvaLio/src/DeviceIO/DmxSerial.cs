@@ -424,18 +424,18 @@ namespace JalneTec.WelvaLio.DeviceIO
             {
                 // Frame header is start code, label, then the payload length as little-endian 16
                 // bits. Example: 600 bytes gives 0x58, 0x02.
-                var msg1 = new byte[] { 126, label, (byte)(data.Length & 0xFF), (byte)(data.Length >> 8) }; // 0x7E = Start code
-                var msg3 = new byte[] { 231 }; // 0xE7 = End code
+                var header = new byte[] { 126, label, (byte)(data.Length & 0xFF), (byte)(data.Length >> 8) }; // 0x7E = Start code
+                var endCode = new byte[] { 231 }; // 0xE7 = End code
 
                 // The three writes must reach the port back to back; without the lock a DMX frame
                 // from the Sender could land between header and end code and corrupt both
                 // messages.
                 lock (this.writeLock)
                 {
-                    this.serialPort.Write(msg1);
+                    this.serialPort.Write(header);
                     if (data.Length > 0)
                         this.serialPort.Write(data);
-                    this.serialPort.Write(msg3);
+                    this.serialPort.Write(endCode);
                 }
             }
             catch (Exception e)
