@@ -85,9 +85,9 @@ internal class BassAudioAnalysisService : IDisposable
 
     private readonly object ringLock = new();
 
-    private readonly float[] combinedMagnitudes = new float[1024];
+    private readonly float[] combinedMagnitudes = new float[AudioAnalyzer.BinCount];
 
-    private readonly float[] channelMagnitudes = new float[1024];
+    private readonly float[] channelMagnitudes = new float[AudioAnalyzer.BinCount];
 
     // 8192 = 4096 frames of 2 channels
     private readonly float[] recordScratch = new float[8192];
@@ -98,15 +98,15 @@ internal class BassAudioAnalysisService : IDisposable
 
     private readonly RecordInputWatchdog watchdog = new(RecordInputWatchdog.DefaultTimeout, Stopwatch.Frequency);
 
-    private readonly float[] sampleScratch = new float[2048];
+    private readonly float[] sampleScratch = new float[AudioAnalyzer.FftSize];
 
-    private readonly RadixTwoFft fft = new(2048);
+    private readonly RadixTwoFft fft = new(AudioAnalyzer.FftSize);
 
-    private readonly double[] fftRe = new double[2048];
+    private readonly double[] fftRe = new double[AudioAnalyzer.FftSize];
 
-    private readonly double[] fftIm = new double[2048];
+    private readonly double[] fftIm = new double[AudioAnalyzer.FftSize];
 
-    private readonly double[] hannWindow = new double[2048];
+    private readonly double[] hannWindow = new double[AudioAnalyzer.FftSize];
 
     private Thread? analysisThread;
 
@@ -154,10 +154,10 @@ internal class BassAudioAnalysisService : IDisposable
         this.getActivePlaybackHandles = getActivePlaybackHandles;
         beatFeed = new BeatTrackerFeed(beat => beatSubject.OnNext(beat), Stopwatch.Frequency);
 
-        for (var i = 0; i < 2048; i++)
+        for (var i = 0; i < AudioAnalyzer.FftSize; i++)
         {
             // Symmetric Hann window over 2048 points, 0 at both ends and 1 at the middle.
-            hannWindow[i] = 0.5 * (1 - Math.Cos(2 * Math.PI * i / (2048 - 1)));
+            hannWindow[i] = 0.5 * (1 - Math.Cos(2 * Math.PI * i / (AudioAnalyzer.FftSize - 1)));
         }
     }
 
@@ -836,7 +836,7 @@ internal class BassAudioAnalysisService : IDisposable
                 first = false;
             }
 
-            for (var n = 0; n < 1024; n++)
+            for (var n = 0; n < AudioAnalyzer.BinCount; n++)
             {
                 if (channelMagnitudes[n] > combinedMagnitudes[n])
                 {
@@ -863,20 +863,20 @@ internal class BassAudioAnalysisService : IDisposable
 
             // Until 2048 samples exist the older ring slots would be zeros from the clear, so
             // zeros are reported instead of a partial spectrum.
-            if (ringTotalWritten < 2048)
+            if (ringTotalWritten < AudioAnalyzer.FftSize)
             {
                 Array.Clear(combinedMagnitudes, 0, combinedMagnitudes.Length);
                 return recordSampleRate;
             }
 
-            var start = (ringWritePos - 2048 + RingSize) % RingSize;
-            for (var i = 0; i < 2048; i++)
+            var start = (ringWritePos - AudioAnalyzer.FftSize + RingSize) % RingSize;
+            for (var i = 0; i < AudioAnalyzer.FftSize; i++)
             {
                 sampleScratch[i] = ringBuffer[(start + i) % RingSize];
             }
         }
 
-        for (var i = 0; i < 2048; i++)
+        for (var i = 0; i < AudioAnalyzer.FftSize; i++)
         {
             fftRe[i] = sampleScratch[i] * hannWindow[i];
             fftIm[i] = 0;
@@ -885,13 +885,13 @@ internal class BassAudioAnalysisService : IDisposable
         fft.Forward(fftRe, fftIm);
 
         // bin magnitude scaled to BASS's convention: full-scale sine = 1
-        for (var n = 0; n < 1024; n++)
+        for (var n = 0; n < AudioAnalyzer.BinCount; n++)
         {
             var re = fftRe[n];
             var im = fftIm[n];
             // A sine at amplitude 1 puts about 1024 into its bin after the Hann window (coherent
             // gain 0.5), so 2 times 1024 over 2048 gives 1.
-            combinedMagnitudes[n] = (float)(2 * Math.Sqrt((re * re) + (im * im)) / 2048);
+            combinedMagnitudes[n] = (float)(2 * Math.Sqrt((re * re) + (im * im)) / AudioAnalyzer.FftSize);
         }
 
         return recordSampleRate;
