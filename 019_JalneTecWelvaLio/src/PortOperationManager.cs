@@ -1118,8 +1118,7 @@ namespace JalneTec.WelvaLio
             log.LogInformation("Arm timeline {TimelineCode}, internal id {TimelineId} at {StartPosMS:N0} ms", code, internalTimelineId, (startPos ?? Milliseconds.Zero).InternalValue);
             // Arming loads at position zero when none is given and marks the instance as armed
             // rather than played.
-            var instanceId = await timelinePlayer.Load(timeline, startPos ?? Milliseconds.Zero, true);
-            return instanceId;
+            return await timelinePlayer.Load(timeline, startPos ?? Milliseconds.Zero, true);
         }
 
         /// <summary>

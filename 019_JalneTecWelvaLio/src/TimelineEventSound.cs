@@ -32,8 +32,7 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 
 	public ITimelinePreloadInstance CreateInstance()
 	{
-		var instance = new Instance { Parent = this };
-		return instance;
+		return new Instance { Parent = this };
 	}
 
 	public async Task Preload(ITimelinePreloadInstance preloadInstance, Milliseconds triggerMS, ITimelineInstance timelineInstance, Milliseconds scrubOffset)
