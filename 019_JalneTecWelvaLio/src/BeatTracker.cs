@@ -301,7 +301,7 @@ public sealed class BeatTracker
 			validHops++;
 			// This is a true average for the first 200 valid hops and an exponential mean with a
 			// 1/200 weight after that.
-			meanStrength += (envelope.Strength - meanStrength) / Math.Min(validHops, (double)MeanStrengthHops);
+			meanStrength += (envelope.Strength - meanStrength) / Math.Min(validHops, MeanStrengthHops);
 			var profile = envelope.BandLevelsDb;
 			for (int i = 0; i < profile.Length; i++)
 				if (profileCount == 0 || profile[i] < profileSum[i]) profileSum[i] = profile[i];
