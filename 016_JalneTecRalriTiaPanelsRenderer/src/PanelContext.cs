@@ -7,7 +7,7 @@ namespace JalneTec.RalriTia.Panels.Renderer;
 
 /// <summary>
 /// Everything a rendered panel needs: the document, its theme, live state, and the shell
-/// hooks. Developer supplied per instance (SPEC section 4.2).
+/// hooks. Developer supplied per instance.
 /// </summary>
 public sealed class PanelContext
 {
@@ -18,22 +18,22 @@ public sealed class PanelContext
     public required IPanelAssetSource Assets { get; init; }
 
     /// <summary>True when hosted by the unit display (a projected console LED). Its reduced
-    /// palette is already applied by the shell; the renderer itself is unchanged (SPEC section 9.1).</summary>
+    /// palette is already applied by the shell; the renderer itself is unchanged.</summary>
     public bool IsUnitDisplay { get; init; }
 
     /// <summary>Optional accelerated velocity for the knob gesture, baked into the quantized
     /// command value. A developer's rule, evaluated per turn; declining, failing, or returning
     /// null leaves turns at the exact sensitivity mapping, so panels that never provide one
-    /// behave exactly as before (SPEC section 11).</summary>
+    /// behave exactly as before.</summary>
     public Func<PanelKnobAcceleration>? KnobAcceleration { get; init; }
 
     /// <summary>The size class the document was projected to, or null when it was rendered in its
-    /// authored size (SPEC sections 6.9 and 16.4).</summary>
+    /// authored size.</summary>
     public PanelSizeClass? SizeClass { get; init; }
 
     /// <summary>The operating system's Reduce transparency accessibility setting, read by the
     /// hosting shell and passed here so the shell stays the single place that reads operating
-    /// system signals (SPEC section 14.5). When set, the Liquid Glass tier's live backdrop blur
+    /// system signals. When set, the Liquid Glass tier's live backdrop blur
     /// is suppressed and the static approximation takes its place. Default off, so any host that
     /// does not supply it behaves exactly as before.</summary>
     public bool ReducedTransparency { get; init; }
@@ -65,7 +65,7 @@ public sealed class PanelContext
 
     /// <summary>
     /// A tap: confirm when the binding asks to, run a local action when there is one, otherwise
-    /// send the tap to the live provider (SPEC section 5.3 action model).
+    /// send the tap to the live provider.
     /// </summary>
     public async Task TapAsync(PanelWidget record)
     {
@@ -91,7 +91,7 @@ public sealed class PanelContext
         await State.InvokeAsync(record.Id, PanelInvocation.Tap);
     }
 
-    /// <summary>The custom sheet surface (SPEC section 13.2).</summary>
+    /// <summary>The custom sheet surface.</summary>
     public Task ShowSheetAsync(PanelSheet sheet) => Sheet?.Invoke(sheet) ?? Task.CompletedTask;
 
     /// <summary>
@@ -101,14 +101,14 @@ public sealed class PanelContext
     internal void RaiseLayersChanged() => LayersChanged?.Invoke(this, EventArgs.Empty);
 
     /// <summary>
-    /// Resolve the effect set for the current projected size and hardware (SPEC section 14.6)
+    /// Resolve the effect set for the current projected size and hardware
     /// and apply the per document theme opt outs. Called by the render root on first render and
     /// on every resize.
     /// </summary>
     internal void UpdateEffects(double viewportWidth, double viewportHeight)
     {
         // Per document opt outs: the style.shadows and style.glow tokens switch off any tier
-        // effect that provides them (SPEC sections 14.6 and 9.3.2).
+        // effect that provides them.
         var shadowsAllowed = !Theme.Has("style.shadows") || Theme.Bool("style.shadows");
         // A missing token allows the effect; only a present token that reads false switches it
         // off.
@@ -117,7 +117,7 @@ public sealed class PanelContext
             Hardware.Class, viewportWidth, viewportHeight, Hardware.EffectsFast,
             shadowsAllowed, glowAllowed);
 
-        // The developer may force the shadow tier (SPEC section 11). The map's effective
+        // The developer may force the shadow tier. The map's effective
         // size is only known here, after projection, which is why this is applied here
         // and not when the configuration is read.
         if (Hardware.ShadowOverride is { } mode)
@@ -127,7 +127,7 @@ public sealed class PanelContext
             resolved = resolved with { Shadows = mode };
         }
 
-        // The host's Reduce transparency signal (SPEC section 14.5): suppress the live backdrop
+        // The host's Reduce transparency signal: suppress the live backdrop
         // blur so only the static approximation stands. Gated once here, at the effect resolver,
         // so the setting flows uniformly to every surface that reads the live blur flag.
         Effects = ReducedTransparency
@@ -135,13 +135,13 @@ public sealed class PanelContext
             : resolved;
     }
 
-    /// <summary>The styling effect set currently applied (SPEC wave 7). Surfaces that read
+    /// <summary>The styling effect set currently applied. Surfaces that read
     /// <see cref="PanelEffectSet.LiveBlur"/> use the static approximation when it is false.</summary>
     public PanelEffectSet Effects { get; internal set; } = PanelEffectSet.None;
 
     /// <summary>
-    /// How many device pixels one rendered pixel covers, as reported by the host (SPEC section
-    /// 16.1.1). The render root reads this rather than resolving the display itself, so panel
+    /// How many device pixels one rendered pixel covers, as reported by the host.
+    /// The render root reads this rather than resolving the display itself, so panel
     /// rendering stays independent of how a host computes it; a host that does not supply one is
     /// treated as not dense, which is the behaviour it had before the property existed.
     /// </summary>

@@ -13,7 +13,7 @@ public sealed record PanelSheet(
     Func<double, FrameworkElement> Build);
 
 /// <summary>
-/// Panel transitions (SPEC section 15.8 and PANELS-08 section 8): a WinUI animation over
+/// Panel transitions: a WinUI animation over
 /// presentation state, with a named finite set, durations taken from the theme, and instant under
 /// reduced motion. The renderer never changes where a layer or a window lives, only how it
 /// appears: like every presentation concern here this is finished by the shell.
@@ -22,7 +22,7 @@ public static class PanelTransitions
 {
     /// <summary>
     /// The effective duration, in milliseconds. A transition may name a duration token, which is
-    /// how a panel keeps related motions together or pulls one out (PANELS-08 section 8.3);
+    /// how a panel keeps related motions together or pulls one out;
     /// anything it does not name reads <c>duration.transition</c>. The none kind means instant.
     /// </summary>
     public static double DurationOf(PanelTransition? transition, PanelTheme theme)
