@@ -232,14 +232,14 @@ public class InputIntegerViewModel : ObservableObject
             return;
         }
         
-        var tmp = Value.Value;
-        tmp += stepSize;
-        if (tmp > maxValue)
+        var newValue = Value.Value;
+        newValue += stepSize;
+        if (newValue > maxValue)
         {
-            tmp = maxValue;
+            newValue = maxValue;
         }
 
-        Value = tmp;
+        Value = newValue;
     }
 
     private void OnMin()

@@ -167,7 +167,7 @@ public sealed class TabsWidget : PanelWidgetView
             var tab = tabs[index];
             var live = hasLayers ? Context.IsLayerVisible(tab.Layer) : string.Equals(tab.Label, previewText, StringComparison.OrdinalIgnoreCase);
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            var sand = Theme.Brush(live ? "color.text.onFilled" : "color.text.primary");
+            var textBrush = Theme.Brush(live ? "color.text.onFilled" : "color.text.primary");
             var segment = new Border { CornerRadius = new CornerRadius(Math.Max(0, trackHeight / 2 - padding)) };
             void Lighting(bool pressed) => segment.Background = live
                 ? Theme.Gradient("gradient.accent")
@@ -182,11 +182,11 @@ public sealed class TabsWidget : PanelWidgetView
                 IsHitTestVisible = false
             };
             if (tab.Icon is not null)
-                content.Children.Add(Icon(tab.Icon, IconSize(PanelWidgetSize.Small), sand));
+                content.Children.Add(Icon(tab.Icon, IconSize(PanelWidgetSize.Small), textBrush));
             // Each label gets an equal share of the inner width, minus 12 units of slack and, when
             // an icon is present, the icon width plus its 8-unit spacing.
             var labelWidth = (D(FrameW) - padding * 2) / Math.Max(1, tabs.Count) - D(12) - (tab.Icon is null ? 0 : D(IconSize(PanelWidgetSize.Small)) + D(8));
-            content.Children.Add(LimitWidth(MainText(tab.Label, "typography.label", sand, TextAlignment.Left), labelWidth));
+            content.Children.Add(LimitWidth(MainText(tab.Label, "typography.label", textBrush, TextAlignment.Left), labelWidth));
             segment.Child = content;
             Grid.SetColumn(segment, index);
             grid.Children.Add(segment);
