@@ -170,10 +170,6 @@ namespace JalneTec.RalriTia.Controllers
         {
             var hostConfig = this.configManager.CurrentHostConfig;
             var hostSdk = this.PluginManager.HostSdkVersion;
-            // As in LatestCompatible, a version counts as compatible with the host at patch 0 or at
-            // its own patch. For example, a host SDK of 2.3.7 is compared as 2.3.0 and as 2.3.7.
-            var hostSdkParsed = PluginPackageVersion.Parse($"{hostSdk.Major}.{hostSdk.Minor}.0");
-            var hostSdkFull = PluginPackageVersion.Parse($"{hostSdk.Major}.{hostSdk.Minor}.{System.Math.Max(hostSdk.Build, 0)}");
             var includePrerelease = hostConfig.IncludePrereleasePlugins;
             var model = new PluginCatalogModel
             {
@@ -248,7 +244,7 @@ namespace JalneTec.RalriTia.Controllers
                         Version = x.Version,
                         SdkRange = x.SdkRange,
                         Published = x.Published,
-                        Compatible = x.IsCompatibleWith(hostSdkParsed) || x.IsCompatibleWith(hostSdkFull),
+                        Compatible = x.IsCompatibleWithHost(hostSdk),
                         Prerelease = x.IsPrerelease
                     }).ToList()
                 });

@@ -41,18 +41,12 @@ public class PluginCatalogPackage
     public bool Verified { get; set; }
     public long TotalDownloads { get; set; }
 
-    /// <summary>
-    /// The host is tested both as Major.Minor.0 and at its own patch, e.g. SDK 2.3.7 is tested as
-    /// 2.3.0 and as 2.3.7, so a range's patch part never excludes a host of the same minor that meets it.
-    /// </summary>
     public PluginCatalogVersion? LatestCompatible(Version hostSdkVersion, bool includePrerelease)
     {
-        var host = PluginPackageVersion.Parse($"{hostSdkVersion.Major}.{hostSdkVersion.Minor}.0");
-        var fullHost = PluginPackageVersion.Parse($"{hostSdkVersion.Major}.{hostSdkVersion.Minor}.{Math.Max(hostSdkVersion.Build, 0)}");
         // Unlisted versions are never offered; prereleases only when asked for.
         return Versions
             .Where(x => x.Listed && (includePrerelease || !x.IsPrerelease))
-            .Where(x => x.IsCompatibleWith(host) || x.IsCompatibleWith(fullHost))
+            .Where(x => x.IsCompatibleWithHost(hostSdkVersion))
             .OrderByDescending(x => x.ParsedVersion)
             .FirstOrDefault();
     }
@@ -102,4 +96,12 @@ public class PluginCatalogVersion
             return true;
         return !PluginPackageVersionRange.TryParse(SdkRange, out var range) || range.Satisfies(hostSdk);
     }
+
+    /// <summary>
+    /// The host is tested both as Major.Minor.0 and at its own patch, e.g. SDK 2.3.7 is tested as
+    /// 2.3.0 and as 2.3.7, so a range's patch part never excludes a host of the same minor that meets it.
+    /// </summary>
+    public bool IsCompatibleWithHost(Version hostSdkVersion) =>
+        IsCompatibleWith(PluginPackageVersion.Parse($"{hostSdkVersion.Major}.{hostSdkVersion.Minor}.0"))
+        || IsCompatibleWith(PluginPackageVersion.Parse($"{hostSdkVersion.Major}.{hostSdkVersion.Minor}.{Math.Max(hostSdkVersion.Build, 0)}"));
 }

@@ -378,8 +378,7 @@ namespace JalneTec.RalriTia.Services
                 catalogVersion = package.Versions.FirstOrDefault(x => string.Equals(x.Version, version, StringComparison.OrdinalIgnoreCase))
                                  ?? throw new InvalidOperationException($"{packageId} has no version {version}");
                 // an explicit pin is refused, not silently served, when the feed says it is incompatible with this host
-                if (!catalogVersion.IsCompatibleWith(PluginPackageVersion.Parse($"{HostSdkVersion.Major}.{HostSdkVersion.Minor}.0"))
-                    && !catalogVersion.IsCompatibleWith(PluginPackageVersion.Parse($"{HostSdkVersion.Major}.{HostSdkVersion.Minor}.{Math.Max(HostSdkVersion.Build, 0)}")))
+                if (!catalogVersion.IsCompatibleWithHost(HostSdkVersion))
                     throw new InvalidOperationException(
                         $"{packageId} {version} requires plugin SDK {catalogVersion.SdkRange}, this device has {HostSdkVersion.Major}.{HostSdkVersion.Minor}");
             }
