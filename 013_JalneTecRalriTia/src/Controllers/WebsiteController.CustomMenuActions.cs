@@ -109,16 +109,12 @@ public partial class WebsiteController : ControllerBase
         var menuItem = await ResolveMenuItem(request.MenuId, request.ItemPath)
             ?? throw new System.Collections.Generic.KeyNotFoundException("Custom menu item not found");
 
-        // A ContinuousControl may lack its payload, which the null check below rejects; a Slider
-        // always gets a fresh action aimed at the slider target, so that check never fires for it.
+        // A ContinuousControl or Slider may lack its payload, which the null check below rejects.
         ContinuousAction? continuous = menuItem.Type switch
         {
             // ContinuousControl is a freeform slider: it carries its own continuous action payload.
             BusinessObject.CustomMenuItemTypes.ContinuousControl => menuItem.Continuous,
-            BusinessObject.CustomMenuItemTypes.Slider => new ContinuousAction
-            {
-                Target = ContinuousActionTarget.CustomMenuItemSlider,
-            },
+            BusinessObject.CustomMenuItemTypes.Slider => menuItem.Continuous,
             _ => throw new ArgumentException($"Menu item type {menuItem.Type} is not a slider")
         };
 

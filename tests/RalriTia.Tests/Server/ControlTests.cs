@@ -79,6 +79,17 @@ public class ControlTests(ServerFixture server)
     }
 
     [Fact]
+    public async Task CustomMenuSliderSetsTheLevelOfItsControlValue()
+    {
+        var fader = await ControlValue("Menu fader", "LEVEL");
+        var (id, _) = await server.SaveNew("/api/website/custommenu", "Faders",
+            m => m["itemsJson"] = $$$"""[{"Name":"Fader","Type":"SLIDER","Continuous":{"Target":"CONTROLVALUELEVEL","TargetCode":"{{{fader}}}","MaxValue":1.0}}]""");
+        var set = await server.Post("/api/website/custommenu/value", new { menuId = id, itemPath = new[] { 0 }, value = 0.7 });
+        Assert.True((bool)set["success"], set.ToJsonString());
+        Assert.True(await ServerFixture.Eventually(async () => Math.Abs((double)(await Status(fader))["value"] - 0.7) < 0.001));
+    }
+
+    [Fact]
     public async Task ScriptStepsAControlValueUp()
     {
         var fader = await ControlValue("Script fader", "LEVEL");
