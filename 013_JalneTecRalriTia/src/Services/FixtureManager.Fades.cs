@@ -723,8 +723,9 @@ namespace JalneTec.RalriTia.Services
                 fixtureInstanceCodeToIds = selection.InstanceCodeToIds;
             }
 
-            // Instant values are applied before the stale-state clear below, and that clear
-            // removes all custom values for the selected fixtures.
+            // Custom values left by the previous state are cleared before the instant values are
+            // applied, so the clear does not remove them.
+            this.ClearStaleCustomState(fixtureInstances);
             this.ApplyNonFadeableState(destination, zoneFixtureIds, fixtureInstanceCodeToIds);
             var fixtureIdToZoneCode = new Dictionary<int, string>();
             if (zoneFixtureIds != null)
@@ -738,7 +739,6 @@ namespace JalneTec.RalriTia.Services
                 }
             }
 
-            this.ClearStaleCustomState(fixtureInstances);
             this.SetIntensityControlledBy(destination);
             // The builder must finish adding fixtures before LTP registration, since it fills
             // FaderFixtureIds.

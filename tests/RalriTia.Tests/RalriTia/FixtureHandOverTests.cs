@@ -107,6 +107,16 @@ public sealed class FixtureHandOverTests : IDisposable
     }
 
     [Fact]
+    public async Task InstantCustomValuesOfAFadedStateHoldWhileTheFadeRuns()
+    {
+        await fixtureManager.UpdateFixtures();
+        var look = Look(1, 1, 0);
+        look.CustomModifiers = new() { ["F1"] = new CustomModifier { Values = { ["GOBO"] = 0.5 } } };
+        await fixtureManager.FadeToStateAsync(Milliseconds.FromMS(5000), look, Scene);
+        Assert.Equal(0.5, fixtureManager.GetFixtureControlData(1).Modifier.Others.GetValueOrDefault("GOBO"));
+    }
+
+    [Fact]
     public void MusicEffectZoneLeavesAnEmptyPresetEntryAtTheNextChangePoint()
     {
         var zone = new MusicZone { ZoneCode = "E1", Role = MusicZoneRoles.Effect, EffectPresets = [new() { PresetCode = "" }, new() { PresetCode = "P1" }] };
