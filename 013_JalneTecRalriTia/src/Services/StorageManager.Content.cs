@@ -131,7 +131,7 @@ public partial class StorageManager : IStorageManager, IAsyncDisposable
             SourceFilename = outFilename
         };
 
-        // The output is always written as compressed here, whatever the form of the input.
+        // The output is always written plain here, whatever the form of the input.
         var dataWriter = OutputProcessor.CreateDataWriter(FileOutputOptions.PCapAcn, outFilename,
             configManager.CurrentHostConfig.AcnSourceId, configManager.FullAcnSourceName);
         context.FirstSyncTimestampMS = analyzer.FirstSyncTimestampMS;
