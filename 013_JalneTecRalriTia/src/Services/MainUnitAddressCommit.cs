@@ -36,8 +36,8 @@ public static class MainUnitAddressCommit
             throw;
         }
 
-        // Only a denied license or disabled satellite communication counts as reachable; every
-        // other status reverts.
+        // An accepted or pending unit, a denied license or disabled satellite communication
+        // counts as reachable; every other status reverts.
         if (IsReachable(status))
         {
             save();
@@ -49,7 +49,7 @@ public static class MainUnitAddressCommit
     }
 
     /// <summary>Determines whether the given authentication status means that the Main Unit can be reached with the tested address.</summary>
-    public static bool IsReachable(AuthenticationStatuses status) => status is AuthenticationStatuses.LicenseDenied or AuthenticationStatuses.SatelliteCommunicationDisabled;
+    public static bool IsReachable(AuthenticationStatuses status) => status is AuthenticationStatuses.Authenticated or AuthenticationStatuses.Pending or AuthenticationStatuses.LicenseDenied or AuthenticationStatuses.SatelliteCommunicationDisabled;
 
     private static async Task Revert(HostConfig hostConfig, string? previousServer, Action save, Func<Task> reconnectPrevious)
     {

@@ -62,4 +62,39 @@ public class LinkedUnitTests(ServerFixture server)
             await satellite.DisposeAsync();
         }
     }
+
+    [Fact]
+    public async Task UnitKeepsTheMainUnitAddressItIsPendingOrApprovedAt()
+    {
+        var address = $"127.0.0.1:{server.Http.BaseAddress.Port}";
+        async Task<JsonArray> Units() => (await server.Get("/api/website/linkedunits/satellites"))["data"]["units"].AsArray();
+        var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
+        var unit = new ServerFixture();
+        await unit.InitializeAsync();
+        try
+        {
+            var admin = (await unit.Get($"/api/website/user/{unit.AdminUserId}"))["data"].AsObject();
+            admin["pin"] = "2580";
+            await unit.Post($"/api/website/user/{unit.AdminUserId}", admin);
+            await unit.Post("/api/website/settings", new { settings = new[] { new { id = "hidelinkedunits", value = false } } });
+            Task<JsonNode> SaveMainUnit(string value) => unit.Post("/api/website/settings", new { settings = new[] { new { id = "mainunit", value } } });
+            async Task<string> Stored() => (string)(await unit.Get("/api/config/hostconfig"))["mainUnitAddress"];
+
+            var pending = await SaveMainUnit(address);
+            Assert.True((bool)pending["success"], pending.ToJsonString());
+            Assert.Equal(address, await Stored());
+
+            JsonNode satellite = null;
+            Assert.True(await ServerFixture.Eventually(async () => (satellite = (await Units()).FirstOrDefault(u => !known.Contains((int)u["apiId"]))) != null), unit.Output);
+            await server.Post($"/api/website/linkedunits/satellites/{(int)satellite["apiId"]}/approve");
+            await SaveMainUnit("");
+            var approved = await SaveMainUnit(address);
+            Assert.True((bool)approved["success"], approved.ToJsonString());
+            Assert.Equal(address, await Stored());
+        }
+        finally
+        {
+            await unit.DisposeAsync();
+        }
+    }
 }

@@ -204,7 +204,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     apiKey = response.ApiKey;
                     ApplyServerInfo(response.AppVersion, response.DataModelHash, response.HasOutput, response.HasLightingLicense);
                     ApplyMainUnitIdentity(response.MainUnitUuid, response.MainUnitName, response.MainUnitHardwareId);
-                    AuthenticationStatus = RalriTia.BusinessObject.AuthenticationStatuses.ApiKeyAccepted;
+                    AuthenticationStatus = RalriTia.BusinessObject.AuthenticationStatuses.Authenticated;
                     verdict.TrySetResult(true);
 
                     if (response.CurrentServerState is not null)
