@@ -304,7 +304,7 @@ public class InputReader : IInputReader, IDisposable
                         }
 
                         (_, Milliseconds lastPositionMS) = ReadFromIndex(indexPosition.Value);
-                        fileDurationMS = lastPositionMS - this.inPoint.GetValueOrDefault();
+                        fileDurationMS = lastPositionMS;
 
                         // The starting record was already played going forwards, so the backward
                         // walk begins one record earlier to avoid repeating it.
