@@ -1586,13 +1586,12 @@ public class OutputManager : IOutputManager, ISchedulerOutputManager
 
     public void SetOutput(IDmxCommunication output)
     {
-        // Registering an instance again disposes and removes its old entry before it gets a new
-        // instance id.
+        // Registering an instance again removes its old entry before it gets a new instance id; the
+        // instance itself stays open, as it is stored again below.
         foreach (var o in outputs.ToList())
         {
             if (o.Value == output)
             {
-                o.Value.Dispose();
                 outputs.TryRemove(o.Key, out _);
             }
         }

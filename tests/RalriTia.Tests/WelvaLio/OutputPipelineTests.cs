@@ -178,4 +178,19 @@ public class OutputPipelineTests : IDisposable
         Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [77, 88]));
         Assert.True(await presetStarted.Task.WaitAsync(TimeSpan.FromSeconds(10)));
     }
+
+    [Fact]
+    public async Task OutputRegisteredAgainKeepsSending()
+    {
+        using var acnListener = Listen(AcnPort + 40);
+        using var rig = new Rig(AcnPort + 40, ArtNetPort + 40);
+        rig.OutputManager.SetOutput(rig.Acn);
+        // The output has a new instance id, so its mapping is added again.
+        rig.OutputManager.ClearMapping();
+        Assert.True(rig.OutputManager.AddMapping(1, StreamPortTypes.sACN, rig.Acn.PortId, rig.Acn.DeviceId, IPAddress.Loopback, 7, 0, null, 0, "127.0.0.1"));
+
+        await rig.PortOperationManager.PlayCue(WriteCue("a.json", [12, 34]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
+
+        Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [12, 34]));
+    }
 }
