@@ -503,9 +503,8 @@ namespace JalneTec.WelvaLio
 
                 currentState.OnNext(ConvertingRecording);
 
-                // A capture already finished by FinishRecordingKeepData has its temp filename set
-                // and is not finished a second time; in that case recordedDurationMS is not set by
-                // this call.
+                // A capture already finished by FinishRecordingKeepData has its temp filename and
+                // recordedDurationMS set and is not finished a second time.
                 if (tempRecordedFilename == null)
                 {
                     portOperationManager.FinishRecord(out tempRecordedFilename, out recordedDurationMS);
@@ -610,7 +609,7 @@ namespace JalneTec.WelvaLio
             // RecorderFinished are raised only after the temp filename is set.
             scheduler.Schedule(() =>
             {
-                portOperationManager.FinishRecord(out tempRecordedFilename, out _);
+                portOperationManager.FinishRecord(out tempRecordedFilename, out recordedDurationMS);
                 log.LogInformation("Finished recording to temp file: {TempFilename}", tempRecordedFilename);
                 currentState.OnNext(RecordingFinished);
                 recorderFinishedSubject.OnNext(true);

@@ -2,6 +2,8 @@ using System.Buffers.Binary;
 using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using JalneTec.WelvaLio.FileIO;
@@ -85,6 +87,51 @@ public class RecordTests : IDisposable
             // Only the recorded universe, under the cosmos id it is mapped to, every packet in order.
             Assert.All(frames, x => Assert.Equal(1, x.UniverseId));
             Assert.Equal(Enumerable.Range(1, 20).Select(x => (byte)x), frames.Select(x => x.Data[0]));
+        }
+        finally
+        {
+            recordManager.Dispose();
+            portOperationManager.Dispose();
+            outputManager.DisposeAllOutputs();
+        }
+    }
+
+    [Fact]
+    public async Task CaptureEndedByTheTriggerKeepsItsDuration()
+    {
+        var loggerFactory = NullLoggerFactory.Instance;
+        var outputManager = new OutputManager(NullLogger<OutputManager>.Instance);
+        outputManager.SetOutput(new AcnStream(loggerFactory, Guid.NewGuid(), "recorder", IPAddress.Loopback, 100, new byte[6], 1, AcnPort + 1));
+        outputManager.SetInputUniverses(new Dictionary<StreamPortTypes, IReadOnlyCollection<int>> { [StreamPortTypes.sACN] = [4] });
+        using var outputTimer = new HighAccuracyTimer("OUTPUT", Milliseconds.FromMS(25));
+        using var scheduleTimer = new HighAccuracyTimer("SCHEDULE", Milliseconds.FromMS(25));
+        var portOperationManager = new PortOperationManager(loggerFactory, outputManager, new NullAudioManager(loggerFactory), [outputTimer, scheduleTimer], new MasterClock())
+        {
+            RecorderTempFolder = folder,
+            RecordPortType = StreamPortTypes.sACN,
+        };
+        var recordManager = new RecordManager(NullLogger<RecordManager>.Instance, portOperationManager, Scheduler.Default, outputManager);
+        try
+        {
+            using var session = recordManager.Enter(true, FileOutputOptions.PCapAcn, Guid.NewGuid(), "recorder", () => { });
+            recordManager.Preview(new Dictionary<StreamPortTypes, IDictionary<int, int>> { [StreamPortTypes.sACN] = new Dictionary<int, int> { [4] = 1 } });
+            recordManager.RecordFromPreview();
+
+            using var console = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            for (byte i = 1; i <= 20; i++)
+            {
+                await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort + 1));
+                await Task.Delay(10);
+            }
+            await Task.Delay(300);
+            var finished = recordManager.RecorderFinished.FirstAsync().ToTask();
+            // The record trigger is released, which ends the capture; the user then converts it.
+            portOperationManager.TriggerRecorder(false);
+            await finished.WaitAsync(TimeSpan.FromSeconds(10));
+            recordManager.FinishRecord();
+
+            Assert.NotNull(recordManager.RecordedFilename);
+            Assert.True(recordManager.RecordedDurationMS > Milliseconds.Zero);
         }
         finally
         {
