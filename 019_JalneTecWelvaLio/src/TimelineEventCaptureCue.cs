@@ -41,6 +41,8 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         internal Milliseconds? ScheduledTriggerMS { get; set; }
 
+        internal ManualResetEvent? StartSignal { get; set; }
+
         internal void InternalFinished()
         {
             finished.Set();
@@ -112,7 +114,6 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
     }
 
     private readonly Func<Task<FilePlayer>> loader = loader;
-    private ManualResetEvent? startSignal;
     private readonly bool bounce = bounce;
     private readonly int loop = loop;
 
@@ -151,7 +152,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         // The returned signal holds playback until Set, either by the scheduled path below or by
         // TriggerAsync.
-        startSignal = player.RestartPlayback(true, bounce, loop, startPos: scrubOffset);
+        instance.StartSignal = player.RestartPlayback(true, bounce, loop, startPos: scrubOffset);
 
         // Three separate dimmer inputs are multiplied or combined by the player; each is pushed on
         // every change.
@@ -184,7 +185,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
             // Example: offset 1000 ms and trigger 250 ms schedules the start at master clock 1250
             // ms.
             player.ScheduleStart(instance.MasterClockOffset.Value + triggerMS);
-            _ = startSignal?.Set();
+            _ = instance.StartSignal?.Set();
         }
 
         // Must be last, because TriggerAsync blocks on this and then reads Player.
@@ -222,7 +223,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         // Exclusion is applied before the start signal is released, so other cues can be adjusted
         // first.
         ApplyExclusion?.Invoke(player, fader, fadeInDuration);
-        _ = startSignal?.Set();
+        _ = instance.StartSignal?.Set();
         return Task.CompletedTask;
     }
 

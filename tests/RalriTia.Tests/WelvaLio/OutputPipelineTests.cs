@@ -1,6 +1,8 @@
 using System.Buffers.Binary;
 using System.Net;
 using System.Net.Sockets;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using JalneTec.WelvaLio.StreamIO;
@@ -114,8 +116,7 @@ public class OutputPipelineTests : IDisposable
         Assert.Equal(2, await ReceiveUniverse(artNetListener, ParseArtNet, expected));
     }
 
-    [Fact]
-    public async Task CapturedCuePlaysItsFramesOut()
+    private string WriteCapture()
     {
         var capture = Path.Combine(folder, "capture.pcap");
         using (var writer = new JalneTec.WelvaLio.FileIO.PCapAcnFileWriter(capture, Guid.NewGuid(), "recorder"))
@@ -126,6 +127,23 @@ public class OutputPipelineTests : IDisposable
                 writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
             }
         }
+        return capture;
+    }
+
+    /// <summary>A timeline instance that has no master clock yet and takes no data operations.</summary>
+    private sealed class UnstartedTimeline : ITimelineInstance
+    {
+        public Milliseconds? MasterClockOffset => null;
+
+        public void TriggerDataOperation((Milliseconds, TriggerDataOperations, object) value)
+        {
+        }
+    }
+
+    [Fact]
+    public async Task CapturedCuePlaysItsFramesOut()
+    {
+        var capture = WriteCapture();
         using var acnListener = Listen(AcnPort + 10);
         using var artNetListener = Listen(ArtNetPort + 10);
         using var rig = new Rig(AcnPort + 10, ArtNetPort + 10);
@@ -192,5 +210,33 @@ public class OutputPipelineTests : IDisposable
         await rig.PortOperationManager.PlayCue(WriteCue("a.json", [12, 34]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
 
         Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [12, 34]));
+    }
+
+    [Fact]
+    public async Task CaptureEventPreloadedTwiceStartsTheInstanceThatIsTriggered()
+    {
+        var capture = WriteCapture();
+        using var rig = new Rig(AcnPort + 50, ArtNetPort + 50);
+        var cue = new TimelineEventCaptureCue("capture", async () =>
+            (FilePlayer)await rig.PortOperationManager.LoadPlayer(capture, Milliseconds.FromMS(25), null, 3, CueTypes.Capture));
+        var timeline = new UnstartedTimeline();
+        var first = (TimelineEventCaptureCue.Instance)cue.CreateInstance();
+        var second = (TimelineEventCaptureCue.Instance)cue.CreateInstance();
+        await cue.Preload(first, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await cue.Preload(second, Milliseconds.FromMS(5000), timeline, Milliseconds.Zero);
+        try
+        {
+            var firstPlaying = first.Player!.PlaybackActive.FirstAsync(x => x == PlayerStatuses.Playing).ToTask();
+
+            await cue.TriggerAsync(first, Milliseconds.Zero, Milliseconds.Zero);
+
+            Assert.Equal(PlayerStatuses.Playing, await firstPlaying.WaitAsync(TimeSpan.FromSeconds(5)));
+            Assert.NotEqual(PlayerStatuses.Playing, second.Player!.PlaybackActive.Value);
+        }
+        finally
+        {
+            first.Dispose();
+            second.Dispose();
+        }
     }
 }
