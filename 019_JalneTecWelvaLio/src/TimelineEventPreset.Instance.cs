@@ -24,5 +24,8 @@ public partial class TimelineEventPreset
 
         /// <summary>Set when the scrub lies past the preset's duration, so the trigger does nothing.</summary>
         internal bool SkipTrigger { get; set; }
+
+        /// <summary>The event's fade-dimmer subscription made in preload; ends with the instance.</summary>
+        internal IDisposable? DimmerSubscription { get; set; }
     }
 }

@@ -52,6 +52,7 @@ public partial class TimelineEventPreset : DimmableTimelineEvent, ITimelineEvent
             CancelDuration();
             durationCtsDisposed = true;
             durationCts.Dispose();
+            DimmerSubscription?.Dispose();
             InternalFinished();
         }
 

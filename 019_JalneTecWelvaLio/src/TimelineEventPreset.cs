@@ -62,7 +62,7 @@ public partial class TimelineEventPreset : DimmableTimelineEvent, ITimelineEvent
         var fadeOutDuration = FadeOutDuration;
         // Any dimmer value below 1.0 ends the event with the event's fade-out, even after only a
         // slight dim.
-        ControllerFadeDimmer.Subscribe(v =>
+        instance.DimmerSubscription = ControllerFadeDimmer.Subscribe(v =>
         {
             if (v < 1.0)
             {

@@ -239,4 +239,26 @@ public class OutputPipelineTests : IDisposable
             second.Dispose();
         }
     }
+
+    [Fact]
+    public async Task DimmedPresetEventStopsOnlyFromItsLiveInstance()
+    {
+        var stops = 0;
+        var preset = new TimelineEventPreset("preset", () => Task.CompletedTask, _ => stops++);
+        var timeline = new UnstartedTimeline();
+
+        // An instance of an earlier pass that has ended and been disposed.
+        var ended = preset.CreateInstance();
+        await preset.Preload(ended, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await preset.TriggerAsync(ended, Milliseconds.Zero, Milliseconds.Zero);
+        ((IDisposable)ended).Dispose();
+
+        var live = preset.CreateInstance();
+        await preset.Preload(live, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await preset.TriggerAsync(live, Milliseconds.Zero, Milliseconds.Zero);
+        preset.ControllerFadeDimmer.OnNext(0.5);
+
+        Assert.Equal(1, stops);
+        ((IDisposable)live).Dispose();
+    }
 }
