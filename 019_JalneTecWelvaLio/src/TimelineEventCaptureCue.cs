@@ -1,3 +1,4 @@
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
 namespace JalneTec.WelvaLio;
@@ -43,6 +44,9 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         internal ManualResetEvent? StartSignal { get; set; }
 
+        /// <summary>The event's dimmer subscriptions made in preload; they end with the instance.</summary>
+        internal CompositeDisposable Subscriptions { get; } = new();
+
         internal void InternalFinished()
         {
             finished.Set();
@@ -61,6 +65,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         public void Dispose()
         {
             InternalFinished();
+            Subscriptions.Dispose();
             Player?.Dispose();
         }
 
@@ -156,9 +161,9 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         // Three separate dimmer inputs are multiplied or combined by the player; each is pushed on
         // every change.
-        _ = Dimmer.Subscribe(v => player.ControllerDimmer = v);
-        _ = EventDimmer.Subscribe(v => player.ControllerDimmer2 = v);
-        _ = ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v);
+        instance.Subscriptions.Add(Dimmer.Subscribe(v => player.ControllerDimmer = v));
+        instance.Subscriptions.Add(EventDimmer.Subscribe(v => player.ControllerDimmer2 = v));
+        instance.Subscriptions.Add(ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v));
 
         // Seed all three outputs with the current source values.
         Dimmer.OnNextCurrent();

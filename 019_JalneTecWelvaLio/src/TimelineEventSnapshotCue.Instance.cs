@@ -1,3 +1,5 @@
+using System.Reactive.Disposables;
+
 namespace JalneTec.WelvaLio;
 
 public partial class TimelineEventSnapshotCue
@@ -11,5 +13,8 @@ public partial class TimelineEventSnapshotCue
         public Milliseconds? MasterClockOffset { get; private set; }
 
         public Milliseconds? MaxDurationMS { get; set; }
+
+        /// <summary>The event's dimmer subscriptions made in preload; they end with the instance.</summary>
+        internal CompositeDisposable Subscriptions { get; } = new();
     }
 }

@@ -41,6 +41,7 @@ public partial class TimelineEventSnapshotCue : DimmableTimelineEvent, ITimeline
         public void Dispose()
         {
             InternalFinished();
+            Subscriptions.Dispose();
             Player?.Dispose();
         }
 

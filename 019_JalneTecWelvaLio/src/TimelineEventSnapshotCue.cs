@@ -52,9 +52,9 @@ public partial class TimelineEventSnapshotCue : DimmableTimelineEvent, ITimeline
         });
 
         // Subscribe to changes in dims
-        Dimmer.Subscribe(v => player.ControllerDimmer = v);
-        EventDimmer.Subscribe(v => player.ControllerDimmer2 = v);
-        ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v);
+        instance.Subscriptions.Add(Dimmer.Subscribe(v => player.ControllerDimmer = v));
+        instance.Subscriptions.Add(EventDimmer.Subscribe(v => player.ControllerDimmer2 = v));
+        instance.Subscriptions.Add(ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v));
 
         // Cause dims to be pushed to the player, in the event that they are set before the cue is loaded from the trigger data
         Dimmer.OnNextCurrent();

@@ -1,3 +1,5 @@
+using System.Reactive.Disposables;
+
 namespace JalneTec.WelvaLio;
 
 public partial class TimelineEventSound
@@ -17,5 +19,8 @@ public partial class TimelineEventSound
         public Milliseconds? MasterClockOffset { get; private set; }
 
         public Milliseconds? MaxDurationMS { get; set; }
+
+        /// <summary>The event's level subscriptions made in preload; they end with the instance.</summary>
+        internal CompositeDisposable Subscriptions { get; } = new();
     }
 }

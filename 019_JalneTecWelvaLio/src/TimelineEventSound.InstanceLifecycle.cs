@@ -46,6 +46,7 @@ namespace JalneTec.WelvaLio
                 // even if disposal throws.
                 InternalFinished();
 
+                Subscriptions.Dispose();
                 Player?.Dispose();
             }
 

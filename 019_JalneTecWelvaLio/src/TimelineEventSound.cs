@@ -49,10 +49,10 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 		if (player != null)
 		{
 			player.DonePlayingObservable.Subscribe(_ => instance.InternalFinished());
-			Dimmer.Subscribe(_ => SetVolume(player));
-			EventDimmer.Subscribe(_ => SetVolume(player));
-			ControllerFadeDimmer.Subscribe(_ => SetVolume(player));
-			Volume.Subscribe(_ => SetVolume(player));
+			instance.Subscriptions.Add(Dimmer.Subscribe(_ => SetVolume(player)));
+			instance.Subscriptions.Add(EventDimmer.Subscribe(_ => SetVolume(player)));
+			instance.Subscriptions.Add(ControllerFadeDimmer.Subscribe(_ => SetVolume(player)));
+			instance.Subscriptions.Add(Volume.Subscribe(_ => SetVolume(player)));
 			// Pushes the current values once so the player gets its starting volume before any
 			// level changes.
 			Dimmer.OnNextCurrent();

@@ -261,4 +261,30 @@ public class OutputPipelineTests : IDisposable
         Assert.Equal(1, stops);
         ((IDisposable)live).Dispose();
     }
+
+    [Fact]
+    public async Task EndedCueInstancesNoLongerFollowTheEventDimmer()
+    {
+        var capture = WriteCapture();
+        var snapshot = WriteCue("look.json", [1, 2]);
+        using var rig = new Rig(AcnPort + 60, ArtNetPort + 60);
+        var captureCue = new TimelineEventCaptureCue("capture", async () =>
+            (FilePlayer)await rig.PortOperationManager.LoadPlayer(capture, Milliseconds.FromMS(25), null, 3, CueTypes.Capture));
+        var snapshotCue = new TimelineEventSnapshotCue("look", async () =>
+            (StaticPlayer)await rig.PortOperationManager.LoadPlayer(snapshot, null, null, 5, CueTypes.DmxSnapshot));
+        var timeline = new UnstartedTimeline();
+
+        // The instances of a pass that has ended and been disposed.
+        var capturePass = (TimelineEventCaptureCue.Instance)captureCue.CreateInstance();
+        var snapshotPass = (TimelineEventSnapshotCue.Instance)snapshotCue.CreateInstance();
+        await captureCue.Preload(capturePass, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await snapshotCue.Preload(snapshotPass, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        capturePass.Dispose();
+        snapshotPass.Dispose();
+
+        captureCue.Dimmer.OnNext(0.5);
+        snapshotCue.Dimmer.OnNext(0.5);
+
+        Assert.Equal((1d, 1d), (capturePass.Player!.ControllerDimmer, snapshotPass.Player!.ControllerDimmer));
+    }
 }
