@@ -1,3 +1,4 @@
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
 namespace JalneTec.WelvaLio;
@@ -41,6 +42,11 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         internal Milliseconds? ScheduledTriggerMS { get; set; }
 
+        internal ManualResetEvent? StartSignal { get; set; }
+
+        /// <summary>The event's dimmer subscriptions made in preload; they end with the instance.</summary>
+        internal CompositeDisposable Subscriptions { get; } = new();
+
         internal void InternalFinished()
         {
             finished.Set();
@@ -59,6 +65,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         public void Dispose()
         {
             InternalFinished();
+            Subscriptions.Dispose();
             Player?.Dispose();
         }
 
@@ -112,7 +119,6 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
     }
 
     private readonly Func<Task<FilePlayer>> loader = loader;
-    private ManualResetEvent? startSignal;
     private readonly bool bounce = bounce;
     private readonly int loop = loop;
 
@@ -151,13 +157,13 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         // The returned signal holds playback until Set, either by the scheduled path below or by
         // TriggerAsync.
-        startSignal = player.RestartPlayback(true, bounce, loop, startPos: scrubOffset);
+        instance.StartSignal = player.RestartPlayback(true, bounce, loop, startPos: scrubOffset);
 
         // Three separate dimmer inputs are multiplied or combined by the player; each is pushed on
         // every change.
-        _ = Dimmer.Subscribe(v => player.ControllerDimmer = v);
-        _ = EventDimmer.Subscribe(v => player.ControllerDimmer2 = v);
-        _ = ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v);
+        instance.Subscriptions.Add(Dimmer.Subscribe(v => player.ControllerDimmer = v));
+        instance.Subscriptions.Add(EventDimmer.Subscribe(v => player.ControllerDimmer2 = v));
+        instance.Subscriptions.Add(ControllerFadeDimmer.Subscribe(v => player.ControllerFadeDimmer = v));
 
         // Seed all three outputs with the current source values.
         Dimmer.OnNextCurrent();
@@ -184,7 +190,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
             // Example: offset 1000 ms and trigger 250 ms schedules the start at master clock 1250
             // ms.
             player.ScheduleStart(instance.MasterClockOffset.Value + triggerMS);
-            _ = startSignal?.Set();
+            _ = instance.StartSignal?.Set();
         }
 
         // Must be last, because TriggerAsync blocks on this and then reads Player.
@@ -222,7 +228,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         // Exclusion is applied before the start signal is released, so other cues can be adjusted
         // first.
         ApplyExclusion?.Invoke(player, fader, fadeInDuration);
-        _ = startSignal?.Set();
+        _ = instance.StartSignal?.Set();
         return Task.CompletedTask;
     }
 

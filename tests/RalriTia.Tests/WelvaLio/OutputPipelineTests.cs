@@ -1,6 +1,8 @@
 using System.Buffers.Binary;
 using System.Net;
 using System.Net.Sockets;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using JalneTec.WelvaLio;
 using JalneTec.WelvaLio.Contract;
 using JalneTec.WelvaLio.StreamIO;
@@ -114,8 +116,7 @@ public class OutputPipelineTests : IDisposable
         Assert.Equal(2, await ReceiveUniverse(artNetListener, ParseArtNet, expected));
     }
 
-    [Fact]
-    public async Task CapturedCuePlaysItsFramesOut()
+    private string WriteCapture()
     {
         var capture = Path.Combine(folder, "capture.pcap");
         using (var writer = new JalneTec.WelvaLio.FileIO.PCapAcnFileWriter(capture, Guid.NewGuid(), "recorder"))
@@ -126,6 +127,23 @@ public class OutputPipelineTests : IDisposable
                 writer.Output(DmxDataOutputPacket.CreateSync(0, Milliseconds.FromMS(i * 25), i, 1, null));
             }
         }
+        return capture;
+    }
+
+    /// <summary>A timeline instance that has no master clock yet and takes no data operations.</summary>
+    private sealed class UnstartedTimeline : ITimelineInstance
+    {
+        public Milliseconds? MasterClockOffset => null;
+
+        public void TriggerDataOperation((Milliseconds, TriggerDataOperations, object) value)
+        {
+        }
+    }
+
+    [Fact]
+    public async Task CapturedCuePlaysItsFramesOut()
+    {
+        var capture = WriteCapture();
         using var acnListener = Listen(AcnPort + 10);
         using var artNetListener = Listen(ArtNetPort + 10);
         using var rig = new Rig(AcnPort + 10, ArtNetPort + 10);
@@ -177,5 +195,96 @@ public class OutputPipelineTests : IDisposable
 
         Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [77, 88]));
         Assert.True(await presetStarted.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
+    [Fact]
+    public async Task OutputRegisteredAgainKeepsSending()
+    {
+        using var acnListener = Listen(AcnPort + 40);
+        using var rig = new Rig(AcnPort + 40, ArtNetPort + 40);
+        rig.OutputManager.SetOutput(rig.Acn);
+        // The output has a new instance id, so its mapping is added again.
+        rig.OutputManager.ClearMapping();
+        Assert.True(rig.OutputManager.AddMapping(1, StreamPortTypes.sACN, rig.Acn.PortId, rig.Acn.DeviceId, IPAddress.Loopback, 7, 0, null, 0, "127.0.0.1"));
+
+        await rig.PortOperationManager.PlayCue(WriteCue("a.json", [12, 34]), null, null, 1, 1, "A", "cue a", CueTypes.DmxSnapshot, false, 1.0);
+
+        Assert.Equal(7, await ReceiveUniverse(acnListener, ParseAcn, [12, 34]));
+    }
+
+    [Fact]
+    public async Task CaptureEventPreloadedTwiceStartsTheInstanceThatIsTriggered()
+    {
+        var capture = WriteCapture();
+        using var rig = new Rig(AcnPort + 50, ArtNetPort + 50);
+        var cue = new TimelineEventCaptureCue("capture", async () =>
+            (FilePlayer)await rig.PortOperationManager.LoadPlayer(capture, Milliseconds.FromMS(25), null, 3, CueTypes.Capture));
+        var timeline = new UnstartedTimeline();
+        var first = (TimelineEventCaptureCue.Instance)cue.CreateInstance();
+        var second = (TimelineEventCaptureCue.Instance)cue.CreateInstance();
+        await cue.Preload(first, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await cue.Preload(second, Milliseconds.FromMS(5000), timeline, Milliseconds.Zero);
+        try
+        {
+            var firstPlaying = first.Player!.PlaybackActive.FirstAsync(x => x == PlayerStatuses.Playing).ToTask();
+
+            await cue.TriggerAsync(first, Milliseconds.Zero, Milliseconds.Zero);
+
+            Assert.Equal(PlayerStatuses.Playing, await firstPlaying.WaitAsync(TimeSpan.FromSeconds(5)));
+            Assert.NotEqual(PlayerStatuses.Playing, second.Player!.PlaybackActive.Value);
+        }
+        finally
+        {
+            first.Dispose();
+            second.Dispose();
+        }
+    }
+
+    [Fact]
+    public async Task DimmedPresetEventStopsOnlyFromItsLiveInstance()
+    {
+        var stops = 0;
+        var preset = new TimelineEventPreset("preset", () => Task.CompletedTask, _ => stops++);
+        var timeline = new UnstartedTimeline();
+
+        // An instance of an earlier pass that has ended and been disposed.
+        var ended = preset.CreateInstance();
+        await preset.Preload(ended, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await preset.TriggerAsync(ended, Milliseconds.Zero, Milliseconds.Zero);
+        ((IDisposable)ended).Dispose();
+
+        var live = preset.CreateInstance();
+        await preset.Preload(live, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await preset.TriggerAsync(live, Milliseconds.Zero, Milliseconds.Zero);
+        preset.ControllerFadeDimmer.OnNext(0.5);
+
+        Assert.Equal(1, stops);
+        ((IDisposable)live).Dispose();
+    }
+
+    [Fact]
+    public async Task EndedCueInstancesNoLongerFollowTheEventDimmer()
+    {
+        var capture = WriteCapture();
+        var snapshot = WriteCue("look.json", [1, 2]);
+        using var rig = new Rig(AcnPort + 60, ArtNetPort + 60);
+        var captureCue = new TimelineEventCaptureCue("capture", async () =>
+            (FilePlayer)await rig.PortOperationManager.LoadPlayer(capture, Milliseconds.FromMS(25), null, 3, CueTypes.Capture));
+        var snapshotCue = new TimelineEventSnapshotCue("look", async () =>
+            (StaticPlayer)await rig.PortOperationManager.LoadPlayer(snapshot, null, null, 5, CueTypes.DmxSnapshot));
+        var timeline = new UnstartedTimeline();
+
+        // The instances of a pass that has ended and been disposed.
+        var capturePass = (TimelineEventCaptureCue.Instance)captureCue.CreateInstance();
+        var snapshotPass = (TimelineEventSnapshotCue.Instance)snapshotCue.CreateInstance();
+        await captureCue.Preload(capturePass, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        await snapshotCue.Preload(snapshotPass, Milliseconds.Zero, timeline, Milliseconds.Zero);
+        capturePass.Dispose();
+        snapshotPass.Dispose();
+
+        captureCue.Dimmer.OnNext(0.5);
+        snapshotCue.Dimmer.OnNext(0.5);
+
+        Assert.Equal((1d, 1d), (capturePass.Player!.ControllerDimmer, snapshotPass.Player!.ControllerDimmer));
     }
 }
