@@ -603,7 +603,7 @@ public static partial class D4Importer
                 return FixtureFunctions.Fog;
             case "speed":
             case "pt_speed":
-                return FixtureFunctions.LampControl;
+                return FixtureFunctions.SPEED;
             default:
                 return null;
         }

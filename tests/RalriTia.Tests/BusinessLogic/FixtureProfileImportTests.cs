@@ -54,6 +54,21 @@ public class FixtureProfileImportTests : IDisposable
         Assert.Equal(new[] { (0, FixtureFunctions.Dimmer, false), (1, FixtureFunctions.ColorAdd_R, false), (2, FixtureFunctions.PositionPan, false), (3, FixtureFunctions.PositionPan, true) }, Layout(personality));
     }
 
+    private Personality ImportAvolitesAttribute(string id, string functions) => Assert.Single(Import(Write("one.d4", Encoding.UTF8.GetBytes($"""
+        <Fixture Name="Spot" Company="Acme">
+          <Control><Attribute ID="{id}" Name="{id}">{functions}</Attribute></Control>
+          <Mode Name="1ch" Channels="1"><Include><Attribute ID="{id}" ChannelOffset="1" /></Include></Mode>
+        </Fixture>
+        """))).Personalities);
+
+    [Fact]
+    public void AvolitesPanTiltSpeedImportsAsSpeed()
+    {
+        var personality = ImportAvolitesAttribute("PT_Speed", """<Function ID="S" Name="Speed" Dmx="0~255" />""");
+
+        Assert.Equal(FixtureFunctions.SPEED, personality.Channels[0].Ranges[0].Function);
+    }
+
     [Fact]
     public void ImportsGdtfModes()
     {
