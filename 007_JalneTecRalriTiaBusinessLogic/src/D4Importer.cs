@@ -638,7 +638,7 @@ public static partial class D4Importer
         // First match wins, so the order of these checks matters; "Strobe" is the last, most
         // general match.
         if (name.Contains("Closed", StringComparison.OrdinalIgnoreCase) ||
-            name.Contains("Shut", StringComparison.OrdinalIgnoreCase))
+            (name.Contains("Shut", StringComparison.OrdinalIgnoreCase) && !name.Contains("Open", StringComparison.OrdinalIgnoreCase)))
         {
             return FixtureFunctions.ShutterClosed;
         }

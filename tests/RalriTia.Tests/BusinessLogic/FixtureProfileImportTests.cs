@@ -70,6 +70,14 @@ public class FixtureProfileImportTests : IDisposable
     }
 
     [Fact]
+    public void AvolitesShutterOpenImportsAsShutterOpen()
+    {
+        var personality = ImportAvolitesAttribute("Shutter", """<Function ID="C" Name="Shutter Closed" Dmx="0~31" /><Function ID="O" Name="Shutter Open" Dmx="32~255" />""");
+
+        Assert.Equal(new[] { FixtureFunctions.ShutterClosed, FixtureFunctions.ShutterOpen }, personality.Channels[0].Ranges.Select(r => r.Function));
+    }
+
+    [Fact]
     public void ImportsGdtfModes()
     {
         var path = Path.Combine(folder, "spot.gdtf");
