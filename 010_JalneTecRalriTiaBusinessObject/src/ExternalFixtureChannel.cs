@@ -18,7 +18,7 @@ namespace JalneTec.RalriTia.BusinessObject
         public ExternalFixtureChannel(FixtureChannel source)
         {
             Channel = source.Channel;
-            Ranges = source.Ranges.Select(x => new ExternalFixtureFunctionRange(x.Function, x.Range, x.IsFine)).ToList();
+            Ranges = source.Ranges.Select(x => new ExternalFixtureFunctionRange(x.Function, x.Range, x.IsFine) { Beam = x.Beam }).ToList();
         }
 
         public int Channel { get; set; }
@@ -33,7 +33,7 @@ namespace JalneTec.RalriTia.BusinessObject
                 Channel = Channel,
                 Ranges =
                     Ranges.Select(x => new FixtureChannelRangeInt(Enum.Parse<FixtureFunctions>(x.Function, true),
-                        x.Range.GetFixtureRange(), x.IsFine)).ToList(),
+                        x.Range.GetFixtureRange(), x.IsFine) { Beam = x.Beam }).ToList(),
             };
         }
     }

@@ -1,10 +1,11 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using Newtonsoft.Json;
 
 namespace JalneTec.RalriTia.BusinessObject
 {
     /// <summary>
-    /// Exchange-format pairing of a function name with its range and fine flag.
+    /// Exchange-format pairing of a function name with its range, fine flag and beam.
     /// </summary>
     public class ExternalFixtureFunctionRange
     {
@@ -22,6 +23,8 @@ namespace JalneTec.RalriTia.BusinessObject
         public string Function { get; set; }
         public ExternalFixtureRange Range { get; set; }
         public bool IsFine { get; set; }
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public int? Beam { get; set; }
 
         public (FixtureFunctions Function, FixtureRange Range, bool IsFine) GetFixtureChannel()
         {
