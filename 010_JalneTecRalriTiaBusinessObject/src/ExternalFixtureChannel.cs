@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace JalneTec.RalriTia.BusinessObject
 {
@@ -11,18 +12,20 @@ namespace JalneTec.RalriTia.BusinessObject
     public class ExternalFixtureChannel
     {
         public ExternalFixtureChannel() { }
-        /// <summary>
-        /// Name and FallbackValue are not copied, so they are lost when a channel is exported and
-        /// read back in.
-        /// </summary>
         public ExternalFixtureChannel(FixtureChannel source)
         {
+            Name = source.Name;
             Channel = source.Channel;
+            FallbackValue = source.FallbackValue;
             Ranges = source.Ranges.Select(x => new ExternalFixtureFunctionRange(x.Function, x.Range, x.IsFine) { Beam = x.Beam }).ToList();
         }
 
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public string? Name { get; set; }
         public int Channel { get; set; }
         public List<ExternalFixtureFunctionRange> Ranges { get; set; }
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public byte? FallbackValue { get; set; }
 
         public FixtureChannel GetFixtureChannel()
         {
@@ -30,7 +33,9 @@ namespace JalneTec.RalriTia.BusinessObject
             // FixtureFunctions member.
             return new FixtureChannel
             {
+                Name = Name,
                 Channel = Channel,
+                FallbackValue = FallbackValue,
                 Ranges =
                     Ranges.Select(x => new FixtureChannelRangeInt(Enum.Parse<FixtureFunctions>(x.Function, true),
                         x.Range.GetFixtureRange(), x.IsFine) { Beam = x.Beam }).ToList(),

@@ -20,7 +20,10 @@ namespace JalneTec.RalriTia.BusinessObject
             End = source.End;
             Name = source.Name;
             Default = source.Default;
+            Continuous = source.Continuous;
             SwitchOn = source.SwitchOn;
+            Inverted = source.Inverted;
+            Color = source.Color;
         }
 
         public byte Start { get; set; }
@@ -32,11 +35,17 @@ namespace JalneTec.RalriTia.BusinessObject
         public bool? Default { get; set; }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public bool? Continuous { get; set; }
+
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public bool? SwitchOn { get; set; }
 
-        /// <summary>
-        /// Only Start, End, Name, Default and SwitchOn are carried over to the new FixtureRange.
-        /// </summary>
+        [JsonProperty(DefaultValueHandling = DefaultValueHandling.Ignore)]
+        public bool Inverted { get; set; }
+
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+        public string? Color { get; set; }
+
         public FixtureRange GetFixtureRange()
         {
             return new FixtureRange
@@ -45,7 +54,10 @@ namespace JalneTec.RalriTia.BusinessObject
                 End = this.End,
                 Name = this.Name,
                 Default = this.Default,
-                SwitchOn = this.SwitchOn
+                Continuous = this.Continuous,
+                SwitchOn = this.SwitchOn,
+                Inverted = this.Inverted,
+                Color = this.Color
             };
         }
     }
