@@ -13,8 +13,16 @@ namespace WebView2;
 internal unsafe partial interface ICoreWebView2FrameInfo2 : WebView2.ICoreWebView2FrameInfo
 {
    /// <summary>
-   /// This reads the frame kind directly as a return value with no HRESULT, so there is no failure
-   /// code for the caller to check.
+   /// Each member is a vtable slot in declaration order after the base interface's, so the frame
+   /// kind comes third; it is filled through ref and read after a success HRESULT.
    /// </summary>
-   new COREWEBVIEW2_FRAME_KIND get_Kind();
+   [return: MarshalUsing(typeof(HRESULTMarshaller))]
+   new HRESULT get_ParentFrameInfo(
+         out ICoreWebView2FrameInfo frameInfo);
+   [return: MarshalUsing(typeof(HRESULTMarshaller))]
+   new HRESULT get_FrameId(
+         ref uint id);
+   [return: MarshalUsing(typeof(HRESULTMarshaller))]
+   new HRESULT get_FrameKind(
+         ref COREWEBVIEW2_FRAME_KIND kind);
 }
