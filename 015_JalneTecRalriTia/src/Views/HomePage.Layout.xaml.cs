@@ -79,6 +79,7 @@ public sealed partial class HomePage : PageBase, IFocusableItemsProvider
         NavigationCacheMode = NavigationCacheMode.Required;
 
         var staticLogo = new Microsoft.UI.Xaml.Controls.Image();
+        BindOneWay(staticLogo, Microsoft.UI.Xaml.Controls.Image.SourceProperty, "LogoPath");
         // Falls back to Visible so a missing or null StaticLogoVisible still shows a logo, while
         // the animated logo falls back to Collapsed.
         BindOneWay(staticLogo, UIElement.VisibilityProperty, "StaticLogoVisible", Visibility.Visible);
