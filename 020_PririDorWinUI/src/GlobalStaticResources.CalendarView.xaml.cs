@@ -103,15 +103,15 @@ namespace PririDor.WinUI
 						}.ApplyThemeResourceUpdateValues("CalendarViewCalendarItemRevealBackground", __ParseContext_, true, false), p0 => p0.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("CalendarViewCalendarItemRevealBackground", typeof(object), __ParseContext_))),
 												__PreserveProperties(mergedpages_v1_c15678b9f7eb6ae0d4e176be633434faXamlApplyExtensions.mergedpages_v1_c15678b9f7eb6ae0d4e176be633434fa_XamlApply( new global::Microsoft.UI.Xaml.Setter
 						{
-							// Foreground uses the on-primary brush and Background the primary
+							// Foreground uses the on-surface brush and Background the surface
 							// brush, so text set on the control stays readable against its own
-							// background.
+							// background and a selected day's primary fill stands out from it.
 							Property = global::Microsoft.UI.Xaml.Controls.Control.ForegroundProperty,
-						}.ApplyThemeResourceUpdateValues("MaterialOnPrimaryBrush", __ParseContext_, true, false), p0 => p0.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("MaterialOnPrimaryBrush", typeof(object), __ParseContext_))),
+						}.ApplyThemeResourceUpdateValues("MaterialOnSurfaceBrush", __ParseContext_, true, false), p0 => p0.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("MaterialOnSurfaceBrush", typeof(object), __ParseContext_))),
 												__PreserveProperties(mergedpages_v1_c15678b9f7eb6ae0d4e176be633434faXamlApplyExtensions.mergedpages_v1_c15678b9f7eb6ae0d4e176be633434fa_XamlApply( new global::Microsoft.UI.Xaml.Setter
 						{
 							Property = global::Microsoft.UI.Xaml.Controls.Control.BackgroundProperty,
-						}.ApplyThemeResourceUpdateValues("MaterialPrimaryBrush", __ParseContext_, true, false), p0 => p0.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("MaterialPrimaryBrush", typeof(object), __ParseContext_))),
+						}.ApplyThemeResourceUpdateValues("MaterialSurfaceBrush", __ParseContext_, true, false), p0 => p0.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("MaterialSurfaceBrush", typeof(object), __ParseContext_))),
 												__PreserveProperties(mergedpages_v1_c15678b9f7eb6ae0d4e176be633434faXamlApplyExtensions.mergedpages_v1_c15678b9f7eb6ae0d4e176be633434fa_XamlApply( new global::Microsoft.UI.Xaml.Setter
 						{
 							// The border brush is set but the border thickness below is zero, so

@@ -299,15 +299,15 @@ namespace PririDor.WinUI
 						mergedpages_v2_44627d8de4433209f2b1934267892e44_XamlApply(
 							new global::Microsoft.UI.Xaml.Setter
 							{
-								// The control-level Foreground and Background mirror the selected
-								// pair: OnPrimaryBrush on PrimaryBrush. Template parts that
-								// inherit these values get the same contrast.
+								// The control-level Foreground and Background are the surface
+								// pair, OnSurfaceBrush on SurfaceBrush, so a selected day's
+								// PrimaryBrush fill stands out from the rest of the calendar.
 								Property = global::Microsoft.UI.Xaml.Controls.Control.ForegroundProperty
 							}
-							.ApplyThemeResourceUpdateValues("OnPrimaryBrush", __ParseContext_, true, false)
+							.ApplyThemeResourceUpdateValues("OnSurfaceBrush", __ParseContext_, true, false)
 							, new mergedpages_v2_44627d8de4433209f2b1934267892e44XamlApplyExtensions.XamlApplyHandler0(__p1=>
 							{
-							__p1.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("OnPrimaryBrush", typeof(object), __ParseContext_);
+							__p1.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("OnSurfaceBrush", typeof(object), __ParseContext_);
 							}
 							))
 					)
@@ -320,10 +320,10 @@ namespace PririDor.WinUI
 							{
 								Property = global::Microsoft.UI.Xaml.Controls.Control.BackgroundProperty
 							}
-							.ApplyThemeResourceUpdateValues("PrimaryBrush", __ParseContext_, true, false)
+							.ApplyThemeResourceUpdateValues("SurfaceBrush", __ParseContext_, true, false)
 							, new mergedpages_v2_44627d8de4433209f2b1934267892e44XamlApplyExtensions.XamlApplyHandler0(__p1=>
 							{
-							__p1.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("PrimaryBrush", typeof(object), __ParseContext_);
+							__p1.Value = global::Uno.UI.ResourceResolverSingleton.Instance.ResolveResourceStatic("SurfaceBrush", typeof(object), __ParseContext_);
 							}
 							))
 					)
