@@ -112,9 +112,8 @@ public partial class WebsiteController : ControllerBase
         // A ContinuousControl or Slider may lack its payload, which the null check below rejects.
         ContinuousAction? continuous = menuItem.Type switch
         {
-            // ContinuousControl is a freeform slider: it carries its own continuous action payload.
-            BusinessObject.CustomMenuItemTypes.ContinuousControl => menuItem.Continuous,
-            BusinessObject.CustomMenuItemTypes.Slider => menuItem.Continuous,
+            // ContinuousControl is a freeform slider; it and a Slider carry their own continuous action payload.
+            BusinessObject.CustomMenuItemTypes.ContinuousControl or BusinessObject.CustomMenuItemTypes.Slider => menuItem.Continuous,
             _ => throw new ArgumentException($"Menu item type {menuItem.Type} is not a slider")
         };
 
