@@ -43,12 +43,15 @@ public class RecordTests : IDisposable
         return p;
     }
 
-    [Fact]
-    public async Task ReceivedSacnIsRecordedToACapture()
+    /// <summary>
+    /// Records universe 4 of the sACN received on the given port, as cosmos 1, runs the test while
+    /// the recorder records, then tears the recorder down.
+    /// </summary>
+    private async Task WhileRecording(int port, Func<RecordManager, PortOperationManager, UdpClient, Task> test)
     {
         var loggerFactory = NullLoggerFactory.Instance;
         var outputManager = new OutputManager(NullLogger<OutputManager>.Instance);
-        outputManager.SetOutput(new AcnStream(loggerFactory, Guid.NewGuid(), "recorder", IPAddress.Loopback, 100, new byte[6], 1, AcnPort));
+        outputManager.SetOutput(new AcnStream(loggerFactory, Guid.NewGuid(), "recorder", IPAddress.Loopback, 100, new byte[6], 1, port));
         outputManager.SetInputUniverses(new Dictionary<StreamPortTypes, IReadOnlyCollection<int>> { [StreamPortTypes.sACN] = [4] });
         using var outputTimer = new HighAccuracyTimer("OUTPUT", Milliseconds.FromMS(25));
         using var scheduleTimer = new HighAccuracyTimer("SCHEDULE", Milliseconds.FromMS(25));
@@ -66,27 +69,7 @@ public class RecordTests : IDisposable
             recordManager.RecordFromPreview();
 
             using var console = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            for (byte i = 1; i <= 20; i++)
-            {
-                await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort));
-                await console.SendAsync(AcnPacket(9, i, [1, 1]), new IPEndPoint(IPAddress.Loopback, AcnPort));
-                await Task.Delay(10);
-            }
-            await Task.Delay(300);
-            recordManager.FinishRecord();
-
-            Assert.NotNull(recordManager.RecordedFilename);
-            using var reader = FileFormatProber.ProbeAndOpenFile(recordManager.RecordedFilename!) as PCapAcnFileReader;
-            Assert.NotNull(reader);
-            var frames = new List<DmxDataFrame>();
-            while (reader!.ReadFrame() is { } packet)
-            {
-                if (packet.Content is DmxDataFrame frame)
-                    frames.Add(frame);
-            }
-            // Only the recorded universe, under the cosmos id it is mapped to, every packet in order.
-            Assert.All(frames, x => Assert.Equal(1, x.UniverseId));
-            Assert.Equal(Enumerable.Range(1, 20).Select(x => (byte)x), frames.Select(x => x.Data[0]));
+            await test(recordManager, portOperationManager, console);
         }
         finally
         {
@@ -97,47 +80,47 @@ public class RecordTests : IDisposable
     }
 
     [Fact]
-    public async Task CaptureEndedByTheTriggerKeepsItsDuration()
+    public Task ReceivedSacnIsRecordedToACapture() => WhileRecording(AcnPort, async (recordManager, _, console) =>
     {
-        var loggerFactory = NullLoggerFactory.Instance;
-        var outputManager = new OutputManager(NullLogger<OutputManager>.Instance);
-        outputManager.SetOutput(new AcnStream(loggerFactory, Guid.NewGuid(), "recorder", IPAddress.Loopback, 100, new byte[6], 1, AcnPort + 1));
-        outputManager.SetInputUniverses(new Dictionary<StreamPortTypes, IReadOnlyCollection<int>> { [StreamPortTypes.sACN] = [4] });
-        using var outputTimer = new HighAccuracyTimer("OUTPUT", Milliseconds.FromMS(25));
-        using var scheduleTimer = new HighAccuracyTimer("SCHEDULE", Milliseconds.FromMS(25));
-        var portOperationManager = new PortOperationManager(loggerFactory, outputManager, new NullAudioManager(loggerFactory), [outputTimer, scheduleTimer], new MasterClock())
+        for (byte i = 1; i <= 20; i++)
         {
-            RecorderTempFolder = folder,
-            RecordPortType = StreamPortTypes.sACN,
-        };
-        var recordManager = new RecordManager(NullLogger<RecordManager>.Instance, portOperationManager, Scheduler.Default, outputManager);
-        try
-        {
-            using var session = recordManager.Enter(true, FileOutputOptions.PCapAcn, Guid.NewGuid(), "recorder", () => { });
-            recordManager.Preview(new Dictionary<StreamPortTypes, IDictionary<int, int>> { [StreamPortTypes.sACN] = new Dictionary<int, int> { [4] = 1 } });
-            recordManager.RecordFromPreview();
-
-            using var console = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            for (byte i = 1; i <= 20; i++)
-            {
-                await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort + 1));
-                await Task.Delay(10);
-            }
-            await Task.Delay(300);
-            var finished = recordManager.RecorderFinished.FirstAsync().ToTask();
-            // The record trigger is released, which ends the capture; the user then converts it.
-            portOperationManager.TriggerRecorder(false);
-            await finished.WaitAsync(TimeSpan.FromSeconds(10));
-            recordManager.FinishRecord();
-
-            Assert.NotNull(recordManager.RecordedFilename);
-            Assert.True(recordManager.RecordedDurationMS > Milliseconds.Zero);
+            await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort));
+            await console.SendAsync(AcnPacket(9, i, [1, 1]), new IPEndPoint(IPAddress.Loopback, AcnPort));
+            await Task.Delay(10);
         }
-        finally
+        await Task.Delay(300);
+        recordManager.FinishRecord();
+
+        Assert.NotNull(recordManager.RecordedFilename);
+        using var reader = FileFormatProber.ProbeAndOpenFile(recordManager.RecordedFilename!) as PCapAcnFileReader;
+        Assert.NotNull(reader);
+        var frames = new List<DmxDataFrame>();
+        while (reader!.ReadFrame() is { } packet)
         {
-            recordManager.Dispose();
-            portOperationManager.Dispose();
-            outputManager.DisposeAllOutputs();
+            if (packet.Content is DmxDataFrame frame)
+                frames.Add(frame);
         }
-    }
+        // Only the recorded universe, under the cosmos id it is mapped to, every packet in order.
+        Assert.All(frames, x => Assert.Equal(1, x.UniverseId));
+        Assert.Equal(Enumerable.Range(1, 20).Select(x => (byte)x), frames.Select(x => x.Data[0]));
+    });
+
+    [Fact]
+    public Task CaptureEndedByTheTriggerKeepsItsDuration() => WhileRecording(AcnPort + 1, async (recordManager, portOperationManager, console) =>
+    {
+        for (byte i = 1; i <= 20; i++)
+        {
+            await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort + 1));
+            await Task.Delay(10);
+        }
+        await Task.Delay(300);
+        var finished = recordManager.RecorderFinished.FirstAsync().ToTask();
+        // The record trigger is released, which ends the capture; the user then converts it.
+        portOperationManager.TriggerRecorder(false);
+        await finished.WaitAsync(TimeSpan.FromSeconds(10));
+        recordManager.FinishRecord();
+
+        Assert.NotNull(recordManager.RecordedFilename);
+        Assert.True(recordManager.RecordedDurationMS > Milliseconds.Zero);
+    });
 }
