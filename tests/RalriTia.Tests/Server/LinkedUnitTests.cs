@@ -76,6 +76,8 @@ public class LinkedUnitTests(ServerFixture server)
             var admin = (await unit.Get($"/api/website/user/{unit.AdminUserId}"))["data"].AsObject();
             admin["pin"] = "2580";
             await unit.Post($"/api/website/user/{unit.AdminUserId}", admin);
+            // A changed PIN ends the sessions that were signed in before it.
+            unit.Token = await unit.Login(unit.AdminUserId, "2580");
             await unit.Post("/api/website/settings", new { settings = new[] { new { id = "hidelinkedunits", value = false } } });
             Task<JsonNode> SaveMainUnit(string value) => unit.Post("/api/website/settings", new { settings = new[] { new { id = "mainunit", value } } });
             async Task<string> Stored() => (string)(await unit.Get("/api/config/hostconfig"))["mainUnitAddress"];

@@ -34,7 +34,7 @@ public sealed class ServerFixture : IAsyncLifetime
     public string DataFolder => Path.Combine(Root, "data");
     public HttpClient Http { get; private set; }
     public int AdminUserId { get; private set; }
-    public string Token { get; private set; }
+    public string Token { get; set; }
 
     public string Output
     {
