@@ -8,13 +8,14 @@ namespace RalriTia.Tests.Server;
 [Collection("Server")]
 public class LinkedUnitTests(ServerFixture server)
 {
+    private async Task<JsonArray> Units() => (await server.Get("/api/website/linkedunits/satellites"))["data"]["units"].AsArray();
+
     [Fact]
     public async Task ApprovedSatelliteFollowsItsMainUnitUntilRevoked()
     {
         var unknown = JsonNode.Parse(await (await server.Raw(HttpMethod.Post, "/api/website/linkedunits/satellites/99/approve")).Content.ReadAsStringAsync());
         Assert.Equal("No such Satellite Unit.", (string)unknown["errorText"]);
         var code = (string)(await server.SaveNew("/api/website/controlvalue", "Satellite fader", v => v["kind"] = "LEVEL")).Item["code"];
-        async Task<JsonArray> Units() => (await server.Get("/api/website/linkedunits/satellites"))["data"]["units"].AsArray();
         var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
 
         var satellite = new ServerFixture { MainUnitAddress = $"127.0.0.1:{server.Http.BaseAddress.Port}" };
@@ -67,7 +68,6 @@ public class LinkedUnitTests(ServerFixture server)
     public async Task UnitKeepsTheMainUnitAddressItIsPendingOrApprovedAt()
     {
         var address = $"127.0.0.1:{server.Http.BaseAddress.Port}";
-        async Task<JsonArray> Units() => (await server.Get("/api/website/linkedunits/satellites"))["data"]["units"].AsArray();
         var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
         var unit = new ServerFixture();
         await unit.InitializeAsync();
