@@ -609,10 +609,18 @@ namespace JalneTec.WelvaLio
             // RecorderFinished are raised only after the temp filename is set.
             scheduler.Schedule(() =>
             {
-                portOperationManager.FinishRecord(out tempRecordedFilename, out recordedDurationMS);
-                log.LogInformation("Finished recording to temp file: {TempFilename}", tempRecordedFilename);
-                currentState.OnNext(RecordingFinished);
-                recorderFinishedSubject.OnNext(true);
+                lock (lockObject)
+                {
+                    // A FinishRecord, Stop or Reset that ran before this has already taken the
+                    // capture out of Recording, so it is not finished a second time.
+                    if (currentState.Value != Recording)
+                        return;
+
+                    portOperationManager.FinishRecord(out tempRecordedFilename, out recordedDurationMS);
+                    log.LogInformation("Finished recording to temp file: {TempFilename}", tempRecordedFilename);
+                    currentState.OnNext(RecordingFinished);
+                    recorderFinishedSubject.OnNext(true);
+                }
             });
         }
 

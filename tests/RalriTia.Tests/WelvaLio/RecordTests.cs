@@ -47,7 +47,7 @@ public class RecordTests : IDisposable
     /// Records universe 4 of the sACN received on the given port, as cosmos 1, runs the test while
     /// the recorder records, then tears the recorder down.
     /// </summary>
-    private async Task WhileRecording(int port, Func<RecordManager, PortOperationManager, UdpClient, Task> test)
+    private async Task WhileRecording(int port, Func<RecordManager, PortOperationManager, UdpClient, Task> test, IScheduler? scheduler = null)
     {
         var loggerFactory = NullLoggerFactory.Instance;
         var outputManager = new OutputManager(NullLogger<OutputManager>.Instance);
@@ -60,7 +60,7 @@ public class RecordTests : IDisposable
             RecorderTempFolder = folder,
             RecordPortType = StreamPortTypes.sACN,
         };
-        var recordManager = new RecordManager(NullLogger<RecordManager>.Instance, portOperationManager, Scheduler.Default, outputManager);
+        var recordManager = new RecordManager(NullLogger<RecordManager>.Instance, portOperationManager, scheduler ?? Scheduler.Default, outputManager);
         try
         {
             using var session = recordManager.Enter(true, FileOutputOptions.PCapAcn, Guid.NewGuid(), "recorder", () => { });
@@ -123,4 +123,30 @@ public class RecordTests : IDisposable
         Assert.NotNull(recordManager.RecordedFilename);
         Assert.True(recordManager.RecordedDurationMS > Milliseconds.Zero);
     });
+
+    [Fact]
+    public Task CaptureConvertedBeforeTheTriggerFinishRunsKeepsItsFile()
+    {
+        var scheduler = new HistoricalScheduler();
+        return WhileRecording(AcnPort + 2, async (recordManager, portOperationManager, console) =>
+        {
+            for (byte i = 1; i <= 20; i++)
+            {
+                await console.SendAsync(AcnPacket(4, i, [i, 99]), new IPEndPoint(IPAddress.Loopback, AcnPort + 2));
+                await Task.Delay(10);
+            }
+            await Task.Delay(300);
+            // The trigger is released and the user converts the capture before the finish that the
+            // release scheduled has run.
+            portOperationManager.TriggerRecorder(false);
+            recordManager.FinishRecord();
+            var converted = recordManager.RecordedFilename;
+            scheduler.Start();
+
+            Assert.NotNull(converted);
+            Assert.Equal(converted, recordManager.RecordedFilename);
+            Assert.Equal(RecordStates.ConvertingRecording, recordManager.CurrentState.Value);
+        }, scheduler);
+    }
+
 }
