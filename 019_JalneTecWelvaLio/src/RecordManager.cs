@@ -508,7 +508,7 @@ namespace JalneTec.WelvaLio
                 if (tempRecordedFilename == null)
                 {
                     portOperationManager.FinishRecord(out tempRecordedFilename, out recordedDurationMS);
-                    log.LogInformation("Finished recording to temp file: {TempFilename} for {DurationMS:N0} ms, {FileSize:N0} bytes", tempRecordedFilename, recordedDurationMS?.InternalValue, new FileInfo(tempRecordedFilename).Length);
+                    log.LogInformation("Finished recording to temp file: {TempFilename} for {DurationMS:N0} ms, {FileSize:N0} bytes", tempRecordedFilename, recordedDurationMS?.InternalValue, tempRecordedFilename == null ? 0 : new FileInfo(tempRecordedFilename).Length);
                 }
             }
         }

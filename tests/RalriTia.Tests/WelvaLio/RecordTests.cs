@@ -149,4 +149,14 @@ public class RecordTests : IDisposable
         }, scheduler);
     }
 
+    [Fact]
+    public Task CaptureWithNothingReceivedIsConvertedToNoFile() => WhileRecording(AcnPort + 3, async (recordManager, _, _) =>
+    {
+        await Task.Delay(300);
+        // No console sends, so the take is empty and leaves no file.
+        recordManager.FinishRecord();
+
+        Assert.Null(recordManager.RecordedFilename);
+        Assert.Equal(RecordStates.ConvertingRecording, recordManager.CurrentState.Value);
+    });
 }
