@@ -44,7 +44,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
 
         internal ManualResetEvent? StartSignal { get; set; }
 
-        /// <summary>The event's dimmer subscriptions made in preload; they end with the instance.</summary>
+        /// <summary>The event's dimmer and player subscriptions made in preload; they end with the instance.</summary>
         internal CompositeDisposable Subscriptions { get; } = new();
 
         internal void InternalFinished()
@@ -144,16 +144,16 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         }
 
         // Finishing waits for the player to complete, then releases anything waiting on Finished.
-        _ = player.PlaybackActive.Where(x => x == PlayerStatuses.WaitingForCompletion || x == PlayerStatuses.WaitingForTrigger).Subscribe(v =>
+        instance.Subscriptions.Add(player.PlaybackActive.Where(x => x == PlayerStatuses.WaitingForCompletion || x == PlayerStatuses.WaitingForTrigger).Subscribe(v =>
         {
             player.WaitForCompletion();
             instance.InternalFinished();
-        });
+        }));
 
-        player.DataOperator.Subscribe(v =>
+        instance.Subscriptions.Add(player.DataOperator.Subscribe(v =>
         {
             timelineInstance.TriggerDataOperation(v);
-        });
+        }));
 
         // The returned signal holds playback until Set, either by the scheduled path below or by
         // TriggerAsync.

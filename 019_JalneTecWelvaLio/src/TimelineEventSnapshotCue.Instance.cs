@@ -14,7 +14,7 @@ public partial class TimelineEventSnapshotCue
 
         public Milliseconds? MaxDurationMS { get; set; }
 
-        /// <summary>The event's dimmer subscriptions made in preload; they end with the instance.</summary>
+        /// <summary>The event's dimmer and player subscriptions made in preload; they end with the instance.</summary>
         internal CompositeDisposable Subscriptions { get; } = new();
     }
 }

@@ -43,13 +43,13 @@ public partial class TimelineEventSnapshotCue : DimmableTimelineEvent, ITimeline
         }
 
         // Subscribe to the player status, as we need to turn off the timeline when the player does
-        player.PlaybackActive.Where(x => x == PlayerStatuses.Ended || x == PlayerStatuses.Stopped).Subscribe(_ =>
+        instance.Subscriptions.Add(player.PlaybackActive.Where(x => x == PlayerStatuses.Ended || x == PlayerStatuses.Stopped).Subscribe(_ =>
         {
             // Waits for the player to wind down before the timeline instance is told the event
             // finished.
             player.WaitForCompletion();
             instance.InternalFinished();
-        });
+        }));
 
         // Subscribe to changes in dims
         instance.Subscriptions.Add(Dimmer.Subscribe(v => player.ControllerDimmer = v));
@@ -79,7 +79,7 @@ public partial class TimelineEventSnapshotCue : DimmableTimelineEvent, ITimeline
         }
 
         // Subscribe to data operations for mid-playback property changes
-        player.DataOperator.Subscribe(t => timelineInstance.TriggerDataOperation(t));
+        instance.Subscriptions.Add(player.DataOperator.Subscribe(t => timelineInstance.TriggerDataOperation(t)));
 
         // Immediately start the player as close as possible to the trigger time.
         player.ResumePlayback(false, triggerMS, preloadInstance.MasterClockOffset);

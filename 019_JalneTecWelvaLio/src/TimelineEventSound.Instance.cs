@@ -20,7 +20,7 @@ public partial class TimelineEventSound
 
         public Milliseconds? MaxDurationMS { get; set; }
 
-        /// <summary>The event's level subscriptions made in preload; they end with the instance.</summary>
+        /// <summary>The event's level and player subscriptions made in preload; they end with the instance.</summary>
         internal CompositeDisposable Subscriptions { get; } = new();
     }
 }

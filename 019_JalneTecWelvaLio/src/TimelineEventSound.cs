@@ -48,7 +48,7 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 		var player = await loader.Invoke(instance.MaxDurationMS).ConfigureAwait(false);
 		if (player != null)
 		{
-			player.DonePlayingObservable.Subscribe(_ => instance.InternalFinished());
+			instance.Subscriptions.Add(player.DonePlayingObservable.Subscribe(_ => instance.InternalFinished()));
 			instance.Subscriptions.Add(Dimmer.Subscribe(_ => SetVolume(player)));
 			instance.Subscriptions.Add(EventDimmer.Subscribe(_ => SetVolume(player)));
 			instance.Subscriptions.Add(ControllerFadeDimmer.Subscribe(_ => SetVolume(player)));
