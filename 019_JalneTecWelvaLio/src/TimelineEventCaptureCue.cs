@@ -13,7 +13,7 @@ public class TimelineEventCaptureCue(Func<Task<FilePlayer>> loader, int loop = 1
         Name = name;
     }
 
-    public TimelineEventMainTypes MainType => TimelineEventMainTypes.Cue;
+    public override TimelineEventMainTypes MainType => TimelineEventMainTypes.Cue;
 
     public Action<ICuePlayer, IFader?, Milliseconds?>? ApplyExclusion { get; set; }
 

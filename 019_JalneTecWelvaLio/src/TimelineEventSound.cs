@@ -28,7 +28,7 @@ public partial class TimelineEventSound : DimmableTimelineEvent, ITimelineEventH
 		this.loop = loop;
 	}
 
-	public TimelineEventMainTypes MainType => TimelineEventMainTypes.Sound;
+	public override TimelineEventMainTypes MainType => TimelineEventMainTypes.Sound;
 
 	public ITimelinePreloadInstance CreateInstance()
 	{
