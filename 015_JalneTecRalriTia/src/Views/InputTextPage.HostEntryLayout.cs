@@ -20,11 +20,6 @@ namespace JalneTec.RalriTia.Views
 			key.Style = FindStyle(styleKey);
 		}
 
-		private void SetupAlphaKey(Button key)
-		{
-			SetupKey(key, "AlphaCommand", "TouchButtonAlpha");
-		}
-
 		private void SetupEnterKey(Button key)
 		{
 			SetupKey(key, "EnterCommand", "TouchButtonAlpha");

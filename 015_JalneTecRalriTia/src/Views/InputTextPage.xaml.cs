@@ -19,8 +19,6 @@ namespace JalneTec.RalriTia.Views
 {
     public sealed partial class InputTextPage : ContentDialog
     {
-        private ButtonSecondary _deleteButton;
-
         private void BuildLayout()
         {
             PrimaryButtonText = "OK";
