@@ -45,7 +45,7 @@ public sealed class SegmentedWidget : PanelWidgetView
         var label = Record.GetString("label");
         var options = Options();
         var frame = new Border { Padding = new Thickness(D(8), D(6), D(8), D(6)) };
-        Surfaces.Style(frame, Context, LayoutScale, Record.Style.Variant, Accent, corner: RadiusFor(Record.Style.Variant), opaque: Opaque);
+        Surfaces.Style(frame, Context, LayoutScale, Record.Style.Variant, Accent, false, false, RadiusFor(Record.Style.Variant), opaque: Opaque);
         var grid = new Grid { ColumnSpacing = D(10) };
         if (!string.IsNullOrEmpty(label))
         {
@@ -96,7 +96,7 @@ public sealed class SegmentedWidget : PanelWidgetView
         Grid.SetColumn(track, grid.ColumnDefinitions.Count - 1);
         grid.Children.Add(track);
         frame.Child = grid;
-        Children.Add(Surfaces.WithShadow(frame, Context, LayoutScale));
+        Children.Add(Surfaces.WithShadow(frame, Context, LayoutScale, "shadow.card", false));
     }
 }
 
@@ -160,7 +160,7 @@ public sealed class TabsWidget : PanelWidgetView
         string? previewText = hasLayers ? null : State.Text ?? Record.GetString("previewText");
         double padding = D(4), trackHeight = Math.Max(1, D(FrameH));
         var frame = new Border { Padding = new Thickness(padding) };
-        Surfaces.Style(frame, Context, LayoutScale, Record.Style.Variant, Accent, corner: PillRadius(trackHeight), opaque: Opaque);
+        Surfaces.Style(frame, Context, LayoutScale, Record.Style.Variant, Accent, false, false, PillRadius(trackHeight), opaque: Opaque);
         var grid = new Grid { ColumnSpacing = D(4) };
         for (var index = 0; index < tabs.Count; index++)
         {
@@ -193,7 +193,7 @@ public sealed class TabsWidget : PanelWidgetView
             WirePress(segment, segment, PanelSurfaceVariant.Glass, () => live, () => Show(tab), onPressedChanged: Lighting);
         }
         frame.Child = grid;
-        Children.Add(Surfaces.WithShadow(frame, Context, LayoutScale));
+        Children.Add(Surfaces.WithShadow(frame, Context, LayoutScale, "shadow.card", false));
     }
 
     private sealed record Tab(string Label, string? Icon, string Layer);
