@@ -191,7 +191,7 @@ public sealed class ColorControlWidget : PanelWidgetView
         Surfaces.Style(
             shell, Context, LayoutScale, Record.Style.Variant, Accent,
             false, false,
-            RadiusFor(Record.Style.Variant), background: null, Opaque);
+            RadiusFor(Record.Style.Variant), null, Opaque);
         var (disc, update) = CreateWheel(size, null);
         this.update = update;
         shell.Child = disc;
@@ -317,7 +317,7 @@ public sealed class ColorControlWidget : PanelWidgetView
         Surfaces.Style(
             shell, Context, LayoutScale, Record.Style.Variant, Accent,
             false, false,
-            RadiusFor(Record.Style.Variant), background: null, Opaque);
+            RadiusFor(Record.Style.Variant), null, Opaque);
 
         var thumbSize = D(Theme.Double("size.thumb"));
         var thickness = D(Theme.Double("size.trackThickness")) * 1.5;

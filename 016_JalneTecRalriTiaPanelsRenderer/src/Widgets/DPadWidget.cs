@@ -27,8 +27,8 @@ public sealed class DPadWidget : PanelWidgetView
         var size = D(Math.Min(FrameW, FrameH));
         var grid = new Grid { Width = size, Height = size, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
         var back = new Border { Width = size, Height = size };
-        Surfaces.Style(back, Context, LayoutScale, Record.Style.Variant, Accent, corner: PillRadius(size), opaque: Opaque);
-        grid.Children.Add(Surfaces.WithShadow(back, Context, LayoutScale, "shadow.card"));
+        Surfaces.Style(back, Context, LayoutScale, Record.Style.Variant, Accent, false, false, PillRadius(size), opaque: Opaque);
+        grid.Children.Add(Surfaces.WithShadow(back, Context, LayoutScale, "shadow.card", false));
 
         var iconTint = Theme.Brush("color.text.primary");
         // Each arrow hit area is 30% of the pad; with the 4% margin, opposite arrows stay clear of

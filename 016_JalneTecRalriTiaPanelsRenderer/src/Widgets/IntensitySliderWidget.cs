@@ -73,7 +73,7 @@ public sealed class IntensitySliderWidget : PanelWidgetView
         fill = new Border { Background = Theme.Gradient("gradient.accent"), CornerRadius = new(radius) };
         thumbSize = D(Theme.Double("size.thumb"));
         var knob = new Ellipse { Fill = Theme.Brush("color.surface.thumb"), Width = thumbSize, Height = thumbSize, IsHitTestVisible = false };
-        thumbHost = Surfaces.WithShadow(knob, Context, LayoutScale, "shadow.button");
+        thumbHost = Surfaces.WithShadow(knob, Context, LayoutScale, "shadow.button", false);
         track.Children.Add(trackBar);
         track.Children.Add(fill);
         track.Children.Add(thumbHost);
@@ -128,7 +128,7 @@ public sealed class IntensitySliderWidget : PanelWidgetView
         }
 
         card.Child = stack;
-        Children.Add(Surfaces.WithShadow(card, Context, LayoutScale));
+        Children.Add(Surfaces.WithShadow(card, Context, LayoutScale, "shadow.card", false));
         UpdateVisual();
     }
 

@@ -49,6 +49,6 @@ public sealed class LabelWidget : PanelWidgetView
         stack.HorizontalAlignment = icon == null ? Microsoft.UI.Xaml.HorizontalAlignment.Stretch : horizontal;
         view.Children.Add(stack);
         frame.Child = view;
-        Children.Add(framed ? Surfaces.WithShadow(frame, Context, LayoutScale) : frame);
+        Children.Add(framed ? Surfaces.WithShadow(frame, Context, LayoutScale, "shadow.card", false) : frame);
     }
 }

@@ -49,7 +49,7 @@ public sealed class ListWidget : PanelWidgetView
 
         Border panel = new() { Padding = new Thickness(D(12), D(8), D(12), D(8)) };
         Surfaces.Style(panel, Context, LayoutScale, Record.Style.Variant, Accent,
-            radius: RadiusFor(Record.Style.Variant), opaque: Opaque);
+            false, false, RadiusFor(Record.Style.Variant), opaque: Opaque);
 
         if (IsNext)
         {
@@ -83,7 +83,7 @@ public sealed class ListWidget : PanelWidgetView
             column.Children.Add(time);
 
             panel.Child = column;
-            Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card"));
+            Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card", false));
             return;
         }
 
@@ -116,7 +116,7 @@ public sealed class ListWidget : PanelWidgetView
         rows.Children.Add(scroller);
 
         panel.Child = rows;
-        Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card"));
+        Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card", false));
 
         FillRows();
     }
@@ -154,8 +154,8 @@ public sealed class ListWidget : PanelWidgetView
                 IsHitTestVisible = item.Enabled
             };
             Surfaces.Style(row, Context, LayoutScale, PanelSurfaceVariant.Raised, Accent,
-                accent: item.Active && !IsSchedule,
-                radius: Theme.Double("radius.button"));
+                item.Active && !IsSchedule, false,
+                Theme.Double("radius.button"));
 
             Grid grid = new()
             {

@@ -29,7 +29,7 @@ public sealed class LockKeypadWidget : PanelWidgetView
     {
         Border panel = new() { Padding = new Thickness(D(12)) };
         Surfaces.Style(panel, Context, LayoutScale, Record.Style.Variant, Accent,
-            radius: RadiusFor(Record.Style.Variant), opaque: Opaque);
+            false, false, RadiusFor(Record.Style.Variant), opaque: Opaque);
 
         Grid keys = new()
         {
@@ -74,8 +74,8 @@ public sealed class LockKeypadWidget : PanelWidgetView
 
             Border button = new() { Child = face };
             void Style(bool pressed) => Surfaces.Style(button, Context, LayoutScale,
-                PanelSurfaceVariant.Raised, Accent, accent: accent, pressed: pressed,
-                radius: Theme.Double("radius.button"));
+                PanelSurfaceVariant.Raised, Accent, accent, pressed,
+                Theme.Double("radius.button"));
             Style(false);
 
             WirePress(button, button, PanelSurfaceVariant.Raised,
@@ -91,7 +91,7 @@ public sealed class LockKeypadWidget : PanelWidgetView
         }
 
         panel.Child = keys;
-        Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card"));
+        Children.Add(Surfaces.WithShadow(panel, Context, LayoutScale, "shadow.card", false));
         // Draws the empty dots straight away, before any key is pressed.
         UpdateDots();
     }

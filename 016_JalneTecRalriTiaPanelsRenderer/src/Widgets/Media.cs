@@ -101,7 +101,7 @@ public sealed class ClockWidget : PanelWidgetView
         }
 
         border.Child = stack;
-        Children.Add(card ? Surfaces.WithShadow(border, Context, LayoutScale, "shadow.card") : border);
+        Children.Add(card ? Surfaces.WithShadow(border, Context, LayoutScale, "shadow.card", false) : border);
         // This fills in the text at once, so the clock does not sit blank until the first timer
         // tick a second later.
         Tick();

@@ -95,7 +95,7 @@ public sealed class ToggleWidget : PanelWidgetView
         row.Children.Add(track);
 
         card.Child = row;
-        Children.Add(Surfaces.WithShadow(card, Context, LayoutScale));
+        Children.Add(Surfaces.WithShadow(card, Context, LayoutScale, "shadow.card", false));
         // The press predicate always returns false, so the card never shows a latched pressed
         // look; the switch look comes from state.
         WirePress(card, card, Record.Style.Variant, () => false, Tap);
