@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using JalneTec.RalriTia.BusinessObject;
 using Microsoft.Extensions.Logging;
@@ -118,12 +119,12 @@ public static partial class D4Importer
         XElement? focus = physical.Element("Focus");
         if (focus != null)
         {
-            if (!fixtureProfile.PanRange.HasValue && decimal.TryParse((string?)focus.Attribute("PanMax"), out decimal panMax) && panMax > 0)
+            if (!fixtureProfile.PanRange.HasValue && decimal.TryParse((string?)focus.Attribute("PanMax"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal panMax) && panMax > 0)
             {
                 fixtureProfile.PanRange = panMax;
             }
 
-            if (!fixtureProfile.TiltRange.HasValue && decimal.TryParse((string?)focus.Attribute("TiltMax"), out decimal tiltMax) && tiltMax > 0)
+            if (!fixtureProfile.TiltRange.HasValue && decimal.TryParse((string?)focus.Attribute("TiltMax"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal tiltMax) && tiltMax > 0)
             {
                 fixtureProfile.TiltRange = tiltMax;
             }
@@ -132,7 +133,7 @@ public static partial class D4Importer
         XElement? lens = physical.Element("Lens");
         if (lens != null)
         {
-            if (!fixtureProfile.BeamSpread.HasValue && decimal.TryParse((string?)lens.Attribute("Degrees"), out decimal beamSpread) && beamSpread > 0)
+            if (!fixtureProfile.BeamSpread.HasValue && decimal.TryParse((string?)lens.Attribute("Degrees"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal beamSpread) && beamSpread > 0)
             {
                 fixtureProfile.BeamSpread = beamSpread;
             }

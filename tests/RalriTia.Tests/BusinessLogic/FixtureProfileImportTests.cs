@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO.Compression;
 using System.Text;
 using Claunia.PropertyList;
@@ -75,6 +76,29 @@ public class FixtureProfileImportTests : IDisposable
         var personality = ImportAvolitesAttribute("Shutter", """<Function ID="C" Name="Shutter Closed" Dmx="0~31" /><Function ID="O" Name="Shutter Open" Dmx="32~255" />""");
 
         Assert.Equal(new[] { FixtureFunctions.ShutterClosed, FixtureFunctions.ShutterOpen }, personality.Channels[0].Ranges.Select(r => r.Function));
+    }
+
+    [Fact]
+    public void AvolitesPhysicalValuesReadTheSameUnderACommaCulture()
+    {
+        var path = Write("spot.d4", Encoding.UTF8.GetBytes("""
+            <Fixture Name="Spot" Company="Acme">
+              <Control />
+              <Mode Name="0ch"><Physical><Focus PanMax="540.5" TiltMax="270.5" /><Lens Degrees="12.5" /></Physical></Mode>
+            </Fixture>
+            """));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var profile = Import(path);
+
+            Assert.Equal((540.5m, 270.5m, 12.5m), (profile.PanRange, profile.TiltRange, profile.BeamSpread));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
