@@ -546,6 +546,9 @@ namespace JalneTec.RalriTia.Services
 
             if (duration < Consts.MinimumFadeDuration)
             {
+                // A running fade of the preset's effect is cancelled first, so it cannot pull the
+                // dimmers down again or run its completion afterwards.
+                this.portOperationManager.FixturePlayer.CancelFader(EffectFadeKey(presetCode));
                 lock (this.lockObject)
                 {
                     foreach (var fixtureId in fixtureIds)
@@ -595,6 +598,7 @@ namespace JalneTec.RalriTia.Services
 
             if (duration < Consts.MinimumFadeDuration)
             {
+                this.portOperationManager.FixturePlayer.CancelFader(EffectFadeKey(presetCode));
                 postAction();
                 return;
             }

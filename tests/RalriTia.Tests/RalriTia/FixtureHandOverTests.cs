@@ -1,4 +1,5 @@
 using JalneTec.RalriTia.BusinessObject;
+using JalneTec.RalriTia.BusinessObject.Effects;
 using JalneTec.RalriTia.BusinessObject.Interfaces;
 using JalneTec.RalriTia.Interfaces;
 using JalneTec.RalriTia.Models;
@@ -114,6 +115,19 @@ public sealed class FixtureHandOverTests : IDisposable
         look.CustomModifiers = new() { ["F1"] = new CustomModifier { Values = { ["GOBO"] = 0.5 } } };
         await fixtureManager.FadeToStateAsync(Milliseconds.FromMS(5000), look, Scene);
         Assert.Equal(0.5, fixtureManager.GetFixtureControlData(1).Modifier.Others.GetValueOrDefault("GOBO"));
+    }
+
+    [Fact]
+    public async Task ShortEffectFadeInEndsTheRunningFadeOutOfThePreset()
+    {
+        await fixtureManager.UpdateFixtures();
+        await fixtureManager.InitializeFixtures(null);
+        fixtureManager.SetFixtureEffect(["F1"], new FireEffect(), 7, "P1");
+        var stopped = false;
+        fixtureManager.FadeEffectDimmerOut(Milliseconds.FromMS(200), "P1", () => stopped = true);
+        fixtureManager.FadeEffectDimmerIn(Milliseconds.Zero, "P1");
+        await Task.Delay(600);
+        Assert.Equal((1.0, false), (fixtureManager.GetFixtureControlData(1).EffectDimmer, stopped));
     }
 
     [Fact]
