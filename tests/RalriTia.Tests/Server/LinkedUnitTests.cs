@@ -64,6 +64,46 @@ public class LinkedUnitTests(ServerFixture server)
         }
     }
 
+    /// <summary>Starts a Satellite Unit of the Main Unit, approves it and waits until it is linked; returns it and its API id.</summary>
+    private async Task<(ServerFixture Satellite, int ApiId)> LinkedSatellite()
+    {
+        var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
+        var satellite = new ServerFixture { MainUnitAddress = $"127.0.0.1:{server.Http.BaseAddress.Port}" };
+        await satellite.InitializeAsync();
+        try
+        {
+            JsonNode unit = null;
+            Assert.True(await ServerFixture.Eventually(async () => (unit = (await Units()).FirstOrDefault(u => !known.Contains((int)u["apiId"]))) != null), satellite.Output);
+            await server.Post($"/api/website/linkedunits/satellites/{(int)unit["apiId"]}/approve");
+            Assert.True(await ServerFixture.Eventually(async () => (bool?)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitConnected"] == true, 30), satellite.Output);
+            return (satellite, (int)unit["apiId"]);
+        }
+        catch
+        {
+            await satellite.DisposeAsync();
+            throw;
+        }
+    }
+
+    [Fact]
+    public async Task SatelliteThatClearsItsMainUnitClosesItsHubConnection()
+    {
+        var (satellite, apiId) = await LinkedSatellite();
+        try
+        {
+            async Task<bool> Connected() => (bool)(await Units()).Single(u => (int)u["apiId"] == apiId)["connected"];
+            Assert.True(await ServerFixture.Eventually(Connected), satellite.Output);
+            satellite.Token = await satellite.Login(server.AdminUserId, "1111");
+            await satellite.Post("/api/website/settings", new { settings = new[] { new { id = "hidelinkedunits", value = false } } });
+            await satellite.Post("/api/website/settings", new { settings = new[] { new { id = "mainunit", value = "" } } });
+            Assert.True(await ServerFixture.Eventually(async () => !await Connected()), satellite.Output);
+        }
+        finally
+        {
+            await satellite.DisposeAsync();
+        }
+    }
+
     [Fact]
     public async Task UnitKeepsTheMainUnitAddressItIsPendingOrApprovedAt()
     {

@@ -483,6 +483,11 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             };
             connection.Closed += ex =>
             {
+                // Closed on purpose by a Disconnect, a new Connect or disposal, which set the state themselves.
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return Task.CompletedTask;
+                }
                 // A Main Unit that is switched off may close the connection cleanly, so the close does not always carry an exception.
                 DateTime lostAt = linkLostAt ??= configManager.CurrentHostConfig.CurrentTime;
                 connectedSubject.OnNext(false);
@@ -550,6 +555,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             finally
             {
                 hub = null;
+                await connection.DisposeAsync();
             }
         }
 
