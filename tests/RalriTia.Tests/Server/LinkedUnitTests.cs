@@ -105,6 +105,26 @@ public class LinkedUnitTests(ServerFixture server)
     }
 
     [Fact]
+    public async Task SatelliteApprovedAgainAfterARevokeShowsNoError()
+    {
+        var (satellite, apiId) = await LinkedSatellite();
+        try
+        {
+            await server.Post($"/api/website/linkedunits/satellites/{apiId}/revoke");
+            Assert.True(await ServerFixture.Eventually(() => Task.FromResult(satellite.Output.Contains("Lost the connection to Main Unit"))), satellite.Output);
+            await server.Post($"/api/website/linkedunits/satellites/{apiId}/approve");
+            Assert.True(await ServerFixture.Eventually(async () => (bool?)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitConnected"] == true, 30), satellite.Output);
+            // The link is back about 10 s after it was lost, before the 12 s after which a link still down is reported as not answering.
+            string error = null;
+            Assert.False(await ServerFixture.Eventually(async () => (error = (string)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitLastError"]) != null, 5), error);
+        }
+        finally
+        {
+            await satellite.DisposeAsync();
+        }
+    }
+
+    [Fact]
     public async Task UnitKeepsTheMainUnitAddressItIsPendingOrApprovedAt()
     {
         var address = $"127.0.0.1:{server.Http.BaseAddress.Port}";

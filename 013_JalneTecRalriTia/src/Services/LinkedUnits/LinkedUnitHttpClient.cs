@@ -474,6 +474,11 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             });
             // Its approval was removed on the Main Unit: the link ends, and the next Register asks for approval again.
             connection.On("Revoked", () => { _ = connection.StopAsync(); });
+            connection.Reconnecting += _ =>
+            {
+                linkLostAt ??= configManager.CurrentHostConfig.CurrentTime;
+                return Task.CompletedTask;
+            };
             connection.Reconnected += _ =>
             {
                 linkLostAt = null;
@@ -498,8 +503,8 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     try
                     {
                         await Task.Delay(ReconnectPatience, cancellationToken);
-                        // Reconnected on its own: nothing for us to do.
-                        if (connection.State == HubConnectionState.Connected)
+                        // Linked again by the loop's next Register: nothing for us to do.
+                        if (IsLinked)
                         {
                             return;
                         }
