@@ -474,6 +474,11 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             });
             // Its approval was removed on the Main Unit: the link ends, and the next Register asks for approval again.
             connection.On("Revoked", () => { _ = connection.StopAsync(); });
+            connection.Reconnecting += _ =>
+            {
+                linkLostAt ??= configManager.CurrentHostConfig.CurrentTime;
+                return Task.CompletedTask;
+            };
             connection.Reconnected += _ =>
             {
                 linkLostAt = null;
@@ -483,6 +488,11 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             };
             connection.Closed += ex =>
             {
+                // Closed on purpose by a Disconnect, a new Connect or disposal, which set the state themselves.
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return Task.CompletedTask;
+                }
                 // A Main Unit that is switched off may close the connection cleanly, so the close does not always carry an exception.
                 DateTime lostAt = linkLostAt ??= configManager.CurrentHostConfig.CurrentTime;
                 connectedSubject.OnNext(false);
@@ -493,8 +503,8 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
                     try
                     {
                         await Task.Delay(ReconnectPatience, cancellationToken);
-                        // Reconnected on its own: nothing for us to do.
-                        if (connection.State == HubConnectionState.Connected)
+                        // Linked again by the loop's next Register: nothing for us to do.
+                        if (IsLinked)
                         {
                             return;
                         }
@@ -550,6 +560,7 @@ namespace JalneTec.RalriTia.Services.LinkedUnits
             finally
             {
                 hub = null;
+                await connection.DisposeAsync();
             }
         }
 
