@@ -16,17 +16,10 @@ public class LinkedUnitTests(ServerFixture server)
         var unknown = JsonNode.Parse(await (await server.Raw(HttpMethod.Post, "/api/website/linkedunits/satellites/99/approve")).Content.ReadAsStringAsync());
         Assert.Equal("No such Satellite Unit.", (string)unknown["errorText"]);
         var code = (string)(await server.SaveNew("/api/website/controlvalue", "Satellite fader", v => v["kind"] = "LEVEL")).Item["code"];
-        var known = (await Units()).Select(u => (int)u["apiId"]).ToList();
 
-        var satellite = new ServerFixture { MainUnitAddress = $"127.0.0.1:{server.Http.BaseAddress.Port}" };
-        await satellite.InitializeAsync();
+        var (satellite, apiId) = await LinkedSatellite();
         try
         {
-            JsonNode unit = null;
-            Assert.True(await ServerFixture.Eventually(async () => (unit = (await Units()).FirstOrDefault(u => !known.Contains((int)u["apiId"]))) != null), satellite.Output);
-            var apiId = (int)unit["apiId"];
-            await server.Post($"/api/website/linkedunits/satellites/{apiId}/approve");
-            Assert.True(await ServerFixture.Eventually(async () => (bool?)(await satellite.Get("/api/website/main-info"))["data"]["mainUnitConnected"] == true, 30), satellite.Output);
             var (cueId, cue) = await server.UploadCue("linked.pcap", 61);
             await server.Put($"/api/website/cue/{cueId}/play");
             Assert.True(await ServerFixture.Eventually(async () => (string)(await satellite.Get("/api/status"))["playerCode"] == cue), satellite.Output);
